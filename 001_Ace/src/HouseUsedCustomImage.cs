@@ -1,0 +1,98 @@
+/// <summary>
+/// 自定义贴图
+/// </summary>
+public class HouseUsedCustomImage
+{
+    /// <summary>
+    /// This holds the same data as RoomWallUserCustomImage, plus the house layout GUID and a UV
+    /// rotation.
+    /// </summary>
+    public HouseUsedCustomImage()
+    {
+
+    }
+    /// <summary>
+    /// 克隆
+    /// </summary>
+    public HouseUsedCustomImage Clone()
+    {
+        // MyTex can be null, so the texture is copied only when it is present. The copy is also
+        // assigned to this instance before the shallow copy.
+        if (this.MyTex != null)
+        {
+            this.MyTex = this.MyTex.Clone();
+        }
+        // The clone and the original share the copied texture afterwards.
+        return (HouseUsedCustomImage)this.MemberwiseClone();
+    }
+    /// <summary>
+	/// 房型GUID
+	/// </summary>
+    public string HouseLayoutGUID { set; get; }
+    /// <summary>
+	/// 用户添加贴图id唯一标识
+	/// </summary>
+    public string id { set; get; }
+
+    /// <summary>
+    /// 用户添加贴图id唯一标识
+    /// </summary>
+    public string gUID { set; get; }
+
+    /// <summary>
+    /// 使用图像的Id
+    /// </summary>
+    public string ImageGUID { set; get; }
+
+    /// <summary>
+    /// 挂接墙体ID
+    /// </summary>
+    public string WallGUID { set; get; }
+
+    /// <summary>
+    /// 墙面MeshId
+    /// </summary>
+    public string WallMeshName { set; get; }
+
+    /// <summary>
+    /// 挂接在哪面墙的标志，支持顶，左右墙
+    /// </summary>
+    public string BelongCategory { set; get; }
+
+    /// <summary>
+    /// 贴图的宽
+    /// </summary>
+    public double Width { set; get; }
+
+    /// <summary>
+    /// 贴图的高
+    /// </summary>
+    public double Height { set; get; }
+
+
+    /// <summary>
+    /// 相框，贴图？相叠
+    /// </summary>
+    public CustomImageType ShowType { set; get; }
+
+
+    /// <summary>
+    /// 保存状态，默认0，墙体删除1
+    /// </summary>
+    public int State { set; get; }
+
+    /// <summary>
+    /// 点击位置，对应地面投影位置
+    /// </summary>
+    public string coordinate { get; set; }
+
+    /// <summary>
+    /// UV旋转角度
+    /// </summary>
+    public double UVRotate { get; set; }
+
+    /// <summary>
+	/// 材质贴图
+	/// </summary>
+    public MyTextureDto MyTex { get; set; }
+}
