@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BrareNia.Attachment;
-using DestMath;
 using UnityEngine;
 using System;
 using System.Linq;

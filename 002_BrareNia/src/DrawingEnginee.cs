@@ -10,8 +10,6 @@ using System.Xml;
 using System.Xml.Linq;
 using System.IO;
 using System.Diagnostics;
-using DestMath.Geometry.Basic;
-using DestMath.Geometry.CommonAPI;
 
 namespace BrareNia
 {

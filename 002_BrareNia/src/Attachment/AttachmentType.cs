@@ -48,7 +48,26 @@ namespace BrareNia.Attachment
         /// 横梁
         /// </summary>
         Beam = 9,
-
+        /// <summary>
+        /// 门洞
+        /// </summary>
+        DoorWay = 10,
+        /// <summary>
+        /// L窗 (the app's L window)
+        /// </summary>
+        NominateWindow = 11,
+        /// <summary>
+        /// 飘窗 (the app's bay window)
+        /// </summary>
+        WindowBayN = 12,
+        /// <summary>
+        /// 转角飘窗 (the app's corner bay window)
+        /// </summary>
+        WindowBayCorner = 13,
+        /// <summary>
+        /// 窄平开窗户 (the app's narrow casement window)
+        /// </summary>
+        windowNarrowPingKaiChuangHu = 14,
     }
     /// <summary>
     /// Values follow declaration order and are saved by name, so renaming members breaks reading
