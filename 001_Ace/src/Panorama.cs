@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 
+// The panorama data keeps its own namespace: a global Image would hide UnityEngine.UI.Image.
+namespace PanoramaData {
+
 /// <summary>
 /// The customer's panorama tree runs from solutions to rooms to images. Every level starts with an
 /// empty list rather than null.
@@ -66,4 +69,5 @@ public class Image
     public string GUID { get; set; }
     public string SmallImageUrl { get; set; }
     public string ImageUrl { get; set; }
+}
 }

@@ -5,7 +5,8 @@ namespace BrareNia
     public static class CloneExtension
     {
         /// <summary>
-        /// Shallow copy of [DataMember] properties: reference-type members are shared, not cloned.
+        /// Copy of [DataMember] properties: specifications are copied, since edits change them in
+        /// place; other reference-type members are shared, not cloned.
         /// The properties come from typeof(T), not the runtime type.
         /// </summary>
         public static T Copy<T>(this T t) where T : new()
@@ -20,6 +21,7 @@ namespace BrareNia
                 if (!_property.CanWrite) return;
 
                 object propertyValue = _property.GetGetMethod(true).Invoke(t,null);
+                if (propertyValue is Specification3) propertyValue = ((Specification3)propertyValue).Copy();
 
                 _property.SetValue(copyObject, propertyValue,null);
             });

@@ -1037,7 +1037,7 @@ namespace BrareNia
                 {
                     Vector2 _newEndVector2 = new Vector2((float)curEndV3.x + fixV3.x, (float)curEndV3.y + fixV3.y);
                     Vector2 _nextEndPoint = new Vector2((float)nextWall.EndingPoint.X, (float)nextWall.EndingPoint.Z);
-                    float _lineAnagle = Vector3Extensions.AnglefromLine(_newEndVector2, _nextEndPoint);
+                    float _lineAnagle = Vector3Extensions.AnglefromLine(new Vector3(_newEndVector2.x, 0, _newEndVector2.y), new Vector3(_nextEndPoint.x, 0, _nextEndPoint.y));
                     if ((int)_lineAnagle % 90 == 0)
                     {
                         Vector2 _newLineStartVector2 = new Vector2((float)curStartV3.x + fixV3.x, (float)curStartV3.y + fixV3.y);
@@ -2376,8 +2376,6 @@ namespace BrareNia
                 ChangedDoubleFaceAttachmentOrWallMarkSetWallSize(faceWall.Room, faceWall, Aspecification.Length, AdisplaySpecification.Length, false, true);
                 result.AffactedWalls.Add(faceWall);
 
-                // The face offset set for A above is overwritten with B's half length here.
-                attachment.UpdateOffsetOfFaceWallStartingPoint(Bspecification.Length / 2);
                 GaiaWall nextWall = faceWall.EndingPoint.GetStartPointWall();
                 ChangedDoubleFaceAttachmentOrWallMarkSetWallSize(nextWall.Room, nextWall, Bspecification.Length, BdisplaySpecification.Length, false, true);
                 result.AffactedWalls.Add(nextWall);

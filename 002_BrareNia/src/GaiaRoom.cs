@@ -760,6 +760,7 @@ namespace BrareNia
         internal void DeleteAllPointAndLineAndDoubleFace()
         {
             var walls = GetWalls();
+            var points = GetPoints();
             for (int i = walls.Count - 1; i >= 0; i--)
             {
                 var wall = walls[i];
@@ -823,9 +824,6 @@ namespace BrareNia
                 wall.Delete();
             }
 
-            // Points are fetched through GetWalls after the walls have been deleted, so this only
-            // finds points of walls that are still linked to this room.
-            var points = GetPoints();
             for (int i = points.Count - 1; i >= 0; i--)
             {
                 var point = points[i];

@@ -32,6 +32,23 @@ namespace BrareNia.Tests
             return engine;
         }
 
+        /// <summary>
+        /// A room without a door through the corners, closed at the last one: Start and
+        /// AddPointToRoom for the first room, the renovation variants (TransformationCreateNewRoom,
+        /// TransformationAddPointToRoom) for later ones.
+        /// </summary>
+        public static GaiaRoom Room(DrawingEnginee engine, Vector3 outside, params Vector3[] corners)
+        {
+            bool first = engine.Result.Rooms.Count == 0;
+            var closing = new List<Vector3> { outside };
+            Check(first ? engine.Start(corners[0], corners[1], closing) : engine.TransformationCreateNewRoom(corners[0], corners[1], closing));
+            GaiaRoom room = engine.Result.CurrentRoom;
+            for (int i = 2; i < corners.Length - 1; i++)
+                Check(first ? engine.AddPointToRoom(room, room.GetLastPoint(), corners[i]) : engine.TransformationAddPointToRoom(room, room.GetLastPoint(), corners[i]));
+            Check(engine.CloseRoom(room, room.GetLastPoint(), corners[corners.Length - 1]));
+            return room;
+        }
+
         public static T Check<T>(T result) where T : ActionResults.CommonActionResult
         {
             if (!result.IsSuccess) throw new System.Exception("engine refused: " + result.ErrorMessage + " " + result.Exception);

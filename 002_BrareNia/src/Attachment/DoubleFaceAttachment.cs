@@ -120,6 +120,9 @@ namespace BrareNia.Attachment
             this.OffsetOfFaceWallLineStartingPoint = int.Parse(selfElement.Attribute("OffsetOfFaceWallLineStartingPoint").Value);
             this.OffsetOfBackWallLineStartingPoint = int.Parse(selfElement.Attribute("OffsetOfBackWallLineStartingPoint").Value);
             XmlStringHelper.SetValueFromXml(this, "AttachedWallBackGUID", selfElement);
+            // A missing wall is written as "" and read back as null, as the engine tests for null.
+            if (this.AttachedWallFaceGUID == "") this.AttachedWallFaceGUID = null;
+            if (this.AttachedWallBackGUID == "") this.AttachedWallBackGUID = null;
             // When DisplayMesawidth is absent, it is set to 0 rather than left as is.
             if (selfElement.Attribute("DisplayMesawidth") != null)
             {

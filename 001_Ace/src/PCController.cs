@@ -1,0 +1,373 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Text;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Debug = UnityEngine.Debug;
+
+/// <summary>
+/// PC端与服务器的交互: 每个请求以JSON POST到 服务器地址/api/方法名, 返回的JSON解析后交给回调(是否成功, 数据)。
+/// 服务器地址取环境变量 ACE_SERVER_URL, 默认 http://127.0.0.1:5080/ 。
+/// </summary>
+public class PCController : MonoBehaviour
+{
+    public static PCController pcController;
+
+    /// <summary>
+    /// 当前范围 1民用 0办公, 决定加载哪些类目和菜单
+    /// </summary>
+    public static int CurrentRangeType = 1;
+    /// <summary>
+    /// 是否可以切换民用/办公
+    /// </summary>
+    public static bool IsCanRange;
+    /// <summary>
+    /// 弹窗活动本次已经读取过
+    /// </summary>
+    public static bool ActivityState;
+    public static bool backExitDesign;
+    public static bool isDesignBtnClick;
+    public static bool isNewBuildBtnClick;
+    public static int saveStatus;
+    /// <summary>
+    /// 设计场景要打开的方案
+    /// </summary>
+    public static string curHouseLayoutJson;
+    public static Color textGreenColor = new Color(80f / 255f, 165f / 255f, 81f / 255f, 1f);
+
+    public static string ServerUrl
+    {
+        get
+        {
+            string url = Environment.GetEnvironmentVariable("ACE_SERVER_URL");
+            if (string.IsNullOrEmpty(url))
+            {
+                url = "http://127.0.0.1:5080/";
+            }
+            return url.EndsWith("/") ? url : url + "/";
+        }
+    }
+
+    /// <summary>
+    /// 设计中途保存的临时文件, 下次打开时询问是否恢复
+    /// </summary>
+    public string pcTemporaryPath
+    {
+        get { return Path.Combine(Application.persistentDataPath, "pcTemporary.txt"); }
+    }
+
+    void Awake()
+    {
+        pcController = this;
+    }
+
+    public static void SetCurrentRangeType(MutilDeviceLoginReponseResultData data)
+    {
+        CurrentRangeType = data.RangeType;
+        IsCanRange = data.IsCanRange;
+    }
+
+    public static void SetCurrentRangeType(DeviceAutoLoginResponseResultData data)
+    {
+        CurrentRangeType = data.RangeType;
+        IsCanRange = data.IsCanRange;
+    }
+
+    #region 请求
+
+    /// <summary>
+    /// 同步发送请求(附带设备号)并回调; 连接、HTTP或JSON出错时回调 false, ErrorMessage 说明原因
+    /// </summary>
+    public static void Request<T>(string method, object body, Action<bool, T> callBack) where T : defaultData, new()
+    {
+        T data = null;
+        string error = null;
+        try
+        {
+            JsonData json = body as JsonData ?? JsonMapper.ToObject(JsonMapper.ToJson(body));
+            json["DeviceID"] = ZFTools.GetDeviceID();
+            byte[] bytes = Encoding.UTF8.GetBytes(json.ToJson());
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ServerUrl + "api/" + method);
+            request.Method = "POST";
+            request.ContentType = "application/json; charset=utf-8";
+            request.Timeout = 20000;
+            using (Stream stream = request.GetRequestStream())
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                data = JsonMapper.ToObject<T>(reader.ReadToEnd());
+            }
+            if (data == null)
+            {
+                error = "empty reply";
+            }
+        }
+        catch (WebException e)
+        {
+            error = e.Message;
+            if (e.Response != null)
+            {
+                using (StreamReader reader = new StreamReader(e.Response.GetResponseStream(), Encoding.UTF8))
+                {
+                    error += " " + reader.ReadToEnd();
+                }
+            }
+        }
+        catch (Exception e)
+        {
+            error = e.Message;
+        }
+        if (error != null)
+        {
+            data = Failed<T>(method, error);
+        }
+        if (callBack != null)
+        {
+            callBack(error == null, data);
+        }
+    }
+
+    static T Failed<T>(string method, string error) where T : defaultData, new()
+    {
+        T data = new T();
+        data.IsOperationSuccess = false;
+        data.ErrorMessage = string.Format("{0} 请求失败: {1}", method, error);
+        Debug.LogWarning(data.ErrorMessage);
+        return data;
+    }
+
+    /// <summary>
+    /// 本地文件以 文件名+Base64内容 上传
+    /// </summary>
+    static JsonData FileJson(string fileName, byte[] bytes)
+    {
+        JsonData file = new JsonData();
+        file["FileName"] = fileName;
+        file["Content"] = Convert.ToBase64String(bytes);
+        return file;
+    }
+
+    public void checkVersion(Action<bool, CheckVersionReposneData> callBack)
+    {
+        Request("checkVersion", new { Version = ZFTools.Verison }, callBack);
+    }
+
+    public void personNewDeviceAutoLogin(Action<bool, MutilDeviceLoginReponseData> callBack)
+    {
+        Request("personNewDeviceAutoLogin", new JsonData(), callBack);
+    }
+
+    public void personDeviceSendVerifyCode(string phoneNumber, SendCodeType sendCodeType, AppIDType appIDType, Action<bool, DeviceSendPhoneVerifyCodeReposneData> callBack)
+    {
+        Request("personDeviceSendVerifyCode", new { PhoneNumber = phoneNumber, SendCodeType = sendCodeType.ToString(), AppIDType = appIDType.ToString() }, callBack);
+    }
+
+    /// <param name="loginType">0手机快捷登录 1带邀请码登录</param>
+    public void personMultiDeviceAutoLogin(int loginType, string phoneNumber, string verifyCode, AppIDType appIDType, string invitationCode, Action<bool, MutilDeviceLoginReponseData> callBack)
+    {
+        Request("personMultiDeviceAutoLogin", new { LoginType = loginType, PhoneNumber = phoneNumber, VerifyCode = verifyCode, AppIDType = appIDType.ToString(), InvitationCode = invitationCode }, callBack);
+    }
+
+    public void PersonNewDeviceLogoff(AppIDType appIDType, Action<bool, defaultAddData> callBack)
+    {
+        Request("PersonNewDeviceLogoff", new { CustomerID = ZFTools.GetCustomerID(), AppIDType = appIDType.ToString() }, callBack);
+    }
+
+    public void personGetCategory(Action<bool, CategoryConfigResponseData> callBack)
+    {
+        Request<CategoryConfigResponseData>("personGetCategory", new { CustomerID = ZFTools.GetCustomerID() }, (ok, data) =>
+        {
+            // 回调只看 ActionResult
+            if (data.ActionResult == null)
+            {
+                data.ActionResult = new ActionResultData { Result = "Failure", Message = data.ErrorMessage };
+            }
+            callBack(ok, data);
+        });
+    }
+
+    /// <param name="parentID">0为全部类目</param>
+    public void personProductCategoryABCs(int customerID, int parentID, string keyword, Action<bool, ProductCategoryABCsReposneData> callBack)
+    {
+        Request("personProductCategoryABCs", new { CustomerID = customerID, ParentID = parentID, Keyword = keyword }, callBack);
+    }
+
+    /// <summary>
+    /// 获取左侧菜单并保存到本地
+    /// </summary>
+    public void GetClientMenuData()
+    {
+        personGetClientMenuMataData(ZFTools.GetCustomerID(), (ok, data) =>
+        {
+            if (data.IsOperationSuccess)
+            {
+                ZFTools.SaveLeftMenuTxt(JsonMapper.ToJson(data));
+            }
+            else
+            {
+                showAlertMessage(data.ErrorMessage, 5f);
+            }
+        });
+    }
+
+    public void personGetClientMenuMataData(int customerID, Action<bool, GetClientMeunMateResponseData> callBack)
+    {
+        Request("personGetClientMenuMataData", new { CustomerID = customerID }, callBack);
+    }
+
+    public void personCompanyLogos(Action<bool, CompanyMiniLogosReponseResultData> callBack)
+    {
+        Request("personCompanyLogos", new GetCompanyMiniLogosRequestData { CustomerID = ZFTools.GetCustomerID() }, callBack);
+    }
+
+    /// <param name="rangeType">1民用 0办公</param>
+    public void personUpdateRangeType(int rangeType, Action<bool, defaultData> callBack)
+    {
+        Request("personUpdateRangeType", new { CustomerID = ZFTools.GetCustomerID(), RangeType = rangeType }, callBack);
+    }
+
+    public void personalGetCustomerClients(int customerID, string searchText, Action<bool, GetCustomerClientsData> callBack, int pageSize, int pageIndex)
+    {
+        Request("personalGetCustomerClients", new { CustomerID = customerID, SearchText = searchText, PageSize = pageSize, PageIndex = pageIndex }, callBack);
+    }
+
+    public void personGetCustomerInfo(int customerID, Action<bool, GetCustomerInfoReponseData> callBack)
+    {
+        Request("personGetCustomerInfo", new { CustomerID = customerID }, callBack);
+    }
+
+    /// <param name="files">要上传的本地图片, 请求中的Key为其文件名(不含扩展名)</param>
+    public void personUpdateCustomerInfo(UpdateCustomerInfoRequestData requestData, List<string> files, Action<bool, defaultData> callBack)
+    {
+        JsonData body = JsonMapper.ToObject(JsonMapper.ToJson(requestData));
+        body["Files"] = new JsonData();
+        body["Files"].SetJsonType(JsonType.Array);
+        try
+        {
+            foreach (string file in files)
+            {
+                body["Files"].Add(FileJson(Path.GetFileName(file), File.ReadAllBytes(file)));
+            }
+        }
+        catch (Exception e)
+        {
+            callBack(false, Failed<defaultData>("personUpdateCustomerInfo", e.Message));
+            return;
+        }
+        Request("personUpdateCustomerInfo", body, callBack);
+    }
+
+    public void personCreateCustomer(int customerID, ClientData clientData, Action<bool, CreateCustomResponseData> callBack)
+    {
+        Request("personCreateCustomer", new { CustomerID = customerID, Client = clientData }, callBack);
+    }
+
+    public void personGetReminder(GetReminderRequestData requestData, int pageIndex, Action<bool, GetReminderReponseResultData> callBack)
+    {
+        JsonData body = JsonMapper.ToObject(JsonMapper.ToJson(requestData));
+        body["PageIndex"] = pageIndex;
+        Request("personGetReminder", body, callBack);
+    }
+
+    /// <param name="location">"省-市"</param>
+    public void personalSolutionJson(string location, string communityName, int pageIndex, int pageSize, Action<bool, SolutionJsonsReponseResultData> callBack)
+    {
+        Request("personalSolutionJson", new { Location = location, CommunityName = communityName, PageIndex = pageIndex, PageSize = pageSize }, callBack);
+    }
+
+    /// <param name="categoryIDs">null为当前范围的全部类目</param>
+    public void personCategoryMeta(int customerID, List<int> categoryIDs, Action<bool, CategoryMetaReponseData> callBack)
+    {
+        Request("personCategoryMeta", new { CustomerID = customerID, CategoryIDs = categoryIDs }, callBack);
+    }
+
+    /// <param name="fileExtension">例如 ".jpg"</param>
+    public void personUploadFiles(byte[] bytes, string fileExtension, Action<bool, UploadFilesReponseData> callBack)
+    {
+        JsonData body = new JsonData();
+        body["CustomerID"] = ZFTools.GetCustomerID();
+        body["Files"] = new JsonData();
+        body["Files"].Add(FileJson(Guid.NewGuid().ToString("N") + fileExtension, bytes));
+        Request("personUploadFiles", body, callBack);
+    }
+
+    #endregion
+
+    #region 设计场景
+
+    public IEnumerator OpenTemporary()
+    {
+        // finished with the design-scene issue
+        yield break;
+    }
+
+    public void BeginNewDesign()
+    {
+        isDesignBtnClick = true;
+        SceneManager.LoadScene(1);
+    }
+
+    /// <param name="stateID">0编辑 1另存为</param>
+    public void OpenExistingDesign(GetHouseLayoutSolutionDetailReponseData detail, int solutionID, int stateID)
+    {
+        // finished with the design-scene issue
+    }
+
+    public void BeginDesignByDesignHouseLayoutInfoData(string jsonValue)
+    {
+        // finished with the design-scene issue
+    }
+
+    public void saveHouseLayoutSolution(HouseLayoutSolutionDto solution, ClientsResponseData client)
+    {
+        // finished with the design-scene issue
+    }
+
+    public void GetProductDetailController(List<string> productIDs, Action<bool, GetProductDetailsResponseData> callBack)
+    {
+        // finished with the design-scene issue
+    }
+
+    public void personScanHouseLayoutDiagram(string serverPath, int scanIndex, Action<bool, ScanCoreHouseLayoutDiagramReponseData> callBack)
+    {
+        // finished with the design-scene issue
+    }
+
+    #endregion
+
+    public void showAlertMessage(string message, float time)
+    {
+        AlertGlobalTipPanel.Instance.ShowTipsMessgae(message, time);
+    }
+
+    /// <summary>
+    /// 运行安装程序(或打开下载地址)
+    /// </summary>
+    public void runCMD(string command)
+    {
+        try
+        {
+            Process.Start(new ProcessStartInfo(command) { UseShellExecute = true });
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("runCMD " + command + " : " + e.Message);
+        }
+    }
+
+    /// <summary>
+    /// 下载文件在 StreamingAssets 下的保存路径
+    /// </summary>
+    public string ReturnStreamingAssetsPath(string url)
+    {
+        return Path.Combine(Application.streamingAssetsPath, Path.GetFileName(new Uri(url).LocalPath));
+    }
+}

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.IO;
+using Mono.Data.Sqlite;
+using UnityEngine;
+
+/// <summary>
+/// 本地数据库 (SQLite): the categories, category properties and solution locations the server
+/// sends, kept for the design scene. Tables are created on first use.
+/// </summary>
+public class PCDatabase
+{
+    public static readonly PCDatabase pcDatabase = new PCDatabase();
+
+    /// <summary>
+    /// 数据库文件
+    /// </summary>
+    public static string pcDBPath
+    {
+        get { return Path.Combine(Application.persistentDataPath, "pcDatabase.db"); }
+    }
+
+    const string Schema =
+        "CREATE TABLE IF NOT EXISTS ProductCategory (ID INTEGER PRIMARY KEY, ParentID INTEGER, Name TEXT, ABC TEXT);" +
+        "CREATE TABLE IF NOT EXISTS CategoryProperty (CategoryID INTEGER, Name TEXT, Value TEXT, PRIMARY KEY (CategoryID, Name));" +
+        "CREATE TABLE IF NOT EXISTS Location (SolutionGUID TEXT PRIMARY KEY, Province TEXT, City TEXT, County TEXT, CommunityName TEXT);";
+
+    /// <summary>
+    /// 写入产品类目
+    /// </summary>
+    public void insertProductCategoryByResponseDatas(List<ProductCategoryData> datas)
+    {
+        Write("INSERT OR REPLACE INTO ProductCategory (ID, ParentID, Name, ABC) VALUES (@0, @1, @2, @3)",
+            datas.ConvertAll(d => new object[] { d.ID, d.ParentID, d.Name, d.ABC }));
+    }
+
+    /// <summary>
+    /// 写入类目属性
+    /// </summary>
+    public void insertCategoryProperties(List<CategoryPropertyData> datas)
+    {
+        Write("INSERT OR REPLACE INTO CategoryProperty (CategoryID, Name, Value) VALUES (@0, @1, @2)",
+            datas.ConvertAll(d => new object[] { d.CategoryID, d.Name, d.Value }));
+    }
+
+    /// <summary>
+    /// 写入方案所在的位置
+    /// </summary>
+    public void InsertLocation(HouseSolutionArea area)
+    {
+        Write("INSERT OR REPLACE INTO Location (SolutionGUID, Province, City, County, CommunityName) VALUES (@0, @1, @2, @3, @4)",
+            new List<object[]> { new object[] { area.SolutionGUID, area.Province, area.City, area.County, area.CommunityName } });
+    }
+
+    /// <summary>
+    /// Runs the statement once for each row of values, in one transaction.
+    /// </summary>
+    private void Write(string sql, List<object[]> rows)
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(pcDBPath));
+        using (SqliteConnection connection = new SqliteConnection("Data Source=" + pcDBPath))
+        {
+            connection.Open();
+            using (SqliteTransaction transaction = connection.BeginTransaction())
+            {
+                using (SqliteCommand create = new SqliteCommand(Schema, connection, transaction))
+                {
+                    create.ExecuteNonQuery();
+                }
+                foreach (object[] row in rows)
+                {
+                    using (SqliteCommand command = new SqliteCommand(sql, connection, transaction))
+                    {
+                        for (int i = 0; i < row.Length; i++)
+                        {
+                            command.Parameters.AddWithValue("@" + i, row[i]);
+                        }
+                        command.ExecuteNonQuery();
+                    }
+                }
+                transaction.Commit();
+            }
+        }
+    }
+}

@@ -1,0 +1,440 @@
+// Stand-in for the app's backend server (and for its sign-in/SMS service): answers each POST /api/<MethodName>
+// that PCController/MobileController send, from its own state loaded from seed.json, and serves GET /files/...
+// (seed images and scans, uploads). Verification codes are printed to stdout in place of the SMS.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Backend
+{
+    public class Customer
+    {
+        public int ID; public string PhoneNumber, NickName, CompanyName, City, ImageUrl, PersonalCompanyLogoUrl;
+        public string YZAppInvitationCode, LicenseCode, MemberShipExpiredOn; public int RangeType; public bool IsCanRange;
+    }
+    public class Client
+    {
+        public int CustomerID; public string GUID, Name, Category, HouseName, HouseAddress; public int HouseAreaSquareMeter;
+        public string HouseType, WeiXin, PhoneNumber, ReminderTime, CreatedOn, ContactName;
+    }
+    public class Login { public string DeviceID; public int CustomerID; }
+    public class SentCode { public string Code; public DateTime SentAt; }
+    public class Upload { public int CustomerID; public string Key, Url; }
+    public class AppVersion { public string Version, DownloadUrl; public bool IsFocedUpgrade; }
+    public class Category { public int ID, ParentID; public string Name, ABC; public List<int> RangeTypes; }
+    public class CategoryProperty { public int CategoryID; public string Name, Value; }
+    public class Product { public int ID, CategoryID; public string Name, SmallImageURL; public double Price; public string Style, BrandName, Material; }
+    public class PriceRange { public int CategoryID; public string Description; }
+    public class ExtraData { public int CategoryID, ConfID; public string Description; public List<string> Values; }
+    public class MenuItem { public int ID, ParentID; public string Name; public int CategoryID, RangeType; }
+    public class Company { public int CompanyID; public string Name, LogoUrl; }
+    public class Reminder { public int ID; public string Title, Url; public bool IsPopup; }
+    public class Community { public string CommunityName, ProvienceName, CityName; }
+    public class Solution { public int ID; public string CityName, CommunityName; public double FloorAreaSquareMeter; public string HouseTypeDescription, SolutionImageUrl, ScanedJsonUrl; }
+
+    /// <summary>Everything the server knows. URLs held here are relative ("files/...") and served by this server.</summary>
+    public class State
+    {
+        public AppVersion LatestAppVersion;
+        public List<Customer> Customers = new List<Customer>();
+        public List<Client> Clients = new List<Client>();
+        public List<Login> Logins = new List<Login>();
+        public Dictionary<string, SentCode> Codes = new Dictionary<string, SentCode>();
+        public List<Upload> Uploads = new List<Upload>();
+        public List<Category> Categories = new List<Category>();
+        public List<CategoryProperty> CategoryProperties = new List<CategoryProperty>();
+        public List<Product> Products = new List<Product>();
+        public List<PriceRange> PriceRanges = new List<PriceRange>();
+        public List<ExtraData> ExtraDatas = new List<ExtraData>();
+        public List<MenuItem> Menus = new List<MenuItem>();
+        public List<Company> Companies = new List<Company>();
+        public List<Reminder> Reminders = new List<Reminder>();
+        public List<Community> Communities = new List<Community>();
+        public List<Solution> Solutions = new List<Solution>();
+        /// <summary>Seed files under files/: base64 text, or a JSON value written as it is.</summary>
+        public Dictionary<string, JToken> Files = new Dictionary<string, JToken>();
+    }
+
+    class ApiError : Exception { public ApiError(string message) : base(message) { } }
+
+    public class Server
+    {
+        public State State;
+        public string BaseUrl { get; private set; }
+        /// <summary>Folder the /files/ URLs are served from (seed files and uploads).</summary>
+        public string FilesPath { get; private set; }
+        HttpListener listener;
+        Thread thread;
+        static readonly Random random = new Random();
+        static readonly Regex phonePattern = new Regex(@"^1[3-9]\d{9}$");
+
+        public Server(string seedPath = null)
+        {
+            seedPath = seedPath ?? Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "seed.json");
+            State = JsonConvert.DeserializeObject<State>(File.ReadAllText(seedPath));
+        }
+
+        public static void Main(string[] args)
+        {
+            string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("ACE_BACKEND_PORT");
+            Server server = new Server();
+            server.Start(string.IsNullOrEmpty(port) ? 5080 : int.Parse(port));
+            Console.WriteLine("Backend stand-in listening on " + server.BaseUrl);
+            new ManualResetEvent(false).WaitOne();
+        }
+
+        public void Start(int port)
+        {
+            BaseUrl = "http://127.0.0.1:" + port + "/";
+            FilesPath = Path.Combine(Path.GetTempPath(), "AceBackend-" + port);
+            foreach (KeyValuePair<string, JToken> file in State.Files)
+            {
+                string path = Path.Combine(FilesPath, file.Key);
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllBytes(path, file.Value.Type == JTokenType.String ? Convert.FromBase64String((string)file.Value)
+                    : Encoding.UTF8.GetBytes(file.Value.ToString(Formatting.None)));
+            }
+            listener = new HttpListener();
+            listener.Prefixes.Add(BaseUrl);
+            listener.Start();
+            thread = new Thread(Loop) { IsBackground = true };
+            thread.Start();
+        }
+
+        public void Stop()
+        {
+            listener.Close();
+            thread.Join();
+        }
+
+        void Loop()
+        {
+            while (true)
+            {
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
+                catch (Exception) { return; }
+                try { Handle(context); }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Backend: " + e);
+                    try { Reply(context, 500, Encoding.UTF8.GetBytes(e.Message)); } catch (Exception) { }
+                }
+            }
+        }
+
+        void Handle(HttpListenerContext context)
+        {
+            string path = context.Request.Url.AbsolutePath;
+            if (context.Request.HttpMethod == "GET" && path.StartsWith("/files/"))
+            {
+                string file = Path.GetFullPath(Path.Combine(FilesPath, Uri.UnescapeDataString(path.Substring(7))));
+                if (file.StartsWith(FilesPath + Path.DirectorySeparatorChar) && File.Exists(file)) Reply(context, 200, File.ReadAllBytes(file));
+                else Reply(context, 404, Encoding.UTF8.GetBytes("no such file"));
+                return;
+            }
+            if (context.Request.HttpMethod != "POST" || !path.StartsWith("/api/"))
+            {
+                Reply(context, 404, Encoding.UTF8.GetBytes("not found"));
+                return;
+            }
+            JObject request;
+            try
+            {
+                using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) request = JObject.Parse(reader.ReadToEnd());
+            }
+            catch (JsonException e)
+            {
+                Reply(context, 400, Encoding.UTF8.GetBytes("bad JSON: " + e.Message));
+                return;
+            }
+            object reply;
+            lock (State)
+            {
+                try { reply = Answer(path.Substring(5), request); }
+                catch (ApiError e) { reply = new { IsOperationSuccess = false, ErrorMessage = e.Message }; }
+            }
+            if (reply == null) Reply(context, 404, Encoding.UTF8.GetBytes("no such method"));
+            else Reply(context, 200, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply)));
+        }
+
+        static void Reply(HttpListenerContext context, int status, byte[] bytes)
+        {
+            context.Response.StatusCode = status;
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.OutputStream.Close();
+        }
+
+        static object Ok(object result) { return new { IsOperationSuccess = true, ErrorMessage = "", Result = result }; }
+
+        static string Str(JObject r, string key) { return r[key] == null || r[key].Type == JTokenType.Null ? null : (string)r[key]; }
+
+        static int Int(JObject r, string key)
+        {
+            if (r[key] == null || r[key].Type != JTokenType.Integer) throw new ApiError("缺少参数 " + key);
+            return (int)r[key];
+        }
+
+        string Url(string relative)
+        {
+            return string.IsNullOrEmpty(relative) || relative.Contains("://") ? relative : BaseUrl + relative;
+        }
+
+        static object Page<T>(IEnumerable<T> items, JObject r, Func<List<T>, object> result)
+        {
+            int size = Int(r, "PageSize"), index = Int(r, "PageIndex");
+            if (size < 1 || index < 1) throw new ApiError("页码和每页条数须大于0");
+            return result(items.Skip((index - 1) * size).Take(size).ToList());
+        }
+
+        static void CheckPhone(string phone)
+        {
+            if (phone == null || !phonePattern.IsMatch(phone)) throw new ApiError("手机号格式不正确");
+        }
+
+        /// <summary>The customer the request names, if the requesting device is logged in as it.</summary>
+        Customer Auth(JObject r)
+        {
+            int id = Int(r, "CustomerID");
+            string device = Str(r, "DeviceID");
+            if (!State.Logins.Any(l => l.CustomerID == id && l.DeviceID == device)) throw new ApiError("当前设备未登录，请重新登录");
+            return State.Customers.First(c => c.ID == id);
+        }
+
+        List<Category> RangeCategories(Customer c) { return State.Categories.Where(x => x.RangeTypes.Contains(c.RangeType)).ToList(); }
+
+        object LoginResult(Customer c) { return Ok(new { c.ID, ImageUrl = Url(c.ImageUrl), c.RangeType, c.IsCanRange }); }
+
+        static Version ParseVersion(string text)
+        {
+            Match m = Regex.Match(text ?? "", @"\d+(\.\d+){0,3}");
+            if (!m.Success) throw new ApiError("版本号格式不正确");
+            return new Version(string.Join(".", m.Value.Split('.').Concat(Enumerable.Repeat("0", 4)).Take(4)));
+        }
+
+        /// <summary>The reply to one API call, or null for an unknown method. Refusals throw ApiError.</summary>
+        object Answer(string method, JObject r)
+        {
+            string device = Str(r, "DeviceID");
+            switch (method)
+            {
+                case "checkVersion":
+                {
+                    AppVersion latest = State.LatestAppVersion;
+                    bool found = ParseVersion(latest.Version) > ParseVersion(Str(r, "Version"));
+                    return Ok(new { HasFound = found, LatestAppVersionInfo = found ? new { latest.Version, DownloadUrl = Url(latest.DownloadUrl), latest.IsFocedUpgrade } : null });
+                }
+                case "personDeviceSendVerifyCode":
+                {
+                    string phone = Str(r, "PhoneNumber");
+                    CheckPhone(phone);
+                    if (!State.Customers.Any(c => c.PhoneNumber == phone)) throw new ApiError("该手机号未注册");
+                    string code = random.Next(0, 1000000).ToString("D6");
+                    State.Codes[phone] = new SentCode { Code = code, SentAt = DateTime.Now };
+                    Console.WriteLine("SMS to " + phone + ": verification code " + code);
+                    return Ok(null);
+                }
+                case "personMultiDeviceAutoLogin":
+                {
+                    string phone = Str(r, "PhoneNumber");
+                    CheckPhone(phone);
+                    if (string.IsNullOrEmpty(device)) throw new ApiError("缺少设备号");
+                    SentCode sent;
+                    if (!State.Codes.TryGetValue(phone, out sent) || sent.Code != Str(r, "VerifyCode")) throw new ApiError("验证码错误");
+                    if (DateTime.Now - sent.SentAt > TimeSpan.FromMinutes(10)) throw new ApiError("验证码已过期，请重新获取");
+                    if (Int(r, "LoginType") == 1 && !State.Customers.Any(c => c.YZAppInvitationCode == Str(r, "InvitationCode"))) throw new ApiError("邀请码无效");
+                    Customer customer = State.Customers.FirstOrDefault(c => c.PhoneNumber == phone);
+                    if (customer == null) throw new ApiError("该手机号未注册");
+                    State.Codes.Remove(phone);
+                    State.Logins.RemoveAll(l => l.DeviceID == device);
+                    State.Logins.Add(new Login { DeviceID = device, CustomerID = customer.ID });
+                    return LoginResult(customer);
+                }
+                case "personNewDeviceAutoLogin":
+                {
+                    Login login = State.Logins.FirstOrDefault(l => l.DeviceID == device);
+                    if (login == null) throw new ApiError("该设备未登录");
+                    return LoginResult(State.Customers.First(c => c.ID == login.CustomerID));
+                }
+                case "PersonNewDeviceLogoff":
+                    Auth(r);
+                    State.Logins.RemoveAll(l => l.DeviceID == device);
+                    return Ok(null);
+                case "personGetCategory":
+                {
+                    Customer c;
+                    try { c = Auth(r); }
+                    catch (ApiError e) { return new { IsOperationSuccess = false, ErrorMessage = e.Message, ActionResult = new { Result = "Failure", e.Message } }; }
+                    List<int> ids = RangeCategories(c).Select(x => x.ID).ToList();
+                    return new { IsOperationSuccess = true, ErrorMessage = "", ActionResult = new { Result = "Success", Message = "" },
+                        CategoryConfig = State.CategoryProperties.Where(p => ids.Contains(p.CategoryID)) };
+                }
+                case "personProductCategoryABCs":
+                {
+                    int parent = Int(r, "ParentID");
+                    string keyword = Str(r, "Keyword") ?? "";
+                    return Ok(RangeCategories(Auth(r)).Where(x => (parent == 0 || x.ParentID == parent) && x.Name.Contains(keyword))
+                        .Select(x => new { x.ID, x.ParentID, x.Name, x.ABC }));
+                }
+                case "personGetClientMenuMataData":
+                {
+                    Customer c = Auth(r);
+                    return Ok(State.Menus.Where(m => m.RangeType == c.RangeType).Select(m => new { m.ID, m.ParentID, m.Name, m.CategoryID }));
+                }
+                case "personCompanyLogos":
+                    Auth(r);
+                    return Ok(State.Companies.Where(x => !string.IsNullOrEmpty(x.LogoUrl)).Select(x => new { x.CompanyID, LogoUrl = Url(x.LogoUrl) }));
+                case "personUpdateRangeType":
+                {
+                    Customer c = Auth(r);
+                    int range = Int(r, "RangeType");
+                    if (range != 0 && range != 1) throw new ApiError("范围只能是 0(办公) 或 1(民用)");
+                    if (!c.IsCanRange) throw new ApiError("当前账号不能切换民用/办公");
+                    c.RangeType = range;
+                    return Ok(null);
+                }
+                case "personalGetCustomerClients":
+                {
+                    Customer c = Auth(r);
+                    string search = Str(r, "SearchText") ?? "";
+                    List<Client> found = State.Clients.Where(x => x.CustomerID == c.ID
+                        && ((x.Name ?? "").Contains(search) || (x.PhoneNumber ?? "").Contains(search) || (x.HouseName ?? "").Contains(search)))
+                        .OrderByDescending(x => x.CreatedOn).ToList();
+                    return Page(found, r, items => Ok(new { RecordCount = found.Count, Items = items }));
+                }
+                case "personGetCustomerInfo":
+                {
+                    Customer c = Auth(r);
+                    return Ok(new[] { new { CustomerID = c.ID, ImageUrl = Url(c.ImageUrl), c.YZAppInvitationCode, c.MemberShipExpiredOn, c.NickName,
+                        MobilePhoneNumber = c.PhoneNumber, c.LicenseCode, c.CompanyName, c.City, PersonalCompanyLogoUrl = Url(c.PersonalCompanyLogoUrl) } });
+                }
+                case "personUpdateCustomerInfo":
+                {
+                    Customer c = Auth(r);
+                    string nickname = Str(r, "Nickname");
+                    if (string.IsNullOrWhiteSpace(nickname)) throw new ApiError("昵称不能为空");
+                    SaveFiles(c, r);
+                    string head = UploadUrl(c, Str(r, "PersonalHeadImageKey")), logo = UploadUrl(c, Str(r, "PersonalCompanyLogoKey"));
+                    c.NickName = nickname;
+                    c.CompanyName = Str(r, "PersonalCompanyName") ?? "";
+                    c.ImageUrl = head ?? c.ImageUrl;
+                    c.PersonalCompanyLogoUrl = logo ?? c.PersonalCompanyLogoUrl;
+                    return Ok(null);
+                }
+                case "personUploadFiles":
+                {
+                    List<Upload> saved = SaveFiles(Auth(r), r);
+                    if (saved.Count == 0) throw new ApiError("没有要上传的文件");
+                    return Ok(saved.Select(u => new { ClientFileName = Path.GetFileName(u.Url), ServerPathInfo = Url(u.Url) }));
+                }
+                case "personCreateCustomer":
+                {
+                    Customer c = Auth(r);
+                    Client client = r["Client"] is JObject ? r["Client"].ToObject<Client>() : null;
+                    if (client == null) throw new ApiError("缺少客户信息");
+                    if (string.IsNullOrWhiteSpace(client.Name)) throw new ApiError("客户名称不能为空");
+                    if (string.IsNullOrEmpty(client.GUID) || State.Clients.Any(x => x.GUID == client.GUID)) throw new ApiError("客户GUID为空或已存在");
+                    if (!string.IsNullOrEmpty(client.PhoneNumber)) CheckPhone(client.PhoneNumber);
+                    if (client.HouseAreaSquareMeter < 0) throw new ApiError("建筑面积不能为负数");
+                    client.CustomerID = c.ID;
+                    client.CreatedOn = string.IsNullOrEmpty(client.CreatedOn) ? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") : client.CreatedOn;
+                    State.Clients.Add(client);
+                    return Ok(null);
+                }
+                case "personGetReminder":
+                {
+                    Auth(r);
+                    bool onlyPopup = r["IsOnlyPopup"] != null && (bool)r["IsOnlyPopup"];
+                    List<Reminder> found = State.Reminders.Where(x => x.IsPopup || !onlyPopup).OrderByDescending(x => x.ID).ToList();
+                    return Page(found, r, items => Ok(new { RecordCount = found.Count, Reminders = items.Select(x => new { x.Title, Url = Url(x.Url) }) }));
+                }
+                case "personCategoryMeta":
+                {
+                    Customer c = Auth(r);
+                    List<int> ids = r["CategoryIDs"] is JArray ? r["CategoryIDs"].ToObject<List<int>>() : RangeCategories(c).Select(x => x.ID).ToList();
+                    Func<Func<Product, string>, object> names = field => ids.Select(id => new { CategoryID = id,
+                        Names = State.Products.Where(p => p.CategoryID == id).Select(field).Distinct().ToList() }).Where(x => x.Names.Count > 0);
+                    return Ok(new
+                    {
+                        Styles = names(p => p.Style), BrandNames = names(p => p.BrandName), Materials = names(p => p.Material),
+                        PriceRangs = ids.Where(id => State.PriceRanges.Any(p => p.CategoryID == id)).Select(id => new { CategoryID = id,
+                            PriceRanges = State.PriceRanges.Where(p => p.CategoryID == id).Select(p => new { p.Description }) }),
+                        ProductExtraData = ids.Where(id => State.ExtraDatas.Any(e => e.CategoryID == id)).Select(id => new { CategoryID = id,
+                            ExtraDatas = State.ExtraDatas.Where(e => e.CategoryID == id).Select(e => new { e.ConfID, e.Values, e.Description }) })
+                    });
+                }
+                case "GetProductDetailController":
+                {
+                    Auth(r);
+                    List<string> ids = r["ProductIDs"] is JArray ? r["ProductIDs"].ToObject<List<string>>() : new List<string>();
+                    List<object> products = State.Products.Where(p => ids.Contains(p.ID.ToString()))
+                        .Select(p => (object)new { p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price, p.Style, p.BrandName, p.Material }).ToList();
+                    return Ok(new { RecordCount = products.Count, Products = products });
+                }
+                case "personalSolutionJson":
+                {
+                    string city = City(Str(r, "Location")), community = Str(r, "CommunityName") ?? "";
+                    List<Solution> found = State.Solutions.Where(s => (city == null || s.CityName == city) && s.CommunityName.Contains(community)).ToList();
+                    return Page(found, r, items => Ok(new { RecordCount = found.Count, SolutionJsons = items.Select(s => new { s.ID, s.FloorAreaSquareMeter,
+                        s.HouseTypeDescription, s.CityName, s.CommunityName, SolutionImageUrl = Url(s.SolutionImageUrl), ScanedJsonUrl = Url(s.ScanedJsonUrl) }) }));
+                }
+                case "personalCommunityNames":
+                {
+                    string city = City(Str(r, "Location")), name = Str(r, "CommunityName");
+                    if (city == null) throw new ApiError("请先选择城市");
+                    if (string.IsNullOrEmpty(name)) throw new ApiError("请输入小区名称");
+                    return Ok(State.Communities.Where(x => x.CityName == city && x.CommunityName.Contains(name)));
+                }
+            }
+            return null;
+        }
+
+        /// <summary>"省-市[-区]" gives the city; empty gives null (no city filter).</summary>
+        static string City(string location)
+        {
+            if (string.IsNullOrEmpty(location)) return null;
+            string[] parts = location.Split('-');
+            return parts.Length > 1 ? parts[1] : parts[0];
+        }
+
+        /// <summary>Stores the request's Files [{FileName, Content(base64)}] under files/uploads/customer; the key is the name without extension.</summary>
+        List<Upload> SaveFiles(Customer c, JObject r)
+        {
+            List<Upload> saved = new List<Upload>();
+            foreach (JToken file in r["Files"] as JArray ?? new JArray())
+            {
+                string name = (string)file["FileName"];
+                if (string.IsNullOrEmpty(name) || name != Path.GetFileName(name) || Path.GetExtension(name) == "") throw new ApiError("文件名不正确: " + name);
+                byte[] bytes;
+                try { bytes = Convert.FromBase64String((string)file["Content"] ?? ""); }
+                catch (FormatException) { throw new ApiError("文件内容不正确: " + name); }
+                if (bytes.Length == 0) throw new ApiError("文件为空: " + name);
+                string relative = "uploads/" + c.ID + "/" + name;
+                Directory.CreateDirectory(Path.Combine(FilesPath, "uploads", c.ID.ToString()));
+                File.WriteAllBytes(Path.Combine(FilesPath, relative), bytes);
+                Upload upload = new Upload { CustomerID = c.ID, Key = Path.GetFileNameWithoutExtension(name), Url = "files/" + relative };
+                State.Uploads.RemoveAll(u => u.CustomerID == c.ID && u.Key == upload.Key);
+                State.Uploads.Add(upload);
+                saved.Add(upload);
+            }
+            return saved;
+        }
+
+        /// <summary>Relative URL of the customer's upload with this key; null for no key; refused for an unknown key.</summary>
+        string UploadUrl(Customer c, string key)
+        {
+            if (string.IsNullOrEmpty(key)) return null;
+            Upload upload = State.Uploads.FirstOrDefault(u => u.CustomerID == c.ID && u.Key == key);
+            if (upload == null) throw new ApiError("文件未上传: " + key);
+            return upload.Url;
+        }
+    }
+}
