@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DE.Assets;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

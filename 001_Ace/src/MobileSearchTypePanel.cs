@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using DE.Assets;
-using DE.Scene;
 /// <summary>
 /// Everything here is static, so state persists across opens. The panel is built once by Init and
 /// afterwards only reactivated.

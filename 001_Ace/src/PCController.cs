@@ -321,26 +321,6 @@ public class PCController : MonoBehaviour
         // finished with the design-scene issue
     }
 
-    public void BeginDesignByDesignHouseLayoutInfoData(string jsonValue)
-    {
-        // finished with the design-scene issue
-    }
-
-    public void saveHouseLayoutSolution(HouseLayoutSolutionDto solution, ClientsResponseData client)
-    {
-        // finished with the design-scene issue
-    }
-
-    public void GetProductDetailController(List<string> productIDs, Action<bool, GetProductDetailsResponseData> callBack)
-    {
-        // finished with the design-scene issue
-    }
-
-    public void personScanHouseLayoutDiagram(string serverPath, int scanIndex, Action<bool, ScanCoreHouseLayoutDiagramReponseData> callBack)
-    {
-        // finished with the design-scene issue
-    }
-
     #endregion
 
     public void showAlertMessage(string message, float time)

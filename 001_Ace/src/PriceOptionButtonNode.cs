@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using cn.bmob.io;
 
 /// <summary>
 /// One selectable price option button; the owner reacts through CallBack, which receives this

@@ -8,6 +8,11 @@ using UnityEngine;
 public partial class ShareMethods : MonoBehaviour
 {
     /// <summary>
+    /// 当前方案
+    /// </summary>
+    public static HouseLayoutSolutionDto currentProgramData = new HouseLayoutSolutionDto();
+
+    /// <summary>
     /// 创建文件, 写入字节
     /// </summary>
     /// <param name="path">文件位置</param>

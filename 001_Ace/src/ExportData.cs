@@ -1,0 +1,7 @@
+/// <summary>
+/// 导出PDF的数据
+/// </summary>
+public class ExportData
+{
+    public string clientName;
+}
