@@ -77,7 +77,7 @@ namespace Backend
 
         public Server(string seedPath = null)
         {
-            seedPath = seedPath ?? Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "seed.json");
+            seedPath = seedPath ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json");
             State = JsonConvert.DeserializeObject<State>(File.ReadAllText(seedPath));
         }
 

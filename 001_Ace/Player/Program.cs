@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Starts the app at scene 0 and runs its frames; typed commands on standard input are the screen
+/// and the mouse:
+///   click &lt;path&gt;                 a click on the object at path (e.g. UIRoot/HomePanel/Bttom/LoginBtn)
+///   type &lt;path&gt; &lt;text&gt;          typing into the input field at path
+///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg)
+///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
+///   show                         the active panels and their texts
+///   quit
+/// With --backend [port] the backend stand-in is started first and the app is pointed at it.
+/// </summary>
+public static class Program
+{
+    const float FrameTime = 1f / 30f;
+
+    public static int Main(string[] args)
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        Backend.Server server = null;
+        if (args.Length > 0 && args[0] == "--backend")
+        {
+            int port = args.Length > 1 ? int.Parse(args[1]) : 5080;
+            server = new Backend.Server();
+            server.Start(port);
+            Environment.SetEnvironmentVariable("ACE_SERVER_URL", server.BaseUrl);
+        }
+        SceneSetup.Register();
+        SceneManager.LoadScene(0);
+        StandIn.RunFor(0.5f);
+        string line;
+        while (!StandIn.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            if (words[0] == "quit") break;
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + e.Message);
+            }
+        }
+        if (server != null) server.Stop();
+        return 0;
+    }
+
+    static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "click":
+                Console.WriteLine(StandIn.Click(Find(words[1])) ? "clicked" : "nothing to click");
+                StandIn.RunFor(0.2f);
+                break;
+            case "type":
+                Console.WriteLine(StandIn.Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty) ? "typed" : "not an input field");
+                StandIn.RunFor(0.2f);
+                break;
+            case "send":
+                string[] rest = words[2].Split(new[] { ' ' }, 2);
+                if (rest.Length > 1) Find(words[1]).SendMessage(rest[0], rest[1]);
+                else Find(words[1]).SendMessage(rest[0]);
+                StandIn.RunFor(0.2f);
+                break;
+            case "frames":
+                for (int i = int.Parse(words[1]); i > 0; i--) StandIn.Frame(FrameTime);
+                break;
+            case "wait":
+                StandIn.RunFor(float.Parse(words[1]));
+                break;
+            case "show":
+                foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
+                break;
+            default:
+                Console.WriteLine("commands: click <path> | type <path> <text> | send <object> <method> [arg] | frames <n> | wait <s> | show | quit");
+                break;
+        }
+    }
+
+    /// <summary>The active object at the path of names from a root (looked up without making placeholders).</summary>
+    public static GameObject Find(string path)
+    {
+        string[] names = path.Split('/');
+        Transform found = StandIn.GetRootObjects().Where(g => g.name == names[0]).Select(g => g.transform).FirstOrDefault();
+        for (int i = 1; i < names.Length && found != null; i++)
+        {
+            Transform parent = found;
+            found = Enumerable.Range(0, parent.childCount).Select(parent.GetChild).FirstOrDefault(c => c.name == names[i]);
+        }
+        if (found == null || !found.gameObject.activeInHierarchy) throw new ArgumentException("no active object at " + path);
+        return found.gameObject;
+    }
+
+    /// <summary>Prints each active panel, and each active object under it that shows a text, an input or a
+    /// button, with its path.</summary>
+    static void Show(Transform t, string path)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        Component[] components = t.GetComponents<Component>();
+        if (components.Any(c => c is UIView)) Console.WriteLine("[" + path + "]");
+        InputField input = components.OfType<InputField>().FirstOrDefault();
+        Text text = components.OfType<Text>().FirstOrDefault();
+        if (input != null) Console.WriteLine("  " + path + " = input \"" + input.text + "\"");
+        else if (text != null && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + path + " = \"" + text.text + "\"");
+        else if (components.OfType<Button>().Any()) Console.WriteLine("  " + path + " = button");
+        for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), path + "/" + t.GetChild(i).name);
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// What the app's scenes hold: their root objects with the scripts on them. The home panels start
+/// shown, as UIManger.Start closes them all before it opens the first.
+/// </summary>
+public static class SceneSetup
+{
+    /// <summary>The home scene's panels, children of the UI root that UIManger registers.</summary>
+    public static readonly Type[] HomePanels =
+    {
+        typeof(HomePanel), typeof(RegisterPanel), typeof(LoginPanel), typeof(PersonHomePanel), typeof(PersonAlertPanel),
+        typeof(TipsPanel), typeof(JumpPanel), typeof(CustomerDataInfoPanel), typeof(CreateCustomPanel), typeof(CustomDetailsPanel),
+        typeof(ActivityPanel), typeof(ShowActivityPanel), typeof(AbortUsPanel), typeof(RenderMangerPanel), typeof(ShowSingleProduct),
+    };
+
+    public static void Register()
+    {
+        StandIn.RegisterScene(0, "PersonHomeScene", BuildHome);
+    }
+
+    static void BuildHome()
+    {
+        new GameObject("EventSystem", typeof(EventSystem));
+        new GameObject("PCController", typeof(PCController));
+        new GameObject("AlertGlobalTipPanel", typeof(RectTransform), typeof(AlertGlobalTipPanel));
+        new GameObject("LoadingPanel", typeof(RectTransform), typeof(LoadingPanel));
+        GameObject root = new GameObject("UIRoot", typeof(RectTransform), typeof(Canvas));
+        foreach (Type panel in HomePanels)
+        {
+            GameObject go = new GameObject(panel.Name, typeof(RectTransform), panel);
+            go.transform.SetParent(root.transform, false);
+        }
+        root.AddComponent<UIManger>();
+    }
+}
