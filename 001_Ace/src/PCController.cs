@@ -303,10 +303,15 @@ public class PCController : MonoBehaviour
 
     #region 设计场景
 
+    /// <summary>
+    /// 恢复临时保存的设计: the design scene opens the layout kept in curHouseLayoutJson.
+    /// </summary>
     public IEnumerator OpenTemporary()
     {
-        // finished with the design-scene issue
-        yield break;
+        isDesignBtnClick = false;
+        curHouseLayoutJson = File.ReadAllText(pcTemporaryPath);
+        yield return null;
+        SceneManager.LoadScene(1);
     }
 
     public void BeginNewDesign()

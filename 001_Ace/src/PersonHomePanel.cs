@@ -408,7 +408,7 @@ public class PersonHomePanel : UIView
         {
             AlertGlobalTipPanel.Instance.ShowTipsMessgae("退出成功", 1);
             Close();
-            UIManger.Instance.OpenPanel<HomePanel>().Open();
+            UIManger.Instance.logoffDisplayPanel(null);
         }
         else
         {

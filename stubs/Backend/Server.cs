@@ -185,7 +185,7 @@ namespace Backend
 
         string Url(string relative)
         {
-            return string.IsNullOrEmpty(relative) || relative.Contains("://") ? relative : BaseUrl + relative;
+            return string.IsNullOrEmpty(relative) || relative.Contains("://") || Path.IsPathRooted(relative) ? relative : BaseUrl + relative;
         }
 
         static object Page<T>(IEnumerable<T> items, JObject r, Func<List<T>, object> result)

@@ -38,20 +38,21 @@ namespace Ace.Tests
             SceneSetup.Register();
         }
 
-        /// <summary>Loads scene 0 and runs its first frames.</summary>
-        protected void StartApp()
+        /// <summary>Loads scene 0 (its objects wake) and runs its first frames; beforeStart runs in between.</summary>
+        protected void StartApp(Action beforeStart = null)
         {
             SceneManager.LoadScene(0);
+            if (beforeStart != null) beforeStart();
             StandIn.RunFor(0.5f);
         }
 
         /// <summary>Starts the app on a device the backend knows as signed in as the seed customer.</summary>
-        protected void StartSignedIn()
+        protected void StartSignedIn(Action beforeStart = null)
         {
             Server.State.Logins.Add(new Backend.Login { DeviceID = SystemInfo.deviceUniqueIdentifier, CustomerID = CustomerID });
             PlayerPrefs.SetString("DeviceID", SystemInfo.deviceUniqueIdentifier);
             PlayerPrefs.SetInt("CustomerID", CustomerID);
-            StartApp();
+            StartApp(beforeStart);
         }
 
         protected static T Panel<T>() where T : UIView
@@ -84,6 +85,12 @@ namespace Ace.Tests
         protected static string Tip
         {
             get { return AlertGlobalTipPanel.Instance.gameObject.activeSelf ? AlertGlobalTipPanel.Instance.text.text : null; }
+        }
+
+        /// <summary>Waits, in real time, for something another process does.</summary>
+        protected static bool SpinWait(Func<bool> condition)
+        {
+            return System.Threading.SpinWait.SpinUntil(condition, 10000);
         }
 
         public void Dispose()
