@@ -15,6 +15,7 @@ public static class SceneSetup
         typeof(HomePanel), typeof(RegisterPanel), typeof(LoginPanel), typeof(PersonHomePanel), typeof(PersonAlertPanel),
         typeof(TipsPanel), typeof(JumpPanel), typeof(CustomerDataInfoPanel), typeof(CreateCustomPanel), typeof(CustomDetailsPanel),
         typeof(ActivityPanel), typeof(ShowActivityPanel), typeof(AbortUsPanel), typeof(RenderMangerPanel), typeof(ShowSingleProduct),
+        typeof(ViewSolutionsDetailsPanel), typeof(LoadSolutionImagePanel), typeof(SingleItemFiltter), typeof(SingleSelectCustomerPanel), typeof(BuyRenderPanel),
     };
 
     public static void Register()
@@ -35,5 +36,12 @@ public static class SceneSetup
             go.transform.SetParent(root.transform, false);
         }
         root.AddComponent<UIManger>();
+        new GameObject("MobileController", typeof(MobileController));
+        new GameObject("HouseUIManger", typeof(RectTransform), typeof(Canvas), typeof(HouseUIManger));
+        // The phone UI (its panels load under this root) is shown on a mobile platform.
+        GameObject mobile = new GameObject("PanelManger", typeof(RectTransform), typeof(Canvas), typeof(PanelManger));
+        new GameObject("MoblieTopPanel", typeof(RectTransform), typeof(MoblieTopPanel)).transform.SetParent(mobile.transform, false);
+        new GameObject("MoblieBottomPanel", typeof(RectTransform), typeof(MoblieBottomPanel)).transform.SetParent(mobile.transform, false);
+        mobile.SetActive(Application.isMobilePlatform);
     }
 }

@@ -192,9 +192,6 @@ public class DownLoadUIManger : MonoBehaviour
             {
                 string fileName = Path.GetFileName(url);//保存路径+文件名
                 string s = ClientMenuCreatePath + fileName;
-
-                // Slashes become backslashes before writing.
-                s = s.Replace("/", "\\");
                 File.WriteAllBytes(s, www.bytes);
 
 

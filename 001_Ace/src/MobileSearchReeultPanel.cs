@@ -183,8 +183,8 @@ public class MobileSearchReeultPanel : MonoBehaviour
     {
         if (data.IsOperationSuccess)
         {
+            SearchResultState = data.Result.RecordCount > 0;
             Count = data.Result.RecordCount;
-            SearchResultState = Count > 0;
             // When the total is zero, only the empty-state view is shown and no cells are built.
             if (Count <= 0)
             {

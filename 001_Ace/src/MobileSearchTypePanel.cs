@@ -155,6 +155,8 @@ public class MobileSearchTypePanel
             {
                 CUserInterface.StartLocation("true");
                 localBtn.interactable = false;
+                elpise = 0;
+                Updater.Instance.RemoveFun(UpdateLoacateState);
                 Updater.Instance.AddFun(UpdateLoacateState);
                 CSencesController.Instance.fnNewAlertCommonToast3DToIOS("开始定位", 1);
             }

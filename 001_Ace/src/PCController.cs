@@ -38,6 +38,10 @@ public class PCController : MonoBehaviour
     /// 设计场景要打开的方案
     /// </summary>
     public static string curHouseLayoutJson;
+    /// <summary>
+    /// 设计场景要新建的户型信息(DesignHouseLayoutInfoData JSON)
+    /// </summary>
+    public static string curDesignInfoDataJson;
     public static Color textGreenColor = new Color(80f / 255f, 165f / 255f, 81f / 255f, 1f);
 
     public static string ServerUrl
@@ -317,6 +321,15 @@ public class PCController : MonoBehaviour
     public void BeginNewDesign()
     {
         isDesignBtnClick = true;
+        SceneManager.LoadScene(1);
+    }
+
+    /// <summary>
+    /// 选定户型后开始设计: 户型信息(DesignHouseLayoutInfoData JSON)交给设计场景, 由它建立户型或开始手绘
+    /// </summary>
+    public void BeginDesignByDesignHouseLayoutInfoData(string designInfoDataJson)
+    {
+        curDesignInfoDataJson = designInfoDataJson;
         SceneManager.LoadScene(1);
     }
 

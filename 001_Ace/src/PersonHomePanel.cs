@@ -217,6 +217,8 @@ public class PersonHomePanel : UIView
 
         defaultTexture = selfImage.mainTexture as Texture2D;
         CreateButtonPool(10);
+        previousPage.GetComponent<Button>().onClick.AddListener(PreviousPage);
+        nextPage.GetComponent<Button>().onClick.AddListener(NextPage);
         singleItemBtn.gameObject.SetActive(false);
     }
 
@@ -599,6 +601,11 @@ public class PersonHomePanel : UIView
                 previousPage.SetActive(true);
                 nextPage.SetActive(true);
             }
+        }
+        else
+        {
+            previousPage.SetActive(false);
+            nextPage.SetActive(false);
         }
     }
 

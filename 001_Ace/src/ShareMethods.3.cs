@@ -13,6 +13,44 @@ public partial class ShareMethods : MonoBehaviour
     public static HouseLayoutSolutionDto currentProgramData = new HouseLayoutSolutionDto();
 
     /// <summary>
+    /// 当前是否3D视图
+    /// </summary>
+    public static bool is3D;
+
+    /// <summary>
+    /// 当前设备类型, 由运行平台决定
+    /// </summary>
+    public static MyDeviceType curDeviceType
+    {
+        get
+        {
+            switch (Application.platform)
+            {
+                case RuntimePlatform.WindowsPlayer:
+                case RuntimePlatform.WindowsEditor:
+                    return MyDeviceType.Windows;
+                case RuntimePlatform.OSXPlayer:
+                case RuntimePlatform.OSXEditor:
+                    return MyDeviceType.MacOS;
+                case RuntimePlatform.IPhonePlayer:
+                    return SystemInfo.deviceModel.StartsWith("iPad") ? MyDeviceType.iPad : MyDeviceType.iPhone;
+                case RuntimePlatform.Android:
+                    return MyDeviceType.Android;
+                default:
+                    return MyDeviceType.None;
+            }
+        }
+    }
+
+    /// <summary>
+    /// 下载文件的本地地址(file://): 数据目录下, 有产品ID时放在以其命名的文件夹中
+    /// </summary>
+    public static string ReturnChoosePath(string url, string productID)
+    {
+        return "file://" + Path.Combine(Application.persistentDataPath, productID, Path.GetFileName(url));
+    }
+
+    /// <summary>
     /// 创建文件, 写入字节
     /// </summary>
     /// <param name="path">文件位置</param>

@@ -74,7 +74,7 @@ public class SingleSelectCustomerPanel : UIView
     }
     private void Refresh()
     {
-        if (Items != null && Items.Count > 0)
+        if (Items != null)
         {
             for (int i = 0; i < Items.Count; i++)
             {
@@ -121,6 +121,11 @@ public class SingleSelectCustomerPanel : UIView
                 previousPage.SetActive(true);
                 nextPage.SetActive(true);
             }
+        }
+        else
+        {
+            previousPage.SetActive(false);
+            nextPage.SetActive(false);
         }
     }
     public class ButtonNode

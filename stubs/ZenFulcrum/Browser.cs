@@ -1,7 +1,9 @@
 // Stand-in for the ZenFulcrum embedded browser, a renderer: it draws nothing. It records the URL it
-// is given and raises its navigation events as a page load starts and, one frame later, ends.
+// is given, shows it as its text, and raises its navigation events as a page load starts and, one
+// frame later, ends.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace ZenFulcrum.EmbeddedBrowser
 {
@@ -21,6 +23,7 @@ namespace ZenFulcrum.EmbeddedBrowser
             set
             {
                 url = value;
+                (GetComponent<Text>() ?? gameObject.AddComponent<Text>()).text = value;
                 IsLoadingRaw = true;
                 onNavStateChange();
             }
