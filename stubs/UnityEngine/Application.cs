@@ -128,13 +128,11 @@ namespace UnityEngine
         internal static double s_Time;
         internal static float s_Delta;
         internal static int s_Frame;
-        internal static readonly Stopwatch s_Real = Stopwatch.StartNew();
 
         /// <summary>Game time at the start of this frame, advanced by StandIn.Frame.</summary>
         public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get { return s_Delta; } }
         public static int frameCount { get { return s_Frame; } }
-        public static float realtimeSinceStartup { get { return (float)s_Real.Elapsed.TotalSeconds; } }
     }
 
     /// <summary>Writes to standard error and raises Application.logMessageReceived.</summary>

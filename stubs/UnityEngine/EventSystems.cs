@@ -25,7 +25,6 @@ namespace UnityEngine.EventSystems
     {
         readonly EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject { get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; } }
     }
 
     public class PointerEventData : BaseEventData
@@ -41,7 +40,6 @@ namespace UnityEngine.EventSystems
         public int clickCount { get; set; }
         public InputButton button { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 
     public class EventSystem : UIBehaviour

@@ -19,8 +19,6 @@ namespace UnityEngine.Events
         /// <summary>The listeners when Invoke starts: one added meanwhile is called from the next Invoke on.</summary>
         internal Delegate[] Calls { get { return m_Calls.ToArray(); } }
 
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
     }
 
     [Serializable]

@@ -32,7 +32,6 @@ namespace UnityEngine
         /// <summary>Calls the method after time seconds (game time), also while disabled.</summary>
         public void Invoke(string methodName, float time) { StandIn.AddInvoke(this, methodName, time, -1f); }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StandIn.AddInvoke(this, methodName, time, repeatRate); }
 
         public void CancelInvoke() { StandIn.s_Invokes.RemoveAll(i => i.Owner == this); }
 
@@ -42,6 +41,5 @@ namespace UnityEngine
 
         public bool IsInvoking(string methodName) { return StandIn.s_Invokes.Exists(i => i.Owner == this && i.Method == methodName); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 }

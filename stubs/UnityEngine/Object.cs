@@ -22,7 +22,6 @@ namespace UnityEngine
             set { Component c = this as Component; if (c != null) c.gameObject.name = value; else m_Name = value ?? ""; }
         }
 
-        public int GetInstanceID() { return m_Id; }
 
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
@@ -58,7 +57,6 @@ namespace UnityEngine
         }
 
         [Obsolete("use Object.Destroy instead.")]
-        public static void DestroyObject(Object obj) { Destroy(obj); }
 
         public static void DestroyImmediate(Object obj) { StandIn.DestroyNow(obj); }
 

@@ -489,7 +489,6 @@ namespace UnityEngine
             Time.s_Time = 0;
             Time.s_Delta = 0f;
             Time.s_Frame = 0;
-            Time.s_Real.Restart();
             Input.Reset();
             Screen.s_Width = 1920;
             Screen.s_Height = 1080;

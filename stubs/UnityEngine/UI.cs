@@ -40,7 +40,6 @@ namespace UnityEngine.UI
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public virtual Texture mainTexture { get { return Texture2D.whiteTexture; } }
     }
 
@@ -58,10 +57,8 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1f;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
         public override Texture mainTexture { get { return m_Sprite == null ? Texture2D.whiteTexture : m_Sprite.texture; } }
     }
 
@@ -175,7 +172,6 @@ namespace UnityEngine.UI
 
         public bool AnyTogglesOn() { return m_Toggles.Exists(t => t != null && t.isOn); }
 
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.FindAll(t => t != null && t.isOn); }
 
         public void SetAllTogglesOff()
         {
