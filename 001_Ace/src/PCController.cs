@@ -293,16 +293,6 @@ public class PCController : MonoBehaviour
         Request("personCategoryMeta", new { CustomerID = customerID, CategoryIDs = categoryIDs }, callBack);
     }
 
-    /// <param name="fileExtension">例如 ".jpg"</param>
-    public void personUploadFiles(byte[] bytes, string fileExtension, Action<bool, UploadFilesReponseData> callBack)
-    {
-        JsonData body = new JsonData();
-        body["CustomerID"] = ZFTools.GetCustomerID();
-        body["Files"] = new JsonData();
-        body["Files"].Add(FileJson(Guid.NewGuid().ToString("N") + fileExtension, bytes));
-        Request("personUploadFiles", body, callBack);
-    }
-
     #endregion
 
     #region 设计场景

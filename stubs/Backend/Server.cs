@@ -329,12 +329,6 @@ namespace Backend
                     c.PersonalCompanyLogoUrl = logo ?? c.PersonalCompanyLogoUrl;
                     return Ok(null);
                 }
-                case "personUploadFiles":
-                {
-                    List<Upload> saved = SaveFiles(Auth(r), r);
-                    if (saved.Count == 0) throw new ApiError("没有要上传的文件");
-                    return Ok(saved.Select(u => new { ClientFileName = Path.GetFileName(u.Url), ServerPathInfo = Url(u.Url) }));
-                }
                 case "personCreateCustomer":
                 {
                     Customer c = Auth(r);
