@@ -8,8 +8,10 @@ using UnityEngine.UI;
 /// <summary>
 /// Starts the app at scene 0 and runs its frames; typed commands on standard input are the screen
 /// and the mouse:
-///   click &lt;path&gt;                 a click on the object at path (e.g. UIRoot/HomePanel/Bttom/LoginBtn)
-///   type &lt;path&gt; &lt;text&gt;          typing into the input field at path
+///   click &lt;path&gt;                 a click on the object at path (e.g. UIRoot/HomePanel/Bttom/LoginBtn; names may hold spaces)
+///   type &lt;path&gt; [text]          typing into the input field at path (no text empties it)
+///   scroll &lt;path&gt; &lt;0..1&gt;        moves the ScrollRect at or under path to that vertical position (0 the bottom)
+///   choose &lt;path&gt; &lt;index&gt;       picks that option of the Dropdown at or under path
 ///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
@@ -58,7 +60,15 @@ public static class Program
         switch (words[0])
         {
             case "click":
-                Console.WriteLine(StandIn.Click(Find(words[1])) ? "clicked" : "nothing to click");
+                Console.WriteLine(StandIn.Click(Find(string.Join(" ", words.Skip(1)))) ? "clicked" : "nothing to click");
+                StandIn.RunFor(0.2f);
+                break;
+            case "scroll":
+            case "choose":
+                string all = string.Join(" ", words.Skip(1)), path = all.Substring(0, all.LastIndexOf(' ')), value = all.Substring(path.Length + 1);
+                if (words[0] == "scroll") Find(path).GetComponentsInChildren<ScrollRect>().First().verticalNormalizedPosition = float.Parse(value);
+                else Find(path).GetComponentsInChildren<Dropdown>().First().value = int.Parse(value);
+                Console.WriteLine(words[0] == "scroll" ? "scrolled" : "chosen");
                 StandIn.RunFor(0.2f);
                 break;
             case "type":
@@ -81,7 +91,7 @@ public static class Program
                 foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
                 break;
             default:
-                Console.WriteLine("commands: click <path> | type <path> <text> | send <object> <method> [arg] | frames <n> | wait <s> | show | quit");
+                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | frames <n> | wait <s> | show | quit");
                 break;
         }
     }

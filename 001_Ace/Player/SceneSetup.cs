@@ -35,6 +35,11 @@ public static class SceneSetup
             GameObject go = new GameObject(panel.Name, typeof(RectTransform), panel);
             go.transform.SetParent(root.transform, false);
         }
+        // The activity list's first child is the hidden row template that ActivityPanel copies and its Close keeps.
+        ActivityPanel activity = root.GetComponentInChildren<ActivityPanel>();
+        activity.buttonPrefab = activity.transform.Find("parent/buttonPrefab").gameObject;
+        activity.buttonPrefab.SetActive(false);
+        activity.parent = activity.buttonPrefab.transform.parent;
         root.AddComponent<UIManger>();
         new GameObject("MobileController", typeof(MobileController));
         new GameObject("HouseUIManger", typeof(RectTransform), typeof(Canvas), typeof(HouseUIManger));

@@ -162,7 +162,9 @@ public class PersonHomePanel : UIView
         searchBtn = transform.Find(center + "SearchBtn").GetComponent<Button>();
         searchBtn.onClick.AddListener(() =>
         {
-            PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack,10, 1);
+            pageIndex = 1;
+            searchText = searchInput.text;
+            PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchText, SearchCallBack,10, 1);
         }); 
         searchInput = transform.Find(center + "SearchCustomInput").GetComponent<InputField>();
 
@@ -501,11 +503,13 @@ public class PersonHomePanel : UIView
         SingleBtnImageBg.sprite = defaultSpriteSingle;
     }
     int pageIndex = 1;
+    string searchText = string.Empty;
     private void Initialize()
     {   
         previousPage.SetActive(false);
         nextPage.SetActive(false);
         pageIndex = 1;
+        searchText = string.Empty;
     }
 
     /// <summary>
@@ -613,13 +617,13 @@ public class PersonHomePanel : UIView
     public void PreviousPage()
     {
         pageIndex = pageIndex-- >= 1 ? pageIndex : 1;
-        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 10, pageIndex);
+        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchText, SearchCallBack, 10, pageIndex);
     }
 
     public void NextPage()
     {
         pageIndex = pageIndex++ >= pageCount ? pageCount : pageIndex;
-        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty, SearchCallBack, 10, pageIndex);
+        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchText, SearchCallBack, 10, pageIndex);
     }
     
     private List<ClientsResponseData> Items { get; set; }

@@ -1,6 +1,8 @@
 // Stand-in for the app's backend server (and for its sign-in/SMS service): answers each POST /api/<MethodName>
 // that PCController/MobileController send, from its own state loaded from seed.json, and serves GET /files/...
-// (seed images and scans, uploads). Verification codes are printed to stdout in place of the SMS.
+// (seed images and scans, uploads). Verification codes are printed to stdout in place of the SMS. Its state is kept in
+// state.json under its data folder (env ACE_BACKEND_DATA, default <ACE_DATA_PATH or ~/.ace>/backend), written after each
+// call and read at its start in place of the seed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,6 +70,8 @@ namespace Backend
     {
         public State State;
         public string BaseUrl { get; private set; }
+        /// <summary>Folder state.json and the served files are kept in.</summary>
+        public string DataPath { get; private set; }
         /// <summary>Folder the /files/ URLs are served from (seed files and uploads).</summary>
         public string FilesPath { get; private set; }
         HttpListener listener;
@@ -75,10 +79,19 @@ namespace Backend
         static readonly Random random = new Random();
         static readonly Regex phonePattern = new Regex(@"^1[3-9]\d{9}$");
 
-        public Server(string seedPath = null)
+        public Server(string seedPath = null, string dataPath = null)
         {
-            seedPath = seedPath ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json");
+            DataPath = Path.GetFullPath(dataPath ?? Setting("ACE_BACKEND_DATA") ?? Path.Combine(Setting("ACE_DATA_PATH")
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ace"), "backend"));
+            string saved = Path.Combine(DataPath, "state.json");
+            seedPath = File.Exists(saved) ? saved : seedPath ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json");
             State = JsonConvert.DeserializeObject<State>(File.ReadAllText(seedPath));
+        }
+
+        static string Setting(string name)
+        {
+            string value = Environment.GetEnvironmentVariable(name);
+            return string.IsNullOrEmpty(value) ? null : value;
         }
 
         public static void Main(string[] args)
@@ -93,7 +106,8 @@ namespace Backend
         public void Start(int port)
         {
             BaseUrl = "http://127.0.0.1:" + port + "/";
-            FilesPath = Path.Combine(Path.GetTempPath(), "AceBackend-" + port);
+            FilesPath = Path.Combine(DataPath, "files");
+            Directory.CreateDirectory(FilesPath);
             foreach (KeyValuePair<string, JToken> file in State.Files)
             {
                 string path = Path.Combine(FilesPath, file.Key);
@@ -160,6 +174,7 @@ namespace Backend
             {
                 try { reply = Answer(path.Substring(5), request); }
                 catch (ApiError e) { reply = new { IsOperationSuccess = false, ErrorMessage = e.Message }; }
+                File.WriteAllText(Path.Combine(DataPath, "state.json"), JsonConvert.SerializeObject(State));
             }
             if (reply == null) Reply(context, 404, Encoding.UTF8.GetBytes("no such method"));
             else Reply(context, 200, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply)));

@@ -17,13 +17,14 @@ namespace UnityEngine
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
-    /// <summary>Settings: env ACE_PLATFORM names a RuntimePlatform member (default WindowsPlayer); env ACE_DATA_PATH is
+    /// <summary>Settings: env ACE_PLATFORM names a RuntimePlatform member (default WindowsPlayer), env ACE_NETWORK a
+    /// NetworkReachability member (default ReachableViaLocalAreaNetwork); env ACE_DATA_PATH is
     /// persistentDataPath (default ~/.ace, created on first use, read once until StandIn.Reset). The start and the
     /// tests change platform, reachability and version through StandIn.</summary>
     public static class Application
     {
-        internal static RuntimePlatform s_Platform = PlatformSetting();
-        internal static NetworkReachability s_Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        internal static RuntimePlatform s_Platform = Setting("ACE_PLATFORM", RuntimePlatform.WindowsPlayer);
+        internal static NetworkReachability s_Reachability = Setting("ACE_NETWORK", NetworkReachability.ReachableViaLocalAreaNetwork);
         internal static string s_Version = "1.0";
         static string s_DataPath;
 
@@ -38,17 +39,17 @@ namespace UnityEngine
             if (handler != null) handler(condition, stackTrace, type);
         }
 
-        static RuntimePlatform PlatformSetting()
+        static T Setting<T>(string name, T fallback) where T : struct
         {
-            RuntimePlatform p;
-            string value = Environment.GetEnvironmentVariable("ACE_PLATFORM");
-            return !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out p) ? p : RuntimePlatform.WindowsPlayer;
+            T p;
+            string value = Environment.GetEnvironmentVariable(name);
+            return !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out p) ? p : fallback;
         }
 
         internal static void Reset()
         {
-            s_Platform = PlatformSetting();
-            s_Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            s_Platform = Setting("ACE_PLATFORM", RuntimePlatform.WindowsPlayer);
+            s_Reachability = Setting("ACE_NETWORK", NetworkReachability.ReachableViaLocalAreaNetwork);
             s_Version = "1.0";
             s_DataPath = null;
             logMessageReceived = null;

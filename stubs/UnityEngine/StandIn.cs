@@ -15,7 +15,7 @@ namespace UnityEngine
     ///   RegisterScene(index, name, build)  what a scene holds; SceneManager.LoadScene(index|name) builds it
     ///   Frame(deltaTime)                   runs one frame; RunFor / RunUntil run many
     ///   SetScreen / SetMousePosition / SetMouseButton / SetKey / SetAxis / SetTouches / SetPointerOverUI
-    ///   SetPlatform / SetInternetReachability / SetVersion  (platform starts from env ACE_PLATFORM)
+    ///   SetPlatform / SetInternetReachability / SetVersion  (start from env ACE_PLATFORM / ACE_NETWORK)
     ///   Click(go) / Type(go, text)          a person's pointer click and typing on the UI
     ///   OpenedUrls, QuitRequested          what Application.OpenURL / Quit asked for
     ///   GetRootObjects()                   every root object (for showing the UI)
@@ -454,13 +454,14 @@ namespace UnityEngine
         }
 
         /// <summary>Clicks into the InputField on go and types text a character at a time (the first replaces what was
-        /// there, as focus selects it all), then presses Enter, which ends the edit.</summary>
+        /// there, as focus selects it all; no text deletes it), then presses Enter, which ends the edit.</summary>
         public static bool Type(GameObject go, string text)
         {
             InputField input = Object.IsNull(go) ? null : go.GetComponent<InputField>();
             if (input == null || !input.IsActive() || !input.IsInteractable()) return false;
             Click(go);
             input.ActivateInputField();
+            if (text.Length == 0) input.text = "";
             for (int i = 0; i < text.Length; i++) input.text = (i == 0 ? "" : input.text) + text[i];
             input.DeactivateInputField();
             return true;
