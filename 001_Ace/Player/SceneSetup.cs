@@ -1,11 +1,14 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// What the app's scenes hold: their root objects with the scripts on them. The home panels start
-/// shown, as UIManger.Start closes them all before it opens the first.
+/// shown, as UIManger.Start closes them all before it opens the first. Scene 1 (the design scene) holds
+/// the 2D camera with the house anchor, the 3D camera, the drawing scripts with their gesture
+/// recognizers and the design UI root with every UIBase popup.
 /// </summary>
 public static class SceneSetup
 {
@@ -21,6 +24,62 @@ public static class SceneSetup
     public static void Register()
     {
         StandIn.RegisterScene(0, "PersonHomeScene", BuildHome);
+        StandIn.RegisterScene(1, "OwnerDesign", BuildDesign);
+    }
+
+    /// <summary>The design scene's drawing scripts, on the house anchor with the 2D gesture recognizers.</summary>
+    public static readonly Type[] DesignScripts =
+    {
+        typeof(DrawRoomScript), typeof(DrawHouseImage), typeof(CHouse2D_UndoAndRedo), typeof(ShareMethods), typeof(DragPoingOrWall),
+        typeof(WallCenterLineDrawScript), typeof(DrawWallSizeInfo), typeof(FreeDrawRoom), typeof(CustomDrawCreateObj), typeof(DrawLineTo2D),
+        typeof(AccurateDrawShareMathods), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawRoom), typeof(DownloadAndCreateAssect),
+        typeof(DownloadManage), typeof(FastLoadShowRoom), typeof(ChangeProduct), typeof(DrawCeilingPartition),
+        typeof(EditSculptureFurredCeiling), typeof(DragProductToU3D), typeof(CHouse3D_DragObject), typeof(PCController),
+    };
+
+    static void BuildDesign()
+    {
+        new GameObject("EventSystem", typeof(EventSystem));
+        GameObject camera2D = new GameObject("Camera2D", typeof(Camera), typeof(UICamera));
+        camera2D.tag = "MainCamera";
+        Camera camera = camera2D.GetComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 1000;
+        camera2D.transform.position = new Vector3(0, 0, -100);
+        // The house anchor (the 2D plan's parent) carries the drawing scripts and the 2D gesture recognizers.
+        GameObject anchor = new GameObject("HouseAnchor", DesignScripts);
+        anchor.AddComponent<CHouse2D>();
+        anchor.transform.SetParent(camera2D.transform, false);
+        anchor.transform.localPosition = new Vector3(0, 0, 100);
+        anchor.GetComponent<DrawRoomScript>().houseParent = anchor;
+        AddRecognizers(anchor, true);
+        GameObject camera3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit));
+        camera3D.GetComponent<Camera>().enabled = false;
+        new GameObject("Initial", typeof(ChangeDoorWin));
+        GameObject house3D = new GameObject("CHouse3D", typeof(CHouse3D));
+        foreach (Behaviour recognizer in AddRecognizers(house3D, false)) recognizer.enabled = false;
+        GameObject root = new GameObject("DesignUIRoot", typeof(RectTransform), typeof(Canvas));
+        foreach (Type popup in typeof(UIBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(UIBase)) && !t.IsAbstract))
+            new GameObject(popup.Name, typeof(RectTransform), popup).transform.SetParent(root.transform, false);
+        root.AddComponent<UIBaseManger>();
+    }
+
+    /// <summary>Tap, double tap, long press, one- and two-finger drag and pinch recognizers, and in 2D the finger detectors.</summary>
+    static Behaviour[] AddRecognizers(GameObject go, bool fingers)
+    {
+        go.AddComponent<TapRecognizer>();
+        go.AddComponent<TapRecognizer>().RequiredTaps = 2;
+        go.AddComponent<LongPressRecognizer>();
+        go.AddComponent<DragRecognizer>();
+        go.AddComponent<DragRecognizer>().RequiredFingerCount = 2;
+        go.AddComponent<PinchRecognizer>();
+        if (fingers)
+        {
+            go.AddComponent<FingerDownDetector>();
+            go.AddComponent<FingerUpDetector>();
+            go.AddComponent<FingerMotionDetector>();
+        }
+        return go.GetComponents<Behaviour>().Where(b => b.GetType().Name.EndsWith("Recognizer")).ToArray();
     }
 
     static void BuildHome()
@@ -29,6 +88,7 @@ public static class SceneSetup
         new GameObject("PCController", typeof(PCController));
         new GameObject("AlertGlobalTipPanel", typeof(RectTransform), typeof(AlertGlobalTipPanel));
         new GameObject("LoadingPanel", typeof(RectTransform), typeof(LoadingPanel));
+        new GameObject("UnityToPC", typeof(UnityToPC));
         GameObject root = new GameObject("UIRoot", typeof(RectTransform), typeof(Canvas));
         foreach (Type panel in HomePanels)
         {

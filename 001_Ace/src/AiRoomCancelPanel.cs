@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using vrplayer;
-using player;
 
 public class AiRoomCancelPanel : MonoBehaviour
 {

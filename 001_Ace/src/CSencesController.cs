@@ -1,25 +1,49 @@
+using System.Collections.Generic;
+using LitJson;
 using Shell;
 using UnityEngine;
 
 /// <summary>
 /// 通知原生端的消息: 手机/平板端发给原生端(iOS); PC端的原生端在程序内, 每条消息落到 UnityToPC 对应的处理。
+/// 产品等数据从本地数据库(PCDatabase)读取。原生端界面发给场景的命令也在这里。
 /// </summary>
 public class CSencesController
 {
     public static CSencesController Instance = new CSencesController();
 
     /// <summary>
+    /// 锁定3D视图的操作
+    /// </summary>
+    public bool IsLock3D;
+    /// <summary>
+    /// 锁定2D和3D视图的操作
+    /// </summary>
+    public bool IsLock2Dand3D;
+
+    /// <summary>
+    /// 手机/平板端把消息发给原生端并返回 true; PC端返回 false, 由 UnityToPC 处理
+    /// </summary>
+    private static bool ToShell(string method, params string[] args)
+    {
+        if (Application.isMobilePlatform)
+        {
+            NativeShell.Send(method, args);
+            return true;
+        }
+        return false;
+    }
+
+    #region 通知原生端
+
+    /// <summary>
     /// 提示信息; PC端为 UnityToPC._newAlertCommonToast
     /// </summary>
     public void fnNewAlertCommonToast3DToIOS(string message, int type)
     {
-        if (Application.isMobilePlatform)
+        if (!ToShell("fnNewAlertCommonToast3DToIOS", message, type.ToString()))
         {
-            NativeShell.Send("fnNewAlertCommonToast3DToIOS", message, type.ToString());
-            return;
+            UnityToPC.unityToPC._newAlertCommonToast(JsonMapper.ToJson(new PromptData { message = message }));
         }
-        // UnityToPC (design scene) doesn't compile yet: the message shows as its _newAlertCommonToast shows it
-        AlertGlobalTipPanel.Instance.ShowTipsMessgae(message, 1.5f);
     }
 
     /// <summary>
@@ -27,11 +51,474 @@ public class CSencesController
     /// </summary>
     public void uiSelectDesignHouseLayoutInfo(string json)
     {
-        if (Application.isMobilePlatform)
+        if (!ToShell("uiSelectDesignHouseLayoutInfo", json))
         {
-            NativeShell.Send("uiSelectDesignHouseLayoutInfo", json);
-            return;
+            UnityToPC.unityToPC._DesignHouseLayoutInfoToPC(json);
         }
-        PCController.pcController.BeginDesignByDesignHouseLayoutInfoData(json);
     }
+
+    public void fnAlertMessage(string message)
+    {
+        ToShell("fnAlertMessage", message);
+    }
+
+    /// <summary>
+    /// 画完一面墙(ChangeType JSON)
+    /// </summary>
+    public void fnDrawDrawWallComplete(string json)
+    {
+        if (!ToShell("fnDrawDrawWallComplete", json))
+        {
+            UnityToPC.unityToPC._UserDrawSingleWallEnd(json);
+        }
+    }
+
+    /// <summary>
+    /// 画墙时闭合成了房间
+    /// </summary>
+    public void fnUserDrawPoint()
+    {
+        if (!ToShell("fnUserDrawPoint"))
+        {
+            UnityToPC.unityToPC._UserDrawPointAddedNewRoom();
+        }
+    }
+
+    /// <summary>
+    /// 画完矩形房间
+    /// </summary>
+    public void fnUserDrawRectRoomEnd(string json)
+    {
+        if (!ToShell("fnUserDrawRectRoomEnd", json))
+        {
+            UnityToPC.unityToPC._UserDrawRectRoomEnd(json);
+        }
+    }
+
+    /// <summary>
+    /// 创建了第一个房间
+    /// </summary>
+    public void fnFristCreateRoomDont()
+    {
+        ToShell("fnFristCreateRoomDont");
+    }
+
+    /// <summary>
+    /// 新房间在另一个房间内
+    /// </summary>
+    public void fnNewRoomInOtherRoom()
+    {
+        ToShell("fnNewRoomInOtherRoom");
+    }
+
+    /// <summary>
+    /// 画墙的帮助提示: "0"已有点 "1"未开始画 "2"正在画
+    /// </summary>
+    public void fnSetDrawWallHelpMessage(string state)
+    {
+        ToShell("fnSetDrawWallHelpMessage", state);
+    }
+
+    /// <summary>
+    /// 撤销/重做按钮状态(UndoRedoDisplayStatusData JSON)
+    /// </summary>
+    public void fnUndoOrRedoDisplayStatus(string json)
+    {
+        if (!ToShell("fnUndoOrRedoDisplayStatus", json))
+        {
+            UnityToPC.unityToPC._UserUndoRedoDisplayStatus(json);
+        }
+    }
+
+    public void fnCurrentHouseLayoutGUID(string guid)
+    {
+        if (!ToShell("fnCurrentHouseLayoutGUID", guid))
+        {
+            UnityToPC.unityToPC._UserCurrentHouseLayoutGUID(guid);
+        }
+    }
+
+    /// <summary>
+    /// 保存方案: 方案JSON交给原生端写入数据库; PC端为 UnityToPC._UserHouseSaveToDataBase
+    /// </summary>
+    public void fnUserChickEventSaveProgramData(string json)
+    {
+        if (!ToShell("fnUserChickEventSaveProgramData", json))
+        {
+            UnityToPC.unityToPC._UserHouseSaveToDataBase(json);
+        }
+    }
+
+    /// <summary>
+    /// 进入装修前保存方案
+    /// </summary>
+    public void fnEnterDecoSaveProgramData(string json)
+    {
+        if (!ToShell("fnEnterDecoSaveProgramData", json))
+        {
+            UnityToPC.unityToPC._UserHouseSaveToDataBase(json);
+        }
+    }
+
+    /// <summary>
+    /// 保存时户型没有墙
+    /// </summary>
+    public void fnUserHouseNull()
+    {
+        ToShell("fnUserHouseNull");
+    }
+
+    /// <summary>
+    /// 方案有修改("1"), 原生端记录下来
+    /// </summary>
+    public void fnModifySaveDataBaseTo(string state)
+    {
+        ToShell("fnModifySaveDataBaseTo", state);
+    }
+
+    public void fnLoadHouseEnd()
+    {
+        ToShell("fnLoadHouseEnd");
+    }
+
+    public void fnreutrnDownLoadNum2D(int number)
+    {
+        ToShell("fnreutrnDownLoadNum2D", number.ToString());
+    }
+
+    public void fnreutrnDownLoadNum3D(int number)
+    {
+        ToShell("fnreutrnDownLoadNum3D", number.ToString());
+    }
+
+    public void fnUserClickMapGoto3D()
+    {
+        if (!ToShell("fnUserClickMapGoto3D"))
+        {
+            UnityToPC.unityToPC._ClickMapGoto3D();
+        }
+    }
+
+    /// <summary>
+    /// 点击场景时关闭原生端界面
+    /// </summary>
+    public void fnTwoClickCloseIOSUI(string state)
+    {
+        if (!ToShell("fnTwoClickCloseIOSUI", state))
+        {
+            UnityToPC.unityToPC._UserTwoClickCloseToIOSUI(state);
+        }
+    }
+
+    public void fnUserChickRoomEvent2D(string json)
+    {
+        if (!ToShell("fnUserChickRoomEvent2D", json))
+        {
+            UnityToPC.unityToPC._UserRoomChickMessage2D(json);
+        }
+    }
+
+    public void fnUserChickWindowEvent2D(string json)
+    {
+        if (!ToShell("fnUserChickWindowEvent2D", json))
+        {
+            UnityToPC.unityToPC._UserWindowAndDoorChickMessage2D(json);
+        }
+    }
+
+    public void fnUserChickEvent2D(string json)
+    {
+        if (!ToShell("fnUserChickEvent2D", json))
+        {
+            UnityToPC.unityToPC._UserHouseChickMessage2D(json);
+        }
+    }
+
+    public void fnUserClickPinHuaEvent2D(string json)
+    {
+        if (!ToShell("fnUserClickPinHuaEvent2D", json))
+        {
+            UnityToPC.unityToPC._UserDoubleClickPinHua(json);
+        }
+    }
+
+    public void fnDoubleClickPros(string json)
+    {
+        if (!ToShell("fnDoubleClickPros", json))
+        {
+            UnityToPC.unityToPC._UserHouseDoubleClickProsMessage2D(json);
+        }
+    }
+
+    /// <summary>
+    /// 2D视图拖动产品松开: "产品ID_x_y"
+    /// </summary>
+    public void fnUserReleaseEvent2D(string value)
+    {
+        ToShell("fnUserReleaseEvent2D", value);
+    }
+
+    public void returnRoomStyleAndTypeID3DTOIOS(string json)
+    {
+        if (!ToShell("returnRoomStyleAndTypeID3DTOIOS", json))
+        {
+            UnityToPC.unityToPC._UserReturnRoomStyleAndTypeID(json);
+        }
+    }
+
+    public void fnClickSun(string json)
+    {
+        if (!ToShell("fnClickSun", json))
+        {
+            UnityToPC.unityToPC._UserClickSun(json);
+        }
+    }
+
+    public void fnClickLight(string json)
+    {
+        if (!ToShell("fnClickLight", json))
+        {
+            UnityToPC.unityToPC._UserClickLight(json);
+        }
+    }
+
+    public void fnCloseCeilingDrawView()
+    {
+        if (!ToShell("fnCloseCeilingDrawView"))
+        {
+            UnityToPC.unityToPC._UserCloseCeilingDrawView();
+        }
+    }
+
+    public void fnBoDaXianMessage(string state)
+    {
+        if (!ToShell("fnBoDaXianMessage", state))
+        {
+            UnityToPC.unityToPC._UserBoDaXianMessageToiOS(state);
+        }
+    }
+
+    public void fnHandBoDaXianComplete(string state)
+    {
+        if (!ToShell("fnHandBoDaXianComplete", state))
+        {
+            UnityToPC.unityToPC._UserHandBoDaXianComplete(state);
+        }
+    }
+
+    public void fnDeleteLoadingBoxMessage()
+    {
+        if (!ToShell("fnDeleteLoadingBoxMessage"))
+        {
+            UnityToPC.unityToPC._UserDeleteLoadingBoxMessage();
+        }
+    }
+
+    public void fnCurrentAroundData(string json)
+    {
+        if (!ToShell("fnCurrentAroundData", json))
+        {
+            UnityToPC.unityToPC._UserCurrentAroundData(json);
+        }
+    }
+
+    public void fnCurrentGroupData(string json)
+    {
+        if (!ToShell("fnCurrentGroupData", json))
+        {
+            UnityToPC.unityToPC.__UserCurrentGroupData(json);
+        }
+    }
+
+    public void fnSetRenderListButtonStatusToiOS(string state)
+    {
+        ToShell("fnSetRenderListButtonStatusToiOS", state);
+    }
+
+    public void fnSetBatchChangeTexturesBtnStatus(string state)
+    {
+        ToShell("fnSetBatchChangeTexturesBtnStatus", state);
+    }
+
+    public void fnReturnBatchChangeReturnTextures(string json)
+    {
+        ToShell("fnReturnBatchChangeReturnTextures", json);
+    }
+
+    /// <summary>
+    /// 删除方案的效果图
+    /// </summary>
+    public void fnDeleteHouseImage(List<string> imageGuids)
+    {
+        ToShell("fnDeleteHouseImage", string.Join(",", imageGuids.ToArray()));
+    }
+
+    public void fnLoadFacsimileImageEnd()
+    {
+        if (!ToShell("fnLoadFacsimileImageEnd"))
+        {
+            UnityToPC.unityToPC._UserLoadFacsimileImageEnd();
+        }
+    }
+
+    /// <summary>
+    /// 拖动临摹比例尺结束: "x_y"
+    /// </summary>
+    public void fnDrawFacsimileComplete(string value)
+    {
+        if (!ToShell("fnDrawFacsimileComplete", value))
+        {
+            UnityToPC.unityToPC._UserDrawFacsimileComplete(value);
+        }
+    }
+
+    public void fnFacsimileRealScaleEnd(string json)
+    {
+        if (!ToShell("fnFacsimileRealScaleEnd", json))
+        {
+            UnityToPC.unityToPC._UserFacsimileRealScaleEnd(json);
+        }
+    }
+
+    #endregion
+
+    #region 原生端界面发给场景的命令
+
+    public void fnCheckCloudPanorama(string value)
+    {
+    }
+
+    public void fnAddGroupOK(string value)
+    {
+    }
+
+    public void fnOpenOrCloseAddGroup(string state)
+    {
+    }
+
+    public void DeleteLoadingBoxToU3d()
+    {
+    }
+
+    public void ConfirmSplitGroupToU3d()
+    {
+    }
+
+    /// <summary>
+    /// 临摹扫描结束: "1"确定 "2"清除
+    /// </summary>
+    public void closeFacsimileScanningStatus(string state)
+    {
+    }
+
+    /// <summary>
+    /// 临摹图扫描出的户型JSON
+    /// </summary>
+    public void facsimileScanningEnd(string json)
+    {
+    }
+
+    #endregion
+
+    #region 本地数据库
+
+    public Products fnGetProducts(string productID)
+    {
+        return null;
+    }
+
+    public Dictionary<string, Products> fnGetProductsByIDs(List<string> productIDs)
+    {
+        return new Dictionary<string, Products>();
+    }
+
+    /// <param name="productIDs">逗号分隔的产品ID</param>
+    public void GetProductInfoByProducts(string productIDs, out Dictionary<int, Products> products)
+    {
+        products = new Dictionary<int, Products>();
+    }
+
+    public ProductModels fnGetProductModels(string modelID)
+    {
+        return null;
+    }
+
+    public Dictionary<string, ProductModels> fnGetProductModelsByIDs(List<string> modelIDs)
+    {
+        return new Dictionary<string, ProductModels>();
+    }
+
+    public ProductModelTextures fnGetProductModelTextures(string makeupID)
+    {
+        return null;
+    }
+
+    /// <param name="makeupIDs">逗号分隔的材质ID</param>
+    public Dictionary<string, ProductModelTextures> fnGetProductModelTexturesListProductIDs(string makeupIDs)
+    {
+        return new Dictionary<string, ProductModelTextures>();
+    }
+
+    /// <param name="productIDs">逗号分隔的产品ID</param>
+    public List<ProductPriceOptionDetails> fnGetD3ProductPriceOptionDetailByProductIDs(string productIDs)
+    {
+        return new List<ProductPriceOptionDetails>();
+    }
+
+    /// <param name="productIDs">逗号分隔的产品ID</param>
+    public List<Products> fnGetProductPriceAndDetails(string productIDs)
+    {
+        return new List<Products>();
+    }
+
+    public MyDBAIRoomData fnGetAIRoomData(string guid)
+    {
+        return null;
+    }
+
+    public UserCustomImage fnGetUserCustomImageLocal(string imageGUID)
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// 墙的种类
+    /// </summary>
+    public void fnWallCategorys(out List<string> wallCategorys)
+    {
+        wallCategorys = new List<string>();
+    }
+
+    /// <summary>
+    /// 方案的效果图
+    /// </summary>
+    public List<D3ProductScreenshotRelationshipDto> fnGetHouseImageByHouseGUID(string houseGUID)
+    {
+        return new List<D3ProductScreenshotRelationshipDto>();
+    }
+
+    /// <param name="imageGuids">逗号分隔的效果图GUID</param>
+    /// <returns>GUID 到小图地址</returns>
+    public Dictionary<string, string> fnGetNoSmallImgHouseImageByGUIDs(string imageGuids)
+    {
+        return new Dictionary<string, string>();
+    }
+
+    /// <summary>
+    /// 方案的GUID是否需要重新生成
+    /// </summary>
+    public bool fnCheckHouseNeedFixGUID(string houseGUID)
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// 方案所在的位置
+    /// </summary>
+    public HouseSolutionArea fnGetHouseSolution(string solutionGUID)
+    {
+        return PCDatabase.pcDatabase.GetLocation(solutionGUID);
+    }
+
+    #endregion
 }

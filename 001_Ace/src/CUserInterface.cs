@@ -1,13 +1,20 @@
+using System.Collections;
+using LitJson;
 using Shell;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// 原生端发给设计场景的命令, 以及对原生端的请求(定位、返回原生界面)。PC端的原生端在程序内(UnityToPC)。
+/// 原生端发给设计场景的命令, 以及对原生端的请求(定位、加载提示、返回原生界面)。PC端的原生端在程序内(UnityToPC)。
 /// </summary>
 public class CUserInterface
 {
     public static CUserInterface userInterface = new CUserInterface();
+
+    /// <summary>
+    /// 正在进行的保存(fnModifySaveDataBase), 离开设计前等它结束
+    /// </summary>
+    public Coroutine saveProgramData;
 
     /// <summary>
     /// "true"开始定位, "false"停止; 原生端以 GeteLocalPos(json) 返回结果。PC端没有定位。
@@ -30,14 +37,235 @@ public class CUserInterface
             NativeShell.Send("fnBackToIosView");
             return;
         }
-        SceneManager.LoadScene(0);
+        UnityToPC.unityToPC.__BackToIosView();
     }
 
     /// <summary>
-    /// 设计场景的通用命令, 例如 "DrawHouse" 开始画墙
+    /// 加载提示: "1"打开 "0"关闭; PC端为 UnityToPC._UserSetLoadingView
+    /// </summary>
+    public static void fnSetLoading(string state)
+    {
+        if (Application.isMobilePlatform)
+        {
+            NativeShell.Send("fnSetLoading", state);
+            return;
+        }
+        UnityToPC.unityToPC._UserSetLoadingView(state);
+    }
+
+    /// <summary>
+    /// 另存为新方案后的方案JSON; PC端为 UnityToPC._UserReturnSaveAsNewHouse
+    /// </summary>
+    public static void fnReturnSaveAsNewHousetoIOS(string json)
+    {
+        if (Application.isMobilePlatform)
+        {
+            NativeShell.Send("fnReturnSaveAsNewHousetoIOS", json);
+            return;
+        }
+        UnityToPC.unityToPC._UserReturnSaveAsNewHouse(json);
+    }
+
+    /// <summary>
+    /// 向原生端查询可用内存
+    /// </summary>
+    public static void fnGetMemoryToIOS()
+    {
+        if (Application.isMobilePlatform)
+        {
+            NativeShell.Send("fnGetMemoryToIOS");
+        }
+    }
+
+    /// <summary>
+    /// 向原生端查询贴图质量
+    /// </summary>
+    public static void fnGetTextureQuality()
+    {
+        if (Application.isMobilePlatform)
+        {
+            NativeShell.Send("fnGetTextureQuality");
+        }
+    }
+
+    /// <summary>
+    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间
     /// </summary>
     public void fnCommonFromIOS(string command)
     {
-        // finished with the design-scene issue
+        switch (command)
+        {
+            case "DrawHouse":
+                DrawRoomScript.drawRoomScript.BeginDrawRoom();
+                break;
+            case "DrawRoom":
+                DrawRoomScript.drawRoomScript.BeginRectDrawRoom();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// 本地数据库的位置; PC端的数据库就是 PCDatabase.pcDBPath
+    /// </summary>
+    public void fnSetDataBase(string path)
+    {
+    }
+
+    /// <summary>
+    /// 是否记录日志
+    /// </summary>
+    public void fnSaveLogSet(string state)
+    {
+    }
+
+    /// <summary>
+    /// 打开方案: houseLayoutJson 为方案(HouseLayoutSolutionDto JSON), 为空时新建方案, 按选定的户型信息
+    /// (PCController.curDesignInfoDataJson)建立户型或开始画墙; 方案属于当前选中的客户。
+    /// </summary>
+    public void fnLoadProgectList(string houseLayoutJson)
+    {
+        JsonData play = new JsonData();
+        play["houseLayoutSolutionData"] = houseLayoutJson ?? string.Empty;
+        play["HouseLayoutSolutionName"] = PCController.curHouseLayoutName ?? string.Empty;
+        play["DesignInfoDataJson"] = PCController.curDesignInfoDataJson ?? string.Empty;
+        // 1手绘 2快速设计
+        play["ProviderVersion"] = string.IsNullOrEmpty(PCController.curDesignInfoDataJson) ? 1 : JsonMapper.ToObject<DesignHouseLayoutInfoData>(PCController.curDesignInfoDataJson).ProvideVersion;
+        string clientJson = ZFTools.GetCurSelectClientDataJsonStr();
+        play["ClientGUID"] = string.IsNullOrEmpty(clientJson) ? string.Empty : JsonMapper.ToObject<ClientsResponseData>(clientJson).GUID ?? string.Empty;
+        DrawRoomScript.drawRoomScript.setHouseJsonToU3D(play.ToJson(), false);
+    }
+
+    /// <summary>
+    /// 保存当前方案: 场景把方案JSON交给 CSencesController.fnUserChickEventSaveProgramData
+    /// </summary>
+    public void fnModifySaveDataBase(string isEnterDeco)
+    {
+        DrawRoomScript drawRoomScript = DrawRoomScript.drawRoomScript;
+        saveProgramData = drawRoomScript.StartCoroutine(drawRoomScript.SaveProgramDataToJson(isEnterDeco == "1"));
+    }
+
+    /// <summary>
+    /// 清除当前方案: "ClearView" 保存结束后重新打开设计场景, 新建方案; "QuitUnity" 离开设计(场景随后关闭)
+    /// </summary>
+    public void fnClearCurrentProgramData(string type)
+    {
+        if (type == "ClearView")
+        {
+            DrawRoomScript.drawRoomScript.StartCoroutine(AfterSave(() =>
+            {
+                PCController.curHouseLayoutJson = null;
+                SceneManager.LoadScene(1);
+            }));
+        }
+        if (!Application.isMobilePlatform)
+        {
+            UnityToPC.unityToPC._UserClearCurrentProgramDataEnd();
+        }
+    }
+
+    /// <summary>
+    /// 等正在进行的保存结束后执行
+    /// </summary>
+    public IEnumerator AfterSave(System.Action action)
+    {
+        if (saveProgramData != null)
+        {
+            yield return saveProgramData;
+            saveProgramData = null;
+        }
+        action();
+    }
+
+    /// <summary>
+    /// 2D编辑(ChangeType JSON), 例如删除墙、删除房间
+    /// </summary>
+    public void fnModify2DWall(string json)
+    {
+        DrawRoomScript.drawRoomScript.Modification2DHouseParams(json);
+    }
+
+    public void fnModifyDoorAndWindow3D(string json)
+    {
+    }
+
+    public void fnModifyProduce3D(string json)
+    {
+    }
+
+    public void fnChangeTiJiaoXianAndDingXian(string json)
+    {
+    }
+
+    public void fnSelectDoubleClickFurGUIDToU3D(string guid)
+    {
+    }
+
+    /// <summary>
+    /// 开始拖动产品: 产品GUID或ID
+    /// </summary>
+    public void fnDragProduce2DStart(string id)
+    {
+    }
+
+    public void fnDragProduce3DStart(string id)
+    {
+    }
+
+    /// <summary>
+    /// 拖动产品中: "ID_x_y"(3D为 "x_y")
+    /// </summary>
+    public void fnMoveingProduce2D(string value)
+    {
+    }
+
+    public void fnMoveingProduce3D(string value)
+    {
+    }
+
+    /// <summary>
+    /// 产品拖放结束: "ID_x_y"
+    /// </summary>
+    public void fnDragProduce2DEnd(string value)
+    {
+    }
+
+    public void fnDragProduce3DEnd(string value)
+    {
+    }
+
+    /// <summary>
+    /// 拖动智能房间中: "x_y"
+    /// </summary>
+    public void fnAIRoomDragUpDate(string value)
+    {
+    }
+
+    public void fnAIRoomDragEnd(string guid)
+    {
+    }
+
+    /// <summary>
+    /// 房间已有家具时是否继续智能摆放: "1"继续 "0"取消
+    /// </summary>
+    public void fnAiRoomIsContinue(string state)
+    {
+    }
+
+    public void fnCancelAiRoom()
+    {
+    }
+
+    /// <summary>
+    /// 临摹图片的本地路径
+    /// </summary>
+    public void facsimileImageFilePath(string path)
+    {
+    }
+
+    /// <summary>
+    /// 临摹图的实际尺寸
+    /// </summary>
+    public void fnFacsimileRealScale(string value)
+    {
     }
 }

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using gaia;
 
 /// <summary>
 /// Floating picture of a picked product that is dragged onto the 2D or 3D plan; the last instance

@@ -1661,7 +1661,7 @@ public class DrawHouseImage : MonoBehaviour {
 			length = DrawRoomScript.drawRoomScript.shareMathD.DistanceLine(new Vector2((float)beginP.x, (float)beginP.y),new Vector2((float)endP.x, (float)endP.y));
 		} else {
 			bool isbigData = true;
-			if (wallMarkingLineType == DrawRoomScript.WallMarkingLine.LeftWall) {
+			if (wallMarkingLineType == DrawRoomScript.WallMarkingLine.ExteriorWall) {
 				if(isClockwise)
 				{
 					isbigData = true;

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using LitJson;
-using LantaviaUnityShare;
 
 using Dest.Math;
 

@@ -7,11 +7,7 @@ using System;
 using System.Runtime.InteropServices;
 using BrareNia;
 using BrareNia.Attachment;
-using Octree;
-using LantaviaUnity.Renderer;
-using LantaviaUnity.Para;
 using UnityEngine.SceneManagement;
-using DestMath;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using LantaviaUnityShare;
 using BrareNia;
 
 public partial class DrawRoomScript : MonoBehaviour

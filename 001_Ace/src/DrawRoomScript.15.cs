@@ -1,12 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GaiaUnityShare;
 using PointDescirbe = RoomInfo.PointDesc;
 using WallDescirbe = RoomInfo.WallDesc;
 using LitJson;
-using Spine;
 
-using Me.Gaia.Vos;
 using DilitechUnityShare;
 
 public partial class DrawRoomScript : MonoBehaviour  {

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LantaviaUnityShare;
 using System;
 using LitJson;
 using System.Runtime.InteropServices;
-using EazyTools.SoundManager;
-using DG.Tweening;
 
 /// <summary>
 /// 控制墙体绘制和家具摆放(添加房间)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using LitJson;
-using DilitechUnityGestureRecognizer;
 using System.Xml.Serialization;
 using System.Data.SqlClient;
 
@@ -12,7 +11,6 @@ using Mono.Data.Sqlite;
 using DilitechUnityShare;
 using BrareNia;
 using BrareNia.Attachment;
-using Bear3DEditor_iOS;
 
 public partial class DrawRoomScript : MonoBehaviour {
 

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
-using LantaviaUnityShare;
 using UnityEngine;
 using System;
 using Newtonsoft.Json;
-using UnityEngine.Networking;
-using iTextSharp.text;
-using iTextSharp.text.pdf;
 using System.Linq;
 using UnityEngine.UI;
 

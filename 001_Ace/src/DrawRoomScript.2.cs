@@ -7,7 +7,6 @@ using System.Linq;
 using DilitechUnityShare;
 using BrareNia;
 using Newtonsoft.Json;
-using DestMath;
 
 public partial class DrawRoomScript : MonoBehaviour  // 在CSencesController 父类控制
 {

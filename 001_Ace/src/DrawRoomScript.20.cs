@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using LitJson;
-using DestMath;
-using LantaviaUnityShare;
 using System.Linq;
 public partial class DrawRoomScript : MonoBehaviour
 {
@@ -300,7 +298,7 @@ public partial class DrawRoomScript : MonoBehaviour
                             // so undo can restore the corner.
                             CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeletePoint, p,
                                                                                         w1, null, null, null,
-                                                                                         null, null, null, null, null, null, null, null, w2);//撤销
+                                                                                         null, null, null, null, null, null, null, null, w2, null, null, null, null, null, null, null, null);//撤销
                         }
                     }
                     // Only the first live point with this name is handled. The loop stops whether
@@ -780,7 +778,7 @@ public partial class DrawRoomScript : MonoBehaviour
             CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteRoom, null, null,
                                                                         deleteRoom, null, null, null, null, null, list_Point,
                                                                         null, list_Wall, list_Product,
-                                                                        null, null, null, null, null, null, null, null, null, null, deleteGroup);//撤销
+                                                                        null, null, null, null, null, null, null, null, null, deleteGroup);//撤销
             // Removed walls are added to the redraw list so that their meshes are rebuilt.
             list_RefreshWall.AddRange(list_Wall);
         }

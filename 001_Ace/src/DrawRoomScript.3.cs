@@ -2,12 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LantaviaUnityShare;
 using BrareNia;
 using BrareNia.Attachment;
-using ReadWriteCsv;
-using Point2DNodle.Computing;
-using DestMath;
 using System.Runtime.InteropServices;
 public partial class DrawRoomScript : MonoBehaviour {
 
@@ -422,7 +418,7 @@ public partial class DrawRoomScript : MonoBehaviour {
                             // divided by exceptNum to turn stored units into scene units. For
                             // example, with exceptNum 1000, "2500_1200" places the product at x
                             // 2.5 and z 1.2.
-                            curProObj.transform.localPosition = new Vector3(float.Parse(spos[0]) / ShareMethods.exceptNum, proData.marginFloor / ShareMethods.exceptNum, float.Parse(spos[1]) / ShareMethods.exceptNum);
+                            curProObj.transform.localPosition = new Vector3(float.Parse(spos[0]) / ShareMethods.exceptNum, (float)proData.marginFloor / ShareMethods.exceptNum, float.Parse(spos[1]) / ShareMethods.exceptNum);
 
                             curProObj.transform.localScale = cos;
 

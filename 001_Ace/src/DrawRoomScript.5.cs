@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LantaviaUnityShare;
 using UnityEngine.UI;
 using System.Linq;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using LantaviaUnityShare;
-using Gaia;
 
 
 
@@ -13,7 +11,6 @@ using Newtonsoft.Json;
 using Mono.Data.Sqlite;
 
 using System.Drawing.Drawing2D;
-using UnityEngine.Video;
 using UnityEngine.EventSystems;
 
 public partial class DrawRoomScript : MonoBehaviour

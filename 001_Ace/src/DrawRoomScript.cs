@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 
 
-using JsonFx;
 
 using LitJson;
 
@@ -15,24 +14,17 @@ using BrareNia;
 
 using UILabel = UnityEngine.UI.Text;
 
-using bsh;
 
 using UnityEngine;
 
-using Vectrosity;
 
 
-using UI.Controller;
 
-using UI.Model;
 
-using Tacticsoft;
-using Tacticsoft.Examples;
 
 using DilitechUnityShare;
 
 using UnityEngine.SceneManagement;
-using DestMath;
 
 
 

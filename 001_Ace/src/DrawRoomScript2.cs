@@ -1,7 +1,5 @@
 using DilitechUnityShare;
-using DilitechUnityShare.SharpJson;
 using LitJson;
-using ProtoBuf;
 using UnityEngine;
 using UnityEngine.UI;
 

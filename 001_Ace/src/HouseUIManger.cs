@@ -10,6 +10,10 @@ public class HouseUIManger : MonoBehaviour
     public DrawWayPanel DrawWay;
     public HouseTypeSearchPanel HouseTypeSearch;
     public HouseSearchResultPanel HouseSearchResult;
+    /// <summary>
+    /// 小模型材质面板(设计场景)
+    /// </summary>
+    public MiniMatPanel MiniMatPanel;
 
     void Awake()
     {

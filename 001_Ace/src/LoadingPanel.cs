@@ -8,6 +8,10 @@ public class LoadingPanel : MonoBehaviour
 {
     public static LoadingPanel loadingPanel;
     public Text text;
+    /// <summary>
+    /// 加载完成后回到2D视图
+    /// </summary>
+    public bool BackTo2D;
 
     void Awake()
     {
@@ -20,6 +24,14 @@ public class LoadingPanel : MonoBehaviour
     {
         this.gameObject.SetActive(true);
         text.text = message;
+    }
+
+    /// <summary>
+    /// 显示加载进度
+    /// </summary>
+    public void ShowProgress(string value)
+    {
+        text.text = value;
     }
 
     public void closeLoading()

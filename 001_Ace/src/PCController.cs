@@ -42,6 +42,10 @@ public class PCController : MonoBehaviour
     /// 设计场景要新建的户型信息(DesignHouseLayoutInfoData JSON)
     /// </summary>
     public static string curDesignInfoDataJson;
+    /// <summary>
+    /// 设计场景要新建的方案名称
+    /// </summary>
+    public static string curHouseLayoutName;
     public static Color textGreenColor = new Color(80f / 255f, 165f / 255f, 81f / 255f, 1f);
 
     public static string ServerUrl
@@ -311,6 +315,8 @@ public class PCController : MonoBehaviour
     public void BeginNewDesign()
     {
         isDesignBtnClick = true;
+        curHouseLayoutJson = null;
+        curDesignInfoDataJson = null;
         SceneManager.LoadScene(1);
     }
 
@@ -320,13 +326,73 @@ public class PCController : MonoBehaviour
     public void BeginDesignByDesignHouseLayoutInfoData(string designInfoDataJson)
     {
         curDesignInfoDataJson = designInfoDataJson;
+        curHouseLayoutJson = null;
+        curHouseLayoutName = null;
         SceneManager.LoadScene(1);
     }
 
+    /// <summary>
+    /// 打开保存的方案: 从服务器取得方案JSON, 设计场景打开它。另存为时方案的 SaveStatus 为1, 打开时换新的GUID, 保存为新方案。
+    /// </summary>
     /// <param name="stateID">0编辑 1另存为</param>
     public void OpenExistingDesign(GetHouseLayoutSolutionDetailReponseData detail, int solutionID, int stateID)
     {
-        // finished with the design-scene issue
+        Request<HouseLayoutSolutionJsonResponseData>("personGetHouseLayoutSolutionJson", new { CustomerID = ZFTools.GetCustomerID(), SolutionID = solutionID }, (ok, data) =>
+        {
+            if (!ok || !data.IsOperationSuccess)
+            {
+                showAlertMessage(data.ErrorMessage, 3f);
+                return;
+            }
+            JsonData solution = JsonMapper.ToObject(data.Result);
+            solution["SaveStatus"] = stateID;
+            isDesignBtnClick = false;
+            curDesignInfoDataJson = null;
+            curHouseLayoutJson = solution.ToJson();
+            SceneManager.LoadScene(1);
+        });
+    }
+
+    /// <summary>
+    /// 保存方案到服务器(属于客户 client, 可为 null); 成功后场景记下已保存
+    /// </summary>
+    public void saveHouseLayoutSolution(HouseLayoutSolutionDto solution, ClientsResponseData client)
+    {
+        object body = new
+        {
+            CustomerID = ZFTools.GetCustomerID(),
+            ClientGUID = client == null ? null : client.GUID,
+            SolutionGUID = solution.gUID,
+            Name = solution.name,
+            Json = JsonMapper.ToJson(solution)
+        };
+        Request<defaultAddData>("personSaveHouseLayoutSolution", body, (ok, data) =>
+        {
+            if (ok && data.IsOperationSuccess)
+            {
+                DrawRoomScript.drawRoomScript.SaveProgramDataSuccess();
+                showAlertMessage("保存成功", 2f);
+            }
+            else
+            {
+                showAlertMessage(data.ErrorMessage, 3f);
+            }
+        });
+    }
+
+    public void GetProductDetailController(List<string> productIDs, Action<bool, GetProductDetailsResponseData> callBack)
+    {
+    }
+
+    /// <param name="fileExtension">例如 ".jpg"</param>
+    public void personUploadFiles(byte[] bytes, string fileExtension, Action<bool, UploadFilesReponseData> callBack)
+    {
+    }
+
+    /// <param name="serverPath">上传后的服务器路径</param>
+    /// <param name="scanIndex">第几次扫描</param>
+    public void personScanHouseLayoutDiagram(string serverPath, int scanIndex, Action<bool, ScanCoreHouseLayoutDiagramReponseData> callBack)
+    {
     }
 
     #endregion

@@ -52,6 +52,39 @@ public class PCDatabase
     }
 
     /// <summary>
+    /// 读取方案所在的位置, 没有记录时为 null
+    /// </summary>
+    public HouseSolutionArea GetLocation(string solutionGUID)
+    {
+        // creates the tables
+        Write(Schema, new List<object[]>());
+        using (SqliteConnection connection = new SqliteConnection("Data Source=" + pcDBPath))
+        {
+            connection.Open();
+            using (SqliteCommand command = new SqliteCommand("SELECT Province, City, County, CommunityName FROM Location WHERE SolutionGUID = @0", connection))
+            {
+                command.Parameters.AddWithValue("@0", solutionGUID);
+                using (SqliteDataReader reader = command.ExecuteReader())
+                {
+                    if (!reader.Read())
+                    {
+                        return null;
+                    }
+                    return new HouseSolutionArea { SolutionGUID = solutionGUID, Province = reader[0] as string, City = reader[1] as string, County = reader[2] as string, CommunityName = reader[3] as string };
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// 写入从服务器取得的产品, 返回是否成功
+    /// </summary>
+    public bool insertProductByServiceResponseDatas(List<ServiceResponseProductData> products)
+    {
+        return false;
+    }
+
+    /// <summary>
     /// Runs the statement once for each row of values, in one transaction.
     /// </summary>
     private void Write(string sql, List<object[]> rows)

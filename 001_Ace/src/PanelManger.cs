@@ -10,6 +10,10 @@ public class PanelManger : MonoBehaviour
 {
     static PanelManger instance;
     public static CanvasScaler scaler;
+    /// <summary>
+    /// 点在UGUI上时为所点的界面名称, 此时场景不响应这次点击
+    /// </summary>
+    public static string IsClickOnUGUI;
 
     void Awake()
     {

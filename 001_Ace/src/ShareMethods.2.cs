@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
-using LantaviaUnityShare;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json;
 using UnityEngine.UI;

@@ -109,3 +109,11 @@ public class HouseLayoutSolutionProductData
 }
 
 #endregion
+
+/// <summary>
+/// 保存的方案(HouseLayoutSolutionDto JSON)
+/// </summary>
+public class HouseLayoutSolutionJsonResponseData : defaultAddData
+{
+    public string Result { get; set; }
+}

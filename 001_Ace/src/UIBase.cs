@@ -7,6 +7,11 @@ public class UIBase : MonoBehaviour
 {
     public string JsonValue { get; set; }
 
+    /// <summary>
+    /// 弹出框: UIBaseManger.CloseOpenPane 关闭的那些
+    /// </summary>
+    public bool IsPopup { get; set; }
+
     public virtual void Init()
     {
     }

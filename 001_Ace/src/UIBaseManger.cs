@@ -12,6 +12,11 @@ public class UIBaseManger : MonoBehaviour
 
     private Dictionary<Type, UIBase> dict = new Dictionary<Type, UIBase>();
 
+    /// <summary>
+    /// 打开着的弹出框
+    /// </summary>
+    private static List<UIBase> pops = new List<UIBase>();
+
     void Awake()
     {
         Instance = this;
@@ -28,5 +33,52 @@ public class UIBaseManger : MonoBehaviour
     public static T GetWindow<T>() where T : UIBase
     {
         return Instance.dict[typeof(T)] as T;
+    }
+
+    /// <summary>
+    /// 记录打开的弹出框
+    /// </summary>
+    public static void AddPop(UIBase window)
+    {
+        if (!pops.Contains(window))
+        {
+            pops.Add(window);
+        }
+    }
+
+    /// <summary>
+    /// 关闭打开着的弹出框
+    /// </summary>
+    public static void CloseOpenPane()
+    {
+        foreach (UIBase window in pops)
+        {
+            if (window != null)
+            {
+                window.Close();
+            }
+        }
+        pops.Clear();
+    }
+
+    /// <summary>
+    /// 关闭全部弹窗
+    /// </summary>
+    public void CloseAll()
+    {
+        foreach (UIBase window in dict.Values)
+        {
+            window.Close();
+        }
+        pops.Clear();
+    }
+
+    /// <summary>
+    /// 打开设计的主界面: 顶部操作栏和左侧菜单
+    /// </summary>
+    public void Open()
+    {
+        GetWindow<TopOpratePanel>().Open(string.Empty);
+        GetWindow<LeftMenuManger>().Open(string.Empty);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -70,6 +71,11 @@ public static class ZFTools
     public static void SetCurSelectClientDataJsonStr(string json)
     {
         PlayerPrefs.SetString("CurSelectClientData", json);
+    }
+
+    public static string GetCurSelectClientDataJsonStr()
+    {
+        return PlayerPrefs.GetString("CurSelectClientData");
     }
 
     public static void SetLoginGUID(string guid)
@@ -150,6 +156,41 @@ public static class ZFTools
     public static string GetNowTime()
     {
         return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+    }
+
+    /// <summary>
+    /// 输入的数值是否在 min 到 max 之间
+    /// </summary>
+    public static bool JudgeInput(InputField input, double min, double max)
+    {
+        double value;
+        return double.TryParse(input.text, out value) && value >= min && value <= max;
+    }
+
+    public static void DebugInfo(string message)
+    {
+        Debug.Log(message);
+    }
+
+    /// <summary>
+    /// 收藏或取消收藏产品, 回调是否成功
+    /// </summary>
+    public static void SetFavrioutState(int productID, bool favriout, Action<bool> callBack)
+    {
+    }
+
+    /// <summary>
+    /// 产品的收藏状态: 0已收藏 1未收藏 2未知
+    /// </summary>
+    public static void GetProductFavrioutState(string productID, Action<int> callBack)
+    {
+    }
+
+    /// <summary>
+    /// 隐藏3D视图的标注线
+    /// </summary>
+    public static void HideMarkLine()
+    {
     }
 }
 

@@ -18,6 +18,9 @@ namespace UnityEngine
 
         public Transform transform { get { return gameObject.transform; } }
 
+        /// <summary>Runs when AddComponent has put this on its GameObject (not for copies made by Instantiate).</summary>
+        internal virtual void Added() { }
+
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }

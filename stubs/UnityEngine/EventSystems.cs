@@ -21,6 +21,11 @@ namespace UnityEngine.EventSystems
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
+    public struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
+    }
+
     public class BaseEventData
     {
         readonly EventSystem m_EventSystem;
@@ -40,6 +45,9 @@ namespace UnityEngine.EventSystems
         public int clickCount { get; set; }
         public InputButton button { get; set; }
         public GameObject pointerPress { get; set; }
+        public GameObject pointerEnter { get; set; }
+        /// <summary>The UI is screen-space overlay, which has no camera.</summary>
+        public Camera pressEventCamera { get { return null; } }
     }
 
     public class EventSystem : UIBehaviour
@@ -68,6 +76,9 @@ namespace UnityEngine.EventSystems
 
         /// <summary>As set by StandIn.SetPointerOverUI.</summary>
         public bool IsPointerOverGameObject(int pointerId) { return StandIn.s_PointerOverUI; }
+
+        /// <summary>Nothing is drawn, so no UI element is hit: the list is left empty.</summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
 
         void OnEnable() { current = this; }
 

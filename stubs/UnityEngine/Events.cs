@@ -16,6 +16,8 @@ namespace UnityEngine.Events
 
         internal void Add(Delegate call) { if (call != null) m_Calls.Add(call); }
         internal void Remove(Delegate call) { m_Calls.RemoveAll(c => c.Equals(call)); }
+        /// <summary>Removes the listeners added in code.</summary>
+        public void RemoveAllListeners() { m_Calls.Clear(); }
         /// <summary>The listeners when Invoke starts: one added meanwhile is called from the next Invoke on.</summary>
         internal Delegate[] Calls { get { return m_Calls.ToArray(); } }
 

@@ -104,6 +104,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
+            c.Added();
             StandIn.ComponentAdded(c, true);
             return c;
         }

@@ -57,6 +57,7 @@ namespace UnityEngine
         }
 
         [Obsolete("use Object.Destroy instead.")]
+        public static void DestroyObject(Object obj) { Destroy(obj); }
 
         public static void DestroyImmediate(Object obj) { StandIn.DestroyNow(obj); }
 

@@ -156,6 +156,14 @@ namespace UnityEngine
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
 
+        /// <summary>Moves by translation given in local axes (Space.Self).</summary>
+        public void Translate(Vector3 translation) { position += rotation * translation; }
+
+        /// <summary>Rotates a direction from local to world space (scale plays no part).</summary>
+        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
+
+        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
+
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
     }
 

@@ -30,6 +30,12 @@ namespace UnityEngine
 
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return a + (b - a) * t;
+        }
+
         /// <summary>Moves current towards target by at most maxDistanceDelta, stopping at the target;
         /// a negative delta moves away from it.</summary>
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)

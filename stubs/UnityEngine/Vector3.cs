@@ -13,6 +13,20 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
+        /// <summary>x, y, z by index 0, 1, 2.</summary>
+        public float this[int index]
+        {
+            get
+            {
+                switch (index) { case 0: return x; case 1: return y; case 2: return z; }
+                throw new IndexOutOfRangeException("Invalid Vector3 index!");
+            }
+            set
+            {
+                switch (index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); }
+            }
+        }
+
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
@@ -32,6 +46,9 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+
+        /// <summary>Multiplies this component by component by scale.</summary>
+        public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DestMath;
 using LitJson;
 using DilitechUnityShare;
 

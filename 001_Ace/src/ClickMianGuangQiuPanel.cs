@@ -1,0 +1,17 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// 3D视图点击球形面光源(灯光类型203)的设置弹窗, 打开时给出灯光的JSON; 关闭按钮关闭它。
+/// </summary>
+public class ClickMianGuangQiuPanel : UIBase
+{
+    public Button closeBtn;
+
+    public override void Init()
+    {
+        closeBtn.onClick.AddListener(() =>
+        {
+            Close();
+        });
+    }
+}

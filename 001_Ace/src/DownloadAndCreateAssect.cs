@@ -1,0 +1,240 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 产品加载: 2D/3D 的加载框(产品、门窗垭口、墙面、地面、天花、硅藻泥), 波打线与腰线物体.
+/// 2D: 产品与门窗在户型锚点(GlobalObject.houseAnchor)下各得一个以自身 gUID 命名的物体(z -6),
+/// 带 FurnitureInfo3D、与尺寸相同的 UITexture 和 BoxCollider; 这里不下载模型图, 物体直接是加载完成的样子(没有 "Cube" 子物体).
+/// The 3D boxes, finishes, skirting and waist lines carry their signatures only (issue 12).
+/// </summary>
+public class DownloadAndCreateAssect : MonoBehaviour
+{
+	public static DownloadAndCreateAssect downloadAndCreateAssect;
+
+	//等待加载的产品(gUID -> 加载框)
+	public Dictionary<string, GameObject> waitingLoadDic = new Dictionary<string, GameObject>();
+	public Dictionary<string, GameObject> _2DLoadingBoxDic = new Dictionary<string, GameObject>();
+	public Dictionary<string, GameObject> _3DLoadingBoxDic = new Dictionary<string, GameObject>();
+	//是否正在读取方案
+	public bool isNewAndProgram = false;
+	//当前选中的加载框名称
+	public string currentChooseBox = string.Empty;
+	public List<RoomProductDto> allWallGuiZaoNiChanPin = new List<RoomProductDto>();
+
+	void Awake()
+	{
+		downloadAndCreateAssect = this;
+	}
+
+	#region 2D
+	/// <summary>
+	/// 2D 产品: coordinate "x_y" 为锚点下的位置, angle 为绕 z 的角度, realSize "长_宽_高"(毫米)除以 furnitureScale 为平面尺寸.
+	/// The last flag of the callers is not read here.
+	/// </summary>
+	public void CreateProLoadingBoxIn2D(RoomProductDto proDto, Products pro, bool isLoad = true)
+	{
+		string[] coors = proDto.coordinate.Split('_');
+		string[] sizes = proDto.realSize.Split('_');
+		Vector2 pos = new Vector2(float.Parse(coors[0]), float.Parse(coors[1]));
+		GameObject box = Create2DBox(proDto.gUID, "Furniture", pos, (float)proDto.angle,
+			Mathf.Abs(float.Parse(sizes[0])) / ShareMethods.furnitureScale, Mathf.Abs(float.Parse(sizes[1])) / ShareMethods.furnitureScale);
+		AddInfo(box, proDto.gUID, 0, pro);
+	}
+
+	/// <summary>
+	/// 2D 门/窗/垭口(产品): 三个中只有一个不为空.
+	/// </summary>
+	public void CreateDoorWinLoadingBoxIn2D(RoomWallDoorDto door, RoomWallWindowDto win, RoomWallHoleDto hole, Products pro)
+	{
+		if (door != null)
+		{
+			CreateDoorWin2D(ShareMethods.GetWallDataByGUID(door.wallGUID), door.gUID, door.distanceFromStart, door.realSize, "Door", 1, pro);
+		}
+		else if (win != null)
+		{
+			CreateDoorWin2D(ShareMethods.GetWallDataByGUID(win.wallGUID), win.gUID, win.distanceFromStart, win.realSize, "Window", 2, pro);
+		}
+		else if (hole != null)
+		{
+			CreateDoorWin2D(ShareMethods.GetWallDataByGUID(hole.wallGUID), hole.gUID, hole.distanceFromStart, hole.realSize, "Hole", 3, pro);
+		}
+	}
+
+	/// <summary>
+	/// 2D 默认门窗(扫描数据或默认户型): 门或窗中只有一个不为空.
+	/// </summary>
+	public void createDoorWin2DGObjByScaningData(RoomWallDto wall, RoomWallDoorDto door, RoomWallWindowDto win)
+	{
+		if (door != null)
+		{
+			CreateDoorWin2D(wall, door.gUID, door.distanceFromStart, door.realSize, "2DDefaultDoorTag", 1, null);
+		}
+		else if (win != null)
+		{
+			CreateDoorWin2D(wall, win.gUID, win.distanceFromStart, win.realSize, "2DDefaultWinTag", 2, null);
+		}
+	}
+
+	//门窗中心在墙上离起点 distanceFromStart 处, 方向同墙, 宽为墙厚
+	void CreateDoorWin2D(RoomWallDto wall, string guid, double distanceFromStart, string realSize, string tag, int myType, Products pro)
+	{
+		if (wall == null)
+		{
+			return;
+		}
+		RoomPointDto bp;
+		RoomPointDto ep;
+		ShareMethods.GetWallBeginAndEndPoint(wall, out bp, out ep);
+		if (bp == null || ep == null)
+		{
+			return;
+		}
+		Vector2 b = new Vector2((float)bp.x, (float)bp.y);
+		Vector2 e = new Vector2((float)ep.x, (float)ep.y);
+		Vector2 pos = Vector2.MoveTowards(b, e, (float)distanceFromStart);
+		float angle = Mathf.Atan2(e.y - b.y, e.x - b.x) / Mathf.Deg2Rad;
+		string[] sizes = realSize.Split('_');
+		GameObject box = Create2DBox(guid, tag, pos, angle, Mathf.Abs(float.Parse(sizes[0])) / ShareMethods.furnitureScale, (float)wall.thickness);
+		AddInfo(box, guid, myType, pro);
+	}
+
+	GameObject Create2DBox(string guid, string tag, Vector2 pos, float angle, float length, float width)
+	{
+		GameObject box = new GameObject(guid);
+		box.tag = tag;
+		box.transform.parent = GlobalObject.houseAnchor.transform;
+		box.transform.localPosition = new Vector3(pos.x, pos.y, -6f);
+		box.transform.localEulerAngles = new Vector3(0f, 0f, angle);
+		box.transform.localScale = Vector3.one;
+		UITexture tex = box.AddComponent<UITexture>();
+		tex.width = (int)Mathf.Round(length);
+		tex.height = (int)Mathf.Round(width);
+		box.AddComponent<BoxCollider>().size = new Vector3(length, width, 1f);
+		return box;
+	}
+
+	void AddInfo(GameObject box, string guid, int myType, Products pro)
+	{
+		FurnitureInfo3D info = box.AddComponent<FurnitureInfo3D>();
+		info.myProGUID = guid;
+		info.myType = myType;
+		info.furniture = box;
+		info.dtoParms = pro;
+		if (pro != null)
+		{
+			info.myProSort = pro.proSort;
+		}
+	}
+
+	public void CreateFloorLoadingBoxIn2D(RoomDto room, Products pro)
+	{
+	}
+
+	public void Set2DPlanDoorWindowHoleTopImage(GameObject obj2D, int categoryID, int length, int width)
+	{
+	}
+	#endregion
+
+	#region 3D
+	public void CreateProLoadingBoxIn3D(RoomProductDto proDto, Products pro)
+	{
+	}
+
+	public IEnumerator CreateDoorWinBoxIn3D(RoomWallDoorDto door, RoomWallWindowDto win, Products pro)
+	{
+		yield break;
+	}
+
+	public IEnumerator CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products pro)
+	{
+		yield break;
+	}
+
+	public IEnumerator CreateGuiZaoNiProLoadingBox(List<RoomProductDto> proDtos, Products pro)
+	{
+		yield break;
+	}
+
+	public IEnumerator CreateWallLoadingBox(GameObject wallMesh, Products pro, RoomWallDto wall, int type)
+	{
+		yield break;
+	}
+
+	public IEnumerator CreateCellingLoadingBox(RoomDto room, Products pro)
+	{
+		yield break;
+	}
+
+	public IEnumerator CreateFloorLoadingBox(RoomDto room, Products pro)
+	{
+		yield break;
+	}
+
+	public void setShiPinHeightOrBedding(Products pro, string proGUID)
+	{
+	}
+	#endregion
+
+	#region 波打线 腰线
+	public void CreateBoDaXianObj(BoDaXianDto boDaXian, bool is3D)
+	{
+	}
+
+	public BoDaXianPointDto getBoDaXianPointDto(string pointGUID, BoDaXianDto boDaXian)
+	{
+		return null;
+	}
+
+	public List<Vector2> getBoDaXianPointsVec(List<BoDaXianPointDto> points, bool is3D)
+	{
+		return new List<Vector2>();
+	}
+
+	public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isActive)
+	{
+		return new List<GameObject>();
+	}
+
+	public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isActive)
+	{
+		return new List<GameObject>();
+	}
+
+	public void RefulshYaoXian(RoomWallDto wall, bool is3D)
+	{
+	}
+
+	public void deleteYaoXian(YaoXianDto yaoXian)
+	{
+	}
+
+	public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto proDto)
+	{
+	}
+
+	public void DeleteYaoxianByRoomProDto(RoomProductDto proDto, bool isDelete, RoomWallDto wall)
+	{
+	}
+	#endregion
+}
+
+/// <summary>
+/// 按 gUID 清掉加载框字典中的一项: 值为物体时一并销毁.
+/// </summary>
+public static class LoadingBoxDicExtensions
+{
+	public static void Destroy<T>(this Dictionary<string, T> dic, string guid)
+	{
+		T value;
+		if (dic.TryGetValue(guid, out value))
+		{
+			Object obj = value as Object;
+			if (obj != null)
+			{
+				Object.Destroy(obj);
+			}
+			dic.Remove(guid);
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 资源下载: 产品缩略图、材质包(shader)、临摹底图、用户自定义贴图; 下载完成后回调.
+/// TotalProduct 为本次要下载的产品 gUID. The downloads carry their signatures only (11: tracing image; 12: products, finishes).
+/// </summary>
+public class DownloadManage : MonoBehaviour
+{
+	public static DownloadManage downloadManage;
+
+	public List<string> TotalProduct = new List<string>();
+
+	void Awake()
+	{
+		downloadManage = this;
+	}
+
+	public void downloadButtonImageUrl(string url, Products pro)
+	{
+	}
+
+	public void downloadShaderAsset(string url, Action<Material, GameObject, string> callBack, GameObject obj, Products pro, int fileSize)
+	{
+	}
+
+	public void downloadLinMoTestureAsset(string url, Action<Texture2D, GameObject, Products, string> callBack, GameObject obj)
+	{
+	}
+
+	public void downloadCustomTestureAsset2(string url, Action<Texture2D, GameObject, Products, string> callBack, GameObject obj)
+	{
+	}
+}

@@ -1,0 +1,47 @@
+// 设计场景里只被声明或传递、尚未读取成员的小数据类
+
+/// <summary>
+/// 云渲染的点
+/// </summary>
+public class CloudRenderPointDto
+{
+}
+
+/// <summary>
+/// 报价订单数据（QuotationOrderPanel.Open 的参数）
+/// </summary>
+public class OrdersData
+{
+}
+
+/// <summary>
+/// 智能布置返回的未使用的产品
+/// </summary>
+public class returnUnuserdProducts
+{
+}
+
+/// <summary>
+/// 保存方案时按房间列出的产品和物材
+/// </summary>
+public class ProductDtos
+{
+    public string RoomGUID { get; set; }
+}
+
+/// <summary>
+/// 用户上传的自定义图片（本地库）
+/// </summary>
+public class UserCustomImage
+{
+    public string DownloadUrl { get; set; }
+}
+
+/// <summary>
+/// 房间描述（DrawRoomScript.15 的 using 别名 PointDescirbe、WallDescirbe 所指）
+/// </summary>
+public class RoomInfo
+{
+    public class PointDesc { }
+    public class WallDesc { }
+}

@@ -1,0 +1,73 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// 设计的顶部操作栏: 画墙、画房间、保存、返回; 记录撤销/重做、组合、进入3D、临摹等状态。
+/// </summary>
+public class TopOpratePanel : UIBase
+{
+    public Button drawWallBtn;
+    public Button drawRoomBtn;
+    public Button saveBtn;
+    public Button backBtn;
+
+    /// <summary>
+    /// 是否可以撤销
+    /// </summary>
+    public bool CanUnDo { get; set; }
+    /// <summary>
+    /// 是否可以重做
+    /// </summary>
+    public bool CanReDo { get; set; }
+    /// <summary>
+    /// 是否显示组合按钮
+    /// </summary>
+    public bool CombineState { get; set; }
+    /// <summary>
+    /// 户型有墙时可以进入3D
+    /// </summary>
+    public bool isCanGoTo3D { get; set; }
+    /// <summary>
+    /// 是否正在2D/3D之间切换
+    /// </summary>
+    public bool GoandReturnState { get; set; }
+    /// <summary>
+    /// 是否在临摹
+    /// </summary>
+    public bool fascimlie;
+
+    public override void Init()
+    {
+        drawWallBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnCommonFromIOS("DrawHouse");
+        });
+        drawRoomBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnCommonFromIOS("DrawRoom");
+        });
+        saveBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnModifySaveDataBase("0");
+        });
+        backBtn.onClick.AddListener(() =>
+        {
+            // 离开设计: 有修改时询问是否保存
+            PCController.backExitDesign = true;
+            UnityToPC.unityToPC._ModifyRecordMessageIOS(CHouse2D_UndoAndRedo.isRecordHave2D ? "1" : "0");
+        });
+    }
+
+    /// <summary>
+    /// 修改挂牌状态
+    /// </summary>
+    public void DrawSpriteChange()
+    {
+    }
+
+    /// <summary>
+    /// 进入3D后刷新视图
+    /// </summary>
+    public void goto3DReloadView()
+    {
+    }
+}
