@@ -13,8 +13,11 @@ using UnityEngine.UI;
 ///   scroll &lt;path&gt; &lt;0..1&gt;        moves the ScrollRect at or under path to that vertical position (0 the bottom)
 ///   choose &lt;path&gt; &lt;index&gt;       picks that option of the Dropdown at or under path
 ///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg)
+///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt;, drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;
+///                                gestures at plan coordinates, through the FingerGestures stand-in (design scene)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
+///   plan                         the design as drawn: its points, walls and rooms (design scene)
 ///   quit
 /// With --backend [port] the backend stand-in is started first and the app is pointed at it.
 /// </summary>
@@ -81,19 +84,47 @@ public static class Program
                 else Find(words[1]).SendMessage(rest[0]);
                 StandIn.RunFor(0.2f);
                 break;
+            case "tap":
+            case "doubletap":
+            case "longpress":
+            case "drag":
+                float[] v = string.Join(" ", words.Skip(1)).Split(' ').Select(float.Parse).ToArray();
+                if (words[0] == "tap") FingerGesturesInput.Tap(ToScreen(v[0], v[1]));
+                else if (words[0] == "doubletap") FingerGesturesInput.DoubleTap(ToScreen(v[0], v[1]));
+                else if (words[0] == "longpress") FingerGesturesInput.LongPress(ToScreen(v[0], v[1]));
+                else FingerGesturesInput.Drag(ToScreen(v[0], v[1]), ToScreen(v[2], v[3]));
+                StandIn.RunFor(0.4f);
+                break;
+            case "pinch":
+                FingerGesturesInput.Pinch(new Vector2(Screen.width / 2f, Screen.height / 2f), float.Parse(words[1]));
+                StandIn.RunFor(0.2f);
+                break;
             case "frames":
                 for (int i = int.Parse(words[1]); i > 0; i--) StandIn.Frame(FrameTime);
                 break;
             case "wait":
                 StandIn.RunFor(float.Parse(words[1]));
                 break;
+            case "plan":
+                HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+                foreach (RoomPointDto p in plan.PointList.Where(p => p.DeleteStatus == 0)) Console.WriteLine("point " + p.gUID + " " + p.x + "," + p.y);
+                foreach (RoomWallDto w in plan.WallList.Where(w => w.DeleteStatus == 0))
+                    Console.WriteLine("wall " + w.gUID + " " + w.BeginPointGUID + " -> " + w.EndPointGUID + " thickness " + w.thickness);
+                foreach (RoomDto r in plan.RoomList.Where(r => r.DeleteStatus == 0)) Console.WriteLine("room " + r.gUID + " " + r.name + " walls " + r.WallGUIDList.Count);
+                break;
             case "show":
                 foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
                 break;
             default:
-                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | frames <n> | wait <s> | show | quit");
+                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> | drag <x1> <z1> <x2> <z2> | pinch <scale> | frames <n> | wait <s> | show | plan | quit");
                 break;
         }
+    }
+
+    /// <summary>The screen point of a plan point (the plan's own coordinates, as its points hold them) seen by the 2D camera.</summary>
+    public static Vector2 ToScreen(float x, float z)
+    {
+        return GlobalObject.camera2D.WorldToScreenPoint(GlobalObject.points.transform.TransformPoint(new Vector3(x, z, 0)));
     }
 
     /// <summary>The active object at the path of names from a root (looked up without making placeholders).</summary>
@@ -116,7 +147,7 @@ public static class Program
     {
         if (!t.gameObject.activeInHierarchy) return;
         Component[] components = t.GetComponents<Component>();
-        if (components.Any(c => c is UIView)) Console.WriteLine("[" + path + "]");
+        if (components.Any(c => c is UIView || c is UIBase)) Console.WriteLine("[" + path + "]");
         InputField input = components.OfType<InputField>().FirstOrDefault();
         Text text = components.OfType<Text>().FirstOrDefault();
         if (input != null) Console.WriteLine("  " + path + " = input \"" + input.text + "\"");

@@ -25,6 +25,7 @@ public static class SceneSetup
     {
         StandIn.RegisterScene(0, "PersonHomeScene", BuildHome);
         StandIn.RegisterScene(1, "OwnerDesign", BuildDesign);
+        StandIn.LeaveUnassigned(typeof(DrawRoomScript), "currentChooseWall", "currentChooseFloor", "currentChooseRoom", "currentChooseProduct", "currentChoosePoint");
     }
 
     /// <summary>The design scene's drawing scripts, on the house anchor with the 2D gesture recognizers.</summary>
@@ -51,7 +52,15 @@ public static class SceneSetup
         anchor.AddComponent<CHouse2D>();
         anchor.transform.SetParent(camera2D.transform, false);
         anchor.transform.localPosition = new Vector3(0, 0, 100);
-        anchor.GetComponent<DrawRoomScript>().houseParent = anchor;
+        DrawRoomScript draw = anchor.GetComponent<DrawRoomScript>();
+        draw.houseParent = anchor;
+        // The prefabs (not shown in the scene) with the parts the code looks for among their children.
+        Transform prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        foreach (string part in new[] { "Sprite_A", "Sprite_B", "BOX" }) prefabs.Find("wallPrefab/" + part);
+        draw.wallPrefab = prefabs.Find("wallPrefab").gameObject;
+        draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
+        draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;
         AddRecognizers(anchor, true);
         GameObject camera3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit));
         camera3D.GetComponent<Camera>().enabled = false;
@@ -59,8 +68,13 @@ public static class SceneSetup
         GameObject house3D = new GameObject("CHouse3D", typeof(CHouse3D));
         foreach (Behaviour recognizer in AddRecognizers(house3D, false)) recognizer.enabled = false;
         GameObject root = new GameObject("DesignUIRoot", typeof(RectTransform), typeof(Canvas));
+        // The popups start hidden; the top bar and the left menu are the design's main screen.
         foreach (Type popup in typeof(UIBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(UIBase)) && !t.IsAbstract))
-            new GameObject(popup.Name, typeof(RectTransform), popup).transform.SetParent(root.transform, false);
+        {
+            GameObject go = new GameObject(popup.Name, typeof(RectTransform), popup);
+            go.transform.SetParent(root.transform, false);
+            go.SetActive(popup == typeof(TopOpratePanel) || popup == typeof(LeftMenuManger));
+        }
         root.AddComponent<UIBaseManger>();
     }
 

@@ -18,6 +18,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 	public GameObject LeftSanJiaoPrefab;
 	public GameObject RightSanJiaoPrefab;
 	/// <summary>当前拖动的2D物体</summary>
+	[HideInInspector]
 	public GameObject cur2DDragObj;
 	public RoomFloorMark curfloorMark;
 	public DoubleFaceAttachment curDoubleFaceAttachment;

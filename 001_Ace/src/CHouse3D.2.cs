@@ -26,8 +26,10 @@ public partial class CHouse3D : MonoBehaviour
 	//上一次是长按
 	public bool curIsLongPress = false;
 	//点击选中的灯
+	[HideInInspector]
 	public GameObject curTapOneSelectLight;
 	//当前选中的产品
+	[HideInInspector]
 	public GameObject currentChooseProduct;
 	//已检测过的墙
 	public string alreadydetectionwall = string.Empty;

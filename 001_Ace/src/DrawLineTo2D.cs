@@ -9,6 +9,7 @@ public class DrawLineTo2D : MonoBehaviour
 {
 	public static DrawLineTo2D current;
 
+	[HideInInspector]
 	public GameObject currentDrawLine2DProductObj;
 	public Vector2 lastTapPos;
 	public List<GameObject> allTapGObjs = new List<GameObject>();

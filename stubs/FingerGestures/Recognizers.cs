@@ -1,12 +1,11 @@
 // FingerGestures stand-in: recognizer components. Each reads the fingers in its Update and, on a gesture, sends
 // EventMessageName (by default the usual message: OnTap/OnDoubleTap, OnLongPress, OnDrag/OnDoubleDrag, OnPinch,
-// OnFingerDown/Up/Move) with the gesture object to EventMessageTarget, or to its own GameObject.
+// OnFingerDown/Up/Move) with the gesture object to its own GameObject.
 using UnityEngine;
 
 public abstract class GestureRecognizer : MonoBehaviour
 {
     public string EventMessageName;
-    public GameObject EventMessageTarget;
     /// <summary>Screen pixels a finger may move before a tap or long press fails and a drag or pinch starts.</summary>
     public float MoveTolerance = 5f;
 
@@ -14,8 +13,7 @@ public abstract class GestureRecognizer : MonoBehaviour
 
     protected void Send(object gesture)
     {
-        GameObject target = EventMessageTarget != null ? EventMessageTarget : gameObject;
-        target.SendMessage(string.IsNullOrEmpty(EventMessageName) ? DefaultMessageName : EventMessageName, gesture, SendMessageOptions.DontRequireReceiver);
+        gameObject.SendMessage(string.IsNullOrEmpty(EventMessageName) ? DefaultMessageName : EventMessageName, gesture, SendMessageOptions.DontRequireReceiver);
     }
 }
 

@@ -19,6 +19,7 @@ namespace UnityEngine
     ///   Click(go) / Type(go, text)          a person's pointer click and typing on the UI
     ///   OpenedUrls, QuitRequested          what Application.OpenURL / Quit asked for
     ///   GetRootObjects()                   every root object (for showing the UI)
+    ///   LeaveUnassigned(type, fields)      serialized fields a scene leaves empty (not filled with placeholders)
     ///   Reset()                            destroys everything and clears the stand-in's statics (tests)</summary>
     public static class StandIn
     {
@@ -35,6 +36,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> s_DestroyQueue = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<int, KeyValuePair<string, Action>> s_Scenes = new Dictionary<int, KeyValuePair<string, Action>>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly HashSet<string> s_Unassigned = new HashSet<string>();
         static int s_PendingScene = -1, s_ScenesLoaded;
 
         /// <summary>URLs passed to Application.OpenURL, in order.</summary>
@@ -64,6 +66,12 @@ namespace UnityEngine
         public static void RegisterScene(int buildIndex, string name, Action build)
         {
             s_Scenes[buildIndex] = new KeyValuePair<string, Action>(name, build);
+        }
+
+        /// <summary>Serialized fields that the scenes leave empty (state the script sets itself): they are not filled.</summary>
+        public static void LeaveUnassigned(Type type, params string[] fields)
+        {
+            foreach (string f in fields) s_Unassigned.Add(type.FullName + "." + f);
         }
 
         internal static int SceneIndex(string name)
@@ -179,7 +187,7 @@ namespace UnityEngine
                     Type t = f.FieldType;
                     if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
                     {
-                        if (t.IsAbstract || f.IsDefined(typeof(HideInInspector), false)) continue;
+                        if (t.IsAbstract || f.IsDefined(typeof(HideInInspector), false) || s_Unassigned.Contains(f.DeclaringType.FullName + "." + f.Name)) continue;
                         GameObject child = Placeholder(f.Name, c.m_GameObject.m_Transform);
                         f.SetValue(c, t == typeof(GameObject) ? (object)child : child.GetComponent(t));
                     }
@@ -482,6 +490,7 @@ namespace UnityEngine
             s_ToFill.Clear();
             s_ToWake.Clear();
             s_Scenes.Clear();
+            s_Unassigned.Clear();
             s_Building = s_InFrame = s_AtEndOfFrame = s_PointerOverUI = false;
             s_PendingScene = -1;
             s_ScenesLoaded = 0;
