@@ -458,7 +458,7 @@ namespace UnityEngine
             ExecuteEvents.Execute<IPointerUpHandler>(data.pointerPress, data, (h, d) => h.OnPointerUp((PointerEventData)d));
             if (click != null && click == data.pointerPress)
                 ExecuteEvents.Execute<IPointerClickHandler>(click, data, (h, d) => h.OnPointerClick((PointerEventData)d));
-            return down != null || click != null;
+            return (object)down != null || (object)click != null;
         }
 
         /// <summary>Clicks into the InputField on go and types text a character at a time (the first replaces what was
