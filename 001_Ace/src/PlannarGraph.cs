@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// 平面图：点和墙组成的无向图（DrawHouseImage.CycleAllLine 用它找房间）。
@@ -13,6 +14,7 @@ public class PlannarGraph
     List<float> xs = new List<float>();
     List<float> ys = new List<float>();
     List<List<int>> adj = new List<List<int>>();
+    Dictionary<long, int> edgeOrder = new Dictionary<long, int>();
 
     public void addVertex(float x, float y)
     {
@@ -28,6 +30,7 @@ public class PlannarGraph
             return;
         adj[start].Add(end);
         adj[end].Add(start);
+        edgeOrder[EdgeKey(start, end)] = edgeOrder.Count;
     }
 
     public void embedding()
@@ -107,6 +110,13 @@ public class PlannarGraph
                         u = v;
                         v = next;
                     } while (u != u0 || v != v0);
+                    // 面以它最后加的墙结尾: 画墙闭合的房间, 最后一面墙就是刚画的墙(DrawHouseImage.CheckNewRoomIsInOtherRoom 删它)
+                    int last = 0;
+                    for (int i = 1; i < face.Count; i++)
+                        if (edgeOrder[EdgeKey(face[i], face[(i + 1) % face.Count])] > edgeOrder[EdgeKey(face[last], face[(last + 1) % face.Count])])
+                            last = i;
+                    int first = (last + 2) % face.Count;
+                    face = face.GetRange(first, face.Count - first).Concat(face.GetRange(0, first)).ToList();
                     faces.Add(face);
                     areas.Add(area);
                 }
@@ -123,6 +133,11 @@ public class PlannarGraph
             sub.faces = faces;
             subGraphSet.Add(sub);
         }
+    }
+
+    long EdgeKey(int a, int b)
+    {
+        return (long)Math.Min(a, b) * adj.Count + Math.Max(a, b);
     }
 }
 

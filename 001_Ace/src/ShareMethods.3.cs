@@ -295,11 +295,14 @@ public partial class ShareMethods
         return GetWallDataByGUID(guid);
     }
 
+    /// <summary>
+    /// 按GUID取房间; 选中的房间(currentChooseRoom)是地面物体, 以它的名字(房间GUID_myFloor)也能取到
+    /// </summary>
     public static RoomDto GetRoomDtoDataByGUID(string guid)
     {
         foreach (RoomDto item in currentProgramData.RoomList)
         {
-            if (item != null && item.gUID == guid)
+            if (item != null && (item.gUID == guid || item.gUID + "_myFloor" == guid))
             {
                 return item;
             }
