@@ -45,7 +45,7 @@ public static class SceneSetup
         camera2D.tag = "MainCamera";
         Camera camera = camera2D.GetComponent<Camera>();
         camera.orthographic = true;
-        camera.orthographicSize = 1000;
+        camera.orthographicSize = 540; // a screen pixel is a plan unit
         camera2D.transform.position = new Vector3(0, 0, -100);
         // The house anchor (the 2D plan's parent) carries the drawing scripts and the 2D gesture recognizers.
         GameObject anchor = new GameObject("HouseAnchor", DesignScripts);

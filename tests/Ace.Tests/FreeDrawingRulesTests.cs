@@ -61,10 +61,10 @@ namespace Ace.Tests
             DrawWalls(0, 0, 400, 0);
             Assert.True(UIBaseManger.GetWindow<ClickSingleWallEndPanel>().gameObject.activeSelf);
             Assert.Equal(240, WallReport.Thickness);
-            Assert.InRange(WallReport.length, 4000, 4010);
+            Assert.Equal(4000, WallReport.length);
             Assert.Equal(180, WallReport.angle);
             Tap(400, 300);
-            Assert.InRange(WallReport.length, 3000, 3010);
+            Assert.Equal(3000, WallReport.length);
             Assert.Equal(270, WallReport.angle);
             Tap(0, 300);
             Assert.False(UIBaseManger.GetWindow<SaveRoomPanel>().gameObject.activeSelf);
