@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,7 +14,7 @@ using UnityEngine.UI;
 ///   type &lt;path&gt; [text]          typing into the input field at path (no text empties it)
 ///   scroll &lt;path&gt; &lt;0..1&gt;        moves the ScrollRect at or under path to that vertical position (0 the bottom)
 ///   choose &lt;path&gt; &lt;index&gt;       picks that option of the Dropdown at or under path
-///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg)
+///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg) (arg as the method's enum or number if it takes one)
 ///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt;, drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;
 ///                                gestures at plan coordinates, through the FingerGestures stand-in (design scene)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
@@ -80,8 +82,9 @@ public static class Program
                 break;
             case "send":
                 string[] rest = words[2].Split(new[] { ' ' }, 2);
-                if (rest.Length > 1) Find(words[1]).SendMessage(rest[0], rest[1]);
-                else Find(words[1]).SendMessage(rest[0]);
+                GameObject target = Find(words[1]);
+                if (rest.Length > 1) target.SendMessage(rest[0], Argument(target, rest[0], rest[1]));
+                else target.SendMessage(rest[0]);
                 StandIn.RunFor(0.2f);
                 break;
             case "tap":
@@ -119,6 +122,16 @@ public static class Program
                 Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> | drag <x1> <z1> <x2> <z2> | pinch <scale> | frames <n> | wait <s> | show | plan | quit");
                 break;
         }
+    }
+
+    /// <summary>The argument as the receiving method takes it: the text, or for a method taking an enum or a number, that
+    /// value (an enum by name or number), as the shell's bridge passes it (e.g. send Camera2D/HouseAnchor CreateDefaultRoomByRoomType RoomTypeL).</summary>
+    static object Argument(GameObject target, string method, string text)
+    {
+        Type[] types = target.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(m => m.Name == method && m.GetParameters().Length == 1).Select(m => m.GetParameters()[0].ParameterType).ToArray();
+        if (types.Length == 0 || types.Contains(typeof(string)) || !(types[0].IsEnum || types[0].IsPrimitive)) return text;
+        return types[0].IsEnum ? Enum.Parse(types[0], text) : Convert.ChangeType(text, types[0], CultureInfo.InvariantCulture);
     }
 
     /// <summary>The screen point of a plan point (the plan's own coordinates, as its points hold them) seen by the 2D camera.</summary>

@@ -46,6 +46,8 @@ public static class SceneSetup
         Camera camera = camera2D.GetComponent<Camera>();
         camera.orthographic = true;
         camera.orthographicSize = 1000;
+        // As NGUI's 2D cameras, its near plane lies behind it: a new plan puts the house anchor back at the camera's own spot.
+        camera.nearClipPlane = -1000;
         camera2D.transform.position = new Vector3(0, 0, -100);
         // The house anchor (the 2D plan's parent) carries the drawing scripts and the 2D gesture recognizers.
         GameObject anchor = new GameObject("HouseAnchor", DesignScripts);
