@@ -62,6 +62,9 @@ public static class SceneSetup
         draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
         draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;
         AddRecognizers(anchor, true);
+        // The scale bar, a sprite with its length label, over the 2D view.
+        GameObject scaleBar = new GameObject("bilichiBar", typeof(UISprite));
+        new GameObject("Label", typeof(UILabel)).transform.SetParent(scaleBar.transform, false);
         GameObject camera3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit));
         camera3D.GetComponent<Camera>().enabled = false;
         new GameObject("Initial", typeof(ChangeDoorWin));

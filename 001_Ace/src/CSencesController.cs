@@ -176,9 +176,15 @@ public class CSencesController
         ToShell("fnModifySaveDataBaseTo", state);
     }
 
+    /// <summary>
+    /// 方案加载完成; 原生端(PC端为 UnityToPC._UserSetLoadingView)随之关闭加载提示
+    /// </summary>
     public void fnLoadHouseEnd()
     {
-        ToShell("fnLoadHouseEnd");
+        if (!ToShell("fnLoadHouseEnd"))
+        {
+            UnityToPC.unityToPC._UserSetLoadingView("0");
+        }
     }
 
     public void fnreutrnDownLoadNum2D(int number)

@@ -145,10 +145,13 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 清除当前方案: "ClearView" 保存结束后重新打开设计场景, 新建方案; "QuitUnity" 离开设计(场景随后关闭)
+    /// 清除当前方案: "ClearView" 保存结束后重新打开设计场景, 新建方案; "QuitUnity" 离开设计(场景随后关闭)。
+    /// 方案的修改记录随之清除, 下一个方案没有修改时离开不再询问保存。
     /// </summary>
     public void fnClearCurrentProgramData(string type)
     {
+        CHouse2D_UndoAndRedo.isRecordHave2D = false;
+        CHous3D_UndoAndRedo.isRecordHave3D = false;
         if (type == "ClearView")
         {
             DrawRoomScript.drawRoomScript.StartCoroutine(AfterSave(() =>
@@ -164,7 +167,7 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 等正在进行的保存结束后执行
+    /// 等正在进行的保存结束后执行; 没有选中客户时保存打开 SaveClientSolutionPanel 给方案命名, 也等它关闭
     /// </summary>
     public IEnumerator AfterSave(System.Action action)
     {
@@ -172,6 +175,10 @@ public class CUserInterface
         {
             yield return saveProgramData;
             saveProgramData = null;
+        }
+        while (UIBaseManger.GetWindow<SaveClientSolutionPanel>().gameObject.activeSelf)
+        {
+            yield return null;
         }
         action();
     }

@@ -384,12 +384,26 @@ namespace UnityEngine
             }
             foreach (KeyValuePair<Object, double> d in s_DestroyQueue.ToArray())
                 if (d.Value <= Time.s_Time) { s_DestroyQueue.Remove(d); DestroyNow(d.Key); }
+            LoadPendingScene();
+        }
+
+        static void LoadPendingScene()
+        {
             if (s_PendingScene >= 0)
             {
                 int index = s_PendingScene;
                 s_PendingScene = -1;
                 DoLoadScene(index);
             }
+        }
+
+        /// <summary>Input is handled inside a frame (by the EventSystem), so a scene that its handler loads loads after the handler.</summary>
+        static T InFrame<T>(Func<T> input)
+        {
+            if (s_InFrame) return input();
+            s_InFrame = true;
+            try { return input(); }
+            finally { s_InFrame = false; LoadPendingScene(); }
         }
 
         /// <summary>Steps every coroutine whose wait is over, again until none is (one waiting on a coroutine that
@@ -446,6 +460,11 @@ namespace UnityEngine
         /// down goes to the nearest handler up the hierarchy (a Selectable selects itself there), then up, and the
         /// click if the same object takes it. False if nothing handled the press.</summary>
         public static bool Click(GameObject go)
+        {
+            return InFrame(() => ClickNow(go));
+        }
+
+        static bool ClickNow(GameObject go)
         {
             if (Object.IsNull(go) || !go.activeInHierarchy) return false;
             EventSystem es = EventSystem.current;
