@@ -62,6 +62,8 @@ public static class SceneSetup
         draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
         draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;
         AddRecognizers(anchor, true);
+        // The scale bar, its label as first child.
+        new GameObject("label", typeof(UILabel)).transform.SetParent(new GameObject("bilichiBar", typeof(UISprite)).transform, false);
         GameObject camera3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit));
         camera3D.GetComponent<Camera>().enabled = false;
         new GameObject("Initial", typeof(ChangeDoorWin));
@@ -114,6 +116,16 @@ public static class SceneSetup
         activity.buttonPrefab = activity.transform.Find("parent/buttonPrefab").gameObject;
         activity.buttonPrefab.SetActive(false);
         activity.parent = activity.buttonPrefab.transform.parent;
+        // The client's solution rows are copies of the hidden row template under the solution list.
+        CustomDetailsPanel details = root.GetComponentInChildren<CustomDetailsPanel>();
+        details.solutionPrefab = details.transform.Find("solutionParent/solutionPrefab").gameObject.AddComponent<SolutionButtonNode>();
+        details.solutionPrefab.gameObject.SetActive(false);
+        details.solutionParent = details.solutionPrefab.transform.parent;
+        // A solution's edit and save-as buttons are shown with editOrSaveGame.
+        ViewSolutionsDetailsPanel view = root.GetComponentInChildren<ViewSolutionsDetailsPanel>();
+        view.editorBtn = view.transform.Find("editOrSaveGame/editorBtn").GetComponent<Button>();
+        view.saveAsBtn = view.transform.Find("editOrSaveGame/saveAsBtn").GetComponent<Button>();
+        view.editOrSaveGame = view.editorBtn.transform.parent.gameObject;
         root.AddComponent<UIManger>();
         new GameObject("MobileController", typeof(MobileController));
         new GameObject("HouseUIManger", typeof(RectTransform), typeof(Canvas), typeof(HouseUIManger));

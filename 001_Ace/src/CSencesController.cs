@@ -57,9 +57,15 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 方案读取失败; PC端提示已由 fnNewAlertCommonToast3DToIOS 显示, 加载到此结束: UnityToPC._UserSetLoadingView("0")
+    /// </summary>
     public void fnAlertMessage(string message)
     {
-        ToShell("fnAlertMessage", message);
+        if (!ToShell("fnAlertMessage", message))
+        {
+            UnityToPC.unityToPC._UserSetLoadingView("0");
+        }
     }
 
     /// <summary>
@@ -176,9 +182,15 @@ public class CSencesController
         ToShell("fnModifySaveDataBaseTo", state);
     }
 
+    /// <summary>
+    /// 方案加载完成; PC端关闭加载提示: UnityToPC._UserSetLoadingView("0")
+    /// </summary>
     public void fnLoadHouseEnd()
     {
-        ToShell("fnLoadHouseEnd");
+        if (!ToShell("fnLoadHouseEnd"))
+        {
+            UnityToPC.unityToPC._UserSetLoadingView("0");
+        }
     }
 
     public void fnreutrnDownLoadNum2D(int number)

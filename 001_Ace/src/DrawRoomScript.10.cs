@@ -605,6 +605,8 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             ShareMethods.shareMethods.AddLogStrMessage("setHouseJsonToU3D  jsonvalue"+ jsonvalue);
             PlayU3DData playU3DData = JsonMapper.ToObject<PlayU3DData>(jsonvalue);
+            // The layout is read here too: the coroutine's own read error would not reach this catch.
+            if (!string.IsNullOrEmpty(playU3DData.houseLayoutSolutionData)) JsonMapper.ToObject<HouseLayoutSolutionDto>(playU3DData.houseLayoutSolutionData.Replace("Infinity", "0").Replace("NaN", "0"));
             StartCoroutine(CurrentProgramDataJsonToObject(playU3DData, isDeleteLog));
         }
         catch (Exception ex)

@@ -241,19 +241,19 @@ public partial class DrawRoomScript : MonoBehaviour
                         }
                     }
 
-                    if (rw.WallMeshATiJiaoXianID != null && rw.WallMeshATiJiaoXianID.Length > 0)
+                    if (rw.WallMeshBTiJiaoXianID != null && rw.WallMeshBTiJiaoXianID.Length > 0)
                     {
-                        if (!strProdIDs.Contains(rw.WallMeshATiJiaoXianID))
+                        if (!strProdIDs.Contains(rw.WallMeshBTiJiaoXianID))
                         {
-                            strProdIDs.Add(rw.WallMeshATiJiaoXianID);
+                            strProdIDs.Add(rw.WallMeshBTiJiaoXianID);
                         }
                     }
 
-                    if (rw.WallMeshADingXianID != null && rw.WallMeshADingXianID.Length > 0)
+                    if (rw.WallMeshBDingXianID != null && rw.WallMeshBDingXianID.Length > 0)
                     {
-                        if (!strProdIDs.Contains(rw.WallMeshADingXianID))
+                        if (!strProdIDs.Contains(rw.WallMeshBDingXianID))
                         {
-                            strProdIDs.Add(rw.WallMeshADingXianID);
+                            strProdIDs.Add(rw.WallMeshBDingXianID);
                         }
                     }
 

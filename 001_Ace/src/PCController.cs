@@ -297,6 +297,22 @@ public class PCController : MonoBehaviour
         Request("personCategoryMeta", new { CustomerID = customerID, CategoryIDs = categoryIDs }, callBack);
     }
 
+    /// <summary>
+    /// 客户保存的方案
+    /// </summary>
+    public void personGetClientSolutions(string clientGUID, Action<bool, ClientSolutionsResponseData> callBack)
+    {
+        Request("personGetClientSolutions", new { CustomerID = ZFTools.GetCustomerID(), ClientGUID = clientGUID }, callBack);
+    }
+
+    /// <summary>
+    /// 方案详情: 图片、位置、产品
+    /// </summary>
+    public void personGetHouseLayoutSolutionDetail(int solutionID, Action<bool, HouseLayoutSolutionDetailResponseData> callBack)
+    {
+        Request("personGetHouseLayoutSolutionDetail", new { CustomerID = ZFTools.GetCustomerID(), SolutionID = solutionID }, callBack);
+    }
+
     #endregion
 
     #region 设计场景
@@ -344,11 +360,20 @@ public class PCController : MonoBehaviour
                 showAlertMessage(data.ErrorMessage, 3f);
                 return;
             }
-            JsonData solution = JsonMapper.ToObject(data.Result);
-            solution["SaveStatus"] = stateID;
             isDesignBtnClick = false;
             curDesignInfoDataJson = null;
-            curHouseLayoutJson = solution.ToJson();
+            curHouseLayoutName = null;
+            try
+            {
+                JsonData solution = JsonMapper.ToObject(data.Result);
+                solution["SaveStatus"] = stateID;
+                curHouseLayoutJson = solution.ToJson();
+            }
+            catch (JsonException)
+            {
+                // 读不了的方案照样交给设计场景, 由它提示并新建
+                curHouseLayoutJson = data.Result;
+            }
             SceneManager.LoadScene(1);
         });
     }

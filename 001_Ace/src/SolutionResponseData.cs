@@ -76,6 +76,27 @@ public class DesignHouseLayoutInfoData
 
 #region 方案详情
 
+/// <summary>
+/// 客户的方案列表
+/// </summary>
+public class ClientSolutionsResponseData : defaultAddData
+{
+    public List<ClientSolutionData> Result { get; set; }
+}
+
+public class ClientSolutionData
+{
+    public int ID { get; set; }
+    public string Name { get; set; }
+    public string SolutionGUID { get; set; }
+    public string SavedOn { get; set; }
+}
+
+public class HouseLayoutSolutionDetailResponseData : defaultAddData
+{
+    public GetHouseLayoutSolutionDetailReponseData Result { get; set; }
+}
+
 public class GetHouseLayoutSolutionDetailReponseData
 {
     public List<BuildingImages> Images { get; set; }

@@ -40,6 +40,8 @@ namespace Backend
     public class Reminder { public int ID; public string Title, Url; public bool IsPopup; }
     public class Community { public string CommunityName, ProvienceName, CityName; }
     public class Solution { public int ID; public string CityName, CommunityName; public double FloorAreaSquareMeter; public string HouseTypeDescription, SolutionImageUrl, ScanedJsonUrl; }
+    /// <summary>A design the customer saved (HouseLayoutSolutionDto JSON), for one of its clients or none.</summary>
+    public class SavedSolution { public int ID, CustomerID; public string ClientGUID, GUID, Name, Json, SavedOn; }
 
     /// <summary>Everything the server knows. URLs held here are relative ("files/...") and served by this server.</summary>
     public class State
@@ -60,6 +62,7 @@ namespace Backend
         public List<Reminder> Reminders = new List<Reminder>();
         public List<Community> Communities = new List<Community>();
         public List<Solution> Solutions = new List<Solution>();
+        public List<SavedSolution> SavedSolutions = new List<SavedSolution>();
         /// <summary>Seed files under files/: base64 text, or a JSON value written as it is.</summary>
         public Dictionary<string, JToken> Files = new Dictionary<string, JToken>();
     }
@@ -402,8 +405,68 @@ namespace Backend
                     if (string.IsNullOrEmpty(name)) throw new ApiError("请输入小区名称");
                     return Ok(State.Communities.Where(x => x.CityName == city && x.CommunityName.Contains(name)));
                 }
+                case "personSaveHouseLayoutSolution":
+                {
+                    Customer c = Auth(r);
+                    string guid = Str(r, "SolutionGUID"), client = Str(r, "ClientGUID"), json = Str(r, "Json");
+                    if (string.IsNullOrEmpty(guid)) throw new ApiError("缺少方案GUID");
+                    if (string.IsNullOrWhiteSpace(Str(r, "Name"))) throw new ApiError("方案名称不能为空");
+                    if (client != null && !State.Clients.Any(x => x.CustomerID == c.ID && x.GUID == client)) throw new ApiError("客户不存在");
+                    JObject solution;
+                    try { solution = JObject.Parse(json ?? ""); }
+                    catch (JsonException) { throw new ApiError("方案数据不正确"); }
+                    if ((string)solution["gUID"] != guid) throw new ApiError("方案GUID与方案数据不符");
+                    SavedSolution saved = State.SavedSolutions.FirstOrDefault(x => x.GUID == guid);
+                    if (saved != null && saved.CustomerID != c.ID) throw new ApiError("方案GUID已存在");
+                    if (saved == null) State.SavedSolutions.Add(saved = new SavedSolution { ID = State.SavedSolutions.Select(x => x.ID).DefaultIfEmpty(0).Max() + 1, CustomerID = c.ID, GUID = guid });
+                    saved.ClientGUID = client;
+                    saved.Name = Str(r, "Name");
+                    saved.Json = json;
+                    saved.SavedOn = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    return Ok(saved.ID);
+                }
+                case "personGetClientSolutions":
+                {
+                    Customer c = Auth(r);
+                    string client = Str(r, "ClientGUID");
+                    return Ok(State.SavedSolutions.Where(x => x.CustomerID == c.ID && x.ClientGUID == client).OrderByDescending(x => x.SavedOn)
+                        .Select(x => new { x.ID, x.Name, SolutionGUID = x.GUID, x.SavedOn }));
+                }
+                case "personGetHouseLayoutSolutionDetail":
+                {
+                    JObject solution;
+                    // a design whose JSON can't be read has no details
+                    try { solution = JObject.Parse(SavedSolutionOf(Auth(r), Int(r, "SolutionID")).Json); }
+                    catch (JsonException) { solution = new JObject(); }
+                    JObject area = solution["houseSolutionArea"] as JObject ?? new JObject();
+                    area["SolutionGUID"] = solution["gUID"];
+                    return Ok(new
+                    {
+                        Images = (solution["solutionTextures"] as JArray ?? new JArray()).Select(t => new { ImageURL = (string)t["downLoadUrl"] }).Where(t => !string.IsNullOrEmpty(t.ImageURL)),
+                        SolutionArea = area,
+                        // the catalog's products the design holds, with their count
+                        Products = (solution["RoomProductDtoList"] as JArray ?? new JArray()).Where(p => (int?)p["DeleteStatus"] != 1).GroupBy(p => (string)p["productID"])
+                            .Join(State.Products, g => g.Key, p => p.ID.ToString(), (g, p) => new { ProductID = p.ID, PriceID = Number(g.First()["productPriceID"]), Count = g.Count(),
+                                Product = new { p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price } })
+                    });
+                }
+                case "personGetHouseLayoutSolutionJson":
+                    return Ok(SavedSolutionOf(Auth(r), Int(r, "SolutionID")).Json);
             }
             return null;
+        }
+
+        static int Number(JToken value)
+        {
+            int number;
+            return int.TryParse((string)value, out number) ? number : 0;
+        }
+
+        SavedSolution SavedSolutionOf(Customer c, int id)
+        {
+            SavedSolution saved = State.SavedSolutions.FirstOrDefault(x => x.ID == id && x.CustomerID == c.ID);
+            if (saved == null) throw new ApiError("方案不存在");
+            return saved;
         }
 
         /// <summary>"省-市[-区]" gives the city; empty gives null (no city filter).</summary>

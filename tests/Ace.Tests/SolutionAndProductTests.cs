@@ -22,7 +22,7 @@ namespace Ace.Tests
                 Products = new List<HouseLayoutSolutionProductData> { new HouseLayoutSolutionProductData { ProductID = 101, PriceID = 3, Count = 2,
                     Product = new ServiceResponseProductData { Name = "北欧布艺三人沙发", SmallImageURL = Server.BaseUrl + "files/images/grey.png" } } },
             };
-            // nothing opens the panel yet (see the report): called as its opener would
+            // called as CustomDetailsPanel does with the backend's details, here with details that have images and products
             Panel<ViewSolutionsDetailsPanel>().Initialize(detail, 7);
             Panel<ViewSolutionsDetailsPanel>().Open();
             StandIn.RunFor(0.2f);
