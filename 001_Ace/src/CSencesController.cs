@@ -57,9 +57,15 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 方案读取失败; PC端提示已由 fnNewAlertCommonToast3DToIOS 显示, 加载到此结束: UnityToPC._UserSetLoadingView("0")
+    /// </summary>
     public void fnAlertMessage(string message)
     {
-        ToShell("fnAlertMessage", message);
+        if (!ToShell("fnAlertMessage", message))
+        {
+            UnityToPC.unityToPC._UserSetLoadingView("0");
+        }
     }
 
     /// <summary>
@@ -177,7 +183,7 @@ public class CSencesController
     }
 
     /// <summary>
-    /// 方案加载完成; 原生端(PC端为 UnityToPC._UserSetLoadingView)随之关闭加载提示
+    /// 方案加载完成; PC端关闭加载提示: UnityToPC._UserSetLoadingView("0")
     /// </summary>
     public void fnLoadHouseEnd()
     {

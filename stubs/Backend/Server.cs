@@ -425,8 +425,48 @@ namespace Backend
                     saved.SavedOn = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                     return Ok(saved.ID);
                 }
+                case "personGetClientSolutions":
+                {
+                    Customer c = Auth(r);
+                    string client = Str(r, "ClientGUID");
+                    return Ok(State.SavedSolutions.Where(x => x.CustomerID == c.ID && x.ClientGUID == client).OrderByDescending(x => x.SavedOn)
+                        .Select(x => new { x.ID, x.Name, SolutionGUID = x.GUID, x.SavedOn }));
+                }
+                case "personGetHouseLayoutSolutionDetail":
+                {
+                    JObject solution;
+                    // a design whose JSON can't be read has no details
+                    try { solution = JObject.Parse(SavedSolutionOf(Auth(r), Int(r, "SolutionID")).Json); }
+                    catch (JsonException) { solution = new JObject(); }
+                    JObject area = solution["houseSolutionArea"] as JObject ?? new JObject();
+                    area["SolutionGUID"] = solution["gUID"];
+                    return Ok(new
+                    {
+                        Images = (solution["solutionTextures"] as JArray ?? new JArray()).Select(t => new { ImageURL = (string)t["downLoadUrl"] }).Where(t => !string.IsNullOrEmpty(t.ImageURL)),
+                        SolutionArea = area,
+                        // the catalog's products the design holds, with their count
+                        Products = (solution["RoomProductDtoList"] as JArray ?? new JArray()).Where(p => (int?)p["DeleteStatus"] != 1).GroupBy(p => (string)p["productID"])
+                            .Join(State.Products, g => g.Key, p => p.ID.ToString(), (g, p) => new { ProductID = p.ID, PriceID = Number(g.First()["productPriceID"]), Count = g.Count(),
+                                Product = new { p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price } })
+                    });
+                }
+                case "personGetHouseLayoutSolutionJson":
+                    return Ok(SavedSolutionOf(Auth(r), Int(r, "SolutionID")).Json);
             }
             return null;
+        }
+
+        static int Number(JToken value)
+        {
+            int number;
+            return int.TryParse((string)value, out number) ? number : 0;
+        }
+
+        SavedSolution SavedSolutionOf(Customer c, int id)
+        {
+            SavedSolution saved = State.SavedSolutions.FirstOrDefault(x => x.ID == id && x.CustomerID == c.ID);
+            if (saved == null) throw new ApiError("方案不存在");
+            return saved;
         }
 
         /// <summary>"省-市[-区]" gives the city; empty gives null (no city filter).</summary>
