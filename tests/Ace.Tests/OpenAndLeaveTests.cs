@@ -139,7 +139,7 @@ namespace Ace.Tests
         }
 
         [Fact]
-        public void Leaving_with_save_and_no_client_chosen_names_the_design_before_it_leaves()
+        public void Leaving_with_save_and_no_client_chosen_names_the_design_and_picks_its_client_before_it_leaves()
         {
             OpenNewDesign("草图");
             DrawWalls(0, 0, 400, 0, 400, 300, 0, 300, 0, 0);
@@ -149,11 +149,14 @@ namespace Ace.Tests
 
             Type("DesignUIRoot/SaveClientSolutionPanel/nameInput", "草图一");
             Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Assert.Equal(1, Scene);
+            Click("DesignUIRoot/SelectCutomerPanel/clientParent/0");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
             StandIn.RunFor(1f);
             Assert.Equal(0, Scene);
             Backend.SavedSolution saved = Assert.Single(Server.State.SavedSolutions);
             Assert.Equal("草图一", saved.Name);
-            Assert.Null(saved.ClientGUID);
+            Assert.NotNull(saved.ClientGUID);
         }
 
         [Fact]
