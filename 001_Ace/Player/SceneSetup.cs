@@ -60,10 +60,21 @@ public static class SceneSetup
         Transform prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
         foreach (string part in new[] { "Sprite_A", "Sprite_B", "BOX" }) prefabs.Find("wallPrefab/" + part);
+        // A wall's hit box is its BOX child (tag Wall): NGUI sizes its collider with the widget, to the wall's length.
+        GameObject wallBox = prefabs.Find("wallPrefab/BOX").gameObject;
+        wallBox.tag = "Wall";
+        wallBox.AddComponent<BoxCollider>();
+        wallBox.AddComponent<UIWidget>().autoResizeBoxCollider = true;
         draw.wallPrefab = prefabs.Find("wallPrefab").gameObject;
         draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
         draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;
         AddRecognizers(anchor, true);
+        // The background behind the plan (tag DrawBG): a one-finger drag on it pans, a tap on it clears the selection.
+        GameObject bg = new GameObject("DrawBG", typeof(BoxCollider));
+        bg.tag = "DrawBG";
+        bg.transform.SetParent(camera2D.transform, false);
+        bg.transform.localPosition = new Vector3(0, 0, 500);
+        bg.GetComponent<BoxCollider>().size = new Vector3(100000, 100000, 0);
         // The scale bar, a sprite with its length label, over the 2D view.
         GameObject scaleBar = new GameObject("bilichiBar", typeof(UISprite));
         new GameObject("Label", typeof(UILabel)).transform.SetParent(scaleBar.transform, false);

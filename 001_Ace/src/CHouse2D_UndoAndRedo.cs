@@ -1601,6 +1601,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             List<string> delPointGUIDList = new List<string>();
             foreach (RoomPointDto pointDto in delPoints)
             {
+                delPointGUIDList.Add(pointDto.gUID);
                 GameObject pointObj = ShareMethods.GetPointGObj(pointDto);
                 if (pointObj != null)
                 {
@@ -2807,21 +2808,33 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         foreach (RoomWallDto _wallDto in ShareMethods.currentProgramData.WallList)
         {
             bool isExist = false;
+            RoomWallDto recordedWall = null;
             foreach (RoomWallDto wallDto in _data.addWalls)
             {
                 if (_wallDto.gUID == wallDto.gUID)
                 {
                     isExist = true;
+                    recordedWall = wallDto;
                     break;
                 }
             }
             if (isExist)
             {
                 _wallDto.DeleteStatus = 0;
+                // The move may have joined the wall's ends onto other corners (MoveWallEnd): the
+                // recorded ends come back with it.
+                _wallDto.BeginPointGUID = recordedWall.BeginPointGUID;
+                _wallDto.EndPointGUID = recordedWall.EndPointGUID;
             }
             else
             {
                 _wallDto.DeleteStatus = 1;
+            }
+            // Walls the move merged away or made are shown or hidden with their flags.
+            GameObject wallObj = ShareMethods.GetWallGObj(_wallDto);
+            if (wallObj != null)
+            {
+                wallObj.SetActive(isExist);
             }
         }
         foreach (RoomPointDto pointDto in ShareMethods.currentProgramData.PointList)
@@ -2842,6 +2855,11 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             else
             {
                 pointDto.DeleteStatus = 1;
+            }
+            GameObject pointObj = ShareMethods.GetPointGObj(pointDto);
+            if (pointObj != null)
+            {
+                pointObj.SetActive(isExist);
             }
         }
         // Rooms from the snapshot that are missing from RoomList are appended. Rooms already
@@ -2866,6 +2884,8 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         ShareMethods.currentProgramData.RoomList.AddRange(currRoomList);
         this.MoveWall_Undo(moveWallObj, new Vector3(disX, disY, 0), _data.currentRooms);
         DrawRoomScript.drawRoomScript.MoveWallEnd(moveWallObj);
+        // As at the end of the drag: a redo that lays the wall over another wall merges them again.
+        DrawRoomScript.drawRoomScript.DeleteOverlapWall(moveWallObj);
         // The door and window refresh is closed with the list returned when it was opened above.
         ShareMethods.EndRefreshDoorAndWinTo3D(_data.wallDto.gUID, listDo);
     }
@@ -3295,6 +3315,9 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         // The recorded thickness is multiplied by 10 before it is passed on. Example: 24 becomes
         // 240. The live thickness is then written into the entry for the next swap.
         float _thickness = (float)_data.wallDto.thickness * 10;
+        // ChangeWallThickness changes the chosen wall: the recorded wall is chosen for it and the
+        // choice given back afterwards.
+        GameObject chosenWall = DrawRoomScript.drawRoomScript.currentChooseWall;
         foreach (RoomWallDto _wall in ShareMethods.currentProgramData.WallList)
         {
             if (_wall.DeleteStatus != 1)
@@ -3302,13 +3325,13 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 if (_wall.gUID == _data.wallDto.gUID)
                 {
                     _data.wallDto.thickness = _wall.thickness;
+                    DrawRoomScript.drawRoomScript.currentChooseWall = ShareMethods.GetWallGObj(_wall);
                     break;
                 }
             }
         }
-        // Applies to whichever wall DrawRoomScript treats as current, not to a wall looked up
-        // here.
         DrawRoomScript.drawRoomScript.ChangeWallThickness(_thickness, false);
+        DrawRoomScript.drawRoomScript.currentChooseWall = chosenWall;
     }
 
     private void UndoOrRedoDeleteWall(UndoOrRedoStatus status, My2DUndoAndRedoData _data)

@@ -191,6 +191,14 @@ public class CUserInterface
         DrawRoomScript.drawRoomScript.Modification2DHouseParams(json);
     }
 
+    /// <summary>
+    /// 修改选中墙的厚度(mm), 记入撤销
+    /// </summary>
+    public void fnChangeWallThickness(string thickness)
+    {
+        DrawRoomScript.drawRoomScript.ChangeWallThickness(float.Parse(thickness), true);
+    }
+
     public void fnModifyDoorAndWindow3D(string json)
     {
     }

@@ -588,7 +588,9 @@ public partial class DrawRoomScript : MonoBehaviour
                 foreach (string productguid in deleteRoom.PointGUIDList)
                 {
                     RoomPointDto product = ShareMethods.GetPointDataByGUID(productguid);
-                    if (product != null)
+                    // Only the points the deletion retired (DeleteWall drops a wall's loose ends);
+                    // the corners a neighbouring room keeps stay out of the undo step.
+                    if (product != null && product.DeleteStatus == 1)
                     {
                         list_Point.Add(product);
                     }

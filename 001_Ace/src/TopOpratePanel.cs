@@ -1,7 +1,7 @@
 using UnityEngine.UI;
 
 /// <summary>
-/// 设计的顶部操作栏: 画墙、画房间、保存、返回; 记录撤销/重做、组合、进入3D、临摹等状态。
+/// 设计的顶部操作栏: 画墙、画房间、保存、返回、撤销、重做; 记录组合、进入3D、临摹等状态。
 /// </summary>
 public class TopOpratePanel : UIBase
 {
@@ -9,15 +9,17 @@ public class TopOpratePanel : UIBase
     public Button drawRoomBtn;
     public Button saveBtn;
     public Button backBtn;
+    public Button undoBtn;
+    public Button redoBtn;
 
     /// <summary>
-    /// 是否可以撤销
+    /// 是否可以撤销: 撤销按钮可点
     /// </summary>
-    public bool CanUnDo { get; set; }
+    public bool CanUnDo { get { return undoBtn.interactable; } set { undoBtn.interactable = value; } }
     /// <summary>
-    /// 是否可以重做
+    /// 是否可以重做: 重做按钮可点
     /// </summary>
-    public bool CanReDo { get; set; }
+    public bool CanReDo { get { return redoBtn.interactable; } set { redoBtn.interactable = value; } }
     /// <summary>
     /// 是否显示组合按钮
     /// </summary>
@@ -48,6 +50,16 @@ public class TopOpratePanel : UIBase
         saveBtn.onClick.AddListener(() =>
         {
             CUserInterface.userInterface.fnModifySaveDataBase("0");
+        });
+        // 撤销/重做二维户型的修改; 按钮状态由 UnityToPC._UserUndoRedoDisplayStatus 给出
+        CanUnDo = CanReDo = false;
+        undoBtn.onClick.AddListener(() =>
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.UndoOrRedoOperation(UndoOrRedoStatus.UndoStatus);
+        });
+        redoBtn.onClick.AddListener(() =>
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.UndoOrRedoOperation(UndoOrRedoStatus.RedoStatus);
         });
         backBtn.onClick.AddListener(() =>
         {

@@ -62,15 +62,34 @@ public class WallCenterLineDrawScript : MonoBehaviour
     }
 
     /// <summary>
-    /// 单指拖动: 平移户型, 画矩形房间时更新矩形 (拖动墙点属于11)
+    /// 单指拖动: 按下处是墙或点(不在画墙、画矩形房间时)则拖动它, 否则平移户型, 画矩形房间时更新矩形。
+    /// 拖动墙或点由 DrawRoomScript.OnFingerUp 结束(isDragWall)。
     /// </summary>
     public void wallCenterOnDragBegin(DragGesture gesture)
     {
-        DrawRoomScript.drawRoomScript.MyDragBegin(1, gesture.Position);
+        DrawRoomScript draw = DrawRoomScript.drawRoomScript;
+        draw.MyDragBegin(1, gesture.Position);
+        if (draw.isDrawRoom || draw.isDrawRectRoom)
+        {
+            return;
+        }
+        RaycastHit hit;
+        if (Physics.Raycast(UICamera.mainCamera.ScreenPointToRay(gesture.StartPosition), out hit) && (hit.collider.CompareTag("Point") || hit.collider.CompareTag("Wall")))
+        {
+            // 墙的碰撞框在子物体BOX(或Sprite_)上, 墙物体(名为墙GUID)是它的父物体
+            GameObject obj = hit.collider.name.Contains("Sprite_") || hit.collider.name.Contains("BOX") ? hit.collider.transform.parent.gameObject : hit.collider.gameObject;
+            draw.isDragWall = true;
+            DragPoingOrWall.current.OnDragBeing(obj, gesture.Position, false);
+        }
     }
 
     public void wallCenterOnDragUpdate(DragGesture gesture)
     {
+        if (DrawRoomScript.drawRoomScript.isDragWall)
+        {
+            DragPoingOrWall.current.OnDragUpDate(gesture.Position);
+            return;
+        }
         DrawRoomScript.drawRoomScript.MyDragMove(1, gesture.Position, gesture.DeltaMove);
     }
 

@@ -4,9 +4,24 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
-    public int width = 100;
-    public int height = 100;
+    [SerializeField] int mWidth = 100;
+    [SerializeField] int mHeight = 100;
     public int depth;
+    /// <summary>NGUI's option: a BoxCollider on the widget takes the widget's size (centred) whenever the size changes.</summary>
+    public bool autoResizeBoxCollider;
+
+    public int width { get { return mWidth; } set { mWidth = value; ResizeCollider(); } }
+    public int height { get { return mHeight; } set { mHeight = value; ResizeCollider(); } }
+
+    void ResizeCollider()
+    {
+        if (!autoResizeBoxCollider) return;
+        foreach (BoxCollider box in GetComponents<BoxCollider>())
+        {
+            box.center = Vector3.zero;
+            box.size = new Vector3(mWidth, mHeight, 0f);
+        }
+    }
 
     public Vector2 localSize { get { return new Vector2(width, height); } }
 }

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Ace.Tests
+{
+    /// <summary>The 2D undo history (CHouse2D_UndoAndRedo) through the top bar's undo and redo buttons.</summary>
+    public class UndoRedoTests : DesignTest
+    {
+        static TopOpratePanel TopBar { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
+
+        /// <summary>The live walls as sorted segments (with their thickness when not the default 24), the live points and the rooms.</summary>
+        static string Drawn
+        {
+            get
+            {
+                Func<string, string> at = g => { RoomPointDto p = ShareMethods.GetPointDataByGUID(g); return Math.Round(p.x) + "," + Math.Round(p.y); };
+                return string.Join(" ", Walls.Select(w => string.Join("-", new[] { at(w.BeginPointGUID), at(w.EndPointGUID) }.OrderBy(s => s)) + (w.thickness == 24 ? "" : "/" + w.thickness)).OrderBy(s => s))
+                    + " | " + string.Join(" ", Points.Select(p => at(p.gUID)).OrderBy(s => s)) + " | " + Rooms.Length;
+            }
+        }
+
+        static void Undo() { Click("DesignUIRoot/TopOpratePanel/undoBtn"); }
+        static void Redo() { Click("DesignUIRoot/TopOpratePanel/redoBtn"); }
+
+        /// <summary>Chooses the wall between the two corners, as a tap on it does.</summary>
+        static void Choose(float x1, float y1, float x2, float y2)
+        {
+            DrawRoomScript.drawRoomScript.currentChooseWall = ShareMethods.GetWallGObj(Walls.Single(w =>
+            {
+                RoomPointDto a = ShareMethods.GetPointDataByGUID(w.BeginPointGUID), b = ShareMethods.GetPointDataByGUID(w.EndPointGUID);
+                return Mathf.Round((float)a.x) == x1 && Mathf.Round((float)a.y) == y1 && Mathf.Round((float)b.x) == x2 && Mathf.Round((float)b.y) == y2;
+            }));
+        }
+
+        /// <summary>The shell's 2D edit (the dispatcher Modification2DHouseParams).</summary>
+        static void Edit(string methodType, string paramsAry = "{}")
+        {
+            CUserInterface.userInterface.fnModify2DWall("{\"methodType\":\"" + methodType + "\",\"paramsAry\":" + paramsAry + "}");
+            StandIn.RunFor(0.2f);
+        }
+
+        [Fact]
+        public void Taps_a_rectangle_and_drags_are_undone_one_by_one_with_the_undo_button_and_redone_with_the_redo_button()
+        {
+            OpenNewDesign();
+            Assert.False(TopBar.CanUnDo);
+            DrawWalls(0, 0, 400, 0, 400, 300, 0, 300, 0, 0);
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(600, -100, 900, 250);
+            Drag(900, 250, 1000, 250);   // the corner, its neighbour at 900,-100 follows
+            Drag(800, -100, 800, -200);  // the wall 600,-100-1000,-100
+            string drawn = Drawn;
+            // The wall follows the drag from its first step (10 units on).
+            Assert.Equal("0,0-0,300 0,0-400,0 0,300-400,300 1000,-190-1000,250 1000,-190-600,-190 1000,250-600,250 400,0-400,300 600,-190-600,250"
+                + " | 0,0 0,300 1000,-190 1000,250 400,0 400,300 600,-190 600,250 | 2", drawn);
+            Assert.True(TopBar.CanUnDo);
+            Assert.False(TopBar.CanReDo);
+            // Five taps, the rectangle and the two drags.
+            for (int i = 0; i < 8; i++) Undo();
+            Assert.Equal(" |  | 0", Drawn);
+            Assert.False(TopBar.CanUnDo);
+            Assert.True(TopBar.CanReDo);
+            for (int i = 0; i < 8; i++) Redo();
+            Assert.Equal(drawn, Drawn);
+            Assert.True(TopBar.CanUnDo);
+            Assert.False(TopBar.CanReDo);
+        }
+    }
+}
