@@ -68,5 +68,87 @@ namespace Ace.Tests
             Assert.True(TopBar.CanUnDo);
             Assert.False(TopBar.CanReDo);
         }
+
+        [Fact]
+        public void A_split_deleted_wall_deleted_point_and_thickness_are_undone_and_redone_the_thickness_on_its_own_wall()
+        {
+            OpenNewDesign();
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(0, 0, 400, 300);
+            List<string> states = new List<string> { Drawn };
+            Choose(0, 0, 400, 0);
+            Edit("separate_WallAndPoint");
+            states.Add(Drawn);
+            Choose(400, 0, 400, 300);
+            Edit("delete_WallAndPoint");
+            states.Add(Drawn);
+            FingerGesturesInput.LongPress(Program.ToScreen(200, 0));   // the point splitting the wall in line
+            StandIn.RunFor(0.4f);
+            states.Add(Drawn);
+            Choose(0, 300, 0, 0);
+            CUserInterface.userInterface.fnChangeWallThickness("120");
+            states.Add(Drawn);
+            Assert.Equal(new[] {
+                "0,0-0,300 0,0-400,0 0,300-400,300 400,0-400,300 | 0,0 0,300 400,0 400,300 | 1",
+                "0,0-0,300 0,0-200,0 0,300-400,300 200,0-400,0 400,0-400,300 | 0,0 0,300 200,0 400,0 400,300 | 1",
+                "0,0-0,300 0,0-200,0 0,300-400,300 200,0-400,0 | 0,0 0,300 200,0 400,0 400,300 | 0",
+                "0,0-0,300 0,0-400,0 0,300-400,300 | 0,0 0,300 400,0 400,300 | 0",
+                "0,0-0,300/12 0,0-400,0 0,300-400,300 | 0,0 0,300 400,0 400,300 | 0" }, states);
+            // Another wall chosen since: the thickness goes back on the wall it was changed on.
+            Choose(400, 300, 0, 300);
+            for (int i = states.Count - 2; i >= 0; i--)
+            {
+                Undo();
+                Assert.Equal(states[i], Drawn);
+            }
+            for (int i = 1; i < states.Count; i++)
+            {
+                Redo();
+                Assert.Equal(states[i], Drawn);
+            }
+        }
+
+        [Fact]
+        public void A_room_deleted_beside_another_is_undone_and_redone_keeping_the_neighbours_corners()
+        {
+            OpenNewDesign();
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(0, 0, 400, 300);
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(400, 0, 800, 300);
+            string both = Drawn;
+            Tap(100, 100);
+            Edit("delete_Room");
+            string one = Drawn;
+            Assert.Equal("400,0-400,300 400,0-800,0 400,300-800,300 800,0-800,300 | 400,0 400,300 800,0 800,300 | 1", one);
+            Undo();
+            Assert.Equal(both, Drawn);
+            Redo();
+            Assert.Equal(one, Drawn);
+            Assert.All(Points, p => Assert.True(ShareMethods.GetPointGObj(p).activeSelf));
+        }
+
+        [Fact]
+        public void The_history_keeps_the_last_20_steps_and_a_new_step_drops_the_steps_undone()
+        {
+            OpenNewDesign();
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(0, 0, 400, 300);
+            Drag(200, 0, 200, -100);   // chooses the wall
+            string start = Drawn;
+            for (int i = 0; i < 20; i++) Edit("finetuning_2DWall", "{\"changeType\":\"down\"}");
+            Assert.Contains("0,-110-400,-110", Drawn);
+            for (int i = 0; i < 20; i++) Undo();
+            Assert.Equal(start, Drawn);
+            Assert.False(TopBar.CanUnDo);
+            Undo();
+            Assert.Equal(start, Drawn);
+            Redo();
+            Assert.Contains("0,-91-400,-91", Drawn);
+            Edit("finetuning_2DWall", "{\"changeType\":\"up\"}");
+            Assert.False(TopBar.CanReDo);
+            Undo();
+            Assert.Contains("0,-91-400,-91", Drawn);
+        }
     }
 }
