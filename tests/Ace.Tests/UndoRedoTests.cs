@@ -17,8 +17,8 @@ namespace Ace.Tests
             get
             {
                 Func<string, string> at = g => { RoomPointDto p = ShareMethods.GetPointDataByGUID(g); return Math.Round(p.x) + "," + Math.Round(p.y); };
-                return string.Join(" ", Walls.Select(w => string.Join("-", new[] { at(w.BeginPointGUID), at(w.EndPointGUID) }.OrderBy(s => s)) + (w.thickness == 24 ? "" : "/" + w.thickness)).OrderBy(s => s))
-                    + " | " + string.Join(" ", Points.Select(p => at(p.gUID)).OrderBy(s => s)) + " | " + Rooms.Length;
+                return string.Join(" ", Walls.Select(w => string.Join("-", new[] { at(w.BeginPointGUID), at(w.EndPointGUID) }.OrderBy(s => s, StringComparer.Ordinal)) + (w.thickness == 24 ? "" : "/" + w.thickness)).OrderBy(s => s, StringComparer.Ordinal))
+                    + " | " + string.Join(" ", Points.Select(p => at(p.gUID)).OrderBy(s => s, StringComparer.Ordinal)) + " | " + Rooms.Length;
             }
         }
 
