@@ -1513,9 +1513,34 @@ public partial class ShareMethods
     #endregion
 
     #region 以后的功能(3D, 家具, 组合, AI房间): 只有签名
-    // 11: 拖动墙点后刷新2D门窗位置
+    /// <summary>
+    /// 拖动墙点后刷新2D门窗位置: 墙上的门、窗、垭口回到离墙起点 distanceFromStart 处, 方向同墙(如 DownloadAndCreateAssect 建它们时)
+    /// </summary>
     public static void RefreshDoorAndWinLocationTo2D(RoomWallDto wall)
     {
+        RoomPointDto bp, ep;
+        GetWallBeginAndEndPoint(wall, out bp, out ep);
+        if (bp == null || ep == null)
+        {
+            return;
+        }
+        Dictionary<string, double> distances = new Dictionary<string, double>();
+        wall.WallDoorList.ForEach(d => distances[d.gUID] = d.distanceFromStart);
+        wall.WallWindowList.ForEach(w => distances[w.gUID] = w.distanceFromStart);
+        wall.WallHoleList.ForEach(h => distances[h.gUID] = h.distanceFromStart);
+        Vector2 b = bp.MyV2();
+        Vector2 e = ep.MyV2();
+        foreach (KeyValuePair<string, double> item in distances)
+        {
+            GameObject obj = GetWinAndDoor2DGObj(item.Key);
+            if (obj == null)
+            {
+                continue;
+            }
+            Vector2 pos = Vector2.MoveTowards(b, e, (float)item.Value);
+            obj.transform.localPosition = new Vector3(pos.x, pos.y, obj.transform.localPosition.z);
+            obj.transform.localEulerAngles = new Vector3(0f, 0f, Mathf.Atan2(e.y - b.y, e.x - b.x) / Mathf.Deg2Rad);
+        }
     }
 
     // 11: 标尺显示墙长

@@ -116,5 +116,25 @@ namespace Ace.Tests
             Click("DesignUIRoot/TopOpratePanel/redoBtn");
             Assert.Equal(merged, Drawn);
         }
+
+        [Fact]
+        public void The_door_and_window_of_a_scanned_house_type_stay_on_their_walls_when_walls_and_corners_move()
+        {
+            StartSignedIn();
+            GameObject.Find("HouseUIManger").SendMessage("Open", "HouseTypeSearch");
+            Type("HouseUIManger/HouseTypeSearch/locationInput", "浙江省-杭州市");
+            Type("HouseUIManger/HouseTypeSearch/communityInput", "西溪花园");
+            Click("HouseUIManger/HouseTypeSearch/searchBtn");
+            Click("HouseUIManger/HouseSearchResult/parent/1");
+            StandIn.RunFor(3f);
+            // A 6000 x 4500 room, the door 3000 from the corner -3000,2250 on the top wall, the window 2250 down the right wall.
+            Transform door = GameObject.Find(Walls[0].WallDoorList[0].gUID).transform;
+            Transform window = GameObject.Find(Walls[1].WallWindowList[0].gUID).transform;
+            Drag(3000, 1000, 3100, 1000);
+            Assert.Equal("(3090.0, 0.0, -6.0)", window.localPosition.ToString());
+            Drag(-3000, 2250, -3000, 2350);   // the top wall's corners go up together
+            Assert.Equal("(0.0, 2350.0, -6.0)", door.localPosition.ToString());
+            Assert.Equal("(3090.0, 100.0, -6.0)", window.localPosition.ToString());
+        }
     }
 }
