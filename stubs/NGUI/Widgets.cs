@@ -7,7 +7,7 @@ public class UIWidget : MonoBehaviour
     [SerializeField] int mWidth = 100;
     [SerializeField] int mHeight = 100;
     public int depth;
-    /// <summary>NGUI's option: a BoxCollider on the widget takes the widget's size (centred) whenever the size changes.</summary>
+    /// <summary>As NGUI's: the widget's BoxCollider follows its size (the wall's hit box, BOX, does).</summary>
     public bool autoResizeBoxCollider;
 
     public int width { get { return mWidth; } set { mWidth = value; ResizeCollider(); } }
@@ -15,12 +15,8 @@ public class UIWidget : MonoBehaviour
 
     void ResizeCollider()
     {
-        if (!autoResizeBoxCollider) return;
-        foreach (BoxCollider box in GetComponents<BoxCollider>())
-        {
-            box.center = Vector3.zero;
-            box.size = new Vector3(mWidth, mHeight, 0f);
-        }
+        BoxCollider box = autoResizeBoxCollider ? GetComponent<BoxCollider>() : null;
+        if (box != null) box.size = new Vector3(mWidth, mHeight, box.size.z);
     }
 
     public Vector2 localSize { get { return new Vector2(width, height); } }
