@@ -142,5 +142,18 @@ namespace Ace.Tests
             Assert.Equal("(0.0, 2350.0, -6.0)", door.localPosition.ToString());
             Assert.Equal("(3090.0, 100.0, -6.0)", window.localPosition.ToString());
         }
+
+        [Fact]
+        public void The_panel_after_a_wall_is_drawn_sets_its_thickness_and_length()
+        {
+            OpenNewDesign();
+            DrawWalls(0, 0, 400, 0);
+            Type("DesignUIRoot/ClickSingleWallEndPanel/thicknessInput", "120");
+            Type("DesignUIRoot/ClickSingleWallEndPanel/lengthInput", "5000");
+            Click("DesignUIRoot/ClickSingleWallEndPanel/sureBtn");
+            Assert.Equal("0,0-500,0 | 0", Drawn);
+            Assert.Equal(12, Assert.Single(Walls).thickness);
+            Assert.False(UIBaseManger.GetWindow<ClickSingleWallEndPanel>().gameObject.activeSelf);
+        }
     }
 }
