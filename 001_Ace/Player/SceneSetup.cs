@@ -56,10 +56,23 @@ public static class SceneSetup
         anchor.transform.localPosition = new Vector3(0, 0, 100);
         DrawRoomScript draw = anchor.GetComponent<DrawRoomScript>();
         draw.houseParent = anchor;
+        // A pinch zooms about its pivot (houseAnParent, beside the anchor), moved to where the pinch meets the background board behind the plan.
+        draw.houseAnParent = new GameObject("houseAnParent").transform;
+        draw.houseAnParent.SetParent(camera2D.transform, false);
+        GameObject board = new GameObject("DrawBG");
+        board.tag = "DrawBG";
+        board.AddComponent<BoxCollider>().size = new Vector3(100000, 100000, 0);
+        board.transform.SetParent(camera2D.transform, false);
+        board.transform.localPosition = new Vector3(0, 0, 110);
         // The prefabs (not shown in the scene) with the parts the code looks for among their children.
         Transform prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
         foreach (string part in new[] { "Sprite_A", "Sprite_B", "BOX" }) prefabs.Find("wallPrefab/" + part);
+        // A wall is tapped on its BOX child (tagged as walls are), whose collider follows the widget's size (the wall's length).
+        GameObject wallBox = prefabs.Find("wallPrefab/BOX").gameObject;
+        wallBox.tag = "Wall";
+        wallBox.AddComponent<BoxCollider>().size = Vector3.zero;
+        wallBox.AddComponent<UIWidget>().autoResizeBoxCollider = true;
         draw.wallPrefab = prefabs.Find("wallPrefab").gameObject;
         draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
         draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;

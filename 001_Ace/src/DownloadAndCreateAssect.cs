@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// 产品加载: 2D/3D 的加载框(产品、门窗垭口、墙面、地面、天花、硅藻泥), 波打线与腰线物体.
-/// 2D: 产品与门窗在户型锚点(GlobalObject.houseAnchor)下各得一个以自身 gUID 命名的物体(z -6),
+/// 2D: 产品与门窗在户型锚点(GlobalObject.houseAnchor)下各得一个以自身 gUID 命名的物体(产品 z -6, 门窗 z -16),
 /// 带 FurnitureInfo3D、与尺寸相同的 UITexture 和 BoxCollider; 这里不下载模型图, 物体直接是加载完成的样子(没有 "Cube" 子物体).
 /// The 3D boxes, finishes, skirting and waist lines carry their signatures only (issue 12).
 /// </summary>
@@ -96,6 +96,8 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		float angle = Mathf.Atan2(e.y - b.y, e.x - b.x) / Mathf.Deg2Rad;
 		string[] sizes = realSize.Split('_');
 		GameObject box = Create2DBox(guid, tag, pos, angle, Mathf.Abs(float.Parse(sizes[0])) / ShareMethods.furnitureScale, (float)wall.thickness);
+		// 门窗在墙的点选框(BOX, z -15)之前, 点在门窗上选中的是门窗
+		box.transform.localPosition = new Vector3(pos.x, pos.y, -16f);
 		AddInfo(box, guid, myType, pro);
 	}
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -46,19 +47,76 @@ public class WallCenterLineDrawScript : MonoBehaviour
         DrawRoomScript.drawRoomScript.TapSelectRoom(room);
     }
 
-    // 11: 点选墙和点
+    /// <summary>
+    /// 点选墙和点: 墙变绿并选中(墙的碰撞体在子物体 BOX/Sprite_ 上, 父物体以墙的GUID命名), 把它的长度、厚度、角度
+    /// 以 "ClickWall" 发给原生端打开墙的弹窗; 点选中后放大碰撞区并显示选中标记, 微调作用于它
+    /// </summary>
     public void OnTapWallOrPoint()
     {
+        DrawRoomScript draw = DrawRoomScript.drawRoomScript;
+        Collider hit = UICamera.lastHit.collider;
+        if (hit == null)
+        {
+            return;
+        }
+        if (hit.CompareTag("Wall"))
+        {
+            GameObject wallObj = hit.name.Contains("Sprite_") || hit.name.Contains("BOX") ? hit.transform.parent.gameObject : hit.gameObject;
+            RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallObj.name);
+            RoomPointDto beginPoint, endPoint;
+            ShareMethods.GetWallBeginAndEndPoint(wall, out beginPoint, out endPoint);
+            if (beginPoint == null || endPoint == null)
+            {
+                return;
+            }
+            wallObj.GetComponent<Renderer>().material.color = Color.green;
+            draw.ChooseWallSetState(wallObj);
+            draw.currentChooseWall = wallObj;
+            draw.ontapGObj = wallObj;
+            List<Vector2> frontVertex, behindVertex;
+            List<Vector2> vertexs = ShareMethods.GetWallVertexs(wall, out frontVertex, out behindVertex);
+            ChangeType changeType = new ChangeType();
+            changeType.methodType = "ClickWall";
+            changeType.paramsAry.length = DrawHouseImage.current.GetWallLength(vertexs, beginPoint, endPoint, true) * ShareMethods.furnitureScale;
+            changeType.paramsAry.Thickness = wall.thickness * 10;
+            changeType.paramsAry.angle = draw.shareMathD.anglefromLine(beginPoint.MyV2(), endPoint.MyV2());
+            changeType.paramsAry.CanChange = ShareMethods.currentProgramData.basicsProviderType != 2;
+            draw._SendJsonToIOS(changeType);
+        }
+        else if (hit.CompareTag("Point"))
+        {
+            hit.GetComponent<BoxCollider>().size = new Vector3(50f, 50f, -15f);
+            GlobalObject.pointChooseState.transform.localPosition = new Vector3(hit.transform.localPosition.x, hit.transform.localPosition.y, -10f);
+            draw.currentChoosePoint = hit.gameObject;
+            draw.isFineTuningWallAndPoint = false;
+        }
     }
 
-    // 11: 点选门窗和家具
+    /// <summary>
+    /// 点选门窗和家具: 选中它(家具取点下最上层的), 双击/长按再打开它的弹窗
+    /// </summary>
     public void OnTapDoorWinOrFurniture(TapGesture gesture)
     {
+        Collider hit = UICamera.lastHit.collider;
+        if (hit == null || hit.GetComponent<FurnitureInfo3D>() == null)
+        {
+            return;
+        }
+        GameObject tapObj = hit.CompareTag("Furniture") ? ShareMethods.OverlapProductSuperstratum(gesture.Position) : null;
+        if (tapObj == null)
+        {
+            tapObj = hit.gameObject;
+        }
+        DrawRoomScript.drawRoomScript.currentChooseProduct = tapObj;
+        DrawLineTo2D.current.setCurDrawLine2DObj(tapObj, gesture.Position);
     }
 
-    // 11: 长按删除房间
+    /// <summary>
+    /// 长按删除房间: 原生端询问后以 "delete_Room" 删除当前房间
+    /// </summary>
     public void longPressDeleteRoom(string roomGUID)
     {
+        CSencesController.Instance.fnLongpressDeleteRoom();
     }
 
     /// <summary>

@@ -4,9 +4,20 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
-    public int width = 100;
-    public int height = 100;
+    [SerializeField] int mWidth = 100;
+    [SerializeField] int mHeight = 100;
     public int depth;
+    /// <summary>As NGUI's: the widget's BoxCollider follows its size (the wall's hit box, BOX, does).</summary>
+    public bool autoResizeBoxCollider;
+
+    public int width { get { return mWidth; } set { mWidth = value; ResizeCollider(); } }
+    public int height { get { return mHeight; } set { mHeight = value; ResizeCollider(); } }
+
+    void ResizeCollider()
+    {
+        BoxCollider box = autoResizeBoxCollider ? GetComponent<BoxCollider>() : null;
+        if (box != null) box.size = new Vector3(mWidth, mHeight, box.size.z);
+    }
 
     public Vector2 localSize { get { return new Vector2(width, height); } }
 }
