@@ -1518,9 +1518,16 @@ public partial class ShareMethods
     {
     }
 
-    // 11: 标尺显示墙长
+    /// <summary>
+    /// 标尺显示墙长: 墙的长度标注(Sprite_B 的 UILabel)显示为 length(毫米)
+    /// </summary>
     public static void setWallDisplayLength(string wallGUID, int length)
     {
+        GameObject label = GetSubGameObjectBySubName(GetWallGObj(GetWallDataByGUID(wallGUID)), "Sprite_B");
+        if (label != null)
+        {
+            label.GetComponentInChildren<UILabel>().text = length.ToString();
+        }
     }
 
     // 11: 临摹图缩放
