@@ -77,6 +77,16 @@ public static class SceneSetup
         draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
         draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;
         AddRecognizers(anchor, true);
+        // The tracing image's scale bar (shown with the image, over the plan): the bar and its two ends (above the bar), dragged through NGUI.
+        foreach (string part in new[] { "bilichiObj", "LeftDragPoint", "RightDragPoint" })
+        {
+            GameObject go = new GameObject(part, typeof(BilichiDrag), typeof(BoxCollider));
+            if (part != "bilichiObj") go.AddComponent<UISprite>().depth = 1;
+            go.GetComponent<BoxCollider>().size = new Vector3(40, 40, 0);
+            go.transform.SetParent(anchor.transform, false);
+            go.transform.localPosition = new Vector3(part == "bilichiObj" ? 0 : part == "LeftDragPoint" ? -100 : 100, 0, -20);
+            go.SetActive(false);
+        }
         // The scale bar, a sprite with its length label, over the 2D view.
         GameObject scaleBar = new GameObject("bilichiBar", typeof(UISprite));
         new GameObject("Label", typeof(UILabel)).transform.SetParent(scaleBar.transform, false);

@@ -55,7 +55,7 @@ public class BilichiDrag : MonoBehaviour
                 // the rect is 124 by 124 pixels, starting 63 pixels left of the magnifier's screen
                 // point.
                 float cameraRectX = magnifierScreenPoint.x - 63 * Screen.width / ShareMethods.iOSDefScreenWidth * cameraAnchorScale;
-                float cameraRectY = magnifierScreenPoint.y - 20 * Screen.width / ShareMethods.iOSDefScreenWidth * cameraAnchorScale * cameraAnchorScale;
+                float cameraRectY = magnifierScreenPoint.y - 20 * Screen.width / ShareMethods.iOSDefScreenWidth * cameraAnchorScale;
                 float cameraRectWidth = 124 * Screen.width / ShareMethods.iOSDefScreenWidth * cameraAnchorScale;
                 float cameraRectHeight = 124 * Screen.height / ShareMethods.iOSDefScreenHeight * cameraAnchorScale;
                 DrawRoomScript.drawRoomScript.magnifyCamera.pixelRect = new Rect(cameraRectX, cameraRectY, cameraRectWidth, cameraRectHeight);

@@ -428,17 +428,23 @@ public class CSencesController
     }
 
     /// <summary>
-    /// 临摹扫描结束: "1"确定 "2"清除
+    /// 临摹扫描结束: "1"确定 "2"清除扫描出的户型; 之后又可以点选和拖动(ReadOpenCVJson 扫描时禁止)
     /// </summary>
     public void closeFacsimileScanningStatus(string state)
     {
+        if (state == "2")
+        {
+            DrawRoomScript.drawRoomScript.clearOpenCVData();
+        }
+        DrawRoomScript.drawRoomScript.isBeginFacsimileScanning = false;
     }
 
     /// <summary>
-    /// 临摹图扫描出的户型JSON
+    /// 临摹图扫描出的户型JSON(ScanningDto, 上传图片的像素坐标)
     /// </summary>
     public void facsimileScanningEnd(string json)
     {
+        DrawRoomScript.drawRoomScript.ReadOpenCVJson(json);
     }
 
     #endregion

@@ -145,22 +145,29 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 清除当前方案: "ClearView" 保存结束后重新打开设计场景, 新建方案; "QuitUnity" 离开设计(场景随后关闭)。
-    /// 方案的修改记录随之清除, 下一个方案没有修改时离开不再询问保存。
+    /// 清除当前方案: "ClearView" 保存结束后重新打开设计场景, 新建方案(PC端临摹时在当前场景清除户型); "QuitUnity" 离开设计(场景随后关闭)。
+    /// 方案的修改记录随之清除, 下一个方案没有修改时离开不再询问保存。清除结束告诉原生端(UnityToPC._UserClearCurrentProgramDataEnd)。
     /// </summary>
     public void fnClearCurrentProgramData(string type)
     {
         CHouse2D_UndoAndRedo.isRecordHave2D = false;
         CHous3D_UndoAndRedo.isRecordHave3D = false;
+        bool facsimile = !Application.isMobilePlatform && UIBaseManger.GetWindow<TopOpratePanel>().fascimlie;
         if (type == "ClearView")
         {
             DrawRoomScript.drawRoomScript.StartCoroutine(AfterSave(() =>
             {
+                if (facsimile)
+                {
+                    DrawRoomScript.drawRoomScript.clearOpenCVData();
+                    UnityToPC.unityToPC._UserClearCurrentProgramDataEnd();
+                    return;
+                }
                 PCController.curHouseLayoutJson = null;
                 SceneManager.LoadScene(1);
             }));
         }
-        if (!Application.isMobilePlatform)
+        if (!Application.isMobilePlatform && !(facsimile && type == "ClearView"))
         {
             UnityToPC.unityToPC._UserClearCurrentProgramDataEnd();
         }
@@ -267,12 +274,15 @@ public class CUserInterface
     /// </summary>
     public void facsimileImageFilePath(string path)
     {
+        DrawRoomScript drawRoomScript = DrawRoomScript.drawRoomScript;
+        drawRoomScript.StartCoroutine(drawRoomScript.facsimileImageFilePath2(path, true, false));
     }
 
     /// <summary>
-    /// 临摹图的实际尺寸
+    /// 临摹图的实际尺寸: 比例尺两端之间的实际长度(毫米)
     /// </summary>
     public void fnFacsimileRealScale(string value)
     {
+        DrawRoomScript.drawRoomScript.facsimileChooseProportion(value, 0, false);
     }
 }

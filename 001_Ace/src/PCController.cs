@@ -412,12 +412,21 @@ public class PCController : MonoBehaviour
     /// <param name="fileExtension">例如 ".jpg"</param>
     public void personUploadFiles(byte[] bytes, string fileExtension, Action<bool, UploadFilesReponseData> callBack)
     {
+        JsonData body = new JsonData();
+        body["CustomerID"] = ZFTools.GetCustomerID();
+        body["Files"] = new JsonData();
+        body["Files"].Add(FileJson(Guid.NewGuid().ToString("N") + fileExtension, bytes));
+        Request("personUploadFiles", body, callBack);
     }
 
+    /// <summary>
+    /// 扫描上传的户型图, 返回扫描出的户型JSON(图片的像素坐标)
+    /// </summary>
     /// <param name="serverPath">上传后的服务器路径</param>
     /// <param name="scanIndex">第几次扫描</param>
     public void personScanHouseLayoutDiagram(string serverPath, int scanIndex, Action<bool, ScanCoreHouseLayoutDiagramReponseData> callBack)
     {
+        Request("personScanHouseLayoutDiagram", new { CustomerID = ZFTools.GetCustomerID(), ServerPath = serverPath, ScanIndex = scanIndex }, callBack);
     }
 
     #endregion

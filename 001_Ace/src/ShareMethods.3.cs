@@ -1530,10 +1530,24 @@ public partial class ShareMethods
         }
     }
 
-    // 11: 临摹图缩放
+    /// <summary>
+    /// 临摹图缩放: 新的 width×height 贴图, 每个像素取原图对应位置的像素
+    /// </summary>
     public Texture2D ScaleTexture(Texture2D source, int width, int height)
     {
-        return source;
+        Texture2D result = new Texture2D(width, height, source.format, false);
+        Color[] pixels = source.GetPixels();
+        Color[] scaled = new Color[width * height];
+        for (int y = 0; y < height; y++)
+        {
+            for (int x = 0; x < width; x++)
+            {
+                scaled[y * width + x] = pixels[(y * source.height / height) * source.width + x * source.width / width];
+            }
+        }
+        result.SetPixels(scaled);
+        result.Apply();
+        return result;
     }
 
     // 12: 墙A/B面的踢脚线和顶角线物体

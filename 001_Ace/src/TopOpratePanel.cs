@@ -9,6 +9,7 @@ public class TopOpratePanel : UIBase
     public Button drawRoomBtn;
     public Button saveBtn;
     public Button backBtn;
+    public Button facsimileBtn;
 
     /// <summary>
     /// 是否可以撤销
@@ -54,6 +55,20 @@ public class TopOpratePanel : UIBase
             // 离开设计: 有修改时询问是否保存
             PCController.backExitDesign = true;
             UnityToPC.unityToPC._ModifyRecordMessageIOS(CHouse2D_UndoAndRedo.isRecordHave2D ? "1" : "0");
+        });
+        facsimileBtn.onClick.AddListener(() =>
+        {
+            // 临摹: 清除当前户型(有修改时先问是否保存)后选择临摹图, 见 UnityToPC._UserClearCurrentProgramDataEnd
+            fascimlie = true;
+            PCController.backExitDesign = false;
+            if (CHouse2D_UndoAndRedo.isRecordHave2D)
+            {
+                UnityToPC.unityToPC._ModifyRecordMessageIOS("1");
+            }
+            else
+            {
+                CUserInterface.userInterface.fnClearCurrentProgramData("ClearView");
+            }
         });
     }
 

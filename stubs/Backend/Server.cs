@@ -5,9 +5,12 @@
 // call and read at its start in place of the seed.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -347,6 +350,21 @@ namespace Backend
                     c.PersonalCompanyLogoUrl = logo ?? c.PersonalCompanyLogoUrl;
                     return Ok(null);
                 }
+                case "personUploadFiles":
+                {
+                    List<Upload> saved = SaveFiles(Auth(r), r);
+                    if (saved.Count == 0) throw new ApiError("没有要上传的文件");
+                    return Ok(saved.Select(u => new { ClientFileName = Path.GetFileName(u.Url), ServerPathInfo = Url(u.Url) }));
+                }
+                case "personScanHouseLayoutDiagram":
+                {
+                    Customer c = Auth(r);
+                    int index = Int(r, "ScanIndex");
+                    if (index < 1 || index > 8) throw new ApiError("扫描次数不正确");
+                    Upload upload = State.Uploads.FirstOrDefault(u => u.CustomerID == c.ID && Url(u.Url) == Str(r, "ServerPath"));
+                    if (upload == null) throw new ApiError("户型图未上传");
+                    return Ok(new { Json = ScanOutline(Path.Combine(FilesPath, upload.Url.Substring("files/".Length))), AppliedScanType = 2 });
+                }
                 case "personCreateCustomer":
                 {
                     Customer c = Auth(r);
@@ -498,6 +516,44 @@ namespace Backend
                 saved.Add(upload);
             }
             return saved;
+        }
+
+        /// <summary>The house-plan scan service's stand-in: the rectangle its dark lines make, as ScanningDto JSON in the image's
+        /// pixels (y down): four corners on the middle of the lines (their thickness read across the middle row) and four walls.</summary>
+        static string ScanOutline(string file)
+        {
+            int[] argb;
+            int width, height;
+            try
+            {
+                using (Bitmap image = new Bitmap(file))
+                using (Bitmap pixels = image.Clone(new Rectangle(0, 0, image.Width, image.Height), PixelFormat.Format32bppArgb))
+                {
+                    width = pixels.Width;
+                    height = pixels.Height;
+                    argb = new int[width * height];
+                    BitmapData data = pixels.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+                    Marshal.Copy(data.Scan0, argb, 0, argb.Length);
+                    pixels.UnlockBits(data);
+                }
+            }
+            catch (ArgumentException) { throw new ApiError("户型图无法识别"); }
+            Func<int, int, bool> dark = (x, y) => System.Drawing.Color.FromArgb(argb[y * width + x]).GetBrightness() < 0.5f;
+            int minX = width, minY = height, maxX = -1, maxY = -1;
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                    if (dark(x, y)) { minX = Math.Min(minX, x); maxX = Math.Max(maxX, x); minY = Math.Min(minY, y); maxY = Math.Max(maxY, y); }
+            if (maxX < 0) throw new ApiError("户型图中没有识别到墙");
+            int thickness = 0;
+            while (minX + thickness <= maxX && dark(minX + thickness, (minY + maxY) / 2)) thickness++;
+            // pixel x covers [x, x + 1): a line from minX, thickness wide, has its middle at minX + thickness / 2
+            double h = thickness / 2.0;
+            double[][] corners = { new[] { minX + h, minY + h }, new[] { maxX + 1 - h, minY + h }, new[] { maxX + 1 - h, maxY + 1 - h }, new[] { minX + h, maxY + 1 - h } };
+            return JsonConvert.SerializeObject(new
+            {
+                PointList = corners.Select((p, i) => new { gUID = "p" + (i + 1), x = p[0], y = p[1], deleteStatus = 0 }),
+                WallList = Enumerable.Range(0, 4).Select(i => new { BeginPointGUID = "p" + (i + 1), EndPointGUID = "p" + ((i + 1) % 4 + 1) })
+            });
         }
 
         /// <summary>Relative URL of the customer's upload with this key; null for no key; refused for an unknown key.</summary>

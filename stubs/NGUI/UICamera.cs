@@ -54,7 +54,8 @@ public class UICamera : MonoBehaviour
         return touches.Length > 0 ? touches[0].phase != TouchPhase.Ended && touches[0].phase != TouchPhase.Canceled : Input.GetKey(KeyCode.Mouse0);
     }
 
-    /// <summary>What the pointer is over now (no collider when nothing, or when there is no UICamera).</summary>
+    /// <summary>What the pointer is over now (no collider when nothing, or when there is no UICamera): as NGUI's UI event type
+    /// picks it, of the colliders under the pointer the one whose widget has the highest depth, the nearest among equals.</summary>
     public static RaycastHit lastHit
     {
         get
@@ -65,7 +66,19 @@ public class UICamera : MonoBehaviour
                 s_HitFrame = Time.frameCount;
                 s_HitPos = pos;
                 Camera cam = mainCamera;
-                if (cam == null || !Physics.Raycast(cam.ScreenPointToRay(pos), out s_LastHit)) s_LastHit = new RaycastHit();
+                s_LastHit = new RaycastHit();
+                int best = int.MinValue;
+                RaycastHit[] hits = cam == null ? new RaycastHit[0] : Physics.RaycastAll(cam.ScreenPointToRay(pos), float.PositiveInfinity);
+                foreach (RaycastHit hit in hits)
+                {
+                    UIWidget[] widgets = hit.collider.GetComponents<UIWidget>();
+                    int depth = widgets.Length > 0 ? widgets[0].depth : 0;
+                    if (depth > best)
+                    {
+                        best = depth;
+                        s_LastHit = hit;
+                    }
+                }
             }
             return s_LastHit;
         }
