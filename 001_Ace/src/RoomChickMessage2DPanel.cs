@@ -27,8 +27,8 @@ public class RoomChickMessage2DPanel : UIBase
             ctype.methodType = "sure_ChangeRoom";
             ctype.paramsAry.RoomName = nameInput.text;
             ctype.paramsAry.height = double.Parse(heightInput.text);
-            CUserInterface.userInterface.fnModify2DWall(JsonMapper.ToJson(ctype));
             Close();
+            CUserInterface.userInterface.fnModify2DWall(JsonMapper.ToJson(ctype));
         });
         delBtn.onClick.AddListener(() =>
         {

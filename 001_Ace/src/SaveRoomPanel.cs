@@ -37,8 +37,9 @@ public class SaveRoomPanel : UIBase
             ctype.methodType = "sure_ChangeRoom";
             ctype.paramsAry.RoomName = nameInput.text;
             ctype.paramsAry.height = double.Parse(heightInput.text);
-            CUserInterface.userInterface.fnModify2DWall(JsonMapper.ToJson(ctype));
+            // 命名后还有未命名的房间时, 弹窗随即为它再打开
             Close();
+            CUserInterface.userInterface.fnModify2DWall(JsonMapper.ToJson(ctype));
         });
     }
 

@@ -74,11 +74,17 @@ namespace Ace.Tests
         }
 
         [Fact]
-        public void The_room_panel_deletes_the_room_after_asking()
+        public void The_room_panel_renames_the_room_and_deletes_it_after_asking()
         {
             OpenNewDesign();
             DrawWalls(0, 0, 400, 0, 400, 300, 0, 300, 0, 0);
             DoubleTap(200, 150);
+            Type("DesignUIRoot/RoomChickMessage2DPanel/nameInput", "卧室");
+            Click("DesignUIRoot/RoomChickMessage2DPanel/sureBtn");
+            Assert.Equal("卧室", Assert.Single(Rooms).name);
+
+            DoubleTap(200, 150);
+            Assert.Equal("卧室", InputAt("DesignUIRoot/RoomChickMessage2DPanel/nameInput"));
             Click("DesignUIRoot/RoomChickMessage2DPanel/delBtn");
             Assert.Equal("确定删除房间？", TextAt("DesignUIRoot/DeleteMessagePanel/text"));
             Click("DesignUIRoot/DeleteMessagePanel/delBtn");
