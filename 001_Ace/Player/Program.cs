@@ -17,6 +17,7 @@ using UnityEngine.UI;
 ///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg) (arg as the method's enum or number if it takes one)
 ///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt;, drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;
 ///                                gestures at plan coordinates, through the FingerGestures stand-in (design scene)
+///   dialog [path]                the next file dialog (a modal WinForms one) goes to path's folder and opens it (no path: Cancel)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
 ///   plan                         the design as drawn: its points, walls and rooms (design scene)
@@ -102,6 +103,10 @@ public static class Program
                 FingerGesturesInput.Pinch(new Vector2(Screen.width / 2f, Screen.height / 2f), float.Parse(words[1]));
                 StandIn.RunFor(0.2f);
                 break;
+            case "dialog":
+                AnswerFileDialog(words.Length > 1 ? string.Join(" ", words.Skip(1)) : null);
+                Console.WriteLine("the next file dialog is answered");
+                break;
             case "frames":
                 for (int i = int.Parse(words[1]); i > 0; i--) StandIn.Frame(FrameTime);
                 break;
@@ -119,7 +124,7 @@ public static class Program
                 foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
                 break;
             default:
-                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> | drag <x1> <z1> <x2> <z2> | pinch <scale> | frames <n> | wait <s> | show | plan | quit");
+                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> | drag <x1> <z1> <x2> <z2> | pinch <scale> | dialog [path] | frames <n> | wait <s> | show | plan | quit");
                 break;
         }
     }
@@ -132,6 +137,34 @@ public static class Program
             .Where(m => m.Name == method && m.GetParameters().Length == 1).Select(m => m.GetParameters()[0].ParameterType).ToArray();
         if (types.Length == 0 || types.Contains(typeof(string)) || !(types[0].IsEnum || types[0].IsPrimitive)) return text;
         return types[0].IsEnum ? Enum.Parse(types[0], text) : Convert.ChangeType(text, types[0], CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Answers the next file dialog from a WinForms timer ticking in its modal loop, as a person would: it goes to the
+    /// folder of path, then the file name is typed and OK pressed (null: Cancel).</summary>
+    static void AnswerFileDialog(string path)
+    {
+        int ticks = 0;
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+        timer.Tick += (s, e) =>
+        {
+            System.Windows.Forms.Form dialog = System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>().LastOrDefault();
+            // each step waits: Mono's dialog fails when closed while its file view still makes thumbnails
+            if (dialog == null || ++ticks % 10 != 0) return;
+            System.Windows.Forms.Control view = dialog.Controls.Cast<System.Windows.Forms.Control>().First(c => c.GetType().Name == "MWFFileView");
+            if (ticks == 10 && path != null)
+            {
+                view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)) });
+                return;
+            }
+            timer.Stop();
+            if (path == null) ((System.Windows.Forms.Button)dialog.CancelButton).PerformClick();
+            else
+            {
+                dialog.Controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.GetType() == typeof(System.Windows.Forms.ComboBox) && c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = System.IO.Path.GetFileName(path);
+                ((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
+            }
+        };
+        timer.Start();
     }
 
     /// <summary>The screen point of a plan point (the plan's own coordinates, as its points hold them) seen by the 2D camera.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the app's backend server (and for its sign-in/SMS service): answers each POST /api/<MethodName>
 // that PCController/MobileController send, from its own state loaded from seed.json, and serves GET /files/...
-// (seed images and scans, uploads). Verification codes are printed to stdout in place of the SMS. Its state is kept in
+// (seed images and scans, uploads). Verification codes are printed to stdout in place of the SMS; an uploaded house plan
+// is "scanned" into the rectangle its dark lines make. Its state is kept in
 // state.json under its data folder (env ACE_BACKEND_DATA, default <ACE_DATA_PATH or ~/.ace>/backend), written after each
 // call and read at its start in place of the seed.
 using System;
