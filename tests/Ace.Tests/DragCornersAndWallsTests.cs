@@ -137,10 +137,10 @@ namespace Ace.Tests
             Transform door = GameObject.Find(Walls[0].WallDoorList[0].gUID).transform;
             Transform window = GameObject.Find(Walls[1].WallWindowList[0].gUID).transform;
             Drag(3000, 1000, 3100, 1000);
-            Assert.Equal("(3090.0, 0.0, -6.0)", window.localPosition.ToString());
+            Assert.Equal("(3090.0, 0.0, -16.0)", window.localPosition.ToString());
             Drag(-3000, 2250, -3000, 2350);   // the top wall's corners go up together
-            Assert.Equal("(0.0, 2350.0, -6.0)", door.localPosition.ToString());
-            Assert.Equal("(3090.0, 100.0, -6.0)", window.localPosition.ToString());
+            Assert.Equal("(0.0, 2350.0, -16.0)", door.localPosition.ToString());
+            Assert.Equal("(3090.0, 100.0, -16.0)", window.localPosition.ToString());
         }
 
         [Fact]
