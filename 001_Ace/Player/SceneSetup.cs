@@ -64,6 +64,12 @@ public static class SceneSetup
         draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
         draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;
         AddRecognizers(anchor, true);
+        // The accurate plan's size handles at the two ends of a chosen door or window, named as the drag end reads them.
+        AccurateDrawCreateGObj accurate = anchor.GetComponent<AccurateDrawCreateGObj>();
+        accurate.accurateDraw2DParent = new GameObject("accurateDraw2DParent");
+        accurate.accurateDraw2DParent.transform.SetParent(anchor.transform, false);
+        accurate.LeftSanJiaoPrefab = SizeHandle(accurate, "left");
+        accurate.RightSanJiaoPrefab = SizeHandle(accurate, "right");
         // The scale bar, a sprite with its length label, over the 2D view.
         GameObject scaleBar = new GameObject("bilichiBar", typeof(UISprite));
         new GameObject("Label", typeof(UILabel)).transform.SetParent(scaleBar.transform, false);
@@ -81,6 +87,16 @@ public static class SceneSetup
             go.SetActive(popup == typeof(TopOpratePanel) || popup == typeof(LeftMenuManger));
         }
         root.AddComponent<UIBaseManger>();
+    }
+
+    static GameObject SizeHandle(AccurateDrawCreateGObj accurate, string name)
+    {
+        GameObject handle = new GameObject(name, typeof(BoxCollider));
+        handle.tag = "MoveAccurate";
+        handle.GetComponent<BoxCollider>().size = new Vector3(30, 30, 1);
+        handle.transform.SetParent(accurate.accurateDraw2DParent.transform, false);
+        handle.SetActive(false);
+        return handle;
     }
 
     /// <summary>Tap, double tap, long press, one- and two-finger drag and pinch recognizers, and in 2D the finger detectors.</summary>

@@ -1,13 +1,19 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
 using UnityEngine;
 using BrareNia;
 using BrareNia.Attachment;
 
 /// <summary>
 /// The accurate-draw scene object (ProviderVersion 2): it holds the BrareNia drawing engine and builds the 2D/3D
-/// objects of its rooms, walls, doors, windows and marks. The engine is live (save and load pass through it);
-/// building the objects from it waits for issue 10.
+/// objects of its rooms, walls, doors, windows and marks. The plan's own lists (points, walls, rooms and their
+/// default doors, windows and openings) follow the engine by GUID, so saving, the 3D view and the products read them.
+/// 2D: walls under GlobalObject.lines, points under GlobalObject.points, floors (房间GUID_myFloor) under
+/// GlobalObject.flools, openings, marks and comments under accurateDraw2DParent, each named by its engine GUID at plan
+/// coordinates (engine x, z). 3D (a unit a metre): walls, floors, ceilings, openings ("GUID_3D") and marks.
 /// </summary>
 public class AccurateDrawCreateGObj : MonoBehaviour
 {
@@ -27,62 +33,526 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 	public string cur3DDisplayRoom;
 	public bool isSetWallPos;
 	public bool isCreateEnterDoor;
-	public int my3DDoorLength;
-	public int my3DDoorWidth;
-	public int my3DDoorHeight;
-	public int my3DwinPingkaiChuangLength;
-	public int my3DwinPingkaiChuangWidth;
-	public int my3DwinPingkaiChuangHeight;
+	// 默认门、平开窗的3D尺寸(厘米)
+	public int my3DDoorLength = 90;
+	public int my3DDoorWidth = 24;
+	public int my3DDoorHeight = 210;
+	public int my3DwinPingkaiChuangLength = 150;
+	public int my3DwinPingkaiChuangWidth = 24;
+	public int my3DwinPingkaiChuangHeight = 150;
+
+	// 画出的2D物体, 重画前全部清掉
+	readonly List<GameObject> rendered2D = new List<GameObject>();
+	GameObject parent3D;
 
 	void Awake() {
 		current = this;
-		drawingEnginee = DrawingEnginee.CreateInstance(WriteLog, WriteLog, null);
+		drawingEnginee = DrawingEnginee.CreateInstance(WriteLog, WriteLog, RedoUndoChanged);
 	}
 
 	static void WriteLog(string message) {
 		ShareMethods.shareMethods.AddLogStrMessage(message);
 	}
 
-	/// <summary>从保存的户型数据唤醒绘图引擎</summary>
-	public void weakupDrawingEnginee(string gaiaHouseSolutionDataString) {
-		drawingEnginee = DrawingEnginee.Wakeup(gaiaHouseSolutionDataString, WriteLog, WriteLog, null);
+	/// <summary>引擎的撤销/重做栈变了: 方案有了修改, 撤销、重做按钮的状态交给原生端</summary>
+	static void RedoUndoChanged(IReDoUndoStatus status) {
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
+		UndoRedoDisplayStatusData data = new UndoRedoDisplayStatusData();
+		data.canUndo = status.CanUnDo;
+		data.canRedo = status.CanReDo;
+		CSencesController.Instance.fnUndoOrRedoDisplayStatus(JsonMapper.ToJson(data));
 	}
 
-	// ---- issue 10 (accurate drawing): signatures only ----
+	/// <summary>从保存的户型数据唤醒绘图引擎</summary>
+	public void weakupDrawingEnginee(string gaiaHouseSolutionDataString) {
+		drawingEnginee = DrawingEnginee.Wakeup(gaiaHouseSolutionDataString, WriteLog, WriteLog, RedoUndoChanged);
+	}
 
-	public void ChangeGaiaGUID(string guid, string newGUID) { }
+	/// <summary>
+	/// 方案换GUID(另存为、打开时修复)时引擎数据里同一个GUID随之换掉: 方案载入时在唤醒引擎之前换, 所以换的是方案带的引擎数据
+	/// </summary>
+	public void ChangeGaiaGUID(string guid, string newGUID) {
+		HouseLayoutSolutionDto data = ShareMethods.currentProgramData;
+		if (data == null || string.IsNullOrEmpty(data.GaiaHouseSolutionDataString) || string.IsNullOrEmpty(guid)) {
+			return;
+		}
+		BrareNia.ActionResults.ReplaceGUIDActionResult result = DrawingEnginee.ReplaceGUID(data.GaiaHouseSolutionDataString, guid, newGUID);
+		if (result.IsSuccess) {
+			data.GaiaHouseSolutionDataString = result.NewDataContextXmlString;
+		}
+	}
 
-	public void ClearAllAndRenderRoom(bool isRender3D) { }
+	/// <summary>清掉画出的2D户型, 按引擎重画; 在3D中时当前显示的房间也重建</summary>
+	public void ClearAllAndRenderRoom(bool isRender3D) {
+		DrawRoomScript script = DrawRoomScript.drawRoomScript;
+		string tapped = script.ontapGObj != null && rendered2D.Contains(script.ontapGObj) ? script.ontapGObj.name : null;
+		string chosenWall = script.currentChooseWall != null && rendered2D.Contains(script.currentChooseWall) ? script.currentChooseWall.name : null;
+		foreach (GameObject obj in rendered2D) {
+			if (obj != null) {
+				DestroyImmediate(obj);
+			}
+		}
+		rendered2D.Clear();
+		RenderAllRoom();
+		// 点中的物体换成重画出的同名物体
+		if (tapped != null) {
+			script.ontapGObj = rendered2D.FirstOrDefault(o => o.name == tapped);
+		}
+		if (chosenWall != null) {
+			script.currentChooseWall = rendered2D.FirstOrDefault(o => o.name == chosenWall);
+		}
+		// 引擎的编辑被拒时它换回编辑前的整套对象: 选中的对象按GUID重取
+		DataContext data = drawingEnginee.Result.DataContext;
+		curGaiaRoom = curGaiaRoom == null ? null : data.GetRoom(curGaiaRoom.GUID);
+		curfloorMark = curfloorMark == null ? null : data.GetRoomFloorMark(curfloorMark.GUID);
+		curDoubleFaceAttachment = curDoubleFaceAttachment == null ? null : data.GetDoubleFaceAttachment(curDoubleFaceAttachment.GUID);
+		if (isRender3D && ShareMethods.is3D) {
+			foreach (GaiaRoom room in drawingEnginee.Result.Rooms) {
+				if (string.IsNullOrEmpty(cur3DDisplayRoom) || cur3DDisplayRoom == room.GUID) {
+					Build3DRoom(room);
+				}
+			}
+		}
+	}
 
-	public void RenderAllRoom() { }
+	/// <summary>按引擎画出整个2D户型; 方案的点、墙、房间以及默认门窗洞的数据随引擎更新</summary>
+	public void RenderAllRoom() {
+		SyncProgramData();
+		DataContext data = drawingEnginee.Result.DataContext;
+		foreach (GaiaRoom room in data.GetRooms()) {
+			bool antiClockwise = IsAntiClockwise(room);
+			foreach (GaiaWall wall in room.GetWalls()) {
+				Create2DWall(wall, antiClockwise);
+			}
+			if (room.IsClosed) {
+				Create2DFloor(room);
+			}
+		}
+		foreach (GaiaPoint point in data.GetPoints()) {
+			Track(NewObject(point.GUID, GlobalObject.points, "Untagged", point.ToVector2(), -2f, 0f));
+		}
+		foreach (DoubleFaceAttachment attachment in data.GetDoubleFaceAttachments()) {
+			create2DDoubleFaceAttachments(attachment, attachment.faceWall ?? attachment.backWall);
+		}
+		foreach (RoomFloorMark mark in data.GetRoomFloorMarks()) {
+			Create2DMark(mark.GUID, "2DFloorMarkTag", mark.PositionToV2(), mark.Specification, 0f);
+		}
+		foreach (WallMark mark in data.GetWallMarks()) {
+			Create2DMark(mark.GUID, "2DWallMarkTag", new Vector2(mark.Position.x, mark.Position.z), mark.Specification,
+				Angle(mark.Wall.StartingPoint.ToVector2(), mark.Wall.EndingPoint.ToVector2()));
+		}
+		foreach (Beam beam in data.GetBeams()) {
+			Create2DMark(beam.GUID, "2DBeamTag", new Vector2(beam.Position.x, beam.Position.z), beam.Specification, 0f);
+		}
+		foreach (Comment comment in data.GetComments()) {
+			GameObject label = Track(NewObject(comment.GUID, accurateDraw2DParent, "BeiZhuLabelTag", new Vector2(comment.ContentPosition.x, comment.ContentPosition.z), -5f, 0f));
+			label.AddComponent<UILabel>().text = comment.Content;
+			label.AddComponent<BoxCollider>().size = new Vector3(60, 30, 1);
+			GameObject anchor = Track(NewObject(comment.GUID + "_anchor", accurateDraw2DParent, "BeiZhuAnchorTag", new Vector2(comment.AnchorPosition.x, comment.AnchorPosition.z), -5f, 0f));
+			anchor.AddComponent<BoxCollider>().size = new Vector3(16, 16, 1);
+		}
+	}
 
-	public void RemoveHasRender3D(string guid) { }
+	/// <summary>方案的点、墙、房间跟随引擎: 同GUID的更新, 新的加入, 引擎里已没有的标为删除</summary>
+	void SyncProgramData() {
+		HouseLayoutSolutionDto program = ShareMethods.currentProgramData;
+		DataContext data = drawingEnginee.Result.DataContext;
+		HashSet<string> live = new HashSet<string>();
+		foreach (GaiaPoint point in data.GetPoints()) {
+			live.Add(point.GUID);
+			RoomPointDto dto = ShareMethods.GetPointDataByGUID(point.GUID);
+			if (dto == null) {
+				dto = new RoomPointDto();
+				dto.gUID = point.GUID;
+				program.PointList.Add(dto);
+			}
+			dto.x = point.X;
+			dto.y = point.Z;
+			dto.DeleteStatus = 0;
+		}
+		foreach (GaiaWall wall in data.GetWalls()) {
+			live.Add(wall.GUID);
+			RoomWallDto dto = ShareMethods.GetWallDataByGUID(wall.GUID);
+			if (dto == null) {
+				dto = new RoomWallDto();
+				dto.gUID = wall.GUID;
+				dto.thickness = ShareMethods.lineWidth;
+				program.WallList.Add(dto);
+			}
+			dto.BeginPointGUID = wall.StartingPointGUID;
+			dto.EndPointGUID = wall.EndingPoint.GUID;
+			dto.RoomDtoGuid = wall.Room == null ? null : wall.Room.GUID;
+			dto.DeleteStatus = 0;
+			AccurateDrawShareMathods.current.CreateRoomWallDoorWinHoleByGaiaData(wall);
+		}
+		foreach (GaiaRoom room in data.GetRooms()) {
+			live.Add(room.GUID);
+			RoomDto dto = ShareMethods.GetRoomDtoDataByGUID(room.GUID);
+			if (dto == null) {
+				dto = new RoomDto();
+				dto.gUID = room.GUID;
+				dto.name = GaiaRoom.GetRoomName(room.RoomType);
+				dto.romeTypeCode = room.RoomType > 0 ? room.RoomType.ToString() : "700";
+				dto.ceilingTextureColor = "1_1_1";
+				program.RoomList.Add(dto);
+			}
+			dto.RoomHeight = room.RoomHeight > 0 ? room.RoomHeight : Mathf.CeilToInt((float)program.houseHeight * 1000f);
+			dto.WallGUIDList = room.GetWalls().Select(w => w.GUID).ToList();
+			dto.PointGUIDList = room.GetPoints().Select(p => p.GUID).ToList();
+			dto.DeleteStatus = 0;
+		}
+		foreach (RoomPointDto dto in program.PointList) {
+			if (dto != null && !live.Contains(dto.gUID)) dto.DeleteStatus = 1;
+		}
+		foreach (RoomWallDto dto in program.WallList) {
+			if (dto != null && !live.Contains(dto.gUID)) dto.DeleteStatus = 1;
+		}
+		foreach (RoomDto dto in program.RoomList) {
+			if (dto != null && !live.Contains(dto.gUID)) dto.DeleteStatus = 1;
+		}
+	}
 
-	public void deleteGaiaRoom() { }
+	GameObject Track(GameObject obj) {
+		rendered2D.Add(obj);
+		return obj;
+	}
 
-	public IEnumerator accurateDrawRoomUndoAction(bool isGaiaUndo) { yield break; }
+	static GameObject NewObject(string name, GameObject parent, string tag, Vector2 position, float z, float angle) {
+		GameObject obj = new GameObject(name);
+		obj.transform.SetParent(parent.transform, false);
+		obj.transform.localPosition = new Vector3(position.x, position.y, z);
+		obj.transform.localEulerAngles = new Vector3(0, 0, angle);
+		obj.tag = tag;
+		return obj;
+	}
 
-	public IEnumerator accurateDrawRoomRedoAction(bool isGaiaRedo) { yield break; }
+	/// <summary>线段a→b的角度(度), 平面上逆时针</summary>
+	public static float Angle(Vector2 a, Vector2 b) {
+		return Mathf.Atan2(b.y - a.y, b.x - a.x) * (180f / Mathf.PI);
+	}
 
-	public void create2DDoubleFaceAttachments(DoubleFaceAttachment attachment, GaiaWall wall) { }
+	/// <summary>房间的点是否逆时针排列(墙线是房间内侧, 墙厚在外侧)</summary>
+	public static bool IsAntiClockwise(GaiaRoom room) {
+		List<GaiaPoint> points = room.GetPoints();
+		float area = 0f;
+		for (int i = 0; i < points.Count; i++) {
+			Vector2 a = points[i].ToVector2(), b = points[(i + 1) % points.Count].ToVector2();
+			area += a.x * b.y - b.x * a.y;
+		}
+		// 未闭合的房间按第一面墙(入户门所在)外侧的闭合标记点定方向
+		if (!room.IsClosed && room.ClosingPoints.Count > 0 && points.Count >= 2) {
+			Vector2 a = points[0].ToVector2(), b = points[1].ToVector2(), flag = new Vector2(room.ClosingPoints[0].x, room.ClosingPoints[0].z);
+			return (b.x - a.x) * (flag.y - a.y) - (b.y - a.y) * (flag.x - a.x) < 0;
+		}
+		return area > 0;
+	}
 
-	public void create3DDoubleFaceAttachment(DoubleFaceAttachment attachment) { }
+	void Create2DWall(GaiaWall wall, bool antiClockwise) {
+		Vector2 s = wall.StartingPoint.ToVector2(), e = wall.EndingPoint.ToVector2();
+		float length = Vector2.Distance(s, e);
+		float thickness = ShareMethods.lineWidth;
+		GameObject obj = Track(NewObject(wall.GUID, GlobalObject.lines, "Wall", (s + e) / 2f, -1f, Angle(s, e)));
+		// 墙线是房间内侧, 墙厚画在房间外: 逆时针的房间外侧在墙的右边
+		float outside = antiClockwise ? -thickness / 2f : thickness / 2f;
+		Vector3[] vertices = {
+			new Vector3(-length / 2f, outside - thickness / 2f, 0), new Vector3(length / 2f, outside - thickness / 2f, 0),
+			new Vector3(length / 2f, outside + thickness / 2f, 0), new Vector3(-length / 2f, outside + thickness / 2f, 0) };
+		obj.AddComponent<MeshFilter>().mesh = ShareMethods.DrawMesh(vertices, new Vector2[4], new[] { 0, 2, 1, 0, 3, 2 });
+		obj.AddComponent<MeshRenderer>();
+		obj.AddComponent<UITexture>().color = DrawRoomScript.drawRoomScript.defaultWallColor;
+		BoxCollider collider = obj.AddComponent<BoxCollider>();
+		collider.center = new Vector3(0, outside, 0);
+		collider.size = new Vector3(length, thickness, 1);
+	}
 
-	public void create3DDoubleFaceAttachment(RoomWallDoorDto door, RoomWallWindowDto window, RoomWallHoleDto hole) { }
+	void Create2DFloor(GaiaRoom room) {
+		List<Vector2> outline = room.GetPoints().Select(p => p.ToVector2()).ToList();
+		GameObject floor = Track(NewObject(room.GUID + "_myFloor", GlobalObject.flools, "Floor", Vector2.zero, 0f, 0f));
+		floor.AddComponent<MeshRenderer>();
+		ShareMethods.RefreshFloor(floor, outline, false);
+		floor.AddComponent<MeshCollider>();
+	}
 
-	public void Create3DWall(GaiaWall wall) { }
+	void Create2DMark(string guid, string tag, Vector2 position, Specification3 spec, float angle) {
+		GameObject obj = Track(NewObject(guid, accurateDraw2DParent, tag, position, -4f, angle));
+		obj.AddComponent<BoxCollider>().size = new Vector3(Mathf.Max(spec.Length, 10), Mathf.Max(spec.Width, 10), 1);
+	}
 
-	public void Create3DCeilAndFloor(GaiaRoom room, bool isDiBan) { }
+	/// <summary>门窗洞的2D物体: 在它所在墙上的位置(距墙起点的偏移是它的中心), 沿墙放置</summary>
+	public void create2DDoubleFaceAttachments(DoubleFaceAttachment attachment, GaiaWall wall) {
+		if (attachment == null) {
+			return;
+		}
+		if (wall == null) {
+			wall = attachment.faceWall ?? attachment.backWall;
+		}
+		if (wall == null) {
+			return;
+		}
+		GameObject old = AccurateDrawShareMathods.current.get2DDoubleFaceAttachmentGObjByGUID(attachment.GUID);
+		if (old != null) {
+			rendered2D.Remove(old);
+			DestroyImmediate(old);
+		}
+		int offset = wall.GUID == attachment.AttachedWallFaceGUID ? attachment.OffsetOfFaceWallLineStartingPoint : attachment.OffsetOfBackWallLineStartingPoint;
+		Vector2 s = wall.StartingPoint.ToVector2(), e = wall.EndingPoint.ToVector2();
+		GameObject obj = Track(NewObject(attachment.GUID, accurateDraw2DParent, AttachmentTag(attachment.Type), Vector2.MoveTowards(s, e, offset), -3f, Angle(s, e)));
+		obj.AddComponent<BoxCollider>().size = new Vector3(attachment.Specification.Length, ShareMethods.lineWidth * 2f, 1);
+		obj.AddComponent<DoubleFaceAttachmentData>().myDoubleFaceAttachment = attachment;
+	}
 
-	public void createFloorMark3DGobjByRoom(GaiaRoom room) { }
+	public static string AttachmentTag(AttachmentType type) {
+		switch (type) {
+			case AttachmentType.Door:
+				return "2DDefaultDoorTag";
+			case AttachmentType.LBayWindow:
+				return "2DDefaultWinLTag";
+			case AttachmentType.Pass:
+			case AttachmentType.DoorWay:
+				return "2DDefaultYaKouTag";
+			default:
+				return "2DDefaultWinTag";
+		}
+	}
 
-	public void createWallMark3DGobjByRoom(GaiaRoom room, bool isShow) { }
+	/// <summary>3D中要重建的元素: 引擎里同GUID的元素标为未渲染</summary>
+	public void RemoveHasRender3D(string guid) {
+		DataContext data = drawingEnginee.Result.DataContext;
+		DrawingElement element = (DrawingElement)data.GetWall(guid) ?? (DrawingElement)data.GetRoom(guid) ?? (DrawingElement)data.GetDoubleFaceAttachment(guid)
+			?? (DrawingElement)data.GetRoomFloorMark(guid) ?? (DrawingElement)data.GetWallMark(guid) ?? data.GetBeam(guid);
+		if (element != null) {
+			element.HasRender = false;
+		}
+	}
 
-	public void createDoubleFaceAttachment3DGobjByRoom(GaiaRoom room) { }
+	/// <summary>删除选中的房间(长按地面或原生端的删除房间)</summary>
+	public void deleteGaiaRoom() {
+		GaiaRoom room = drawingEnginee.Result.DataContext.GetRoom(curGaiaRoom.GUID);
+		BrareNia.ActionResults.CommonActionResult result = drawingEnginee.DeleteRoom(room);
+		curGaiaRoom = null;
+		if (!result.IsSuccess) {
+			CSencesController.Instance.fnNewAlertCommonToast3DToIOS(result.ErrorMessage, 0);
+		}
+		ShareMethods.currentClickRoomGUID = string.Empty;
+		ClearAllAndRenderRoom(true);
+	}
 
-	public void clearCurMarkData() { }
+	/// <summary>撤销一步引擎的编辑; isGaiaUndo 为真时由2D撤销记录(自由绘制的步骤)发起</summary>
+	public IEnumerator accurateDrawRoomUndoAction(bool isGaiaUndo) {
+		if (((IReDoUndoStatus)drawingEnginee).CanUnDo) {
+			drawingEnginee.Undo();
+		} else if (!isGaiaUndo && FreeDrawRoom.current.haveFirstPoint) {
+			// 只点了第一个点: 撤销它
+			FreeDrawRoom.current.haveFirstPoint = false;
+			Destroy(FreeDrawRoom.current.firstPointGObj);
+		}
+		AfterUndoOrRedo();
+		yield return null;
+		CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.isBeginUndoOrRedo = false;
+	}
 
-	public void my2DfloorMarkWallDisplay() { }
+	public IEnumerator accurateDrawRoomRedoAction(bool isGaiaRedo) {
+		if (((IReDoUndoStatus)drawingEnginee).CanReDo) {
+			drawingEnginee.Redo();
+		}
+		AfterUndoOrRedo();
+		yield return null;
+		CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.isBeginUndoOrRedo = false;
+	}
 
-	public void SetDoorMarkingLineDisplay() { }
+	/// <summary>撤销/重做之后: 重画, 画房间的状态跟着当前房间(未闭合就接着画)</summary>
+	void AfterUndoOrRedo() {
+		ClearAllAndRenderRoom(true);
+		GaiaRoom room = drawingEnginee.Result.Rooms.Count > 0 ? drawingEnginee.Result.CurrentRoom : null;
+		FreeDrawRoom.current.haveSecondPoint = room != null;
+		if (room != null) {
+			FreeDrawRoom.current.haveFirstPoint = true;
+			Destroy(FreeDrawRoom.current.firstPointGObj);
+			DrawRoomScript.drawRoomScript.isDrawRoom = !room.IsClosed;
+		}
+	}
+
+	// ---- 3D ----
+
+	GameObject Parent3D {
+		get {
+			if (parent3D == null) {
+				parent3D = new GameObject("AccurateDraw3D");
+			}
+			return parent3D;
+		}
+	}
+
+	static Vector3 To3D(Vector2 plan, float y) {
+		return new Vector3(plan.x / 100f, y, plan.y / 100f);
+	}
+
+	static float RoomHeight(GaiaRoom room) {
+		return room != null && room.RoomHeight > 0 ? room.RoomHeight / 1000f : (float)ShareMethods.currentProgramData.houseHeight;
+	}
+
+	/// <summary>以中心、沿墙方向(平面)、尺寸(米)放一个长方体</summary>
+	GameObject Box(string name, string tag, Vector3 center, Vector2 direction, Vector3 size) {
+		GameObject obj = new GameObject(name);
+		obj.transform.SetParent(Parent3D.transform, false);
+		obj.transform.localPosition = center;
+		obj.transform.localEulerAngles = new Vector3(0, -Mathf.Atan2(direction.y, direction.x) * (180f / Mathf.PI), 0);
+		obj.tag = tag;
+		Vector3 h = size / 2f;
+		Vector3[] v = new Vector3[8];
+		for (int i = 0; i < 8; i++) {
+			v[i] = new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
+		}
+		obj.AddComponent<MeshFilter>().mesh = ShareMethods.DrawMesh(v, new Vector2[8],
+			new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 });
+		obj.AddComponent<MeshRenderer>();
+		obj.AddComponent<BoxCollider>().size = size;
+		return obj;
+	}
+
+	static void Replace(List<GameObject> list, string name, GameObject obj) {
+		GameObject old = list.FirstOrDefault(o => o != null && o.name == name);
+		if (old != null) {
+			list.Remove(old);
+			DestroyImmediate(old);
+		}
+		if (obj != null) list.Add(obj);
+	}
+
+	void Build3DRoom(GaiaRoom room) {
+		foreach (GaiaWall wall in room.GetWalls()) {
+			Create3DWall(wall);
+		}
+		Create3DCeilAndFloor(room, true);
+		createDoubleFaceAttachment3DGobjByRoom(room);
+		createFloorMark3DGobjByRoom(room);
+		createWallMark3DGobjByRoom(room, true);
+	}
+
+	/// <summary>3D墙: 墙线(房间内侧)向外一个墙厚, 高为房间层高</summary>
+	public void Create3DWall(GaiaWall wall) {
+		if (wall == null) {
+			return;
+		}
+		Vector2 s = wall.StartingPoint.ToVector2(), e = wall.EndingPoint.ToVector2();
+		Vector2 direction = (e - s).normalized;
+		Vector2 outside = IsAntiClockwise(wall.Room) ? new Vector2(direction.y, -direction.x) : new Vector2(-direction.y, direction.x);
+		float height = RoomHeight(wall.Room);
+		Vector2 center = (s + e) / 2f + outside * (ShareMethods.lineWidth / 2f);
+		GameObject obj = Box(wall.GUID, "Wall", To3D(center, height / 2f), direction,
+			new Vector3(Vector2.Distance(s, e) / 100f, height, ShareMethods.lineWidth / 100f));
+		Replace(CHouse3D.all3DWallParent, wall.GUID, obj);
+		wall.HasRender = true;
+	}
+
+	/// <summary>房间的3D地面(isDiBan: 木地板, 否则地砖)和天花</summary>
+	public void Create3DCeilAndFloor(GaiaRoom room, bool isDiBan) {
+		if (room == null || !room.IsClosed) {
+			return;
+		}
+		List<Vector2> outline = room.GetPoints().Select(p => p.ToVector2()).ToList();
+		int[] triangles = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(outline.ToArray());
+		foreach (bool ceiling in new[] { false, true }) {
+			float y = ceiling ? RoomHeight(room) : 0f;
+			GameObject obj = new GameObject(room.GUID + (ceiling ? "_3DCeiling" : isDiBan ? "_3DFloor" : "_3DFloorTile"));
+			obj.transform.SetParent(Parent3D.transform, false);
+			obj.tag = ceiling ? "CeilingPartition" : "Floor";
+			obj.AddComponent<MeshFilter>().mesh = ShareMethods.DrawMesh(outline.Select(p => To3D(p, y)).ToArray(), outline.Select(p => p / 100f).ToArray(), triangles);
+			obj.AddComponent<MeshRenderer>();
+			obj.AddComponent<MeshCollider>();
+			List<GameObject> list = ceiling ? CHouse3D.all3DCeilingParent : CHouse3D.all3DFloorParent;
+			foreach (GameObject old in list.Where(o => o != null && o.name.StartsWith(room.GUID)).ToList()) {
+				list.Remove(old);
+				DestroyImmediate(old);
+			}
+			list.Add(obj);
+		}
+		room.HasRender = true;
+	}
+
+	/// <summary>默认门窗洞的3D物体("GUID_3D"), 在墙上它的位置, 离地高度起</summary>
+	public void create3DDoubleFaceAttachment(DoubleFaceAttachment attachment) {
+		GaiaWall wall = attachment == null ? null : attachment.faceWall ?? attachment.backWall;
+		if (wall == null) {
+			return;
+		}
+		DestroyImmediate(GameObject.Find(attachment.GUID + "_3D"));
+		int offset = wall.GUID == attachment.AttachedWallFaceGUID ? attachment.OffsetOfFaceWallLineStartingPoint : attachment.OffsetOfBackWallLineStartingPoint;
+		Vector2 s = wall.StartingPoint.ToVector2(), e = wall.EndingPoint.ToVector2();
+		Specification3 spec = attachment.Specification;
+		float bottom = (attachment.HeightFromGround ?? 0) / 100f;
+		string tag = attachment.Type == AttachmentType.Door ? "3DDefaultDoorTag" : AttachmentTag(attachment.Type) == "2DDefaultYaKouTag" ? "3DDefaultYaKouTag" : "3DDefaultWinTag";
+		Box(attachment.GUID + "_3D", tag, To3D(Vector2.MoveTowards(s, e, offset), bottom + spec.Height / 200f), e - s,
+			new Vector3(spec.Length / 100f, Mathf.Max(spec.Width, ShareMethods.lineWidth) / 100f, spec.Height / 100f));
+		attachment.HasRender = true;
+	}
+
+	public void create3DDoubleFaceAttachment(RoomWallDoorDto door, RoomWallWindowDto window, RoomWallHoleDto hole) {
+		string guid = door != null ? door.gUID : window != null ? window.gUID : hole != null ? hole.gUID : null;
+		create3DDoubleFaceAttachment(AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(guid));
+	}
+
+	static IEnumerable<GaiaRoom> RoomsOrAll(GaiaRoom room) {
+		return room != null ? new[] { room } : (IEnumerable<GaiaRoom>)current.drawingEnginee.Result.Rooms;
+	}
+
+	/// <summary>房间(为空时所有房间)墙上的默认门窗洞建到3D</summary>
+	public void createDoubleFaceAttachment3DGobjByRoom(GaiaRoom room) {
+		foreach (GaiaRoom item in RoomsOrAll(room)) {
+			foreach (GaiaWall wall in item.GetWalls()) {
+				foreach (DoubleFaceAttachment attachment in wall.GetDoubleFaceAttachments()) {
+					if (GameObject.Find(attachment.GUID + "_3D") == null) {
+						create3DDoubleFaceAttachment(attachment);
+					}
+				}
+			}
+		}
+	}
+
+	GameObject Mark3D(string name, string guid, Vector3 position, Vector2 direction, Specification3 spec) {
+		DestroyImmediate(GameObject.Find(name));
+		GameObject obj = Box(name, "Furniture", new Vector3(position.x / 100f, position.y / 100f + Mathf.Max(spec.Height, 1) / 200f, position.z / 100f), direction,
+			new Vector3(Mathf.Max(spec.Length, 1) / 100f, Mathf.Max(spec.Height, 1) / 100f, Mathf.Max(spec.Width, 1) / 100f));
+		obj.AddComponent<FurnitureInfo3D>().myProGUID = guid;
+		return obj;
+	}
+
+	/// <summary>房间(为空时所有房间)的地标和梁建到3D</summary>
+	public void createFloorMark3DGobjByRoom(GaiaRoom room) {
+		foreach (GaiaRoom item in RoomsOrAll(room)) {
+			foreach (RoomFloorMark mark in item.GetFloorMarks()) {
+				Mark3D(mark.GUID + "_3DFloorMark", mark.GUID, mark.Position, new Vector2(1, 0), mark.Specification);
+			}
+			foreach (Beam beam in item.GetBeams()) {
+				Mark3D(beam.GUID + "_3DBeam", beam.GUID, beam.Position, new Vector2(1, 0), beam.Specification);
+			}
+		}
+	}
+
+	/// <summary>房间(为空时所有房间)墙上的标注(柱子、烟道、墙梁等)建到3D("GUID_3DWallMark")</summary>
+	public void createWallMark3DGobjByRoom(GaiaRoom room, bool isShow) {
+		foreach (GaiaRoom item in RoomsOrAll(room)) {
+			foreach (WallMark mark in item.getCurRoomAllWallMark()) {
+				GameObject obj = Mark3D(mark.GUID + "_3DWallMark", mark.GUID, mark.Position, mark.Wall.EndingPoint.ToVector2() - mark.Wall.StartingPoint.ToVector2(), mark.Specification);
+				obj.SetActive(isShow);
+			}
+		}
+	}
+
+	/// <summary>离开2D时清掉选中的标注、门窗和拖动</summary>
+	public void clearCurMarkData() {
+		curfloorMark = null;
+		curDoubleFaceAttachment = null;
+		cur2DDragObj = null;
+		LeftSanJiaoPrefab.SetActive(false);
+		RightSanJiaoPrefab.SetActive(false);
+	}
+
+	/// <summary>地标到墙的尺寸线: 精确户型的2D里不画, 没有要隐藏的</summary>
+	public void my2DfloorMarkWallDisplay() {
+	}
+
+	/// <summary>门的标注线: 精确户型的2D里不画, 没有要隐藏的</summary>
+	public void SetDoorMarkingLineDisplay() {
+	}
 }

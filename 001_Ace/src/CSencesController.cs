@@ -130,6 +130,17 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 长按房间: 询问是否删除它
+    /// </summary>
+    public void fnUserLongpressDeleteRoom()
+    {
+        if (!ToShell("fnUserLongpressDeleteRoom"))
+        {
+            UnityToPC.unityToPC._UserLongpressDeleteRoom();
+        }
+    }
+
     public void fnCurrentHouseLayoutGUID(string guid)
     {
         if (!ToShell("fnCurrentHouseLayoutGUID", guid))

@@ -89,7 +89,7 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间
+    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间(精确户型: 点画房间)
     /// </summary>
     public void fnCommonFromIOS(string command)
     {
@@ -99,7 +99,15 @@ public class CUserInterface
                 DrawRoomScript.drawRoomScript.BeginDrawRoom();
                 break;
             case "DrawRoom":
-                DrawRoomScript.drawRoomScript.BeginRectDrawRoom();
+                // 精确户型(ProviderVersion 2, ProviderType 2)的房间逐点点画, 从入户门所在的第一面墙开始
+                if (ShareMethods.currentProgramData.ProviderVersion == 2 && ShareMethods.currentProgramData.ProviderType == 2)
+                {
+                    DrawRoomScript.drawRoomScript.isDrawRoom = true;
+                }
+                else
+                {
+                    DrawRoomScript.drawRoomScript.BeginRectDrawRoom();
+                }
                 break;
         }
     }

@@ -69,8 +69,50 @@ public class FreeDrawRoom : MonoBehaviour
         DrawRoomScript.drawRoomScript.cHouse3D_Set3DCam.SetCameraTargetPosition(ShareMethods.currentProgramData.PointList, 2800f);
     }
 
-    // 10: 精确画法的第一/第二点
+    /// <summary>
+    /// 精确画法的第一/第二点(引擎坐标 x, z): 第一点只做标记; 第二点让引擎开始第一个房间, 第一面墙从第一点到第二点,
+    /// 入户门(AccurateDrawRoom.entranceDoorData)在墙的中间, 闭合标记点在墙的右侧(门外, 房间画在左侧)
+    /// </summary>
     public void createFiretOrSecondPoint(Vector3 point, bool isFirst, bool isInsertUndoAndRedo)
     {
+        if (isFirst)
+        {
+            Destroy(firstPointGObj);
+            firstPointGObj = new GameObject("firstPoint");
+            firstPointGObj.transform.SetParent(GlobalObject.points.transform, false);
+            firstPointGObj.transform.localPosition = new Vector3(point.x, point.z, -2f);
+            haveFirstPoint = true;
+            haveSecondPoint = false;
+            if (isInsertUndoAndRedo)
+            {
+                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertFreeDrawUndoAndRedo(UndoOrRedoType.FreeDrawAddFirstPoint, point, point, null);
+            }
+            return;
+        }
+        Vector3 first = new Vector3(firstPointGObj.transform.localPosition.x, 0, firstPointGObj.transform.localPosition.y);
+        Vector3 direction = (point - first).normalized;
+        List<Vector3> closingFlags = new List<Vector3> { (first + point) / 2f + new Vector3(direction.z, 0, -direction.x) * 50f };
+        ChangeGaiaDefaultDoorData door = AccurateDrawRoom.current.entranceDoorData;
+        BrareNia.DrawingEnginee engine = AccurateDrawCreateGObj.current.drawingEnginee;
+        BrareNia.ActionResults.StartDrawingResult result = door == null ? engine.Start(first, point, closingFlags)
+            : engine.Start(first, point, closingFlags, Specification(door.length / 10, door.width / 10, door.height / 10),
+                (int)System.Math.Round(Vector3.Distance(first, point) / 2f), 0, door.MirrorX, door.MirrorZ, Specification(door.length, door.width, door.height));
+        if (!result.IsSuccess)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS(result.ErrorMessage, 0);
+            return;
+        }
+        haveSecondPoint = true;
+        Destroy(firstPointGObj);
+        if (isInsertUndoAndRedo)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertFreeDrawUndoAndRedo(UndoOrRedoType.FreeDrawAddSecondPoint, first, point, null);
+        }
+        AccurateDrawCreateGObj.current.ClearAllAndRenderRoom(false);
+    }
+
+    static BrareNia.Specification3 Specification(int length, int width, int height)
+    {
+        return new BrareNia.Specification3 { Length = length, Width = width, Height = height };
     }
 }

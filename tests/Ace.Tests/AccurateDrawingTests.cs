@@ -1,0 +1,71 @@
+using System.Linq;
+using BrareNia;
+using BrareNia.Attachment;
+using UnityEngine;
+using Xunit;
+
+namespace Ace.Tests
+{
+    /// <summary>
+    /// Accurate drawing (ProviderVersion 2, ProviderType 2): a design opened from the draw way's quick design is drawn
+    /// by taps through the BrareNia engine; the shell's commands edit it.
+    /// </summary>
+    public class AccurateDrawingTests : DesignTest
+    {
+        public AccurateDrawingTests()
+        {
+            PCController.isDesignBtnClick = false;
+            CHouse2D_UndoAndRedo.isRecordHave2D = false;
+        }
+
+        internal static DrawingEnginee Engine { get { return AccurateDrawCreateGObj.current.drawingEnginee; } }
+
+        /// <summary>A new design of the shell's quick design (ProvideVersion 2, no room type): the room is then drawn by taps.</summary>
+        internal void OpenAccurateDesign()
+        {
+            StartSignedIn();
+            Program.Find("UnityToPC").SendMessage("_DesignHouseLayoutInfoToPC", "{\"ProvideVersion\":2,\"mobileSelectDrawType\":-1}");
+            StandIn.RunFor(2f);
+        }
+
+        /// <summary>The 400 x 300 room with its entrance door on the first wall (0,0)-(400,0).</summary>
+        internal void DrawRoom()
+        {
+            OpenAccurateDesign();
+            foreach (int[] p in new[] { new[] { 0, 0 }, new[] { 400, 0 }, new[] { 400, 300 }, new[] { 0, 300 }, new[] { 0, 0 } }) Tap(p[0], p[1]);
+        }
+
+        internal static void Send(string method, string argument = null)
+        {
+            GameObject anchor = Program.Find("Camera2D/HouseAnchor");
+            if (argument == null) anchor.SendMessage(method); else anchor.SendMessage(method, argument);
+            StandIn.RunFor(0.2f);
+        }
+
+        [Fact]
+        public void Taps_start_the_room_at_its_entrance_door_add_walls_and_a_tap_on_the_first_point_closes_it()
+        {
+            OpenAccurateDesign();
+            Assert.Equal(2, Plan.ProviderVersion);
+            Assert.Equal(2, Plan.ProviderType);
+            Tap(0, 0);
+            Tap(400, 0);
+            GaiaRoom room = Assert.Single(Engine.Result.Rooms);
+            DoubleFaceAttachment door = room.GetEntranceDoor();
+            Assert.Equal(new Vector3(0, 0, 0), door.faceWall.StartingPoint.ToVector3());
+            Assert.Equal(90, door.Specification.Length);
+            Tap(400, 300);
+            Tap(0, 300);
+            Tap(0, 0);
+
+            room = Assert.Single(Engine.Result.Rooms);
+            Assert.True(room.IsClosed);
+            Assert.Equal(4, room.GetWalls().Count);
+            Assert.Equal(4, Walls.Length);
+            Assert.Equal(door.GUID, Assert.Single(Walls.SelectMany(w => w.WallDoorList)).gUID);
+            Assert.Equal(room.GUID, Assert.Single(Rooms).gUID);
+            Tap(200, 150);
+            Assert.Equal(room.GUID + "_myFloor", UICamera.lastHit.collider.name);
+        }
+    }
+}
