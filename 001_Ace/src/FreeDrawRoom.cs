@@ -70,8 +70,9 @@ public class FreeDrawRoom : MonoBehaviour
     }
 
     /// <summary>
-    /// 精确画法的第一/第二点(引擎坐标 x, z): 第一点只做标记; 第二点让引擎开始第一个房间, 第一面墙从第一点到第二点,
-    /// 入户门(AccurateDrawRoom.entranceDoorData)在墙的中间, 闭合标记点在墙的右侧(门外, 房间画在左侧)
+    /// 精确画法的第一/第二点(引擎坐标 x, z): 第一点只做标记; 第二点让引擎开始第一个房间: 第一面墙是入户门
+    /// (AccurateDrawRoom.entranceDoorData, 引擎里开口占满它的墙), 从第一点朝第二点, 门长之外到第二点是下一面墙;
+    /// 闭合标记点在门的右侧(门外, 房间画在左侧). 没有入户门数据时第一面墙从第一点到第二点
     /// </summary>
     public void createFiretOrSecondPoint(Vector3 point, bool isFirst, bool isInsertUndoAndRedo)
     {
@@ -91,16 +92,22 @@ public class FreeDrawRoom : MonoBehaviour
         }
         Vector3 first = new Vector3(firstPointGObj.transform.localPosition.x, 0, firstPointGObj.transform.localPosition.y);
         Vector3 direction = (point - first).normalized;
-        List<Vector3> closingFlags = new List<Vector3> { (first + point) / 2f + new Vector3(direction.z, 0, -direction.x) * 50f };
         ChangeGaiaDefaultDoorData door = AccurateDrawRoom.current.entranceDoorData;
         BrareNia.DrawingEnginee engine = AccurateDrawCreateGObj.current.drawingEnginee;
-        BrareNia.ActionResults.StartDrawingResult result = door == null ? engine.Start(first, point, closingFlags)
-            : engine.Start(first, point, closingFlags, Specification(door.length / 10, door.width / 10, door.height / 10),
-                (int)System.Math.Round(Vector3.Distance(first, point) / 2f), 0, door.MirrorX, door.MirrorZ, Specification(door.length, door.width, door.height));
+        Vector3 doorEnd = door == null ? point : first + direction * (door.length / 10);
+        List<Vector3> closingFlags = new List<Vector3> { (first + doorEnd) / 2f + new Vector3(direction.z, 0, -direction.x) * 50f };
+        BrareNia.ActionResults.CommonActionResult result = door == null ? engine.Start(first, point, closingFlags)
+            : engine.Start(first, doorEnd, closingFlags, Specification(door.length / 10, door.width / 10, door.height / 10),
+                door.length / 20, 0, door.MirrorX, door.MirrorZ, Specification(door.length, door.width, door.height));
         if (!result.IsSuccess)
         {
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS(result.ErrorMessage, 0);
             return;
+        }
+        if (Vector3.Distance(first, point) > Vector3.Distance(first, doorEnd) + 1f)
+        {
+            BrareNia.GaiaRoom room = engine.Result.CurrentRoom;
+            engine.AddPointToRoom(room, room.GetLastPoint(), point);
         }
         haveSecondPoint = true;
         Destroy(firstPointGObj);

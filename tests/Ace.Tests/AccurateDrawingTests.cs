@@ -1,4 +1,5 @@
 using System.Linq;
+using LitJson;
 using BrareNia;
 using BrareNia.Attachment;
 using UnityEngine;
@@ -42,6 +43,11 @@ namespace Ace.Tests
             StandIn.RunFor(0.2f);
         }
 
+        internal static Vector2 Round(Vector2 v)
+        {
+            return new Vector2(Mathf.Round(v.x), Mathf.Round(v.y));
+        }
+
         [Fact]
         public void Taps_start_the_room_at_its_entrance_door_add_walls_and_a_tap_on_the_first_point_closes_it()
         {
@@ -50,22 +56,38 @@ namespace Ace.Tests
             Assert.Equal(2, Plan.ProviderType);
             Tap(0, 0);
             Tap(400, 0);
+            // the entrance door's wall from the first tap toward the second, the rest of the way a wall of its own
             GaiaRoom room = Assert.Single(Engine.Result.Rooms);
             DoubleFaceAttachment door = room.GetEntranceDoor();
-            Assert.Equal(new Vector3(0, 0, 0), door.faceWall.StartingPoint.ToVector3());
-            Assert.Equal(90, door.Specification.Length);
+            Assert.Equal(new Vector2(90, 0), door.faceWall.EndingPoint.ToVector2());
+            Assert.Equal(new Vector2(400, 0), Round(room.GetLastPoint().ToVector2()));
             Tap(400, 300);
             Tap(0, 300);
             Tap(0, 0);
 
             room = Assert.Single(Engine.Result.Rooms);
             Assert.True(room.IsClosed);
-            Assert.Equal(4, room.GetWalls().Count);
-            Assert.Equal(4, Walls.Length);
+            Assert.Equal(5, room.GetWalls().Count);
+            Assert.Equal(5, Walls.Length);
             Assert.Equal(door.GUID, Assert.Single(Walls.SelectMany(w => w.WallDoorList)).gUID);
             Assert.Equal(room.GUID, Assert.Single(Rooms).gUID);
             Tap(200, 150);
             Assert.Equal(room.GUID + "_myFloor", UICamera.lastHit.collider.name);
+        }
+    
+
+        [Fact]
+        public void A_chosen_walls_length_set_by_the_shell_moves_its_end_and_the_linked_walls_follow()
+        {
+            DrawRoom();
+            Tap(412, 150);
+            Assert.Equal(3000, JsonMapper.ToObject<ChangeType>(UIBaseManger.GetWindow<ClickWindowAndDoor>().JsonValue).paramsAry.length);
+            Send("Modification2DHouseParams", "{\"methodType\":\"sure_WallAndPoint\",\"paramsAry\":{\"length\":4000}}");
+
+            Assert.Equal(new[] { "0,0", "90,0", "400,0", "400,400", "0,400" }, Points.Select(p => Mathf.Round((float)p.x) + "," + Mathf.Round((float)p.y)).ToArray());
+            GaiaWall top = Engine.Result.Rooms[0].GetWalls()[3];
+            Assert.Equal(400, top.GetWallRealDistance(), 2);
+            Assert.Equal(400, Program.Find("Camera2D/HouseAnchor/lines/" + top.GUID).transform.localPosition.y, 2);
         }
     }
 }
