@@ -275,7 +275,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 
 	void Create2DMark(string guid, string tag, Vector2 position, Specification3 spec, float angle) {
 		GameObject obj = Track(NewObject(guid, accurateDraw2DParent, tag, position, -4f, angle));
-		obj.AddComponent<BoxCollider>().size = new Vector3(Mathf.Max(spec.Length, 10), Mathf.Max(spec.Width, 10), 1);
+		// 小的标注也留一个手指点得中的大小
+		obj.AddComponent<BoxCollider>().size = new Vector3(Mathf.Max(spec.Length, 30), Mathf.Max(spec.Width, 30), 1);
 	}
 
 	/// <summary>门窗洞的2D物体: 在它所在墙上的位置(距墙起点的偏移是它的中心), 沿墙放置</summary>

@@ -47,12 +47,16 @@ public partial class AccurateDrawShareMathods
 		get { return UICamera.lastHit.collider == null ? null : UICamera.lastHit.collider.gameObject; }
 	}
 
+	/// <summary>拖动开始: 手指按下处的门窗洞、尺寸手柄、地标或备注成为拖动的物体</summary>
 	public void accurateDrawOnDragBegin(DragGesture gesture) {
-		GameObject hit = LastHit;
+		RaycastHit pressed;
+		GameObject hit = Physics.Raycast(GlobalObject.camera2D.ScreenPointToRay(gesture.StartPosition), out pressed) ? pressed.collider.gameObject : null;
 		AccurateDrawCreateGObj draw = AccurateDrawCreateGObj.current;
 		if (hit == null || DrawRoomScript.drawRoomScript.isDrawRoom) {
 			return;
 		}
+		// 拖动结束按当前地标区分地标的拖动: 拖别的物体时没有当前地标
+		draw.curfloorMark = null;
 		if (IsAttachment(hit)) {
 			draw.curDoubleFaceAttachment = GetDoubleFaceAttachmentByGUID(hit.name);
 			draw.LeftSanJiaoPrefab.SetActive(false);
@@ -160,7 +164,10 @@ public partial class AccurateDrawShareMathods
 
 	Vector2[] leftHandleLine = new Vector2[2], rightHandleLine = new Vector2[2];
 
-	/// <summary>门窗洞两端的尺寸手柄(左、右): 沿它的墙; L型窗左手柄在A段外端、右手柄在B段外端</summary>
+	/// <summary>
+	/// 门窗洞两端的尺寸手柄, 沿它的墙: 从房间里看, 左手柄在墙的终点一侧(引擎的 moveToLeft 移动这一端), 右手柄在起点一侧;
+	/// L型窗左手柄在A段外端、右手柄在B段外端
+	/// </summary>
 	void ShowSizeHandles(DoubleFaceAttachment attachment) {
 		GaiaWall wall = attachment == null ? null : attachment.faceWall ?? attachment.backWall;
 		if (wall == null) {
@@ -177,8 +184,8 @@ public partial class AccurateDrawShareMathods
 		} else {
 			int offset = wall.GUID == attachment.AttachedWallFaceGUID ? attachment.OffsetOfFaceWallLineStartingPoint : attachment.OffsetOfBackWallLineStartingPoint;
 			Vector2 center = Vector2.MoveTowards(s, e, offset);
-			left = center - (e - s).normalized * attachment.Specification.Length / 2f;
-			right = center + (e - s).normalized * attachment.Specification.Length / 2f;
+			left = center + (e - s).normalized * attachment.Specification.Length / 2f;
+			right = center - (e - s).normalized * attachment.Specification.Length / 2f;
 			leftHandleLine = rightHandleLine = new[] { s, e };
 		}
 		AccurateDrawCreateGObj draw = AccurateDrawCreateGObj.current;

@@ -14,11 +14,12 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		
 		ShareMethods.shareMethods.AddLogStrMessage ("accurateDrawOnDragEnd begin");
 		DrawRoomScript.drawRoomScript.isDragFurniture = false;
-		// A floor mark or note drag needs the dragged object, the tapped object and the current
-		// floor mark all set.
+		// A floor mark drag needs the dragged object, the tapped object and the current floor mark
+		// set; a note drag the dragged and the tapped object.
 		if (AccurateDrawCreateGObj.current.cur2DDragObj != null &&
 		    DrawRoomScript.drawRoomScript.ontapGObj != null &&
-		    AccurateDrawCreateGObj.current.curfloorMark != null) {
+		    (AccurateDrawCreateGObj.current.curfloorMark != null || DrawRoomScript.drawRoomScript.ontapGObj.CompareTag ("BeiZhuAnchorTag") ||
+		     DrawRoomScript.drawRoomScript.ontapGObj.CompareTag ("BeiZhuLabelTag"))) {
 
 			if (AccurateDrawCreateGObj.current.cur2DDragObj.CompareTag ("2DFloorMarkTag")) {
 				ShareMethods.shareMethods.AddLogStrMessage ("accurateDrawOnDragEnd 11");
@@ -35,6 +36,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 				AccurateDrawCreateGObj.current.drawingEnginee.MoveMark (AccurateDrawCreateGObj.current.curfloorMark.Room, 
 					AccurateDrawCreateGObj.current.curfloorMark,
 					curPos);
+				// Drawn again from the engine, which keeps a mark it refuses to move where it was.
+				AccurateDrawCreateGObj.current.ClearAllAndRenderRoom (false);
 
 
 			} else if (DrawRoomScript.drawRoomScript.ontapGObj.CompareTag ("BeiZhuAnchorTag") || 
@@ -318,10 +321,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 				AccurateDrawCreateGObj.current.RightSanJiaoPrefab.SetActive (false);
                 if (AccurateDrawCreateGObj.current.curDoubleFaceAttachment != null) {
 
-					// This window type updates one side at a time: the "right" handle measures
+					// The L window updates one side at a time: the "right" handle measures
 					// from the right and passes false, any other handle measures from the left and
 					// passes true.
-					if (AccurateDrawCreateGObj.current.curDoubleFaceAttachment.Type == AttachmentType.NominateWindow) {
+					if (AccurateDrawCreateGObj.current.curDoubleFaceAttachment.Type == AttachmentType.LBayWindow) {
 
 
 						if (AccurateDrawCreateGObj.current.cur2DDragObj.name == "right") {

@@ -29,11 +29,21 @@ namespace Ace.Tests
             StandIn.RunFor(2f);
         }
 
-        /// <summary>The 400 x 300 room with its entrance door on the first wall (0,0)-(400,0).</summary>
+        /// <summary>The 400 x 300 room with its entrance door (0,0)-(90,0), closed by the tap on its suggested last corner (0,300).</summary>
         internal void DrawRoom()
         {
             OpenAccurateDesign();
-            foreach (int[] p in new[] { new[] { 0, 0 }, new[] { 400, 0 }, new[] { 400, 300 }, new[] { 0, 300 }, new[] { 0, 0 } }) Tap(p[0], p[1]);
+            foreach (int[] p in new[] { new[] { 0, 0 }, new[] { 400, 0 }, new[] { 400, 300 }, new[] { 0, 300 } }) Tap(p[0], p[1]);
+        }
+
+        internal static DoubleFaceAttachment Opening(AttachmentType type)
+        {
+            return Engine.Result.DataContext.GetDoubleFaceAttachments().Single(a => a.Type == type);
+        }
+
+        internal static string Span(GaiaWall wall)
+        {
+            return Round(wall.StartingPoint.ToVector2()) + "-" + Round(wall.EndingPoint.ToVector2());
         }
 
         internal static void Send(string method, string argument = null)
@@ -62,12 +72,13 @@ namespace Ace.Tests
             Assert.Equal(new Vector2(90, 0), door.faceWall.EndingPoint.ToVector2());
             Assert.Equal(new Vector2(400, 0), Round(room.GetLastPoint().ToVector2()));
             Tap(400, 300);
-            Tap(0, 300);
+            Tap(100, 300);
+            Assert.False(Engine.Result.Rooms[0].IsClosed);
             Tap(0, 0);
 
             room = Assert.Single(Engine.Result.Rooms);
             Assert.True(room.IsClosed);
-            Assert.Equal(5, room.GetWalls().Count);
+            Assert.Equal("(100.0, 300.0)-(0.0, 0.0)", Span(room.GetWalls().Last()));
             Assert.Equal(5, Walls.Length);
             Assert.Equal(door.GUID, Assert.Single(Walls.SelectMany(w => w.WallDoorList)).gUID);
             Assert.Equal(room.GUID, Assert.Single(Rooms).gUID);
@@ -88,6 +99,49 @@ namespace Ace.Tests
             GaiaWall top = Engine.Result.Rooms[0].GetWalls()[3];
             Assert.Equal(400, top.GetWallRealDistance(), 2);
             Assert.Equal(400, Program.Find("Camera2D/HouseAnchor/lines/" + top.GUID).transform.localPosition.y, 2);
+        }
+    
+
+        [Fact]
+        public void Doors_windows_openings_and_L_windows_are_added_on_a_chosen_wall_dragged_resized_by_their_handles_changed_and_deleted()
+        {
+            DrawRoom();
+            Tap(200, 312);
+            Send("addAccurateDoubleFaceAttachment", "{\"name\":\"Window\",\"length\":1000,\"width\":240,\"height\":1500,\"margin\":900}");
+            DoubleFaceAttachment window = Opening(AttachmentType.Window);
+            Assert.Equal("(250.0, 300.0)-(150.0, 300.0)", Span(window.faceWall));
+            Assert.Equal("1000_240_1500", Walls.Single(w => w.gUID == window.AttachedWallFaceGUID).WallWindowList.Single().realSize);
+
+            Drag(200, 300, 120, 300);
+            Assert.Equal("(170.0, 300.0)-(70.0, 300.0)", Span(Opening(AttachmentType.Window).faceWall));
+            Tap(120, 300);
+            Vector3 start = AccurateDrawCreateGObj.current.RightSanJiaoPrefab.transform.localPosition;
+            Drag(start.x, start.y, start.x + 20, start.y);
+            Assert.Equal("(190.0, 300.0)-(70.0, 300.0)", Span(Opening(AttachmentType.Window).faceWall));
+
+            Tap(412, 100);
+            Send("addAccurateDoubleFaceAttachment", "{\"name\":\"Pass\",\"length\":800,\"width\":240,\"height\":2000}");
+            Tap(412, 250);
+            Send("addAccurateDoubleFaceAttachment", "{\"name\":\"LBayWindow\",\"length\":1000,\"length2\":800,\"width\":240,\"height\":1500,\"margin\":500}");
+            Assert.Equal("(400.0, 110.0)-(400.0, 190.0)", Span(Opening(AttachmentType.Pass).faceWall));
+            DoubleFaceAttachment corner = Opening(AttachmentType.LBayWindow);
+            Assert.Equal("(400.0, 200.0)-(400.0, 300.0)", Span(corner.faceWall));
+            Assert.Equal("(400.0, 300.0)-(320.0, 300.0)", Span(corner.faceWall.GetNextWall()));
+            Tap(400, 250);
+            start = AccurateDrawCreateGObj.current.RightSanJiaoPrefab.transform.localPosition;
+            Drag(start.x, start.y, start.x - 20, start.y);
+            Assert.Equal("(400.0, 300.0)-(300.0, 300.0)", Span(Opening(AttachmentType.LBayWindow).faceWall.GetNextWall()));
+
+            Tap(45, 0);
+            Send("changeAccurateData", "{\"length\":1000,\"width\":240,\"height\":2100}");
+            Assert.Equal("(0.0, 0.0)-(100.0, 0.0)", Span(Opening(AttachmentType.Door).faceWall));
+            Assert.Equal(1000, AccurateDrawRoom.current.entranceDoorData.length);
+
+            Tap(130, 300);
+            Send("deleteAccurateData");
+            Assert.DoesNotContain(Engine.Result.DataContext.GetDoubleFaceAttachments(), a => a.Type == AttachmentType.Window);
+            Assert.DoesNotContain(Walls.SelectMany(w => w.WallWindowList), w => w.gUID == window.GUID);
+            Assert.Null(AccurateDrawShareMathods.current.get2DDoubleFaceAttachmentGObjByGUID(window.GUID));
         }
     }
 }
