@@ -138,7 +138,9 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 			Create2DMark(mark.GUID, "2DFloorMarkTag", mark.PositionToV2(), mark.Specification, 0f);
 		}
 		foreach (WallMark mark in data.GetWallMarks()) {
-			Create2DMark(mark.GUID, "2DWallMarkTag", new Vector2(mark.Position.x, mark.Position.z), mark.Specification,
+			// 墙梁的宽是它横跨房间的长度: 平面上只画贴着墙的一条
+			Specification3 spec = mark.WallMarkType == WallMarkType.WallBeam ? new Specification3 { Length = mark.Specification.Length } : mark.Specification;
+			Create2DMark(mark.GUID, "2DWallMarkTag", new Vector2(mark.Position.x, mark.Position.z), spec,
 				Angle(mark.Wall.StartingPoint.ToVector2(), mark.Wall.EndingPoint.ToVector2()));
 		}
 		foreach (Beam beam in data.GetBeams()) {

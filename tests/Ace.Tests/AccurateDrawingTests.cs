@@ -58,6 +58,11 @@ namespace Ace.Tests
             return new Vector2(Mathf.Round(v.x), Mathf.Round(v.y));
         }
 
+        internal static Vector3 Round(Vector3 v)
+        {
+            return new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z));
+        }
+
         [Fact]
         public void Taps_start_the_room_at_its_entrance_door_add_walls_and_a_tap_on_the_first_point_closes_it()
         {
@@ -142,6 +147,56 @@ namespace Ace.Tests
             Assert.DoesNotContain(Engine.Result.DataContext.GetDoubleFaceAttachments(), a => a.Type == AttachmentType.Window);
             Assert.DoesNotContain(Walls.SelectMany(w => w.WallWindowList), w => w.gUID == window.GUID);
             Assert.Null(AccurateDrawShareMathods.current.get2DDoubleFaceAttachmentGObjByGUID(window.GUID));
+        }
+    
+
+        [Fact]
+        public void Floor_marks_wall_marks_beams_and_comments_are_added_moved_edited_and_deleted()
+        {
+            DrawRoom();
+            Tap(200, 150);
+            Send("addAccurateFloorMark", "{\"name\":\"Drain\",\"length\":100,\"width\":100}");
+            Drag(200, 150, 100, 100);
+            Assert.Equal(new Vector3(100, 0, 100), Round(Engine.Result.DataContext.GetRoomFloorMarks().Single().Position));
+            Tap(100, 100);
+            Send("changeAccurateData", "{\"length\":200,\"width\":200}");
+            Assert.Equal(20, Engine.Result.DataContext.GetRoomFloorMarks().Single().Specification.Length);
+
+            Tap(412, 150);
+            Send("addAccurateWallMark", "{\"name\":\"WallColumn\",\"length\":400,\"width\":300,\"height\":1000}");
+            Assert.Equal(9, Walls.Length);
+            Tap(200, 312);
+            Send("addAccurateWallMark", "{\"name\":\"WallBeam\",\"length\":3000,\"height\":400}");
+            Tap(200, 300);
+            Send("changeAccurateData", "{\"length\":3000,\"height\":400,\"margin\":1000}");
+            Assert.Equal(new Vector3(300, 240, 300), Round(Engine.Result.DataContext.GetWallMarks().Single(m => m.WallMarkType == WallMarkType.WallBeam).Position));
+
+            Tap(200, 150);
+            Send("addAccurateBeam", "{\"length\":4000,\"width\":300,\"height\":400}");
+            Tap(200, 150);
+            Send("changeAccurateData", "{\"length\":4000,\"width\":300,\"height\":400,\"bianju1\":2500,\"bianju2\":2000}");
+            Assert.Equal(new Vector3(250, 240, 200), Round(Engine.Result.DataContext.GetBeams().Single().Position));
+
+            Tap(100, 250);
+            Send("addAccurateComment", "水槽");
+            Vector3 label = Engine.Result.DataContext.GetComments().Single().ContentPosition;
+            Drag(label.x, label.z, label.x + 100, label.z + 100);
+            Tap(label.x + 100, label.z + 100);
+            Send("changeAccurateData", "{\"name\":\"水池\"}");
+            Comment comment = Engine.Result.DataContext.GetComments().Single();
+            Assert.Equal(Round(label + new Vector3(100, 0, 100)), Round(comment.ContentPosition));
+            Assert.Equal("水池", comment.Content);
+
+            foreach (float[] at in new[] { new[] { label.x + 100, label.z + 100 }, new[] { 250f, 200 }, new[] { 300f, 300 }, new[] { 400f, 150 }, new[] { 100f, 100 } })
+            {
+                Tap(at[0], at[1]);
+                Send("deleteAccurateData");
+            }
+            Assert.Empty(Engine.Result.DataContext.GetComments());
+            Assert.Empty(Engine.Result.DataContext.GetBeams());
+            Assert.Empty(Engine.Result.DataContext.GetWallMarks());
+            Assert.Empty(Engine.Result.DataContext.GetRoomFloorMarks());
+            Assert.Equal(5, Walls.Length);
         }
     }
 }
