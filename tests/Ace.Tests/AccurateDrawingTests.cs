@@ -198,5 +198,36 @@ namespace Ace.Tests
             Assert.Empty(Engine.Result.DataContext.GetRoomFloorMarks());
             Assert.Equal(5, Walls.Length);
         }
+    
+
+        static void Undo(UndoOrRedoStatus status)
+        {
+            Program.Find("Camera2D/HouseAnchor").SendMessage("UndoOrRedoOperation", status);
+            StandIn.RunFor(0.2f);
+        }
+
+        [Fact]
+        public void A_room_chosen_by_a_long_press_is_deleted_and_the_engine_undoes_and_redoes_it_with_the_buttons_state_on_the_top_bar()
+        {
+            DrawRoom();
+            TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
+            Assert.True(top.CanUnDo);
+            FingerGesturesInput.LongPress(Program.ToScreen(200, 150));
+            StandIn.RunFor(0.4f);
+            Assert.Equal("确定删除房间？", TextAt("DesignUIRoot/DeleteMessagePanel/text"));
+            Click("DesignUIRoot/DeleteMessagePanel/delBtn");
+            Assert.Empty(Engine.Result.Rooms);
+            Assert.Empty(Walls);
+            Assert.Empty(Rooms);
+
+            Undo(UndoOrRedoStatus.UndoStatus);
+            Assert.Equal(5, Assert.Single(Engine.Result.Rooms).GetWalls().Count);
+            Assert.Equal(5, Walls.Length);
+            Assert.True(top.CanReDo);
+            Undo(UndoOrRedoStatus.RedoStatus);
+            Assert.Empty(Rooms);
+            Assert.False(top.CanReDo);
+            Assert.True(top.CanUnDo);
+        }
     }
 }
