@@ -271,6 +271,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		List<Vector2> outline = room.GetPoints().Select(p => p.ToVector2()).ToList();
 		GameObject floor = Track(NewObject(room.GUID + "_myFloor", GlobalObject.flools, "Floor", Vector2.zero, 0f, 0f));
 		floor.AddComponent<MeshRenderer>();
+		// 面积标签: 保存时读它算房间面积
+		new GameObject("AreaLabel", typeof(UILabel)).transform.SetParent(floor.transform, false);
 		ShareMethods.RefreshFloor(floor, outline, false);
 		floor.AddComponent<MeshCollider>();
 	}

@@ -425,6 +425,14 @@ namespace Backend
                     saved.SavedOn = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                     return Ok(saved.ID);
                 }
+                case "personGetHouseLayoutSolutionJson":
+                {
+                    Customer c = Auth(r);
+                    int id = Int(r, "SolutionID");
+                    SavedSolution saved = State.SavedSolutions.FirstOrDefault(x => x.ID == id && x.CustomerID == c.ID);
+                    if (saved == null) throw new ApiError("方案不存在");
+                    return Ok(saved.Json);
+                }
             }
             return null;
         }

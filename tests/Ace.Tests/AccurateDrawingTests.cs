@@ -229,5 +229,47 @@ namespace Ace.Tests
             Assert.False(top.CanReDo);
             Assert.True(top.CanUnDo);
         }
+    
+
+        /// <summary>Opens the saved design from its details page (edit, or save as: state 1), as the solution list would.</summary>
+        static void Reopen(int solutionID, string button)
+        {
+            Panel<ViewSolutionsDetailsPanel>().Initialize(new GetHouseLayoutSolutionDetailReponseData { Images = new System.Collections.Generic.List<BuildingImages>(),
+                Products = new System.Collections.Generic.List<HouseLayoutSolutionProductData>() }, solutionID);
+            Panel<ViewSolutionsDetailsPanel>().Open();
+            Click("UIRoot/ViewSolutionsDetailsPanel/" + button);
+            StandIn.RunFor(3f);
+        }
+
+        [Fact]
+        public void A_saved_design_carries_the_engines_plan_and_reopens_with_it_and_save_as_renames_the_engines_GUIDs()
+        {
+            DrawRoom();
+            Tap(200, 312);
+            Send("addAccurateDoubleFaceAttachment", "{\"name\":\"Window\",\"length\":1000,\"width\":240,\"height\":1500,\"margin\":900}");
+            string xml = Engine.ToString();
+            string room = Engine.Result.Rooms[0].GUID, window = Opening(AttachmentType.Window).GUID;
+            Click("DesignUIRoot/TopOpratePanel/saveBtn");
+            Type("DesignUIRoot/SaveClientSolutionPanel/nameInput", "精确户型");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            StandIn.RunFor(1f);
+            Backend.SavedSolution saved = Assert.Single(Server.State.SavedSolutions);
+            Assert.Equal(xml, LitJson.JsonMapper.ToObject<HouseLayoutSolutionDto>(saved.Json).GaiaHouseSolutionDataString);
+
+            Click("DesignUIRoot/TopOpratePanel/backBtn");
+            Reopen(saved.ID, "editorBtn");
+            Assert.Equal(xml, Engine.ToString());
+            Assert.Equal(7, Walls.Length);
+            Assert.NotNull(AccurateDrawShareMathods.current.get2DDoubleFaceAttachmentGObjByGUID(window));
+
+            Click("DesignUIRoot/TopOpratePanel/backBtn");
+            Reopen(saved.ID, "saveAsBtn");
+            GaiaRoom copy = Assert.Single(Engine.Result.Rooms);
+            Assert.NotEqual(room, copy.GUID);
+            Assert.Equal(copy.GUID, Assert.Single(Rooms).gUID);
+            Assert.Equal(7, copy.GetWalls().Count);
+            Assert.Equal(Opening(AttachmentType.Window).GUID, Walls.SelectMany(w => w.WallWindowList).Single().gUID);
+            Assert.NotEqual(window, Opening(AttachmentType.Window).GUID);
+        }
     }
 }
