@@ -271,5 +271,33 @@ namespace Ace.Tests
             Assert.Equal(Opening(AttachmentType.Window).GUID, Walls.SelectMany(w => w.WallWindowList).Single().gUID);
             Assert.NotEqual(window, Opening(AttachmentType.Window).GUID);
         }
+    
+
+        [Fact]
+        public void Going_to_3D_builds_the_engines_walls_floor_ceiling_openings_and_marks()
+        {
+            DrawRoom();
+            Tap(200, 312);
+            Send("addAccurateDoubleFaceAttachment", "{\"name\":\"Window\",\"length\":1000,\"width\":240,\"height\":1500,\"margin\":900}");
+            Tap(200, 150);
+            Send("addAccurateFloorMark", "{\"name\":\"Drain\",\"length\":100,\"width\":100}");
+            Tap(412, 150);
+            Send("addAccurateWallMark", "{\"name\":\"WallColumn\",\"length\":400,\"width\":300,\"height\":1000}");
+            Send("Goto3DClickDown");
+            StandIn.RunFor(1f);
+
+            Assert.True(ShareMethods.is3D);
+            GaiaRoom room = Engine.Result.Rooms[0];
+            Assert.All(room.GetWalls(), w => Assert.NotNull(ShareMethods.getWallObjectByGUID(w.GUID)));
+            GameObject ceiling, floor;
+            ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.GUID, out ceiling, out floor);
+            Assert.Equal(2.8f, ceiling.GetComponent<MeshFilter>().mesh.bounds.center.y, 3);
+            Assert.NotNull(floor);
+            GameObject window = GameObject.Find(Opening(AttachmentType.Window).GUID + "_3D");
+            Assert.Equal(new Vector3(2, 1.65f, 3), Round(window.transform.position * 100) / 100);
+            Assert.NotNull(GameObject.Find(Opening(AttachmentType.Door).GUID + "_3D"));
+            Assert.NotNull(GameObject.Find(Engine.Result.DataContext.GetRoomFloorMarks()[0].GUID + "_3DFloorMark"));
+            Assert.NotNull(GameObject.Find(Engine.Result.DataContext.GetWallMarks()[0].GUID + "_3DWallMark"));
+        }
     }
 }
