@@ -17,6 +17,9 @@ namespace Ace.Tests
         {
             PCController.isDesignBtnClick = false;
             CHouse2D_UndoAndRedo.isRecordHave2D = false;
+            // as a fresh process: an earlier test's 3D view leaves these statics set
+            ShareMethods.is3D = false;
+            CHouse3D.all3DWallParent.Clear();
         }
 
         internal static DrawingEnginee Engine { get { return AccurateDrawCreateGObj.current.drawingEnginee; } }
