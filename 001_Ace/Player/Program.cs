@@ -113,6 +113,10 @@ public static class Program
                 foreach (RoomPointDto p in plan.PointList.Where(p => p.DeleteStatus == 0)) Console.WriteLine("point " + p.gUID + " " + p.x + "," + p.y);
                 foreach (RoomWallDto w in plan.WallList.Where(w => w.DeleteStatus == 0))
                     Console.WriteLine("wall " + w.gUID + " " + w.BeginPointGUID + " -> " + w.EndPointGUID + " thickness " + w.thickness);
+                foreach (RoomWallDto w in plan.WallList.Where(w => w.DeleteStatus == 0))
+                    foreach (var o in w.WallDoorList.Select(d => new { d.gUID, d.name, d.realSize, d.DeleteStatus }).Concat(w.WallWindowList.Select(d => new { d.gUID, d.name, d.realSize, d.DeleteStatus }))
+                        .Concat(w.WallHoleList.Select(d => new { d.gUID, d.name, d.realSize, d.DeleteStatus })).Where(d => d.DeleteStatus == 0))
+                        Console.WriteLine("opening " + o.gUID + " " + o.name + " " + o.realSize + " on " + w.gUID);
                 foreach (RoomDto r in plan.RoomList.Where(r => r.DeleteStatus == 0)) Console.WriteLine("room " + r.gUID + " " + r.name + " walls " + r.WallGUIDList.Count);
                 break;
             case "show":
