@@ -92,11 +92,15 @@ public partial class AccurateDrawShareMathods
 	public void OnTapDrawRoomPoint(TapGesture gesture) {
 		Vector2 p = ScreenToPlan(gesture.Position);
 		if (Engine.Result.Rooms.Count == 0) {
-			FreeDrawRoom.current.createFiretOrSecondPoint(new Vector3(p.x, 0, p.y), !FreeDrawRoom.current.haveFirstPoint, true);
+			// 撤销或删除了房间之后没有第一点的标记: 从第一点重新开始
+			bool isFirst = !FreeDrawRoom.current.haveFirstPoint || FreeDrawRoom.current.firstPointGObj == null;
+			FreeDrawRoom.current.createFiretOrSecondPoint(new Vector3(p.x, 0, p.y), isFirst, true);
 			return;
 		}
 		GaiaRoom room = Engine.Result.CurrentRoom;
 		if (room == null || room.IsClosed) {
+			// 房间已闭合, 没有要接着画的
+			DrawRoomScript.drawRoomScript.EndDrawRoom();
 			return;
 		}
 		GaiaPoint last = room.GetLastPoint();

@@ -73,6 +73,12 @@ namespace Ace.Tests
             Tap(400, 200);
             Assert.Equal("(0.0, 0.0);(90.0, 0.0);(400.0, 0.0);(400.0, 200.0)", Corners);
             Assert.False(UIBaseManger.GetWindow<TopOpratePanel>().CanReDo);
+            // back to before the entrance door's wall: the room starts again from a first tap
+            for (int i = 0; i < 3; i++) Undo(UndoOrRedoStatus.UndoStatus);
+            Assert.Empty(Engine.Result.Rooms);
+            Tap(0, 100);
+            Tap(0, 400);
+            Assert.Equal("(0.0, 100.0);(0.0, 190.0);(0.0, 400.0)", Corners);
         }
     
 
