@@ -234,13 +234,13 @@ namespace Ace.Tests
         }
     
 
-        /// <summary>Opens the saved design from its details page (edit, or save as: state 1), as the solution list would.</summary>
-        static void Reopen(int solutionID, string button)
+        /// <summary>From the home scene: the first client's details, its first solution, then its edit or save-as button.</summary>
+        static void Reopen(string button)
         {
-            Panel<ViewSolutionsDetailsPanel>().Initialize(new GetHouseLayoutSolutionDetailReponseData { Images = new System.Collections.Generic.List<BuildingImages>(),
-                Products = new System.Collections.Generic.List<HouseLayoutSolutionProductData>() }, solutionID);
-            Panel<ViewSolutionsDetailsPanel>().Open();
-            Click("UIRoot/ViewSolutionsDetailsPanel/" + button);
+            Click("UIRoot/PersonHomePanel/viewParent/1");
+            Click("UIRoot/CustomDetailsPanel/solutionParent/0/button");
+            Click("UIRoot/ViewSolutionsDetailsPanel/to3DBtn");
+            Click("UIRoot/ViewSolutionsDetailsPanel/editOrSaveGame/" + button);
             StandIn.RunFor(3f);
         }
 
@@ -255,18 +255,21 @@ namespace Ace.Tests
             Click("DesignUIRoot/TopOpratePanel/saveBtn");
             Type("DesignUIRoot/SaveClientSolutionPanel/nameInput", "精确户型");
             Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
-            StandIn.RunFor(1f);
+            Click("DesignUIRoot/SelectCutomerPanel/clientParent/0");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
             Backend.SavedSolution saved = Assert.Single(Server.State.SavedSolutions);
             Assert.Equal(xml, LitJson.JsonMapper.ToObject<HouseLayoutSolutionDto>(saved.Json).GaiaHouseSolutionDataString);
 
             Click("DesignUIRoot/TopOpratePanel/backBtn");
-            Reopen(saved.ID, "editorBtn");
+            StandIn.RunFor(1f);
+            Reopen("editorBtn");
             Assert.Equal(xml, Engine.ToString());
             Assert.Equal(7, Walls.Length);
             Assert.NotNull(AccurateDrawShareMathods.current.get2DDoubleFaceAttachmentGObjByGUID(window));
 
             Click("DesignUIRoot/TopOpratePanel/backBtn");
-            Reopen(saved.ID, "saveAsBtn");
+            StandIn.RunFor(1f);
+            Reopen("saveAsBtn");
             GaiaRoom copy = Assert.Single(Engine.Result.Rooms);
             Assert.NotEqual(room, copy.GUID);
             Assert.Equal(copy.GUID, Assert.Single(Rooms).gUID);
