@@ -233,17 +233,6 @@ public class CSencesController
         }
     }
 
-    /// <summary>
-    /// 长按删除房间: 原生端询问是否删除
-    /// </summary>
-    public void fnLongpressDeleteRoom()
-    {
-        if (!ToShell("fnLongpressDeleteRoom"))
-        {
-            UnityToPC.unityToPC._UserLongpressDeleteRoom();
-        }
-    }
-
     public void fnUserChickRoomEvent2D(string json)
     {
         if (!ToShell("fnUserChickRoomEvent2D", json))

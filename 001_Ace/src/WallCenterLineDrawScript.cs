@@ -116,7 +116,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
     /// </summary>
     public void longPressDeleteRoom(string roomGUID)
     {
-        CSencesController.Instance.fnLongpressDeleteRoom();
+        CSencesController.Instance.fnUserLongpressDeleteRoom();
     }
 
     /// <summary>
