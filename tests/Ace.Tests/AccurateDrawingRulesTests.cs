@@ -9,14 +9,6 @@ namespace Ace.Tests
     /// <summary>The rules accurate drawing rests on: the engine decides what is drawn, refused edits change nothing.</summary>
     public class AccurateDrawingRulesTests : DesignTest
     {
-        public AccurateDrawingRulesTests()
-        {
-            PCController.isDesignBtnClick = false;
-            CHouse2D_UndoAndRedo.isRecordHave2D = false;
-            // as a fresh process: an earlier test's 3D view leaves these statics set
-            ShareMethods.is3D = false;
-            CHouse3D.all3DWallParent.Clear();
-        }
 
         static DrawingEnginee Engine { get { return AccurateDrawingTests.Engine; } }
 

@@ -13,14 +13,6 @@ namespace Ace.Tests
     /// </summary>
     public class AccurateDrawingTests : DesignTest
     {
-        public AccurateDrawingTests()
-        {
-            PCController.isDesignBtnClick = false;
-            CHouse2D_UndoAndRedo.isRecordHave2D = false;
-            // as a fresh process: an earlier test's 3D view leaves these statics set
-            ShareMethods.is3D = false;
-            CHouse3D.all3DWallParent.Clear();
-        }
 
         internal static DrawingEnginee Engine { get { return AccurateDrawCreateGObj.current.drawingEnginee; } }
 

@@ -34,7 +34,11 @@ namespace Ace.Tests
             Server = new Backend.Server();
             Server.Start(port);
             Environment.SetEnvironmentVariable("ACE_SERVER_URL", Server.BaseUrl);
-            PCController.ActivityState = false;
+            // the app's statics as a fresh process has them (earlier tests' designs leave them set)
+            PCController.ActivityState = PCController.isDesignBtnClick = PCController.backExitDesign = false;
+            PCController.saveStatus = 0;
+            CHouse2D_UndoAndRedo.isRecordHave2D = CHous3D_UndoAndRedo.isRecordHave3D = ShareMethods.is3D = false;
+            CHouse3D.all3DWallParent.Clear();
             SceneSetup.Register();
         }
 

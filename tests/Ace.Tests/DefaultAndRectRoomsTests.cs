@@ -6,12 +6,6 @@ namespace Ace.Tests
 {
     public class DefaultAndRectRoomsTests : DesignTest
     {
-        /// <summary>As at a fresh start: an earlier test's new design (the design button) leaves its flag in the process.</summary>
-        public DefaultAndRectRoomsTests()
-        {
-            PCController.isDesignBtnClick = false;
-        }
-
         static string[] Corners { get { return Points.Select(p => Mathf.Round((float)p.x) + "," + Mathf.Round((float)p.y)).OrderBy(s => s).ToArray(); } }
 
         static string[] Outline(params int[] xy)

@@ -8,12 +8,6 @@ namespace Ace.Tests
     /// <summary>Dragging corners and walls (DragPoingOrWall, from a drag that starts on them) and nudging them with the arrows.</summary>
     public class DragCornersAndWallsTests : DesignTest
     {
-        /// <summary>As at a fresh start: an earlier test's new design (the design button) leaves its flag in the process.</summary>
-        public DragCornersAndWallsTests()
-        {
-            PCController.isDesignBtnClick = false;
-        }
-
         /// <summary>The live walls as sorted segments and the number of rooms.</summary>
         static string Drawn
         {

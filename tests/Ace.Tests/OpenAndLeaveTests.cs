@@ -15,13 +15,6 @@ namespace Ace.Tests
             "{'gUID':'w3','BeginPointGUID':'c','EndPointGUID':'d','thickness':24},{'gUID':'w4','BeginPointGUID':'d','EndPointGUID':'a','thickness':24}]," +
             "'RoomList':[{'gUID':'r1','name':'客厅','WallGUIDList':['w1','w2','w3','w4'],'PointGUIDList':['a','b','c','d']}]}";
 
-        /// <summary>Statics an earlier test's design scene left set start as in a fresh process.</summary>
-        public OpenAndLeaveTests()
-        {
-            CHouse2D_UndoAndRedo.isRecordHave2D = false;
-            PCController.isDesignBtnClick = false;
-        }
-
         static int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
 
         static void ChooseHouseType(string community, string result)

@@ -11,13 +11,6 @@ namespace Ace.Tests
     /// <summary>What the tests of the plan's editing (issue 11) share: gestures beyond a tap, the design's popups.</summary>
     public abstract class PlanEditTest : DesignTest
     {
-        /// <summary>Statics an earlier test's design scene left set start as in a fresh process.</summary>
-        protected PlanEditTest()
-        {
-            CHouse2D_UndoAndRedo.isRecordHave2D = false;
-            PCController.isDesignBtnClick = false;
-        }
-
         protected static DrawRoomScript Draw { get { return DrawRoomScript.drawRoomScript; } }
 
         protected static void DoubleTap(float x, float z)
