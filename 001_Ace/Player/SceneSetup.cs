@@ -67,10 +67,20 @@ public static class SceneSetup
         // The scale bar, a sprite with its length label, over the 2D view.
         GameObject scaleBar = new GameObject("bilichiBar", typeof(UISprite));
         new GameObject("Label", typeof(UILabel)).transform.SetParent(scaleBar.transform, false);
-        GameObject camera3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit));
+        GameObject camera3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(CHouse3D_Set3DCameraTarget));
         camera3D.GetComponent<Camera>().enabled = false;
+        camera3D.GetComponent<Camera>().nearClipPlane = 0.01f;
+        draw.cHouse3D_Set3DCam = camera3D.GetComponent<CHouse3D_Set3DCameraTarget>();
         new GameObject("Initial", typeof(ChangeDoorWin));
+        // The 3D house (walls, floors and ceilings under CHouse3D, products under furniturePanel) lies far below the 2D plan,
+        // so rays of the one view never meet the other's objects.
+        Transform world3D = new GameObject("House3D").transform;
+        world3D.position = new Vector3(0, -10000, 0);
         GameObject house3D = new GameObject("CHouse3D", typeof(CHouse3D));
+        house3D.transform.SetParent(world3D, false);
+        draw.cHouse3D = house3D.GetComponent<CHouse3D>();
+        foreach (string part in new[] { "furniturePanel", "boDaXianParent", "CeilingPartitionParent", "threeDJianTou", "cameraRoam" })
+            new GameObject(part).transform.SetParent(world3D, false);
         foreach (Behaviour recognizer in AddRecognizers(house3D, false)) recognizer.enabled = false;
         GameObject root = new GameObject("DesignUIRoot", typeof(RectTransform), typeof(Canvas));
         // The popups start hidden; the top bar and the left menu are the design's main screen.

@@ -37,7 +37,346 @@ public partial class CHouse3D : MonoBehaviour
 	void Awake()
 	{
 		cHouse3D = this;
+		//场景(重新)载入: 上一个场景的 3D 物体已随场景销毁
+		all3DWallParent.Clear();
+		all3DFloorParent.Clear();
+		all3DCeilingParent.Clear();
+		FurnitureInfoList.Clear();
 	}
+
+	#region 3D 户型: 墙、地面、天花
+	//3D 墙(以墙 gUID 命名, 子物体 WallMesh_A/WallMesh_B 为两侧墙面)、地面(房间 gUID, tag Floor)与天花(房间 gUID_Ceiling)都在这个物体下,
+	//坐标为 2D 户型坐标(厘米)除以 exceptNum: 户型 x 为 3D x, 户型 y 为 3D z, 高度为 3D y(米).
+
+	/// <summary>
+	/// 建或重建一面墙的 3D 物体: A 面(起点到终点方向左侧)与 B 面各一个墙面, 高为墙所在房间的层高, 门窗洞处开口; 顶面封口.
+	/// </summary>
+	public void Create3DWall(RoomWallDto wall, List<Vector2> wallVertex, List<Vector2> frontVertex, List<Vector2> behindVertex, bool isChange)
+	{
+		if (wall == null || frontVertex == null || behindVertex == null || frontVertex.Count < 2 || behindVertex.Count < 2)
+		{
+			return;
+		}
+		GameObject wallObj = ShareMethods.getWallObjectByGUID(wall.gUID);
+		if (wallObj == null)
+		{
+			wallObj = new GameObject(wall.gUID);
+			wallObj.tag = "Wall";
+			wallObj.transform.parent = transform;
+			wallObj.transform.localPosition = Vector3.zero;
+			all3DWallParent.Add(wallObj);
+		}
+		wallObj.SetActive(true);
+		float height = WallHeight(wall);
+		Vector2 dir = (wall.MyEPV2() - wall.MyBPV2()).normalized;
+		Vector3 normalA = new Vector3(-dir.y, 0f, dir.x);
+		List<MyDoorWinInWall> openings;
+		GetDoorWinListByWall(wall, out openings, true);
+		SetWallFace(wallObj, "WallMesh_A", frontVertex[0], frontVertex[1], height, normalA, wall, openings);
+		GetDoorWinListByWall(wall, out openings, false);
+		SetWallFace(wallObj, "WallMesh_B", behindVertex[0], behindVertex[1], height, -normalA, wall, openings);
+		//墙顶
+		List<Vector3> top = new List<Vector3>();
+		foreach (Vector2 v in wallVertex)
+		{
+			top.Add(To3D(v, height));
+		}
+		GameObject topObj = SubMesh(wallObj, "WallMesh_Top");
+		int[] tris = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(wallVertex.ToArray());
+		SetMesh(topObj, top.ToArray(), FaceTo(top.ToArray(), tris, Vector3.up), null);
+	}
+
+	//墙所在房间的层高(米); 不在房间中时为方案层高
+	float WallHeight(RoomWallDto wall)
+	{
+		List<RoomDto> rooms = ShareMethods.GetWallInRoom(wall.gUID);
+		return ShareMethods.returnRoomHeight(rooms.Count > 0 ? rooms[0] : null);
+	}
+
+	public static Vector3 To3D(Vector2 planPoint, float y)
+	{
+		return new Vector3(planPoint.x / ShareMethods.exceptNum, y, planPoint.y / ShareMethods.exceptNum);
+	}
+
+	//一个墙面: 从 begin 到 end(户型坐标), 门窗洞的开口不建网格; uv 以米计(横向沿墙, 纵向为高)
+	void SetWallFace(GameObject wallObj, string name, Vector2 begin, Vector2 end, float height, Vector3 normal, RoomWallDto wall, List<MyDoorWinInWall> openings)
+	{
+		GameObject face = SubMesh(wallObj, name);
+		float length = Vector2.Distance(begin, end) / ShareMethods.exceptNum;
+		Vector3 b = To3D(begin, 0f);
+		Vector3 along = length > 0f ? (To3D(end, 0f) - b) / length : Vector3.zero;
+		//沿墙依次: 墙段 [from, to] 的下沿与上沿
+		List<float[]> rects = new List<float[]>();
+		float from = 0f;
+		float offset = Vector2.Distance(begin, wall.MyBPV2()) / ShareMethods.exceptNum;
+		foreach (MyDoorWinInWall item in openings)
+		{
+			float width, bottom, top;
+			OpeningSize(item, out width, out bottom, out top);
+			float left = Mathf.Clamp((float)item.marginLeft / ShareMethods.exceptNum - offset - width / 2f, from, length);
+			float right = Mathf.Clamp(left + width, left, length);
+			rects.Add(new float[] { from, left, 0f, height });
+			rects.Add(new float[] { left, right, 0f, Mathf.Min(bottom, height) });
+			rects.Add(new float[] { left, right, Mathf.Min(top, height), height });
+			from = right;
+		}
+		rects.Add(new float[] { from, length, 0f, height });
+		List<Vector3> vertices = new List<Vector3>();
+		List<Vector2> uv = new List<Vector2>();
+		List<int> triangles = new List<int>();
+		foreach (float[] r in rects)
+		{
+			if (r[1] - r[0] < 0.0001f || r[3] - r[2] < 0.0001f)
+			{
+				continue;
+			}
+			int i = vertices.Count;
+			vertices.Add(b + along * r[0] + Vector3.up * r[2]);
+			vertices.Add(b + along * r[1] + Vector3.up * r[2]);
+			vertices.Add(b + along * r[1] + Vector3.up * r[3]);
+			vertices.Add(b + along * r[0] + Vector3.up * r[3]);
+			uv.Add(new Vector2(r[0], r[2]));
+			uv.Add(new Vector2(r[1], r[2]));
+			uv.Add(new Vector2(r[1], r[3]));
+			uv.Add(new Vector2(r[0], r[3]));
+			triangles.AddRange(new int[] { i, i + 1, i + 2, i, i + 2, i + 3 });
+		}
+		SetMesh(face, vertices.ToArray(), FaceTo(vertices.ToArray(), triangles.ToArray(), normal), uv.ToArray());
+	}
+
+	//门窗洞的宽、下沿与上沿(米): 尺寸 "宽_厚_高" 为毫米, 离地高度为厘米
+	static void OpeningSize(MyDoorWinInWall item, out float width, out float bottom, out float top)
+	{
+		string size = item._myDoor != null ? item._myDoor.realSize : item._myWin != null ? item._myWin.realSize : item._myHole.realSize;
+		double margin = item._myDoor != null ? item._myDoor.marginFloor : item._myWin != null ? item._myWin.marginFloor : item._myHole.marginFloor;
+		string[] s = size.Split('_');
+		width = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(s[0]) / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+		bottom = (float)margin / ShareMethods.exceptNum;
+		top = bottom + DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(s[2]) / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+	}
+
+	//三角形的朝向: 法线(右手)与 normal 相反的翻转过来, 使该面从 normal 一侧可见、可点
+	static int[] FaceTo(Vector3[] vertices, int[] triangles, Vector3 normal)
+	{
+		for (int i = 0; i + 2 < triangles.Length; i += 3)
+		{
+			Vector3 n = Vector3.Cross(vertices[triangles[i + 1]] - vertices[triangles[i]], vertices[triangles[i + 2]] - vertices[triangles[i]]);
+			if (Vector3.Dot(n, normal) < 0f)
+			{
+				int t = triangles[i + 1];
+				triangles[i + 1] = triangles[i + 2];
+				triangles[i + 2] = t;
+			}
+		}
+		return triangles;
+	}
+
+	//parent 下名为 name 的网格物体(没有则建: MeshFilter, MeshRenderer 用默认墙材质, MeshCollider)
+	static GameObject SubMesh(GameObject parent, string name)
+	{
+		Transform t = parent.transform.Find(name);
+		if (t != null)
+		{
+			return t.gameObject;
+		}
+		GameObject go = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
+		go.tag = parent.tag;
+		go.layer = parent.layer;
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		go.GetComponent<Renderer>().material = new Material(GlobalObject.defWallMat);
+		go.AddComponent<MeshCollider>();
+		return go;
+	}
+
+	static void SetMesh(GameObject go, Vector3[] vertices, int[] triangles, Vector2[] uv)
+	{
+		if (uv == null)
+		{
+			uv = new Vector2[vertices.Length];
+			for (int i = 0; i < vertices.Length; i++)
+			{
+				uv[i] = new Vector2(vertices[i].x, vertices[i].z);
+			}
+		}
+		Mesh mesh = ShareMethods.DrawMesh(vertices, uv, triangles);
+		go.GetComponent<MeshFilter>().mesh = mesh;
+		go.GetComponent<MeshCollider>().sharedMesh = mesh;
+	}
+
+	/// <summary>
+	/// 房间的 3D 地面(以房间 gUID 命名, tag Floor, 朝上)与天花(房间 gUID_Ceiling, 在层高处, 朝下). isDiBan: 地板(否则为地砖), 记在地面物体上.
+	/// </summary>
+	public void Create3DCeilAndFloor(RoomDto room, bool isDiBan)
+	{
+		if (room == null)
+		{
+			return;
+		}
+		List<Vector2> outline = new List<Vector2>();
+		foreach (string guid in room.PointGUIDList)
+		{
+			RoomPointDto p = ShareMethods.GetPointDataByGUID(guid);
+			if (p != null && p.DeleteStatus != 1)
+			{
+				outline.Add(new Vector2((float)p.x, (float)p.y));
+			}
+		}
+		if (outline.Count < 3)
+		{
+			return;
+		}
+		GameObject ceil, floor;
+		ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil, out floor);
+		if (floor == null)
+		{
+			floor = new GameObject(room.gUID, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+			floor.tag = "Floor";
+			floor.transform.parent = transform;
+			floor.GetComponent<Renderer>().material = new Material(GlobalObject.defWallMat);
+			all3DFloorParent.Add(floor);
+		}
+		if (ceil == null)
+		{
+			ceil = new GameObject(room.gUID + "_Ceiling", typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+			ceil.tag = "Ceiling";
+			ceil.transform.parent = transform;
+			ceil.GetComponent<Renderer>().material = new Material(GlobalObject.defWallMat);
+			all3DCeilingParent.Add(ceil);
+		}
+		Vector3[] vertices = new Vector3[outline.Count];
+		for (int i = 0; i < outline.Count; i++)
+		{
+			vertices[i] = To3D(outline[i], 0f);
+		}
+		int[] tris = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(outline.ToArray());
+		floor.transform.localPosition = Vector3.zero;
+		SetMesh(floor, vertices, FaceTo(vertices, (int[])tris.Clone(), Vector3.up), null);
+		//天花的高度在物体上(DrawHouseImage 以它判断层高是否改变)
+		ceil.transform.localPosition = new Vector3(0f, ShareMethods.returnRoomHeight(room), 0f);
+		SetMesh(ceil, vertices, FaceTo(vertices, (int[])tris.Clone(), -Vector3.up), null);
+	}
+
+	/// <summary>
+	/// 墙上的门窗洞, 按离起点的距离排序; isFront 为 A 面(B 面同样从起点量起).
+	/// </summary>
+	public void GetDoorWinListByWall(RoomWallDto wall, out List<MyDoorWinInWall> doorWinList, bool isFront)
+	{
+		doorWinList = new List<MyDoorWinInWall>();
+		foreach (RoomWallDoorDto d in wall.WallDoorList)
+		{
+			if (d != null && d.DeleteStatus != 1) doorWinList.Add(new MyDoorWinInWall { _myDoor = d, marginLeft = d.distanceFromStart });
+		}
+		foreach (RoomWallWindowDto w in wall.WallWindowList)
+		{
+			if (w != null && w.DeleteStatus != 1) doorWinList.Add(new MyDoorWinInWall { _myWin = w, marginLeft = w.distanceFromStart });
+		}
+		foreach (RoomWallHoleDto h in wall.WallHoleList)
+		{
+			if (h != null && h.DeleteStatus != 1) doorWinList.Add(new MyDoorWinInWall { _myHole = h, marginLeft = h.distanceFromStart });
+		}
+		doorWinList.Sort((a, b) => a.marginLeft.CompareTo(b.marginLeft));
+	}
+
+	/// <summary>
+	/// 门窗洞变化后按现在的门窗洞重建墙的 3D 墙面.
+	/// </summary>
+	public void CreateWinAndDoorWallMesh(RoomWallDto wall)
+	{
+		if (wall == null || wall.DeleteStatus == 1 || ShareMethods.GetWall3DGObj(wall) == null)
+		{
+			return;
+		}
+		List<Vector2> front, behind;
+		List<Vector2> vertex = ShareMethods.GetWallVertexs(wall, out front, out behind);
+		Create3DWall(wall, vertex, front, behind, true);
+	}
+
+	/// <summary>
+	/// 刷新 3D 墙的显示: 层 15(不在当前房间)的墙不画; isAll 时全部画出.
+	/// </summary>
+	public void RefulshWall(bool isAll)
+	{
+		ShareMethods.clearNullWallObject();
+		foreach (GameObject wallObj in all3DWallParent)
+		{
+			foreach (Renderer r in wallObj.GetComponentsInChildren<Renderer>(true))
+			{
+				r.enabled = isAll || r.gameObject.layer != 15;
+			}
+		}
+	}
+
+	/// <summary>
+	/// 拖动时关掉的家具碰撞体重新打开.
+	/// </summary>
+	public void CancelDragEnabled_True()
+	{
+		foreach (FurnitureInfo3D info in FurnitureInfoList)
+		{
+			if (info != null && info.GetComponent<BoxCollider>() != null)
+			{
+				info.GetComponent<BoxCollider>().enabled = true;
+			}
+		}
+	}
+
+	/// <summary>
+	/// 读取新方案前清掉上一个方案的 3D 物体.
+	/// </summary>
+	public void InitAllClearedDicAndList()
+	{
+		foreach (List<GameObject> list in new[] { all3DWallParent, all3DFloorParent, all3DCeilingParent })
+		{
+			foreach (GameObject go in list)
+			{
+				if (go != null) Destroy(go);
+			}
+			list.Clear();
+		}
+		foreach (FurnitureInfo3D info in FurnitureInfoList)
+		{
+			if (info != null) Destroy(info.gameObject);
+		}
+		FurnitureInfoList.Clear();
+		DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Clear();
+		currentChooseProduct = null;
+		curTapOneSelectLight = null;
+	}
+	#endregion
+
+	#region 2D 与 3D 切换
+	/// <summary>
+	/// 回到 2D: 鸟瞰图回到普通模式; 关掉 3D 相机与 3D 手势, 打开 2D 相机、2D 手势与 2D 脚本(Go3DByAsynchronous 的反向), 告诉壳已回到 2D.
+	/// </summary>
+	public void Goto2D()
+	{
+		if (!ShareMethods.is3D)
+		{
+			return;
+		}
+		DrawRoomScript.drawRoomScript.From3DHomeTo2D();
+		DrawWallSizeInfo.current.OnTapChooseEnd();
+		ShareMethods.is3D = false;
+		ShareMethods.currentProgramData.DisplayType = 0;
+		foreach (GestureRecognizer g in gameObject.GetComponents<GestureRecognizer>())
+		{
+			g.enabled = false;
+		}
+		foreach (GestureRecognizer g in DrawRoomScript.drawRoomScript.gameObject.GetComponents<GestureRecognizer>())
+		{
+			g.enabled = true;
+		}
+		ShareMethods.shareMethods.set3DCameraTBOrbitEnabled(false);
+		GlobalObject.camera3D.enabled = false;
+		GlobalObject.camera3D.gameObject.SetActive(false);
+		GlobalObject.cameraRoam.SetActive(false);
+		GlobalObject.camera2D.targetTexture = null;
+		GlobalObject.camera2D.enabled = true;
+		CHouse2D_API.open2DScript();
+		CSencesController.Instance.fnUserClickMapGoto2D();
+	}
+	#endregion
 
 	private void myTapTwoAction()
 	{
@@ -49,35 +388,6 @@ public partial class CHouse3D : MonoBehaviour
 	}
 
 	public void CreateBoDaXianDto(Vector3 point, bool isBegin)
-	{
-	}
-
-	public void Create3DWall(RoomWallDto wall, List<Vector2> wallVertex, List<Vector2> frontVertex, List<Vector2> behindVertex, bool isChange)
-	{
-	}
-
-	public void Create3DCeilAndFloor(RoomDto room, bool isDiBan)
-	{
-	}
-
-	public void GetDoorWinListByWall(RoomWallDto wall, out List<MyDoorWinInWall> doorWinList, bool isFront)
-	{
-		doorWinList = new List<MyDoorWinInWall>();
-	}
-
-	public void CreateWinAndDoorWallMesh(RoomWallDto wall)
-	{
-	}
-
-	public void RefulshWall(bool isAll)
-	{
-	}
-
-	public void CancelDragEnabled_True()
-	{
-	}
-
-	public void InitAllClearedDicAndList()
 	{
 	}
 

@@ -206,6 +206,17 @@ public class CSencesController
     }
 
     /// <summary>
+    /// 回到了2D视图
+    /// </summary>
+    public void fnUserClickMapGoto2D()
+    {
+        if (!ToShell("fnUserClickMapGoto2D"))
+        {
+            UnityToPC.unityToPC._ClickMapGoto2D();
+        }
+    }
+
+    /// <summary>
     /// 点击场景时关闭原生端界面
     /// </summary>
     public void fnTwoClickCloseIOSUI(string state)
@@ -430,18 +441,22 @@ public class CSencesController
 
     public Products fnGetProducts(string productID)
     {
-        return null;
+        return string.IsNullOrEmpty(productID) ? null : fnGetProductsByIDs(new List<string> { productID }).GetProductDto(productID);
     }
 
     public Dictionary<string, Products> fnGetProductsByIDs(List<string> productIDs)
     {
-        return new Dictionary<string, Products>();
+        return PCDatabase.pcDatabase.GetProducts(productIDs);
     }
 
     /// <param name="productIDs">逗号分隔的产品ID</param>
     public void GetProductInfoByProducts(string productIDs, out Dictionary<int, Products> products)
     {
         products = new Dictionary<int, Products>();
+        foreach (Products item in fnGetProductsByIDs(new List<string>(productIDs.Split(','))).Values)
+        {
+            products[int.Parse(item.ID)] = item;
+        }
     }
 
     public ProductModels fnGetProductModels(string modelID)

@@ -89,7 +89,7 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间
+    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间, "Goto3D" 进入选中房间的3D, "Goto3DHome" 鸟瞰图, "Goto2D" 回到2D
     /// </summary>
     public void fnCommonFromIOS(string command)
     {
@@ -100,6 +100,15 @@ public class CUserInterface
                 break;
             case "DrawRoom":
                 DrawRoomScript.drawRoomScript.BeginRectDrawRoom();
+                break;
+            case "Goto3D":
+                DrawRoomScript.drawRoomScript.Goto3DClickDown();
+                break;
+            case "Goto3DHome":
+                DrawRoomScript.drawRoomScript.Goto3DHomeClickDown();
+                break;
+            case "Goto2D":
+                CHouse3D.cHouse3D.Goto2D();
                 break;
         }
     }

@@ -137,18 +137,90 @@ public class DownloadAndCreateAssect : MonoBehaviour
 	#endregion
 
 	#region 3D
+	/// <summary>
+	/// 3D 产品: 家具层(GlobalObject.furniturePanel)下以 gUID 命名的物体(tag Furniture), 位置为 2D 坐标与离地高度除以 exceptNum(户型 y 为 3D z),
+	/// 绕 y 转 -angle; BoxCollider 为 realSize(毫米)的尺寸, 底面在地上. 模型文件不在本机, 物体下的 "model" 为空白的占位.
+	/// </summary>
 	public void CreateProLoadingBoxIn3D(RoomProductDto proDto, Products pro)
 	{
+		if (ShareMethods.GetProduct3DGObj(proDto.gUID) != null)
+		{
+			return;
+		}
+		string[] coors = proDto.coordinate.Split('_');
+		GameObject box = new GameObject(proDto.gUID);
+		box.tag = "Furniture";
+		box.transform.parent = GlobalObject.furniturePanel.transform;
+		box.transform.localPosition = new Vector3(float.Parse(coors[0]) / ShareMethods.exceptNum, (float)proDto.marginFloor / ShareMethods.exceptNum, float.Parse(coors[1]) / ShareMethods.exceptNum);
+		box.transform.localEulerAngles = new Vector3(0f, -(float)proDto.angle, 0f);
+		box.transform.localScale = Vector3.one;
+		Vector3 size = Size3D(proDto.realSize);
+		BoxCollider collider = box.AddComponent<BoxCollider>();
+		collider.size = size;
+		collider.center = new Vector3(0f, size.y / 2f, 0f);
+		new GameObject("model").transform.SetParent(box.transform, false);
+		AddInfo(box, proDto.gUID, 0, pro);
+		CHouse3D.FurnitureInfoList.Add(box.GetComponent<FurnitureInfo3D>());
+		if (!string.IsNullOrEmpty(proDto.FlipStatus))
+		{
+			ChangeProduct.Instance.MirrorOverturn(proDto.FlipStatus, box, true, false);
+		}
+	}
+
+	//"长_宽_高"(毫米)的米数: x 长, y 高, z 宽
+	static Vector3 Size3D(string realSize)
+	{
+		string[] s = realSize.Split('_');
+		float scale = ShareMethods.furnitureScale * ShareMethods.exceptNum;
+		return new Vector3(Mathf.Abs(float.Parse(s[0])) / scale, s.Length > 2 ? Mathf.Abs(float.Parse(s[2])) / scale : 0f, Mathf.Abs(float.Parse(s[1])) / scale);
 	}
 
 	public IEnumerator CreateDoorWinBoxIn3D(RoomWallDoorDto door, RoomWallWindowDto win, Products pro)
 	{
+		if (door != null)
+		{
+			CreateDoorWin3D(door.wallGUID, door.gUID, door.distanceFromStart, door.marginFloor, door.realSize, "Door", 1, pro);
+		}
+		else if (win != null)
+		{
+			CreateDoorWin3D(win.wallGUID, win.gUID, win.distanceFromStart, win.marginFloor, win.realSize, "Window", 2, pro);
+		}
 		yield break;
 	}
 
 	public IEnumerator CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products pro)
 	{
+		CreateDoorWin3D(hole.wallGUID, hole.gUID, hole.distanceFromStart, hole.marginFloor, hole.realSize, "Hole", 3, pro);
 		yield break;
+	}
+
+	/// <summary>
+	/// 3D 门窗洞: 3D 墙下名为 gUID_3D 的物体, 中心在墙上离起点 distanceFromStart 处, 离地 marginFloor; 碰撞体比墙厚 2 厘米, 点得到.
+	/// </summary>
+	void CreateDoorWin3D(string wallGUID, string guid, double distanceFromStart, double marginFloor, string realSize, string tag, int myType, Products pro)
+	{
+		RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+		GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
+		if (wall == null || wall3D == null || ShareMethods.GetWinAndDoor3DGObj(guid) != null)
+		{
+			return;
+		}
+		Vector2 b = wall.MyBPV2();
+		Vector2 e = wall.MyEPV2();
+		Vector2 pos = Vector2.MoveTowards(b, e, (float)distanceFromStart);
+		GameObject box = new GameObject(guid + "_3D");
+		box.tag = tag;
+		box.transform.parent = wall3D.transform;
+		box.transform.localPosition = CHouse3D.To3D(pos, (float)marginFloor / ShareMethods.exceptNum);
+		box.transform.localEulerAngles = new Vector3(0f, -Mathf.Atan2(e.y - b.y, e.x - b.x) / Mathf.Deg2Rad, 0f);
+		Vector3 size = Size3D(realSize);
+		BoxCollider collider = box.AddComponent<BoxCollider>();
+		collider.size = new Vector3(size.x, size.y, (float)wall.thickness / ShareMethods.exceptNum + 0.02f);
+		collider.center = new Vector3(0f, size.y / 2f, 0f);
+		new GameObject("model").transform.SetParent(box.transform, false);
+		AddInfo(box, guid, myType, pro);
+		CHouse3D.FurnitureInfoList.Add(box.GetComponent<FurnitureInfo3D>());
+		CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
 	}
 
 	public IEnumerator CreateGuiZaoNiProLoadingBox(List<RoomProductDto> proDtos, Products pro)

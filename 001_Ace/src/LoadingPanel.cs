@@ -37,5 +37,10 @@ public class LoadingPanel : MonoBehaviour
     public void closeLoading()
     {
         this.gameObject.SetActive(false);
+        if (BackTo2D && CHouse3D.cHouse3D != null)
+        {
+            BackTo2D = false;
+            CHouse3D.cHouse3D.Goto2D();
+        }
     }
 }

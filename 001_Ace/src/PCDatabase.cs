@@ -22,7 +22,8 @@ public class PCDatabase
     const string Schema =
         "CREATE TABLE IF NOT EXISTS ProductCategory (ID INTEGER PRIMARY KEY, ParentID INTEGER, Name TEXT, ABC TEXT);" +
         "CREATE TABLE IF NOT EXISTS CategoryProperty (CategoryID INTEGER, Name TEXT, Value TEXT, PRIMARY KEY (CategoryID, Name));" +
-        "CREATE TABLE IF NOT EXISTS Location (SolutionGUID TEXT PRIMARY KEY, Province TEXT, City TEXT, County TEXT, CommunityName TEXT);";
+        "CREATE TABLE IF NOT EXISTS Location (SolutionGUID TEXT PRIMARY KEY, Province TEXT, City TEXT, County TEXT, CommunityName TEXT);" +
+        "CREATE TABLE IF NOT EXISTS Product (ID TEXT PRIMARY KEY, Data TEXT);";
 
     /// <summary>
     /// 写入产品类目
@@ -74,6 +75,41 @@ public class PCDatabase
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// 写入产品(以产品ID为键, 整条产品及其模型为JSON)
+    /// </summary>
+    public void insertProducts(List<Products> products)
+    {
+        Write("INSERT OR REPLACE INTO Product (ID, Data) VALUES (@0, @1)",
+            products.ConvertAll(p => new object[] { p.ID, LitJson.JsonMapper.ToJson(p) }));
+    }
+
+    /// <summary>
+    /// 按产品ID读取产品, 没有的不在结果中
+    /// </summary>
+    public Dictionary<string, Products> GetProducts(List<string> productIDs)
+    {
+        Dictionary<string, Products> products = new Dictionary<string, Products>();
+        Write(Schema, new List<object[]>());
+        using (SqliteConnection connection = new SqliteConnection("Data Source=" + pcDBPath))
+        {
+            connection.Open();
+            foreach (string id in productIDs)
+            {
+                using (SqliteCommand command = new SqliteCommand("SELECT Data FROM Product WHERE ID = @0", connection))
+                {
+                    command.Parameters.AddWithValue("@0", id);
+                    string data = command.ExecuteScalar() as string;
+                    if (data != null && !products.ContainsKey(id))
+                    {
+                        products.Add(id, LitJson.JsonMapper.ToObject<Products>(data));
+                    }
+                }
+            }
+        }
+        return products;
     }
 
     /// <summary>

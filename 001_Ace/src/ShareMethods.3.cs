@@ -712,13 +712,13 @@ public partial class ShareMethods
     }
 
     /// <summary>
-    /// 房间高度(米), 房间未设置时用方案层高
+    /// 房间高度(米): 手绘方案(ProviderVersion 1)全屋一个层高; 其它方案用房间的高度(毫米, 读取方案时由层高填入), 未设置时用方案层高
     /// </summary>
     public static float returnRoomHeight(RoomDto room)
     {
-        if (room != null && room.RoomHeight > 0)
+        if (currentProgramData.ProviderVersion != 1 && room != null && room.RoomHeight > 0)
         {
-            return room.RoomHeight;
+            return room.RoomHeight / 1000f;
         }
         return (float)currentProgramData.houseHeight;
     }
@@ -1559,13 +1559,31 @@ public partial class ShareMethods
     {
     }
 
-    // 12: 进入3D
+    // 12: 进入3D: 相机对准房间(没有房间时整个户型)
     public static void Goto3DSetHouseCenterPoint(RoomDto room)
     {
+        List<RoomPointDto> points = new List<RoomPointDto>();
+        if (room == null)
+        {
+            points.AddRange(currentProgramData.PointList);
+        }
+        else
+        {
+            foreach (string guid in room.PointGUIDList)
+            {
+                points.Add(GetPointDataByGUID(guid));
+            }
+        }
+        DrawRoomScript.drawRoomScript.cHouse3D_Set3DCam.SetCameraTargetPosition(points, returnRoomHeight(room) * exceptNum * furnitureScale);
     }
 
+    /// <summary>
+    /// 打开3D相机与3D脚本
+    /// </summary>
     public static void open3DScript()
     {
+        GlobalObject.camera3D.enabled = true;
+        CHouse3D.cHouse3D.enabled = true;
     }
 
     // 12: 全景图本地路径

@@ -9,6 +9,9 @@ public class TopOpratePanel : UIBase
     public Button drawRoomBtn;
     public Button saveBtn;
     public Button backBtn;
+    public Button goto3DBtn;
+    public Button goto3DHomeBtn;
+    public Button goto2DBtn;
 
     /// <summary>
     /// 是否可以撤销
@@ -48,6 +51,18 @@ public class TopOpratePanel : UIBase
         saveBtn.onClick.AddListener(() =>
         {
             CUserInterface.userInterface.fnModifySaveDataBase("0");
+        });
+        goto3DBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnCommonFromIOS("Goto3D");
+        });
+        goto3DHomeBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnCommonFromIOS("Goto3DHome");
+        });
+        goto2DBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnCommonFromIOS("Goto2D");
         });
         backBtn.onClick.AddListener(() =>
         {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,6 +21,42 @@ namespace Ace.Tests
             Type("DesignUIRoot/SaveSolutionPanel/nameInput", name);
             Click("DesignUIRoot/SaveSolutionPanel/sureBtn");
             StandIn.RunFor(1.5f);
+        }
+
+        /// <summary>A 500×400 living room (walls w1..w4 from a(0,0) b(500,0) c(500,400) d(0,400)) with a sofa (product 1001,
+        /// 2000×900×800 at 250,200) and a door (product 2001, 900 wide, 2100 high) in the middle of w1.</summary>
+        protected const string Draft = "{'gUID':'draft-1','name':'草稿','ProviderVersion':1," +
+            "'PointList':[{'gUID':'a','x':0,'y':0},{'gUID':'b','x':500,'y':0},{'gUID':'c','x':500,'y':400},{'gUID':'d','x':0,'y':400}]," +
+            "'WallList':[{'gUID':'w1','BeginPointGUID':'a','EndPointGUID':'b','thickness':24,'WallDoorList':[{'gUID':'door1','wallGUID':'w1'," +
+            "'distanceFromStart':250,'realSize':'900_240_2100','doorProductID':'2001','FlipStatus':'00'}]}," +
+            "{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24}," +
+            "{'gUID':'w3','BeginPointGUID':'c','EndPointGUID':'d','thickness':24},{'gUID':'w4','BeginPointGUID':'d','EndPointGUID':'a','thickness':24}]," +
+            "'RoomList':[{'gUID':'r1','name':'客厅','WallGUIDList':['w1','w2','w3','w4'],'PointGUIDList':['a','b','c','d'],'RoomProductDtoGUIDList':['sofa1']}]," +
+            "'RoomProductDtoList':[{'gUID':'sofa1','productID':'1001','coordinate':'250_200','angle':0,'realSize':'2000_900_800','RoomDtoGuid':'r1','FlipStatus':'00'}]}";
+
+        protected static readonly Products[] DraftProducts =
+        {
+            Product("1001", "沙发", ProduceSortList.defaultCommon, 2000, 900, 800), Product("2001", "门", ProduceSortList.defaultMenID, 900, 240, 2100),
+        };
+
+        /// <summary>Opens a design kept from an earlier run (the restored temporary design, JSON with ' for "), with the
+        /// given products in the local product database.</summary>
+        protected void OpenDraft(string json, params Products[] products)
+        {
+            StartSignedIn(() =>
+            {
+                File.WriteAllText(PCController.pcController.pcTemporaryPath, json.Replace('\'', '"'));
+                PCDatabase.pcDatabase.insertProducts(products.ToList());
+            });
+            Click("UIRoot/PersonAlertPanel/okBtn");
+            StandIn.RunFor(3f);
+        }
+
+        /// <summary>A product record as the local product database holds it: its size (mm) on its model.</summary>
+        protected static Products Product(string id, string name, ProduceSortList sort, int length = 0, int width = 0, int height = 0)
+        {
+            return new Products { ID = id, Name = name, proSort = sort, ModelList = new List<ProductModels> { new ProductModels {
+                ID = id, ProductLength = length, ProductWeight = width, ProductHeight = height, ModelMakeUPList = new List<ProductModelTextures>() } } };
         }
 
         protected static HouseLayoutSolutionDto Plan { get { return ShareMethods.currentProgramData; } }
