@@ -15,7 +15,7 @@ using UnityEngine.UI;
 ///   scroll &lt;path&gt; &lt;0..1&gt;        moves the ScrollRect at or under path to that vertical position (0 the bottom)
 ///   choose &lt;path&gt; &lt;index&gt;       picks that option of the Dropdown at or under path
 ///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg) (arg as the method's enum or number if it takes one)
-///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt;, drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;
+///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt; [height], drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;
 ///                                gestures at plan coordinates, through the FingerGestures stand-in (design scene)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
@@ -92,9 +92,10 @@ public static class Program
             case "longpress":
             case "drag":
                 float[] v = string.Join(" ", words.Skip(1)).Split(' ').Select(float.Parse).ToArray();
-                if (words[0] == "tap") FingerGesturesInput.Tap(ToScreen(v[0], v[1]));
-                else if (words[0] == "doubletap") FingerGesturesInput.DoubleTap(ToScreen(v[0], v[1]));
-                else if (words[0] == "longpress") FingerGesturesInput.LongPress(ToScreen(v[0], v[1]));
+                float height = v.Length > 2 && words[0] != "drag" ? v[2] : 0f;
+                if (words[0] == "tap") FingerGesturesInput.Tap(ToScreen(v[0], v[1], height));
+                else if (words[0] == "doubletap") FingerGesturesInput.DoubleTap(ToScreen(v[0], v[1], height));
+                else if (words[0] == "longpress") FingerGesturesInput.LongPress(ToScreen(v[0], v[1], height));
                 else FingerGesturesInput.Drag(ToScreen(v[0], v[1]), ToScreen(v[2], v[3]));
                 StandIn.RunFor(0.4f);
                 break;
@@ -119,7 +120,7 @@ public static class Program
                 foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
                 break;
             default:
-                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> | drag <x1> <z1> <x2> <z2> | pinch <scale> | frames <n> | wait <s> | show | plan | quit");
+                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> [height] | drag <x1> <z1> <x2> <z2> | pinch <scale> | frames <n> | wait <s> | show | plan | quit");
                 break;
         }
     }
@@ -134,9 +135,12 @@ public static class Program
         return types[0].IsEnum ? Enum.Parse(types[0], text) : Convert.ChangeType(text, types[0], CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The screen point of a plan point (the plan's own coordinates, as its points hold them) seen by the 2D camera.</summary>
-    public static Vector2 ToScreen(float x, float z)
+    /// <summary>The screen point of a plan point (the plan's own coordinates, as its points hold them) seen by the 2D camera;
+    /// in 3D, of that point at height (cm above the floor) in the 3D house seen by the 3D camera.</summary>
+    public static Vector2 ToScreen(float x, float z, float height = 0f)
     {
+        if (ShareMethods.is3D)
+            return GlobalObject.camera3D.WorldToScreenPoint(CHouse3D.cHouse3D.transform.TransformPoint(new Vector3(x, height, z) / ShareMethods.exceptNum));
         return GlobalObject.camera2D.WorldToScreenPoint(GlobalObject.points.transform.TransformPoint(new Vector3(x, z, 0)));
     }
 

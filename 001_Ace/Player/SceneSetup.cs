@@ -70,6 +70,7 @@ public static class SceneSetup
         GameObject camera3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(CHouse3D_Set3DCameraTarget));
         camera3D.GetComponent<Camera>().enabled = false;
         camera3D.GetComponent<Camera>().nearClipPlane = 0.01f;
+        camera3D.GetComponent<TBOrbit>().enabled = false;
         draw.cHouse3D_Set3DCam = camera3D.GetComponent<CHouse3D_Set3DCameraTarget>();
         new GameObject("Initial", typeof(ChangeDoorWin));
         // The 3D house (walls, floors and ceilings under CHouse3D, products under furniturePanel) lies far below the 2D plan,

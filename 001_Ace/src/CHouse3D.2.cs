@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 
 /// <summary>
@@ -205,7 +206,7 @@ public partial class CHouse3D : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 房间的 3D 地面(以房间 gUID 命名, tag Floor, 朝上)与天花(房间 gUID_Ceiling, 在层高处, 朝下). isDiBan: 地板(否则为地砖), 记在地面物体上.
+	/// 房间的 3D 地面(以房间 gUID 命名, tag Floor, 朝上)与天花(房间 gUID_Ceiling, 在层高处, 朝下)及天花的吊顶分区. isDiBan: 地板(否则为地砖), 记在地面物体上.
 	/// </summary>
 	public void Create3DCeilAndFloor(RoomDto room, bool isDiBan)
 	{
@@ -255,6 +256,11 @@ public partial class CHouse3D : MonoBehaviour
 		//天花的高度在物体上(DrawHouseImage 以它判断层高是否改变)
 		ceil.transform.localPosition = new Vector3(0f, ShareMethods.returnRoomHeight(room), 0f);
 		SetMesh(ceil, vertices, FaceTo(vertices, (int[])tris.Clone(), -Vector3.up), null);
+		//天花下的吊顶分区随天花重建
+		foreach (CeilingPartitionDto partition in room.CeilingPartitionList)
+		{
+			DrawCeilingPartition.current.RefreshCeilingPartitionMesh(partition);
+		}
 	}
 
 	/// <summary>
@@ -378,9 +384,179 @@ public partial class CHouse3D : MonoBehaviour
 	}
 	#endregion
 
+	#region 双击(长按)
+	/// <summary>
+	/// 双击或长按 3D 中的物体: 家具(单品或组合)、门窗洞把它们的数据交给壳, 壳打开对应的修改面板.
+	/// </summary>
 	private void myTapTwoAction()
 	{
+		GameObject hitObject;
+		Vector3 hitPoint;
+		OnTap3DSelectGameObject.Get3DHitGameObject(Input.mousePosition, out hitObject, out hitPoint);
+		if (hitObject == null || hitObject.layer == 15)
+		{
+			return;
+		}
+		GameObject xnt = CHouse3D_Drag.getXNT(hitObject);
+		FurnitureInfo3D info = xnt.GetComponent<FurnitureInfo3D>();
+		if (info == null)
+		{
+			return;
+		}
+		currentChooseProduct = xnt;
+		DrawWallSizeInfo.current.currentXNT = xnt;
+		if (xnt.CompareTag("Furniture"))
+		{
+			RoomProductDto pro = info.GetMyProductDto();
+			if (pro == null)
+			{
+				return;
+			}
+			DoubleClickProduct dcp = new DoubleClickProduct();
+			dcp.RoomProduct = pro.Clone();
+			dcp.HouseLayoutSolutionGuid = ShareMethods.currentProgramData.gUID;
+			dcp.FlipStatus = pro.FlipStatus;
+			HouseGroupProduct group, level1Group;
+			ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(pro.gUID, out group, out level1Group);
+			if (level1Group != null)
+			{
+				dcp.isGroup = 1;
+				dcp.FlipStatus = level1Group.FlipStatus;
+				dcp.FavoriteGroupGUID = level1Group.FavoriteGroupGUID;
+				dcp.isFavoriteGroup = string.IsNullOrEmpty(level1Group.FavoriteGroupGUID) ? "0" : "1";
+			}
+			double aroundRadian;
+			if (ShareMethods.shareMethods.isproAroundProdut(pro))
+			{
+				dcp.Type = 1;
+			}
+			else if (level1Group != null && ShareMethods.shareMethods.isAroundProductByData(pro, out aroundRadian))
+			{
+				dcp.AroundRadian = aroundRadian;
+				dcp.Type = 2;
+			}
+			dcp.canDelete = ShareMethods.shareMethods.getTapProCanDelete(info.myProSort);
+			CSencesController.Instance.fnUserChickEvent3D(JsonMapper.ToJson(dcp));
+		}
+		else if (info.myType >= 1 && info.myType <= 3)
+		{
+			ChangeType changeType = DoorWinChangeType(info);
+			if (changeType == null)
+			{
+				return;
+			}
+			if (info.myType == 3)
+			{
+				CSencesController.Instance.fnUserChickHoleEvent3D(JsonMapper.ToJson(changeType));
+			}
+			else
+			{
+				CSencesController.Instance.fnUserChickWindowEvent3D(JsonMapper.ToJson(changeType));
+			}
+		}
 	}
+
+	/// <summary>
+	/// 门窗洞的修改数据(同 2D 的 "ClickWindow"): 尺寸(毫米)、离地(毫米)、产品、镜像、层高(毫米)、能否修改与删除.
+	/// </summary>
+	ChangeType DoorWinChangeType(FurnitureInfo3D info)
+	{
+		string wallGUID, realSize, productID, flipStatus;
+		double marginFloor;
+		ProduceSortList sort;
+		if (info.myType == 1 && info.GetMyDoorDto() != null)
+		{
+			RoomWallDoorDto d = info.GetMyDoorDto();
+			wallGUID = d.wallGUID; realSize = d.realSize; productID = d.doorProductID; flipStatus = d.FlipStatus; marginFloor = d.marginFloor; sort = ProduceSortList.defaultMenID;
+		}
+		else if (info.myType == 2 && info.GetMyWinDto() != null)
+		{
+			RoomWallWindowDto w = info.GetMyWinDto();
+			wallGUID = w.wallGUID; realSize = w.realSize; productID = w.doorProductID; flipStatus = w.FlipStatus; marginFloor = w.marginFloor; sort = ProduceSortList.defaultChuangID;
+		}
+		else if (info.myType == 3 && info.GetMyHoleDto() != null)
+		{
+			RoomWallHoleDto h = info.GetMyHoleDto();
+			wallGUID = h.wallGUID; realSize = h.realSize; productID = h.doorProductID; flipStatus = h.FlipStatus; marginFloor = h.marginFloor; sort = ProduceSortList.defaultWallHole;
+		}
+		else
+		{
+			return null;
+		}
+		ChangeType changeType = new ChangeType();
+		changeType.methodType = "ClickWindow";
+		string[] sizes = realSize.Split('_');
+		changeType.paramsAry.width = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sizes[0]);
+		changeType.paramsAry.length = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sizes[1]);
+		changeType.paramsAry.height = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sizes[2]);
+		changeType.paramsAry.margin = marginFloor * 10;
+		changeType.paramsAry.productID = productID;
+		changeType.paramsAry.MirrorValue = string.IsNullOrEmpty(flipStatus) ? "00" : flipStatus;
+		changeType.paramsAry.LightValue = ShareMethods.currentProgramData.lightvalue;
+		List<RoomDto> rooms = ShareMethods.GetWallInRoom(wallGUID);
+		changeType.paramsAry.RoomHeight = ShareMethods.returnRoomHeight(rooms.Count > 0 ? rooms[0] : null) * ShareMethods.exceptNum * ShareMethods.furnitureScale;
+		changeType.paramsAry.CanChange = ShareMethods.currentProgramData.basicsProviderType != 2;
+		changeType.paramsAry.canDelete = ShareMethods.shareMethods.getTapProCanDelete(sort);
+		return changeType;
+	}
+	#endregion
+
+	#region 云渲染灯光
+	//灯光设置时 3D 中的太阳与灯(各带一个 tag 为 MyLightTag 的碰撞体)
+	GameObject lightsParent;
+
+	/// <summary>
+	/// 打开或关闭当前房间的灯光设置: 打开时房间第一次设置灯光得到房间默认灯(房间guid_RoomDefLight), 太阳(碰撞体 taiyang)在房间第一个点与中心之间、房顶上一米,
+	/// 每盏灯在房顶下; 点击选灯, 双击(手机为点击)把太阳或灯的数据交给壳.
+	/// </summary>
+	public void SetCloudLight(bool isOpen)
+	{
+		isSetCloudLight = isOpen;
+		if (lightsParent != null)
+		{
+			Destroy(lightsParent);
+			lightsParent = null;
+		}
+		clearTapOneSelectLight();
+		RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+		if (!isOpen || room == null)
+		{
+			return;
+		}
+		if (!room.isOpenedSetLight)
+		{
+			room.isOpenedSetLight = true;
+			string defLight = room.gUID + "_RoomDefLight";
+			room.addLightList.Add(new LightDto { productGUID = defLight, lightType = "201" });
+			ShareMethods.currentProgramData.addedDefLightProGUID.Add(defLight);
+		}
+		lightsParent = new GameObject("lights");
+		lightsParent.transform.parent = transform;
+		lightsParent.transform.localPosition = Vector3.zero;
+		float height = ShareMethods.returnRoomHeight(room);
+		Vector2 center = Vector2.zero;
+		foreach (string guid in room.PointGUIDList)
+		{
+			center += ShareMethods.GetPointDataByGUID(guid).MyV2() / room.PointGUIDList.Count;
+		}
+		LightObject("sun", "taiyang", To3D((ShareMethods.GetPointDataByGUID(room.PointGUIDList[0]).MyV2() + center) / 2f, height + 1f), 0.5f);
+		for (int i = 0; i < room.addLightList.Count; i++)
+		{
+			LightObject(room.addLightList[i].productGUID, "light", To3D(center, height - 0.2f) + new Vector3(0.5f * i, 0f, 0f), 0.3f);
+		}
+	}
+
+	void LightObject(string name, string colliderName, Vector3 position, float size)
+	{
+		GameObject light = new GameObject(name);
+		light.transform.parent = lightsParent.transform;
+		light.transform.localPosition = position;
+		GameObject hit = new GameObject(colliderName, typeof(BoxCollider));
+		hit.tag = "MyLightTag";
+		hit.transform.SetParent(light.transform, false);
+		hit.GetComponent<BoxCollider>().size = Vector3.one * size;
+	}
+	#endregion
 
 	public void clearTapOneSelectLight()
 	{

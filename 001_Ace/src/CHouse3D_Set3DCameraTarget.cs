@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 按户型的点设置 3D 相机(挂在 3D 相机上): 相机在这些点的中心正上方向下看, 高到能看见整个范围和房高(毫米).
+/// 按户型的点设置 3D 相机(挂在 3D 相机上, 相机由 TBOrbit 绕目标转动): 目标为这些点的中心、半个房高(毫米)处, 相机在正上方向下看, 远到能看见整个范围.
 /// </summary>
 public class CHouse3D_Set3DCameraTarget : MonoBehaviour
 {
-	//相机看向的点(世界坐标)
-	public Vector3 target;
-
 	public void SetCameraTargetPosition(List<RoomPointDto> points, float roomHeight)
 	{
 		bool any = false;
@@ -32,8 +29,12 @@ public class CHouse3D_Set3DCameraTarget : MonoBehaviour
 		Vector2 size = (max - min) / ShareMethods.exceptNum;
 		float halfView = Mathf.Tan(cam.fieldOfView * Mathf.Deg2Rad / 2f);
 		float distance = Mathf.Max(size.y / 2f, size.x / 2f / cam.aspect) / halfView * 1.1f;
-		target = CHouse3D.cHouse3D.transform.TransformPoint(CHouse3D.To3D((min + max) / 2f, 0f));
-		transform.position = target + Vector3.up * (distance + roomHeight / ShareMethods.furnitureScale / ShareMethods.exceptNum);
-		transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		float height = roomHeight / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+		TBOrbit orbit = GetComponent<TBOrbit>();
+		orbit.target = CHouse3D.cHouse3D.transform.TransformPoint(CHouse3D.To3D((min + max) / 2f, height / 2f));
+		orbit.distance = distance + height / 2f;
+		orbit.yaw = 0f;
+		orbit.pitch = 90f;
+		orbit.Apply();
 	}
 }

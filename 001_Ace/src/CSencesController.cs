@@ -251,6 +251,39 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 3D中双击家具(DoubleClickProduct JSON)
+    /// </summary>
+    public void fnUserChickEvent3D(string json)
+    {
+        if (!ToShell("fnUserChickEvent3D", json))
+        {
+            UnityToPC.unityToPC._UserHouseChickEvent3D(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击门窗(ChangeType JSON)
+    /// </summary>
+    public void fnUserChickWindowEvent3D(string json)
+    {
+        if (!ToShell("fnUserChickWindowEvent3D", json))
+        {
+            UnityToPC.unityToPC._UserWindowAndDoorChickMessage3D(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击垭口(ChangeType JSON)
+    /// </summary>
+    public void fnUserChickHoleEvent3D(string json)
+    {
+        if (!ToShell("fnUserChickHoleEvent3D", json))
+        {
+            UnityToPC.unityToPC._UserHouseChickHoleMessage3D(json);
+        }
+    }
+
     public void fnUserClickPinHuaEvent2D(string json)
     {
         if (!ToShell("fnUserClickPinHuaEvent2D", json))

@@ -89,7 +89,8 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间, "Goto3D" 进入选中房间的3D, "Goto3DHome" 鸟瞰图, "Goto2D" 回到2D
+    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间, "Goto3D" 进入选中房间的3D, "Goto3DHome" 鸟瞰图, "Goto2D" 回到2D,
+    /// "OpenSetLight"/"CloseSetLight" 打开/关闭3D中当前房间的灯光设置
     /// </summary>
     public void fnCommonFromIOS(string command)
     {
@@ -109,6 +110,12 @@ public class CUserInterface
                 break;
             case "Goto2D":
                 CHouse3D.cHouse3D.Goto2D();
+                break;
+            case "OpenSetLight":
+                CHouse3D.cHouse3D.SetCloudLight(true);
+                break;
+            case "CloseSetLight":
+                CHouse3D.cHouse3D.SetCloudLight(false);
                 break;
         }
     }

@@ -249,28 +249,113 @@ public class DownloadAndCreateAssect : MonoBehaviour
 	#endregion
 
 	#region 波打线 腰线
+	/// <summary>
+	/// 波打线(地面上沿房间边的一圈带子): 每段(BoDaXianWalls, 端点在 BoDaXianPoints, 户型坐标)一条宽 Width(厘米)的带子, 在段的左侧(房间内).
+	/// 3D 在 GlobalObject.boDaXianParent 下(离地 0.5 厘米, 朝上), 2D 在户型锚点下(z -5); 物体名为 GUID_段GUID(2D 加 _2D), tag boDaXian, 带 FurnitureInfo3D.
+	/// </summary>
 	public void CreateBoDaXianObj(BoDaXianDto boDaXian, bool is3D)
 	{
+		foreach (GameObject old in is3D ? getBoDaXianGroupObjs(boDaXian, false) : getBoDaXianGroupObjs2D(boDaXian, false))
+		{
+			DestroyImmediate(old);
+		}
+		if (boDaXian.BoDaXianWalls == null)
+		{
+			return;
+		}
+		foreach (BoDaXianWallDto seg in boDaXian.BoDaXianWalls)
+		{
+			BoDaXianPointDto b = getBoDaXianPointDto(seg.BeginPointGUID, boDaXian);
+			BoDaXianPointDto e = getBoDaXianPointDto(seg.EndPointGUID, boDaXian);
+			if (seg.DeleteStatus == 1 || b == null || e == null)
+			{
+				continue;
+			}
+			Vector2 bv = new Vector2((float)b.X, (float)b.Y);
+			Vector2 ev = new Vector2((float)e.X, (float)e.Y);
+			Vector2 dir = (ev - bv).normalized;
+			Vector2 inner = new Vector2(-dir.y, dir.x) * (float)boDaXian.Width;
+			Vector2[] quad = { bv, ev, ev + inner, bv + inner };
+			GameObject strip = new GameObject(boDaXian.GUID + "_" + seg.GUID + (is3D ? string.Empty : "_2D"), typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+			strip.tag = "boDaXian";
+			Vector3[] vertices = new Vector3[4];
+			for (int i = 0; i < 4; i++)
+			{
+				vertices[i] = is3D ? CHouse3D.To3D(quad[i], 0.005f) : new Vector3(quad[i].x, quad[i].y, 0f);
+			}
+			int[] triangles = { 0, 1, 2, 0, 2, 3 };
+			Vector3 up = is3D ? Vector3.up : Vector3.back;
+			if (Vector3.Dot(Vector3.Cross(vertices[1] - vertices[0], vertices[2] - vertices[0]), up) < 0f)
+			{
+				triangles = new int[] { 0, 2, 1, 0, 3, 2 };
+			}
+			Mesh mesh = ShareMethods.DrawMesh(vertices, new Vector2[] { Vector2.zero, new Vector2(1f, 0f), Vector2.one, new Vector2(0f, 1f) }, triangles);
+			strip.GetComponent<MeshFilter>().mesh = mesh;
+			strip.GetComponent<MeshCollider>().sharedMesh = mesh;
+			strip.GetComponent<Renderer>().material = new Material(GlobalObject.defWallMat);
+			strip.transform.SetParent(is3D ? GlobalObject.boDaXianParent.transform : GlobalObject.houseAnchor.transform, false);
+			strip.transform.localPosition = is3D ? Vector3.zero : new Vector3(0f, 0f, -5f);
+			FurnitureInfo3D info = strip.AddComponent<FurnitureInfo3D>();
+			info.myProGUID = boDaXian.GUID;
+			info.furniture = strip;
+			info.boDaXianDto = boDaXian;
+		}
 	}
 
 	public BoDaXianPointDto getBoDaXianPointDto(string pointGUID, BoDaXianDto boDaXian)
 	{
+		if (boDaXian.BoDaXianPoints != null)
+		{
+			foreach (BoDaXianPointDto p in boDaXian.BoDaXianPoints)
+			{
+				if (p.GUID == pointGUID)
+				{
+					return p;
+				}
+			}
+		}
 		return null;
 	}
 
+	//波打线的点(户型坐标)
 	public List<Vector2> getBoDaXianPointsVec(List<BoDaXianPointDto> points, bool is3D)
 	{
-		return new List<Vector2>();
+		List<Vector2> vec = new List<Vector2>();
+		if (points != null)
+		{
+			foreach (BoDaXianPointDto p in points)
+			{
+				vec.Add(new Vector2((float)p.X, (float)p.Y));
+			}
+		}
+		return vec;
 	}
 
+	/// <summary>
+	/// 波打线的 3D 物体(isActive 时含隐藏的)
+	/// </summary>
 	public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isActive)
 	{
-		return new List<GameObject>();
+		return BoDaXianObjs(GlobalObject.boDaXianParent, boDaXian, false);
 	}
 
 	public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isActive)
 	{
-		return new List<GameObject>();
+		return BoDaXianObjs(GlobalObject.houseAnchor, boDaXian, true);
+	}
+
+	static List<GameObject> BoDaXianObjs(GameObject parent, BoDaXianDto boDaXian, bool is2D)
+	{
+		List<GameObject> objs = new List<GameObject>();
+		for (int i = 0; i < parent.transform.childCount; i++)
+		{
+			GameObject child = parent.transform.GetChild(i).gameObject;
+			if (child.name.StartsWith(boDaXian.GUID + "_") && child.name.EndsWith("_2D") == is2D)
+			{
+				objs.Add(child);
+			}
+		}
+		return objs;
 	}
 
 	public void RefulshYaoXian(RoomWallDto wall, bool is3D)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 /// <summary>
 /// 房间里添加的灯
 /// </summary>
@@ -30,4 +31,13 @@ public class DoubleTapLightDto
 public class CeilingPartitionDto
 {
     public string GUID { get; set; }
+    public string RoomGUID { get; set; }
+    /// <summary>
+    /// 分区的轮廓(户型坐标)
+    /// </summary>
+    public List<BoDaXianPointDto> Points { get; set; }
+    /// <summary>
+    /// 分区离天花的下吊高度(厘米)
+    /// </summary>
+    public double Height { get; set; }
 }

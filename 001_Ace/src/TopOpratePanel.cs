@@ -12,6 +12,7 @@ public class TopOpratePanel : UIBase
     public Button goto3DBtn;
     public Button goto3DHomeBtn;
     public Button goto2DBtn;
+    public Button setLightBtn;
 
     /// <summary>
     /// 是否可以撤销
@@ -63,6 +64,11 @@ public class TopOpratePanel : UIBase
         goto2DBtn.onClick.AddListener(() =>
         {
             CUserInterface.userInterface.fnCommonFromIOS("Goto2D");
+        });
+        setLightBtn.onClick.AddListener(() =>
+        {
+            // 3D中当前房间的灯光设置: 打开或关闭
+            CUserInterface.userInterface.fnCommonFromIOS(CHouse3D.cHouse3D.isSetCloudLight ? "CloseSetLight" : "OpenSetLight");
         });
         backBtn.onClick.AddListener(() =>
         {

@@ -65,9 +65,16 @@ namespace Ace.Tests
         protected static RoomWallDto[] Walls { get { return Plan.WallList.Where(w => w.DeleteStatus == 0).ToArray(); } }
         protected static RoomDto[] Rooms { get { return Plan.RoomList.Where(r => r.DeleteStatus == 0).ToArray(); } }
 
-        protected static void Tap(float x, float z)
+        /// <summary>A tap at a plan point; in 3D at that point height cm above the floor.</summary>
+        protected static void Tap(float x, float z, float height = 0f)
         {
-            FingerGesturesInput.Tap(Program.ToScreen(x, z));
+            FingerGesturesInput.Tap(Program.ToScreen(x, z, height));
+            StandIn.RunFor(0.4f);
+        }
+
+        protected static void DoubleTap(float x, float z, float height = 0f)
+        {
+            FingerGesturesInput.DoubleTap(Program.ToScreen(x, z, height));
             StandIn.RunFor(0.4f);
         }
 
