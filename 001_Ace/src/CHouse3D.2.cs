@@ -38,7 +38,8 @@ public partial class CHouse3D : MonoBehaviour
 	void Awake()
 	{
 		cHouse3D = this;
-		//场景(重新)载入: 上一个场景的 3D 物体已随场景销毁
+		//场景(重新)载入: 设计从 2D 开始, 上一个场景的 3D 物体已随场景销毁
+		ShareMethods.is3D = false;
 		all3DWallParent.Clear();
 		all3DFloorParent.Clear();
 		all3DCeilingParent.Clear();

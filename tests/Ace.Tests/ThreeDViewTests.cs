@@ -19,6 +19,12 @@ namespace Ace.Tests
             "'RoomList':[{'gUID':'left','WallGUIDList':['ab','m','ef','fa'],'PointGUIDList':['a','b','e','f']}," +
             "{'gUID':'right','WallGUIDList':['bc','cd','de','m'],'PointGUIDList':['b','c','d','e']}]}";
 
+        /// <summary>The chosen room an earlier test's design left set starts empty, as in a fresh process.</summary>
+        public ThreeDViewTests()
+        {
+            ShareMethods.currentClickRoomGUID = string.Empty;
+        }
+
         [Fact]
         public void Going_to_3D_builds_the_room_with_its_product_and_door_and_the_2D_button_comes_back()
         {
