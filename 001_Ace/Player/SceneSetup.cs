@@ -64,6 +64,8 @@ public static class SceneSetup
         draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
         draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;
         AddRecognizers(anchor, true);
+        // The helper point a tap on overlapping furniture is measured with (ShareMethods.OverlapProductSuperstratum).
+        new GameObject("OverlapProductPoint").transform.SetParent(anchor.transform, false);
         // The scale bar, a sprite with its length label, over the 2D view.
         GameObject scaleBar = new GameObject("bilichiBar", typeof(UISprite));
         new GameObject("Label", typeof(UILabel)).transform.SetParent(scaleBar.transform, false);
@@ -92,6 +94,8 @@ public static class SceneSetup
             go.SetActive(popup == typeof(TopOpratePanel) || popup == typeof(LeftMenuManger));
         }
         root.AddComponent<UIBaseManger>();
+        // The picture of a product being dragged from the product list onto the plan, with its buy button.
+        new GameObject("DragImage", typeof(RectTransform), typeof(Image), typeof(CanvasGroup), typeof(DragImage)).transform.SetParent(root.transform, false);
     }
 
     /// <summary>Tap, double tap, long press, one- and two-finger drag and pinch recognizers, and in 2D the finger detectors.</summary>

@@ -68,8 +68,35 @@ public class CHouse2D : MonoBehaviour
     {
     }
 
-    // 12: 桌子周围一字排列的椅子
+    /// <summary>
+    /// 桌子(中心 x, y 户型坐标; 长 length、宽 width 毫米)的一边(direction: turnArroundDir)排一排椅子: 椅子离桌边 deskChairSpacing、
+    /// 相互间隔 productSpacing(毫米), 以桌子那边的中点为中心, 面向桌子; 椅子的坐标、角度与 2D 物体随之改.
+    /// </summary>
     public void changeAroundyiziRotationwithnew(double x, double y, int length, int width, int numberType, RoomProductDto chair, int productSpacing, int deskChairSpacing, int direction, List<RoomProductDto> chairs)
     {
+        string[] size = chair.realSize.Split('_');
+        float chairLength = float.Parse(size[0]) / ShareMethods.furnitureScale;
+        float chairWidth = float.Parse(size[1]) / ShareMethods.furnitureScale;
+        float scale = ShareMethods.furnitureScale;
+        bool row = direction == (int)turnArroundDir.UP || direction == (int)turnArroundDir.DOWN;
+        //椅子排的中线离桌子中心的距离, 与排的方向
+        float offset = (row ? width : length) / scale / 2f + deskChairSpacing / scale + chairWidth / 2f;
+        Vector2 center = new Vector2((float)x, (float)y) + (direction == (int)turnArroundDir.UP ? new Vector2(0f, offset) : direction == (int)turnArroundDir.DOWN ? new Vector2(0f, -offset)
+            : direction == (int)turnArroundDir.LEFT ? new Vector2(-offset, 0f) : new Vector2(offset, 0f));
+        Vector2 along = row ? new Vector2(1f, 0f) : new Vector2(0f, 1f);
+        float angle = direction == (int)turnArroundDir.DOWN ? 180f : direction == (int)turnArroundDir.LEFT ? 90f : direction == (int)turnArroundDir.RIGHT ? 270f : 0f;
+        float step = chairLength + productSpacing / scale;
+        for (int i = 0; i < chairs.Count; i++)
+        {
+            Vector2 pos = center + along * (step * (i - (chairs.Count - 1) / 2f));
+            chairs[i].coordinate = pos.x + "_" + pos.y;
+            chairs[i].angle = angle;
+            GameObject obj = ShareMethods.GetProductGObj(chairs[i].gUID);
+            if (obj != null)
+            {
+                obj.transform.localPosition = new Vector3(pos.x, pos.y, obj.transform.localPosition.z);
+                obj.transform.localEulerAngles = new Vector3(0f, 0f, angle);
+            }
+        }
     }
 }

@@ -404,15 +404,44 @@ public partial class CHouse3D : MonoBehaviour
 		{
 			return;
 		}
-		currentChooseProduct = xnt;
-		DrawWallSizeInfo.current.currentXNT = xnt;
 		if (xnt.CompareTag("Furniture"))
 		{
-			RoomProductDto pro = info.GetMyProductDto();
-			if (pro == null)
+			SendFurniture3D(xnt);
+		}
+		else if (info.myType >= 1 && info.myType <= 3)
+		{
+			currentChooseProduct = xnt;
+			DrawWallSizeInfo.current.currentXNT = xnt;
+			ChangeType changeType = DoorWinChangeType(info);
+			if (changeType == null)
 			{
 				return;
 			}
+			if (info.myType == 3)
+			{
+				CSencesController.Instance.fnUserChickHoleEvent3D(JsonMapper.ToJson(changeType));
+			}
+			else
+			{
+				CSencesController.Instance.fnUserChickWindowEvent3D(JsonMapper.ToJson(changeType));
+			}
+		}
+	}
+
+	/// <summary>
+	/// 选中 3D 家具并把它的数据(单品或组合, DoubleClickProduct)交给壳
+	/// </summary>
+	public void SendFurniture3D(GameObject xnt)
+	{
+		FurnitureInfo3D info = xnt.GetComponent<FurnitureInfo3D>();
+		RoomProductDto pro = info == null ? null : info.GetMyProductDto();
+		if (pro == null)
+		{
+			return;
+		}
+		currentChooseProduct = xnt;
+		DrawWallSizeInfo.current.currentXNT = xnt;
+		{
 			DoubleClickProduct dcp = new DoubleClickProduct();
 			dcp.RoomProduct = pro.Clone();
 			dcp.HouseLayoutSolutionGuid = ShareMethods.currentProgramData.gUID;
@@ -439,21 +468,69 @@ public partial class CHouse3D : MonoBehaviour
 			dcp.canDelete = ShareMethods.shareMethods.getTapProCanDelete(info.myProSort);
 			CSencesController.Instance.fnUserChickEvent3D(JsonMapper.ToJson(dcp));
 		}
-		else if (info.myType >= 1 && info.myType <= 3)
+	}
+
+	/// <summary>
+	/// 壳发来的 3D 家具修改(同 2D 的 Modification2DHouseParams, 作用于 3D 中选中的家具)与腰线修改.
+	/// </summary>
+	public void Modification3DHouseParams(string jsonvalue)
+	{
+		ChangeType par = JsonMapper.ToObject<ChangeType>(jsonvalue);
+		GameObject chosen = DrawWallSizeInfo.current.currentXNT;
+		switch (par.methodType)
 		{
-			ChangeType changeType = DoorWinChangeType(info);
-			if (changeType == null)
-			{
-				return;
-			}
-			if (info.myType == 3)
-			{
-				CSencesController.Instance.fnUserChickHoleEvent3D(JsonMapper.ToJson(changeType));
-			}
-			else
-			{
-				CSencesController.Instance.fnUserChickWindowEvent3D(JsonMapper.ToJson(changeType));
-			}
+			case "sure_3DProduct":
+				ChangeProduct.Instance.Modification2DProductScale(par.paramsAry, chosen, true, true);
+				break;
+			case "rotation_3DProduct":
+				ChangeProduct.Instance.fnRotateProduct(chosen, par.paramsAry.angle, true, true);
+				break;
+			case "finetuning_3DProduct":
+				ChangeProduct.Instance.FurnitureFineTuning(par.paramsAry.changeType, chosen, true);
+				break;
+			case "delete_3DProduct":
+				ChangeProduct.Instance.DeleteFurniture(chosen, true, true);
+				break;
+			case "copy_3DProduct":
+				StartCoroutine(ChangeProduct.Instance.FurnitureCopyTo(chosen, true));
+				break;
+			case "mirror_3DProduct":
+				ChangeProduct.Instance.FurnitureMirrorImage(par.paramsAry.MirrorValue, chosen, true, true);
+				break;
+			case "modifyYaoXian":
+				ModifyYaoXian(par.paramsAry, chosen);
+				break;
+			case "deleteYaoXian":
+				DeleteYaoXian(chosen);
+				break;
+		}
+	}
+
+	/// <summary>
+	/// 壳发来的 3D 门窗修改(ClickWinsowAndDoorMessag3DPanel): 确定尺寸与离地, 删除, 镜像; 作用于 3D 中选中的门窗洞.
+	/// </summary>
+	public void Modification3DDoorAndWindow(string jsonvalue)
+	{
+		ChangeType par = JsonMapper.ToObject<ChangeType>(jsonvalue);
+		GameObject chosen = DrawWallSizeInfo.current.currentXNT;
+		FurnitureInfo3D info = chosen == null ? null : chosen.GetComponent<FurnitureInfo3D>();
+		if (info == null || info.myType < 1 || info.myType > 3)
+		{
+			return;
+		}
+		ChangeDoorWin changeDoorWin = GameObject.Find("Initial").GetComponent<ChangeDoorWin>();
+		switch (par.methodType)
+		{
+			case "sure_3DDoorAndWindow":
+				changeDoorWin.sure_doorAndWindow(par.paramsAry, info.myProGUID);
+				break;
+			case "delete_3DDoorAndWindow":
+				changeDoorWin.delete_DoorAndWindow(info.myProGUID, true);
+				DrawWallSizeInfo.current.OnTapChooseEnd();
+				break;
+			case "mirror_3DDoorAndWindow":
+				changeDoorWin.mirror_DoorAndWindow(par.paramsAry.MirrorValue, info.myProGUID, false, true);
+				break;
 		}
 	}
 
@@ -499,6 +576,20 @@ public partial class CHouse3D : MonoBehaviour
 		changeType.paramsAry.CanChange = ShareMethods.currentProgramData.basicsProviderType != 2;
 		changeType.paramsAry.canDelete = ShareMethods.shareMethods.getTapProCanDelete(sort);
 		return changeType;
+	}
+	#endregion
+
+	#region 腰线 踢脚线
+	void ModifyYaoXian(Params par, GameObject chosen)
+	{
+	}
+
+	void DeleteYaoXian(GameObject chosen)
+	{
+	}
+
+	public void ChangeTiJiaoXianAndDingXian(string value)
+	{
 	}
 	#endregion
 

@@ -380,6 +380,28 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 组合按钮显示("1")或隐藏
+    /// </summary>
+    public void fnSetZuHeBtnShowOrHidden(string state)
+    {
+        if (!ToShell("fnSetZuHeBtnShowOrHidden", state))
+        {
+            UnityToPC.unityToPC._UserSetZuHeBtnShowOrHidden(state);
+        }
+    }
+
+    /// <summary>
+    /// 拖进场景的产品是否没有放下("true"没放下, 拖的图留着)
+    /// </summary>
+    public void fnUserDragProDontAddLocal(string state)
+    {
+        if (!ToShell("fnUserDragProDontAddLocal", state))
+        {
+            UnityToPC.unityToPC._UserDragProDontAddLocal(state);
+        }
+    }
+
     public void fnSetRenderListButtonStatusToiOS(string state)
     {
         ToShell("fnSetRenderListButtonStatusToiOS", state);

@@ -207,20 +207,55 @@ public class CUserInterface
         DrawRoomScript.drawRoomScript.Modification2DHouseParams(json);
     }
 
+    /// <summary>
+    /// 3D门窗修改(ChangeType JSON: sure/delete/mirror_3DDoorAndWindow)
+    /// </summary>
     public void fnModifyDoorAndWindow3D(string json)
     {
+        CHouse3D.cHouse3D.Modification3DDoorAndWindow(json);
     }
 
+    /// <summary>
+    /// 3D家具与腰线修改(ChangeType JSON)
+    /// </summary>
     public void fnModifyProduce3D(string json)
     {
+        CHouse3D.cHouse3D.Modification3DHouseParams(json);
     }
 
-    public void fnChangeTiJiaoXianAndDingXian(string json)
+    /// <summary>
+    /// 3D踢脚线/顶角线: 高度(毫米)或 "Delete"
+    /// </summary>
+    public void fnChangeTiJiaoXianAndDingXian(string value)
     {
+        CHouse3D.cHouse3D.ChangeTiJiaoXianAndDingXian(value);
     }
 
+    /// <summary>
+    /// 多个家具中选中一个(产品GUID): 同双击这个家具
+    /// </summary>
     public void fnSelectDoubleClickFurGUIDToU3D(string guid)
     {
+        if (ShareMethods.is3D && ShareMethods.GetProduct3DGObj(guid) != null)
+        {
+            CHouse3D.cHouse3D.SendFurniture3D(ShareMethods.GetProduct3DGObj(guid));
+        }
+        else if (!ShareMethods.is3D && ShareMethods.GetProductGObj(guid) != null)
+        {
+            DrawRoomScript.drawRoomScript.doubleTapFurniture(ShareMethods.GetProductGObj(guid), false);
+        }
+    }
+
+    /// <summary>
+    /// 桌子周围摆椅子(JSON: mainProGUID 桌子, chairId 椅子产品, productNumber 把数, productSpacing 椅子间距, deskChairSpacing 离桌距离(毫米),
+    /// direction 哪一边 turnArroundDir)
+    /// </summary>
+    public void fnCreateSurroundDeskChair(string json)
+    {
+        JsonData data = JsonMapper.ToObject(json);
+        DrawRoomScript drawRoomScript = DrawRoomScript.drawRoomScript;
+        drawRoomScript.StartCoroutine(drawRoomScript.CreateSurroundDeskChair((string)data["mainProGUID"], (string)data["chairId"], (int)data["productNumber"],
+            (int)data["productSpacing"], (int)data["deskChairSpacing"], (int)data["direction"]));
     }
 
     /// <summary>
@@ -228,21 +263,25 @@ public class CUserInterface
     /// </summary>
     public void fnDragProduce2DStart(string id)
     {
+        DragProductToU3D.dragProductToU3D.BeginDrag(id);
     }
 
     public void fnDragProduce3DStart(string id)
     {
+        DragProductToU3D.dragProductToU3D.BeginDrag(id);
     }
 
     /// <summary>
-    /// 拖动产品中: "ID_x_y"(3D为 "x_y")
+    /// 拖动产品中: "ID_x_y"(3D为 "x_y"), 屏幕坐标
     /// </summary>
     public void fnMoveingProduce2D(string value)
     {
+        DragProductToU3D.dragProductToU3D.moveDrag(ScreenPoint(value), false);
     }
 
     public void fnMoveingProduce3D(string value)
     {
+        DragProductToU3D.dragProductToU3D.moveDrag(ScreenPoint(value), false);
     }
 
     /// <summary>
@@ -250,10 +289,19 @@ public class CUserInterface
     /// </summary>
     public void fnDragProduce2DEnd(string value)
     {
+        DragProductToU3D.dragProductToU3D.moveDrag(ScreenPoint(value), true);
     }
 
     public void fnDragProduce3DEnd(string value)
     {
+        DragProductToU3D.dragProductToU3D.moveDrag(ScreenPoint(value), true);
+    }
+
+    //"..._x_y" 的最后两段
+    static Vector3 ScreenPoint(string value)
+    {
+        string[] s = value.Split('_');
+        return new Vector3(float.Parse(s[s.Length - 2]), float.Parse(s[s.Length - 1]), 0f);
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 产品加载: 2D/3D 的加载框(产品、门窗垭口、墙面、地面、天花、硅藻泥), 波打线与腰线物体.
 /// 2D: 产品与门窗在户型锚点(GlobalObject.houseAnchor)下各得一个以自身 gUID 命名的物体(z -6),
-/// 带 FurnitureInfo3D、与尺寸相同的 UITexture 和 BoxCollider; 这里不下载模型图, 物体直接是加载完成的样子(没有 "Cube" 子物体).
+/// 带 FurnitureInfo3D、与尺寸相同的 UITexture(产品的平面图, 取到前为空白) 和 BoxCollider; 物体直接是加载完成的样子(没有 "Cube" 子物体).
 /// The 3D boxes, finishes, skirting and waist lines carry their signatures only (issue 12).
 /// </summary>
 public class DownloadAndCreateAssect : MonoBehaviour
@@ -111,11 +111,31 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		tex.width = (int)Mathf.Round(length);
 		tex.height = (int)Mathf.Round(width);
 		box.AddComponent<BoxCollider>().size = new Vector3(length, width, 1f);
+		//产品的长宽标注(DrawRoomScript.SetSingleFurnitureSize), 开始不显示
+		if (tag == "Furniture")
+		{
+			foreach (string label in new[] { "leftLabel", "bottomLabel" })
+			{
+				GameObject go = new GameObject(label, typeof(UILabel));
+				go.transform.SetParent(box.transform, false);
+				go.SetActive(false);
+			}
+		}
 		return box;
 	}
 
 	void AddInfo(GameObject box, string guid, int myType, Products pro)
 	{
+		//2D 的图: 取到产品的图前(或没有时)为空白
+		UITexture tex = box.GetComponent<UITexture>();
+		if (tex != null)
+		{
+			tex.mainTexture = DownloadManage.BlankTexture;
+			if (pro != null)
+			{
+				StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => { if (tex != null) tex.mainTexture = texture; }));
+			}
+		}
 		FurnitureInfo3D info = box.AddComponent<FurnitureInfo3D>();
 		info.myProGUID = guid;
 		info.myType = myType;
@@ -150,7 +170,14 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		string[] coors = proDto.coordinate.Split('_');
 		GameObject box = new GameObject(proDto.gUID);
 		box.tag = "Furniture";
-		box.transform.parent = GlobalObject.furniturePanel.transform;
+		//组合中的产品在组合的节点下(坐标相对组合)
+		HouseGroupProduct group, level1Group;
+		ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(proDto.gUID, out group, out level1Group);
+		if (group != null && ShareMethods.shareMethods.getGroupNodeObjIn3D(group.GUID) == null)
+		{
+			ShareMethods.shareMethods.addGroupParentNodeIn3D(group);
+		}
+		box.transform.parent = group != null ? ShareMethods.shareMethods.getGroupNodeObjIn3D(group.GUID).transform : GlobalObject.furniturePanel.transform;
 		box.transform.localPosition = new Vector3(float.Parse(coors[0]) / ShareMethods.exceptNum, (float)proDto.marginFloor / ShareMethods.exceptNum, float.Parse(coors[1]) / ShareMethods.exceptNum);
 		box.transform.localEulerAngles = new Vector3(0f, -(float)proDto.angle, 0f);
 		box.transform.localScale = Vector3.one;

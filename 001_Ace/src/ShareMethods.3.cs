@@ -1592,9 +1592,18 @@ public partial class ShareMethods
         return ReturnChoosePath(url, productID);
     }
 
-    // 12: 组合按钮显示
+    // 12: 组合按钮: 方案中有两个以上的产品(可以组合)时显示("1"), 否则隐藏("0")
     public static void CheckZuHeBtnShowOrHidden()
     {
+        int count = 0;
+        foreach (RoomProductDto item in currentProgramData.RoomProductDtoList)
+        {
+            if (item != null && item.DeleteStatus != 1)
+            {
+                count++;
+            }
+        }
+        CSencesController.Instance.fnSetZuHeBtnShowOrHidden(count >= 2 ? "1" : "0");
     }
 
     // 12: 硅藻泥是否铺满
@@ -1647,36 +1656,214 @@ public partial class ShareMethods
         return 1;
     }
 
-    // 12: 组合
+    // 12: 组合: 组合在 2D(户型锚点下, z -6)与 3D(家具层下)各有一个以组合 GUID 命名的节点, 在组合的 coordinate("x_y", 户型坐标)处,
+    // 转 angel; 组合的产品(及下级组合)在节点下, 它们的 coordinate 是相对组合节点的.
     public void addGroupParentNodeIn3D(HouseGroupProduct group)
     {
+        GameObject node = new GameObject(group.GUID);
+        node.transform.parent = GlobalObject.furniturePanel.transform;
+        string[] p = group.coordinate.Split('_');
+        node.transform.localPosition = new Vector3(float.Parse(p[0]) / exceptNum, 0f, float.Parse(p[1]) / exceptNum);
+        node.transform.localEulerAngles = new Vector3(0f, -(float)group.angel, 0f);
+        node.transform.localScale = Vector3.one;
+        foreach (string guid in GetGroupSubProduct(group))
+        {
+            GameObject pro = GetProduct3DGObj(guid);
+            RoomProductDto dto = GetProductDataByGUID(guid);
+            if (pro != null && dto != null && pro.transform.parent != node.transform)
+            {
+                string[] c = dto.coordinate.Split('_');
+                pro.transform.parent = node.transform;
+                pro.transform.localPosition = new Vector3(float.Parse(c[0]) / exceptNum, (float)dto.marginFloor / exceptNum, float.Parse(c[1]) / exceptNum);
+            }
+        }
     }
 
     public void addGroupParentObjIn2D(HouseGroupProduct group)
     {
+        GameObject node = new GameObject(group.GUID);
+        node.transform.parent = GlobalObject.houseAnchor.transform;
+        string[] p = group.coordinate.Split('_');
+        node.transform.localPosition = new Vector3(float.Parse(p[0]), float.Parse(p[1]), -6f);
+        node.transform.localEulerAngles = new Vector3(0f, 0f, (float)group.angel);
+        node.transform.localScale = Vector3.one;
+        foreach (string guid in GetGroupSubProduct(group))
+        {
+            GameObject pro = GetProductGObj(guid);
+            RoomProductDto dto = GetProductDataByGUID(guid);
+            if (pro != null && dto != null && pro.transform.parent != node.transform)
+            {
+                string[] c = dto.coordinate.Split('_');
+                pro.transform.parent = node.transform;
+                pro.transform.localPosition = new Vector3(float.Parse(c[0]), float.Parse(c[1]), 0f);
+            }
+        }
     }
 
+    /// <summary>
+    /// 把产品(及组合)组成一个新组合, 组合在 coordinate("x_y[_z]", 户型坐标)处; 产品的坐标改为相对组合, 下级组合挂到新组合下.
+    /// </summary>
     public void addGroup(List<string> productGUIDs, List<HouseGroupProduct> groups, string coordinate)
     {
+        string[] p = coordinate.Split('_');
+        Vector2 center = new Vector2(float.Parse(p[0]), float.Parse(p[1]));
+        HouseGroupProduct group = new HouseGroupProduct();
+        group.GUID = Guid.NewGuid().ToString();
+        group.HouseLayoutGUID = currentProgramData.gUID;
+        group.coordinate = center.x + "_" + center.y;
+        group.FlipStatus = "00";
+        group.Level = 1;
+        List<string> products = new List<string>();
+        foreach (string guid in productGUIDs)
+        {
+            RoomProductDto dto = GetProductDataByGUID(guid);
+            if (dto == null)
+            {
+                continue;
+            }
+            products.Add(guid);
+            string[] c = dto.coordinate.Split('_');
+            dto.coordinate = (float.Parse(c[0]) - center.x) + "_" + (float.Parse(c[1]) - center.y);
+            group.RoomDtoGUID = dto.RoomDtoGuid;
+        }
+        group.Products = string.Join(",", products.ToArray());
+        group.key = group.GUID;
+        currentProgramData.groupProductList.Add(group);
+        addGroupParentObjIn2D(group);
+        if (is3D)
+        {
+            addGroupParentNodeIn3D(group);
+        }
+        if (groups != null)
+        {
+            foreach (HouseGroupProduct sub in groups)
+            {
+                string[] c = sub.coordinate.Split('_');
+                sub.coordinate = (float.Parse(c[0]) - center.x) + "_" + (float.Parse(c[1]) - center.y);
+                ChangeGroupAllSubKeyAndLevel(sub, group.GUID);
+                foreach (GameObject node in new[] { getGroupNodeObjIn2D(sub.GUID), getGroupNodeObjIn3D(sub.GUID) })
+                {
+                    GameObject parent = node == null ? null : (node.transform.IsChildOf(GlobalObject.furniturePanel.transform) ? getGroupNodeObjIn3D(group.GUID) : getGroupNodeObjIn2D(group.GUID));
+                    if (parent != null)
+                    {
+                        node.transform.SetParent(parent.transform, true);
+                    }
+                }
+                if (string.IsNullOrEmpty(group.RoomDtoGUID))
+                {
+                    group.RoomDtoGUID = sub.RoomDtoGUID;
+                }
+            }
+        }
+        CheckZuHeBtnShowOrHidden();
     }
 
+    /// <summary>
+    /// 拆分组合: 组合标为删除, 产品与下级组合回到上一层(坐标改回户型坐标), 节点删掉.
+    /// </summary>
     public void deleteGroup(HouseGroupProduct group)
     {
+        string[] p = group.coordinate.Split('_');
+        Vector2 center = new Vector2(float.Parse(p[0]), float.Parse(p[1]));
+        float angle = (float)group.angel * Mathf.Deg2Rad;
+        foreach (string guid in GetGroupSubProduct(group))
+        {
+            RoomProductDto dto = GetProductDataByGUID(guid);
+            if (dto == null)
+            {
+                continue;
+            }
+            string[] c = dto.coordinate.Split('_');
+            Vector2 local = new Vector2(float.Parse(c[0]), float.Parse(c[1]));
+            Vector2 world = center + new Vector2(local.x * Mathf.Cos(angle) - local.y * Mathf.Sin(angle), local.x * Mathf.Sin(angle) + local.y * Mathf.Cos(angle));
+            dto.coordinate = world.x + "_" + world.y;
+            dto.angle += group.angel;
+            foreach (GameObject pro in new[] { GetProductGObj(guid), GetProduct3DGObj(guid) })
+            {
+                if (pro != null)
+                {
+                    pro.transform.SetParent(pro.transform.parent.parent, true);
+                }
+            }
+        }
+        foreach (HouseGroupProduct sub in GetGroupSubGroups(group))
+        {
+            sub.ParentGUID = string.Empty;
+            ChangeGroupAllSubKeyAndLevel(sub, null);
+            foreach (GameObject node in new[] { getGroupNodeObjIn2D(sub.GUID), getGroupNodeObjIn3D(sub.GUID) })
+            {
+                if (node != null)
+                {
+                    node.transform.SetParent(node.transform.parent.parent, true);
+                }
+            }
+        }
+        group.DeleteStatus = 1;
+        foreach (GameObject node in new[] { getGroupNodeObjIn2D(group.GUID), getGroupNodeObjIn3D(group.GUID) })
+        {
+            if (node != null)
+            {
+                DestroyImmediate(node);
+            }
+        }
+        CheckZuHeBtnShowOrHidden();
     }
 
+    /// <summary>
+    /// 组合挂到 parentGUID 下(null 时为最上级): 层级与 key 随之改, 下级组合一并改
+    /// </summary>
     public void ChangeGroupAllSubKeyAndLevel(HouseGroupProduct group, string parentGUID)
     {
+        HouseGroupProduct parent = string.IsNullOrEmpty(parentGUID) ? null : GetHouseGroupProductByGUID(parentGUID);
+        group.ParentGUID = parentGUID ?? string.Empty;
+        group.Level = parent == null ? 1 : parent.Level + 1;
+        group.key = parent == null ? group.GUID : parent.key + "_" + group.GUID;
+        foreach (HouseGroupProduct sub in GetGroupSubGroups(group))
+        {
+            ChangeGroupAllSubKeyAndLevel(sub, group.GUID);
+        }
     }
 
+    /// <summary>
+    /// 产品(组合为 null 时为 productGUIDs, 否则为组合的全部产品)的坐标范围与中心(户型坐标)
+    /// </summary>
     public void getMinAndMaxPointInGroup(HouseGroupProduct group, List<string> productGUIDs, out Vector2 minPoint, out Vector2 maxPoint, out Vector2 midPoint)
     {
         minPoint = Vector2.zero;
         maxPoint = Vector2.zero;
-        midPoint = Vector2.zero;
+        bool any = false;
+        foreach (string guid in group == null ? productGUIDs : GetGroupAllSubProduct(group))
+        {
+            RoomProductDto dto = GetProductDataByGUID(guid);
+            if (dto == null)
+            {
+                continue;
+            }
+            string[] c = dto.coordinate.Split('_');
+            Vector2 v = new Vector2(float.Parse(c[0]), float.Parse(c[1]));
+            minPoint = any ? new Vector2(Mathf.Min(minPoint.x, v.x), Mathf.Min(minPoint.y, v.y)) : v;
+            maxPoint = any ? new Vector2(Mathf.Max(maxPoint.x, v.x), Mathf.Max(maxPoint.y, v.y)) : v;
+            any = true;
+        }
+        midPoint = (minPoint + maxPoint) / 2f;
     }
 
+    /// <summary>
+    /// 记下(或改)桌子与它周围椅子的环绕关系: 主产品、椅子(逗号连接的 GUID)、主产品中心
+    /// </summary>
     public void AddOrChangeProAround(HouseProAround around, RoomProductDto mainProduct, Products subProduct, int direction, int number, float spacing, float gap, string subProductGUIDs, int length, int width)
     {
+        if (around == null)
+        {
+            around = new HouseProAround();
+            around.GUID = Guid.NewGuid().ToString();
+            currentProgramData.proAroundList.Add(around);
+        }
+        string[] c = mainProduct.coordinate.Split('_');
+        around.MainProductGUID = mainProduct.gUID;
+        around.SubProGUIDs = subProductGUIDs;
+        around.MainProX = double.Parse(c[0]);
+        around.MainProY = double.Parse(c[1]);
     }
 
     // 13: AI房间数据

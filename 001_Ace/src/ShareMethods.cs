@@ -455,12 +455,12 @@ public partial class ShareMethods : MonoBehaviour
         else if (curFlipStatus == "11")//上下
         {
             pmx = 1;
-            pmz = 1;
+            pmz = -1;
         }
         else if (curFlipStatus == "10")//左右上下
         {
             pmx = -1;
-            pmz = 1;
+            pmz = -1;
         }
     }
 

@@ -105,7 +105,9 @@ namespace UnityEngine
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 dir = orthographic ? transform.rotation * Vector3.forward : near - transform.position;
+            // The direction in the camera's own space, so it keeps its precision far from the origin.
+            Vector2 e = HalfExtent();
+            Vector3 dir = transform.rotation * (orthographic ? Vector3.forward : new Vector3((position.x * 2f - 1f) * e.x, (position.y * 2f - 1f) * e.y, 1f));
             return new Ray(near, dir);
         }
 

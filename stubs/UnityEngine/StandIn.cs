@@ -480,6 +480,28 @@ namespace UnityEngine
             return (object)down != null || (object)click != null;
         }
 
+        /// <summary>A person's drag of the UI element go with the mouse (button up, as the UI takes the press): its begin-drag,
+        /// drag and end-drag handlers get the pointer from one screen point to the other in steps, a frame each; it is dropped
+        /// over no UI element (nothing is drawn to be over).</summary>
+        public static void DragUI(GameObject go, Vector2 from, Vector2 to, int steps = 5)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
+            SetMousePosition(from);
+            InFrame(() => ExecuteEvents.Execute<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag((PointerEventData)d)));
+            Frame(1f / 30f);
+            for (int i = 1; i <= steps; i++)
+            {
+                Vector2 pos = from + (to - from) * ((float)i / steps);
+                SetMousePosition(pos);
+                data.delta = pos - data.position;
+                data.position = pos;
+                InFrame(() => ExecuteEvents.Execute<IDragHandler>(go, data, (h, d) => h.OnDrag((PointerEventData)d)));
+                Frame(1f / 30f);
+            }
+            InFrame(() => ExecuteEvents.Execute<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag((PointerEventData)d)));
+            Frame(1f / 30f);
+        }
+
         /// <summary>Clicks into the InputField on go and types text a character at a time (the first replaces what was
         /// there, as focus selects it all; no text deletes it), then presses Enter, which ends the edit.</summary>
         public static bool Type(GameObject go, string text)

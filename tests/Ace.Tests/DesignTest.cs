@@ -91,4 +91,11 @@ namespace Ace.Tests
             for (int i = 0; i + 1 < xz.Length; i += 2) Tap(xz[i], xz[i + 1]);
         }
     }
+
+    /// <summary>Vectors equal to a hundredth (screen to plan and back rounds a little).</summary>
+    public class Near : IEqualityComparer<Vector3>
+    {
+        public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.01f; }
+        public int GetHashCode(Vector3 v) { return 0; }
+    }
 }
