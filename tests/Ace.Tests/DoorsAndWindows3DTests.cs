@@ -1,0 +1,71 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Ace.Tests
+{
+    /// <summary>Doors and windows in 3D: a double tap opens their panel, whose confirm, mirror and delete reach the scene.</summary>
+    public class DoorsAndWindows3DTests : DesignTest
+    {
+        const string Panel = "DesignUIRoot/ClickWinsowAndDoorMessag3DPanel/";
+
+        static int OpeningVertices { get { return ShareMethods.getWallObjectByGUID("w1").transform.Find("WallMesh_A").GetComponent<MeshFilter>().mesh.vertexCount; } }
+
+        [Fact]
+        public void The_door_panel_resizes_mirrors_and_deletes_the_door_in_its_wall()
+        {
+            OpenDraft(Draft, DraftProducts);
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            DoubleTap(250, 0, 100);
+            ClickWinsowAndDoorMessag3DPanel panel = UIBaseManger.GetWindow<ClickWinsowAndDoorMessag3DPanel>();
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.Equal("900", panel.widthInput.text);
+            Assert.Equal("2100", panel.heightIput.text);
+
+            Type(Panel + "widthInput", "1000");
+            Type(Panel + "heightIput", "2200");
+            Type(Panel + "disLandInput", "100");
+            Click(Panel + "sureBtn");
+            RoomWallDoorDto door = Walls[0].WallDoorList[0];
+            Assert.Equal("1000_240_2200", door.realSize);
+            Assert.Equal(10, door.marginFloor);
+            GameObject door3D = ShareMethods.GetWinAndDoor3DGObj("door1");
+            Assert.Equal(new Vector3(1f, 2.2f), (Vector2)door3D.GetComponent<BoxCollider>().size, new Near());
+            Assert.Equal(0.1f, door3D.transform.localPosition.y, 3);
+            // The wall face is left open beside, below and above the door: four quads.
+            Assert.Equal(16, OpeningVertices);
+
+            DoubleTap(250, 0, 100);
+            Click(Panel + "mirrorBtn");
+            Assert.Equal("01", door.FlipStatus);
+            Assert.Equal(-1f, door3D.transform.localScale.x);
+            Click(Panel + "delBtn");
+            Assert.Equal(1, door.DeleteStatus);
+            Assert.False(door3D.activeSelf);
+            Assert.False(ShareMethods.GetWinAndDoor2DGObj("door1").activeSelf);
+            Assert.Equal(4, OpeningVertices);
+        }
+    
+        [Fact]
+        public void A_size_out_of_range_changes_nothing_and_an_opening_without_a_door_opens_the_hole_panel()
+        {
+            OpenDraft(Draft.Replace("{'gUID':'w3','BeginPointGUID':'c','EndPointGUID':'d','thickness':24}", "{'gUID':'w3','BeginPointGUID':'c','EndPointGUID':'d','thickness':24," +
+                "'WallHoleList':[{'gUID':'hole1','wallGUID':'w3','distanceFromStart':250,'realSize':'1200_240_2000','doorProductID':'2003'}]}"),
+                DraftProducts.Concat(new[] { Product("2003", "垭口", ProduceSortList.defaultWallHole) }).ToArray());
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            DoubleTap(250, 0, 100);
+            Type(Panel + "widthInput", "5");
+            Type(Panel + "disLandInput", "3000");
+            Click(Panel + "sureBtn");
+            Assert.True(UIBaseManger.GetWindow<ClickWinsowAndDoorMessag3DPanel>().gameObject.activeSelf);
+            Assert.Equal("900_240_2100", Walls[0].WallDoorList[0].realSize);
+
+            DoubleTap(250, 400, 100);
+            Click3DHolePanel hole = UIBaseManger.GetWindow<Click3DHolePanel>();
+            Assert.True(hole.gameObject.activeSelf);
+            Assert.Equal(1200, (double)LitJson.JsonMapper.ToObject(hole.JsonValue)["paramsAry"]["width"]);
+        }
+    }
+}
