@@ -86,6 +86,7 @@ public partial class CHouse3D : MonoBehaviour
 		GameObject topObj = SubMesh(wallObj, "WallMesh_Top");
 		int[] tris = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(wallVertex.ToArray());
 		SetMesh(topObj, top.ToArray(), FaceTo(top.ToArray(), tris, Vector3.up), null);
+		CreateTiJiaoXianAndDingXian(wall);
 	}
 
 	//墙所在房间的层高(米); 不在房间中时为方案层高
@@ -398,6 +399,10 @@ public partial class CHouse3D : MonoBehaviour
 		{
 			return;
 		}
+		if (ChooseLine(hitObject) || ChooseFace(hitObject))
+		{
+			return;
+		}
 		GameObject xnt = CHouse3D_Drag.getXNT(hitObject);
 		FurnitureInfo3D info = xnt.GetComponent<FurnitureInfo3D>();
 		if (info == null)
@@ -503,6 +508,13 @@ public partial class CHouse3D : MonoBehaviour
 			case "deleteYaoXian":
 				DeleteYaoXian(chosen);
 				break;
+			//双击选中的墙面、地面或天花: 换贴图(产品ID)或颜色("r_g_b")
+			case "ChangeTexture":
+				SetFaceFinish(currentFace, par.paramsAry.productID, null);
+				break;
+			case "ChangeColor":
+				SetFaceFinish(currentFace, null, par.paramsAry.changeType);
+				break;
 		}
 	}
 
@@ -579,17 +591,354 @@ public partial class CHouse3D : MonoBehaviour
 	}
 	#endregion
 
-	#region 腰线 踢脚线
+	#region 墙地顶贴图与颜色, 腰线, 踢脚线/顶角线
+	//双击选中的墙面(WallMesh_A/B)、地面或天花
+	[HideInInspector]
+	public GameObject currentFace;
+
+	//墙面所属的墙(墙面的上层物体以墙 gUID 命名)
+	static RoomWallDto FaceWall(GameObject face)
+	{
+		return face != null && (face.name == "WallMesh_A" || face.name == "WallMesh_B") && face.transform.parent != null && all3DWallParent.Contains(face.transform.parent.gameObject) ? ShareMethods.GetWallDataByGUID(face.transform.parent.name) : null;
+	}
+
+	//地面或天花所属的房间
+	static RoomDto FaceRoom(GameObject face)
+	{
+		if (face == null) return null;
+		if (all3DFloorParent.Contains(face)) return ShareMethods.GetRoomDtoDataByGUID(face.name);
+		if (all3DCeilingParent.Contains(face)) return ShareMethods.GetRoomDtoDataByGUID(face.name.Replace("_Ceiling", string.Empty));
+		return null;
+	}
+
+	/// <summary>
+	/// 双击墙面、地面或天花: 选中它, 把它现在的贴图(产品ID)与颜色("r_g_b")交给壳, 壳打开墙面装饰面板; 不是这些时为 false
+	/// </summary>
+	bool ChooseFace(GameObject face)
+	{
+		RoomWallDto wall = FaceWall(face);
+		RoomDto room = FaceRoom(face);
+		if (wall == null && room == null)
+		{
+			return false;
+		}
+		currentFace = face;
+		ChangeType changeType = new ChangeType();
+		bool isA = face.name == "WallMesh_A";
+		if (wall != null)
+		{
+			changeType.methodType = "ClickWall";
+			changeType.paramsAry.productID = isA ? wall.WallmeshATextureID : wall.WallmeshBTextureID;
+			changeType.paramsAry.changeType = isA ? wall.WallmeshAcolor : wall.WallmeshBcolor;
+		}
+		else if (all3DFloorParent.Contains(face))
+		{
+			changeType.methodType = "ClickFloor";
+			changeType.paramsAry.productID = room.floorTextureID;
+		}
+		else
+		{
+			changeType.methodType = "ClickCeiling";
+			changeType.paramsAry.productID = room.ceilingTextureID;
+			changeType.paramsAry.changeType = room.ceilingTextureColor;
+		}
+		CSencesController.Instance.fnUserChickWallDecor3D(JsonMapper.ToJson(changeType));
+		return true;
+	}
+
+	/// <summary>
+	/// 墙面、地面或天花换贴图(产品ID)或颜色("r_g_b", 换颜色时去掉贴图), 数据改好后按数据重新贴(墙为 SetAllWallTexture, 地面天花为
+	/// SetChoose3DCeilingFloorTexture 与 2D 地面 SetAll2DFloorTexture); 之后刷新批量换材质按钮.
+	/// </summary>
+	public void SetFaceFinish(GameObject face, string productID, string color)
+	{
+		RoomWallDto wall = FaceWall(face);
+		RoomDto room = FaceRoom(face);
+		DrawRoomScript draw = DrawRoomScript.drawRoomScript;
+		if (wall != null)
+		{
+			bool isA = face.name == "WallMesh_A";
+			MyTextureDto tex = isA ? wall.WallMeshATex : wall.WallMeshBTex;
+			tex.ProductID = productID ?? string.Empty;
+			if (isA)
+			{
+				wall.WallmeshATextureID = productID ?? string.Empty;
+				wall.WallmeshAcolor = color ?? string.Empty;
+			}
+			else
+			{
+				wall.WallmeshBTextureID = productID ?? string.Empty;
+				wall.WallmeshBcolor = color ?? string.Empty;
+			}
+			if (string.IsNullOrEmpty(productID))
+			{
+				face.GetComponent<Renderer>().material.mainTexture = null;
+			}
+			draw.StartCoroutine(draw.SetAllWallTexture(new List<RoomWallDto> { wall }));
+		}
+		else if (room != null && all3DFloorParent.Contains(face))
+		{
+			room.floorTextureID = productID ?? string.Empty;
+			room.FloorTex.ProductID = productID ?? string.Empty;
+			draw.StartCoroutine(draw.SetChoose3DCeilingFloorTexture(room));
+			draw.StartCoroutine(draw.SetAll2DFloorTexture());
+		}
+		else if (room != null)
+		{
+			room.ceilingTextureID = productID ?? string.Empty;
+			room.CeilingTex.ProductID = productID ?? string.Empty;
+			room.ceilingTextureColor = color ?? string.Empty;
+			if (string.IsNullOrEmpty(productID))
+			{
+				face.GetComponent<Renderer>().material.mainTexture = null;
+			}
+			draw.StartCoroutine(draw.SetChoose3DCeilingFloorTexture(room));
+		}
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
+		ShareMethods.shareMethods.SetBatchChangeTexturesBtnStatus();
+	}
+
+	/// <summary>
+	/// 材质产品放到 3D 中的 face 上(hitPoint 为击中点, 米): 贴图换到墙面/地面/天花上, 腰线加到墙面上, 踢脚线(下半墙)或顶角线(上半墙)加到墙面上.
+	/// 放不上时为 false.
+	/// </summary>
+	public bool DropFinish(Products pro, GameObject face, Vector3 hitPoint)
+	{
+		RoomWallDto wall = FaceWall(face);
+		if (pro.isMaterial == 1 && (wall != null || FaceRoom(face) != null))
+		{
+			SetFaceFinish(face, pro.ID, null);
+			return true;
+		}
+		if (wall == null)
+		{
+			return false;
+		}
+		RoomDto room = ShareMethods.GetWallMeshInRoom(wall, face);
+		string side = face.name == "WallMesh_A" ? "A" : "B";
+		if (pro.isMaterial == 2)
+		{
+			if (ShareMethods.ReturnCurWallYaoXianNum(null, wall, room == null ? null : room.gUID).Count >= 2)
+			{
+				CSencesController.Instance.fnNewAlertCommonToast3DToIOS("MoreYaoXian", 0);
+				return false;
+			}
+			YaoXianDto yaoXian = new YaoXianDto();
+			yaoXian.GUID = System.Guid.NewGuid().ToString();
+			yaoXian.WallGUID = wall.gUID;
+			yaoXian.RoomGUID = room == null ? string.Empty : room.gUID;
+			yaoXian.WallMeshName = face.name;
+			yaoXian.YaoXianTex.ProductID = pro.ID;
+			yaoXian.Width = pro.ModelList[0].ProductHeight / ShareMethods.furnitureScale;
+			yaoXian.MarginFloor = Mathf.Round(hitPoint.y * ShareMethods.exceptNum - (float)yaoXian.Width / 2f);
+			wall.YaoXianList.Add(yaoXian);
+			DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian(wall, true);
+		}
+		else if (pro.isMaterial == 3)
+		{
+			bool isTiJiao = hitPoint.y < WallHeight(wall) / 2f;
+			int height = pro.ModelList[0].ProductHeight;
+			SetTiJiaoXianOrDingXian(wall, side, isTiJiao, pro.ID, height);
+		}
+		else
+		{
+			return false;
+		}
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
+		return true;
+	}
+
+	//一面墙一侧的踢脚线或顶角线: 产品(空为去掉)与高度(毫米), 之后重建这面墙的线
+	void SetTiJiaoXianOrDingXian(RoomWallDto wall, string side, bool isTiJiao, string productID, int height)
+	{
+		if (side == "A" && isTiJiao) { wall.WallMeshATiJiaoXianID = productID; wall.WallMeshATiJiaoXianHeight = height; }
+		if (side == "A" && !isTiJiao) { wall.WallMeshADingXianID = productID; wall.WallMeshADingXianHeight = height; }
+		if (side == "B" && isTiJiao) { wall.WallMeshBTiJiaoXianID = productID; wall.WallMeshBTiJiaoXianHeight = height; }
+		if (side == "B" && !isTiJiao) { wall.WallMeshBDingXianID = productID; wall.WallMeshBDingXianHeight = height; }
+		CreateTiJiaoXianAndDingXian(wall);
+	}
+
+	/// <summary>
+	/// 墙两侧的踢脚线与顶角线: 3D 墙下名为 TiJiaoXian_A/DingXian_A(B 侧同)的条子(tag tiJiaoXian), 贴着墙面, 高为设置的高度(毫米);
+	/// 没有产品的那条去掉.
+	/// </summary>
+	public void CreateTiJiaoXianAndDingXian(RoomWallDto wall)
+	{
+		GameObject wallObj = ShareMethods.GetWall3DGObj(wall);
+		if (wallObj == null)
+		{
+			return;
+		}
+		List<Vector2> front, behind;
+		ShareMethods.GetWallVertexs(wall, out front, out behind);
+		float wallHeight = WallHeight(wall);
+		Vector2 dir = (wall.MyEPV2() - wall.MyBPV2()).normalized;
+		Vector3 normalA = new Vector3(-dir.y, 0f, dir.x);
+		string[] ids = { wall.WallMeshATiJiaoXianID, wall.WallMeshADingXianID, wall.WallMeshBTiJiaoXianID, wall.WallMeshBDingXianID };
+		int[] heights = { wall.WallMeshATiJiaoXianHeight, wall.WallMeshADingXianHeight, wall.WallMeshBTiJiaoXianHeight, wall.WallMeshBDingXianHeight };
+		for (int i = 0; i < 4; i++)
+		{
+			string name = (i % 2 == 0 ? "TiJiaoXian_" : "DingXian_") + (i < 2 ? "A" : "B");
+			Transform old = wallObj.transform.Find(name);
+			if (old != null)
+			{
+				DestroyImmediate(old.gameObject);
+			}
+			if (string.IsNullOrEmpty(ids[i]) || ids[i] == "0" || heights[i] <= 0)
+			{
+				continue;
+			}
+			List<Vector2> face = i < 2 ? front : behind;
+			Vector3 normal = i < 2 ? normalA : -normalA;
+			float h = heights[i] / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+			float bottom = i % 2 == 0 ? 0f : wallHeight - h;
+			GameObject line = new GameObject(name, typeof(BoxCollider));
+			line.tag = "tiJiaoXian";
+			line.transform.SetParent(wallObj.transform, false);
+			line.transform.localPosition = To3D((face[0] + face[1]) / 2f, bottom + h / 2f) + normal * 0.01f;
+			line.transform.localEulerAngles = new Vector3(0f, -Mathf.Atan2(dir.y, dir.x) / Mathf.Deg2Rad, 0f);
+			line.GetComponent<BoxCollider>().size = new Vector3(Vector2.Distance(face[0], face[1]) / ShareMethods.exceptNum, h, 0.02f);
+		}
+	}
+
+	/// <summary>
+	/// 腰线面板: 改宽度(毫米)与离地(毫米), 应用到整个房间时房间的每面墙(没有腰线的)都加一条同组的腰线
+	/// </summary>
 	void ModifyYaoXian(Params par, GameObject chosen)
 	{
+		YaoXianDto yaoXian = ChosenYaoXian(chosen);
+		if (yaoXian == null)
+		{
+			return;
+		}
+		List<YaoXianDto> group = string.IsNullOrEmpty(yaoXian.MyGroupGUID) ? new List<YaoXianDto> { yaoXian } : ShareMethods.getGroupYaoXianDto(yaoXian.MyGroupGUID);
+		if (par.isUseAllRoom == 1)
+		{
+			RoomDto room = ShareMethods.GetRoomDtoDataByGUID(yaoXian.RoomGUID);
+			if (string.IsNullOrEmpty(yaoXian.MyGroupGUID))
+			{
+				yaoXian.MyGroupGUID = System.Guid.NewGuid().ToString();
+			}
+			foreach (string guid in room == null ? new List<string>() : room.WallGUIDList)
+			{
+				RoomWallDto wall = ShareMethods.GetWallDataByGUID(guid);
+				if (wall == null || wall.DeleteStatus == 1 || ShareMethods.ReturnCurWallYaoXianNum(null, wall, room.gUID).Count > 0)
+				{
+					continue;
+				}
+				RoomDto roomA, roomB;
+				ShareMethods.Get2DWallMeshInRoom(wall, out roomA, out roomB);
+				YaoXianDto copy = yaoXian.Clone();
+				copy.GUID = System.Guid.NewGuid().ToString();
+				copy.WallGUID = wall.gUID;
+				copy.WallMeshName = roomA == room ? "WallMesh_A" : "WallMesh_B";
+				wall.YaoXianList.Add(copy);
+				group.Add(copy);
+			}
+		}
+		foreach (YaoXianDto item in group)
+		{
+			item.Width = par.width / ShareMethods.furnitureScale;
+			item.MarginFloor = par.margin / ShareMethods.furnitureScale;
+			DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian(ShareMethods.GetWallDataByGUID(item.WallGUID), true);
+		}
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
 	}
 
 	void DeleteYaoXian(GameObject chosen)
 	{
+		YaoXianDto yaoXian = ChosenYaoXian(chosen);
+		if (yaoXian == null)
+		{
+			return;
+		}
+		foreach (YaoXianDto item in string.IsNullOrEmpty(yaoXian.MyGroupGUID) ? new List<YaoXianDto> { yaoXian } : ShareMethods.getGroupYaoXianDto(yaoXian.MyGroupGUID))
+		{
+			DownloadAndCreateAssect.downloadAndCreateAssect.deleteYaoXian(item);
+		}
+		DrawWallSizeInfo.current.OnTapChooseEnd();
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
 	}
 
+	static YaoXianDto ChosenYaoXian(GameObject chosen)
+	{
+		FurnitureInfo3D info = chosen == null ? null : chosen.GetComponent<FurnitureInfo3D>();
+		if (info == null || !chosen.CompareTag("yaoXian"))
+		{
+			return null;
+		}
+		foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
+		{
+			foreach (YaoXianDto item in wall.YaoXianList)
+			{
+				if (item.GUID == info.myProGUID && item.DeleteStatus == 0)
+				{
+					return item;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// 踢脚线/顶角线面板: 新高度(毫米)或 "Delete" 去掉, 作用于双击选中的那条
+	/// </summary>
 	public void ChangeTiJiaoXianAndDingXian(string value)
 	{
+		GameObject chosen = DrawWallSizeInfo.current.currentXNT;
+		if (chosen == null || !chosen.CompareTag("tiJiaoXian"))
+		{
+			return;
+		}
+		RoomWallDto wall = ShareMethods.GetWallDataByGUID(chosen.transform.parent.name);
+		string side = chosen.name.EndsWith("A") ? "A" : "B";
+		bool isTiJiao = chosen.name.StartsWith("TiJiaoXian");
+		string productID = side == "A" ? (isTiJiao ? wall.WallMeshATiJiaoXianID : wall.WallMeshADingXianID) : (isTiJiao ? wall.WallMeshBTiJiaoXianID : wall.WallMeshBDingXianID);
+		if (value == "Delete")
+		{
+			SetTiJiaoXianOrDingXian(wall, side, isTiJiao, string.Empty, 0);
+			DrawWallSizeInfo.current.OnTapChooseEnd();
+		}
+		else
+		{
+			SetTiJiaoXianOrDingXian(wall, side, isTiJiao, productID, (int)double.Parse(value));
+		}
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
+	}
+
+	/// <summary>
+	/// 双击腰线或踢脚线/顶角线: 选中它并把它的数据交给壳(腰线: 产品、宽、离地、层高, 毫米; 线: "产品ID_高度"); 不是这些时为 false
+	/// </summary>
+	bool ChooseLine(GameObject hitObject)
+	{
+		if (hitObject.CompareTag("yaoXian"))
+		{
+			YaoXianDto yaoXian = ChosenYaoXian(hitObject);
+			if (yaoXian == null)
+			{
+				return false;
+			}
+			DrawWallSizeInfo.current.currentXNT = hitObject;
+			ChangeType changeType = new ChangeType();
+			changeType.paramsAry.productID = yaoXian.YaoXianTex.ProductID;
+			changeType.paramsAry.width = yaoXian.Width * ShareMethods.furnitureScale;
+			changeType.paramsAry.margin = yaoXian.MarginFloor * ShareMethods.furnitureScale;
+			changeType.paramsAry.RoomHeight = ShareMethods.returnRoomHeight(ShareMethods.GetRoomDtoDataByGUID(yaoXian.RoomGUID)) * ShareMethods.exceptNum * ShareMethods.furnitureScale;
+			CSencesController.Instance.fnYaoXianMessage(JsonMapper.ToJson(changeType));
+			return true;
+		}
+		if (hitObject.CompareTag("tiJiaoXian"))
+		{
+			RoomWallDto wall = ShareMethods.GetWallDataByGUID(hitObject.transform.parent.name);
+			bool isA = hitObject.name.EndsWith("A");
+			bool isTiJiao = hitObject.name.StartsWith("TiJiaoXian");
+			DrawWallSizeInfo.current.currentXNT = hitObject;
+			string id = isA ? (isTiJiao ? wall.WallMeshATiJiaoXianID : wall.WallMeshADingXianID) : (isTiJiao ? wall.WallMeshBTiJiaoXianID : wall.WallMeshBDingXianID);
+			int height = isA ? (isTiJiao ? wall.WallMeshATiJiaoXianHeight : wall.WallMeshADingXianHeight) : (isTiJiao ? wall.WallMeshBTiJiaoXianHeight : wall.WallMeshBDingXianHeight);
+			CSencesController.Instance.fnTiJiaoXianMessage(id + "_" + height);
+			return true;
+		}
+		return false;
 	}
 	#endregion
 

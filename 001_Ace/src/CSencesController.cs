@@ -284,6 +284,39 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 3D中双击墙面、地面或天花(ChangeType JSON)
+    /// </summary>
+    public void fnUserChickWallDecor3D(string json)
+    {
+        if (!ToShell("fnUserChickWallDecor3D", json))
+        {
+            UnityToPC.unityToPC._UserHouseChickWallDecorMessage3D(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击腰线(ChangeType JSON)
+    /// </summary>
+    public void fnYaoXianMessage(string json)
+    {
+        if (!ToShell("fnYaoXianMessage", json))
+        {
+            UnityToPC.unityToPC._UserYaoXianMessageToiOS(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击踢脚线或顶角线: "产品ID_高度"
+    /// </summary>
+    public void fnTiJiaoXianMessage(string value)
+    {
+        if (!ToShell("fnTiJiaoXianMessage", value))
+        {
+            UnityToPC.unityToPC._UserHouseChickTiJiaoXianAndDingXian(value);
+        }
+    }
+
     public void fnUserClickPinHuaEvent2D(string json)
     {
         if (!ToShell("fnUserClickPinHuaEvent2D", json))

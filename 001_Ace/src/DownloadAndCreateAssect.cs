@@ -147,8 +147,16 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// 2D 地面贴图
+	/// </summary>
 	public void CreateFloorLoadingBoxIn2D(RoomDto room, Products pro)
 	{
+		GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
+		if (floor != null && pro != null)
+		{
+			StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(floor, texture)));
+		}
 	}
 
 	public void Set2DPlanDoorWindowHoleTopImage(GameObject obj2D, int categoryID, int length, int width)
@@ -255,19 +263,55 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		yield break;
 	}
 
+	/// <summary>
+	/// 墙面贴图: 等产品的图(DownloadManage.downloadButtonImageUrl 取的)到了贴到墙面上(颜色回到白色)
+	/// </summary>
 	public IEnumerator CreateWallLoadingBox(GameObject wallMesh, Products pro, RoomWallDto wall, int type)
 	{
-		yield break;
+		if (wallMesh == null || pro == null)
+		{
+			yield break;
+		}
+		yield return StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(wallMesh, texture)));
 	}
 
+	static void SetTexture(GameObject obj, Texture2D texture)
+	{
+		if (obj != null)
+		{
+			Material material = obj.GetComponent<Renderer>().material;
+			material.mainTexture = texture;
+			material.color = Color.white;
+		}
+	}
+
+	/// <summary>
+	/// 天花贴图(pro 为空时为房间的天花产品)
+	/// </summary>
 	public IEnumerator CreateCellingLoadingBox(RoomDto room, Products pro)
 	{
-		yield break;
+		pro = pro ?? CSencesController.Instance.fnGetProducts(room.ceilingTextureID);
+		GameObject ceil, floor;
+		ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil, out floor);
+		if (pro == null || ceil == null)
+		{
+			yield break;
+		}
+		yield return StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(ceil, texture)));
 	}
 
+	/// <summary>
+	/// 3D 地面贴图
+	/// </summary>
 	public IEnumerator CreateFloorLoadingBox(RoomDto room, Products pro)
 	{
-		yield break;
+		GameObject ceil, floor;
+		ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil, out floor);
+		if (pro == null || floor == null)
+		{
+			yield break;
+		}
+		yield return StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(floor, texture)));
 	}
 
 	public void setShiPinHeightOrBedding(Products pro, string proGUID)
@@ -385,12 +429,57 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		return objs;
 	}
 
+	/// <summary>
+	/// 墙上的腰线: 每条(未删除的)一根贴着它那侧墙面(WallMeshName)的条子, 在家具层下以腰线 GUID 命名(tag yaoXian, 带 FurnitureInfo3D),
+	/// 离地 MarginFloor、宽 Width(厘米), 长为那侧墙面的长. 2D 中没有腰线.
+	/// </summary>
 	public void RefulshYaoXian(RoomWallDto wall, bool is3D)
 	{
+		if (wall == null || !is3D || ShareMethods.GetWall3DGObj(wall) == null)
+		{
+			return;
+		}
+		List<Vector2> front, behind;
+		ShareMethods.GetWallVertexs(wall, out front, out behind);
+		Vector2 dir = (wall.MyEPV2() - wall.MyBPV2()).normalized;
+		Vector3 normalA = new Vector3(-dir.y, 0f, dir.x);
+		foreach (YaoXianDto yaoXian in wall.YaoXianList)
+		{
+			GameObject old = ShareMethods.GetProduct3DGObj(yaoXian.GUID);
+			if (old != null)
+			{
+				DestroyImmediate(old);
+			}
+			if (yaoXian.DeleteStatus == 1)
+			{
+				continue;
+			}
+			bool isA = yaoXian.WallMeshName != "WallMesh_B";
+			List<Vector2> face = isA ? front : behind;
+			float width = (float)yaoXian.Width / ShareMethods.exceptNum;
+			GameObject line = new GameObject(yaoXian.GUID, typeof(BoxCollider));
+			line.tag = "yaoXian";
+			line.transform.SetParent(GlobalObject.furniturePanel.transform, false);
+			line.transform.localPosition = CHouse3D.To3D((face[0] + face[1]) / 2f, (float)yaoXian.MarginFloor / ShareMethods.exceptNum + width / 2f) + (isA ? normalA : -normalA) * 0.01f;
+			line.transform.localEulerAngles = new Vector3(0f, -Mathf.Atan2(dir.y, dir.x) / Mathf.Deg2Rad, 0f);
+			line.GetComponent<BoxCollider>().size = new Vector3(Vector2.Distance(face[0], face[1]) / ShareMethods.exceptNum, width, 0.02f);
+			FurnitureInfo3D info = line.AddComponent<FurnitureInfo3D>();
+			info.myProGUID = yaoXian.GUID;
+			info.furniture = line;
+		}
 	}
 
+	/// <summary>
+	/// 删除一条腰线: 标为删除, 去掉它的物体
+	/// </summary>
 	public void deleteYaoXian(YaoXianDto yaoXian)
 	{
+		yaoXian.DeleteStatus = 1;
+		GameObject obj = ShareMethods.GetProduct3DGObj(yaoXian.GUID);
+		if (obj != null)
+		{
+			DestroyImmediate(obj);
+		}
 	}
 
 	public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto proDto)

@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 从产品栏拖产品进场景: 开始时记下产品(暂停场景的手势), 松开时放到屏幕点下的房间里(2D 为户型, 3D 为 3D 相机看到的地面),
+/// 从产品栏拖产品进场景: 开始时记下产品(暂停场景的手势), 松开时放到屏幕点下的房间里(2D 为户型, 3D 为 3D 相机看到的地面);
+/// 材质产品(贴图、腰线、踢脚线)放到墙面、地面或天花上,
 /// 新产品在 2D(3D 中时也在 3D)各建一个; 告诉壳是否没放下(不在房间里时).
 /// </summary>
 public class DragProductToU3D : MonoBehaviour
@@ -43,6 +44,33 @@ public class DragProductToU3D : MonoBehaviour
 		Products pro = dragProduct;
 		dragProduct = null;
 		ShareMethods.shareMethods.isPauseUnity = false;
+		//材质产品: 3D 中放到墙面、地面或天花上(腰线、踢脚线放到墙面上), 2D 中贴图放到房间的地面上
+		if (pro != null && pro.isMaterial > 0)
+		{
+			bool isPut = false;
+			if (ShareMethods.is3D)
+			{
+				GameObject hit;
+				Vector3 hitPoint;
+				OnTap3DSelectGameObject.Get3DHitGameObject(mousePosition, out hit, out hitPoint);
+				isPut = hit != null && CHouse3D.cHouse3D.DropFinish(pro, hit, hitPoint);
+			}
+			else
+			{
+				Vector2 p;
+				RoomDto room = pro.isMaterial == 1 && PlanPoint(mousePosition, out p) ? ShareMethods.GetRoomDtoDataByGUID(ShareMethods.GetLoactionInRoomInside(p)) : null;
+				if (room != null)
+				{
+					room.floorTextureID = pro.ID;
+					room.FloorTex.ProductID = pro.ID;
+					DrawRoomScript.drawRoomScript.StartCoroutine(DrawRoomScript.drawRoomScript.SetAll2DFloorTexture());
+					CHouse2D_UndoAndRedo.isRecordHave2D = true;
+					isPut = true;
+				}
+			}
+			CSencesController.Instance.fnUserDragProDontAddLocal(isPut ? "false" : "true");
+			return null;
+		}
 		Vector2 point = Vector2.zero;
 		string roomGUID = pro == null || pro.ModelList == null || pro.ModelList.Count == 0 || !PlanPoint(mousePosition, out point) ? string.Empty : ShareMethods.GetLoactionInRoomInside(point);
 		if (string.IsNullOrEmpty(roomGUID))

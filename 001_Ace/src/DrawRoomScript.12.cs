@@ -790,7 +790,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 			float r=float.Parse(ceilingColor.Split('_')[0]);
 			float g=float.Parse(ceilingColor.Split('_')[1]);
 			float b=float.Parse(ceilingColor.Split('_')[2]);
-			
+			cObj.GetComponent<Renderer>().material.color=new Color(r,g,b);
 		}
 	}
 

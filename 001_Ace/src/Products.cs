@@ -20,6 +20,10 @@ public class Products
     public string ButtonImageUrl { get; set; }
     public string SmallImageURL { get; set; }
     public bool isMiniVersion { get; set; }
+    /// <summary>
+    /// 材质产品: 0 家具, 1 墙地顶贴图, 2 腰线, 3 踢脚线/顶角线
+    /// </summary>
+    public int isMaterial { get; set; }
     public List<ProductModels> ModelList { get; set; }
 }
 

@@ -1529,24 +1529,53 @@ public partial class ShareMethods
         return source;
     }
 
-    // 12: 墙A/B面的踢脚线和顶角线物体
+    // 12: 墙A/B面(side 不分大小写)的踢脚线和顶角线物体(3D墙下的 TiJiaoXian_A/DingXian_A 等)
     public static void GetWallTiJiaoXianAndDingXian(string wallGUID, string side, out GameObject tiJiaoXian, out GameObject dingXian)
     {
-        tiJiaoXian = null;
-        dingXian = null;
+        GameObject wallObj = getWallObjectByGUID(wallGUID);
+        string s = side.ToUpper();
+        Transform t = wallObj == null ? null : wallObj.transform.Find("TiJiaoXian_" + s);
+        Transform d = wallObj == null ? null : wallObj.transform.Find("DingXian_" + s);
+        tiJiaoXian = t == null ? null : t.gameObject;
+        dingXian = d == null ? null : d.gameObject;
     }
 
-    // 12: 贴图偏移/尺寸/角度("0_"/"1_"/"2_"+值)
+    // 12: 贴图偏移/尺寸/角度("0_x_y" 偏移(毫米), "1_宽_高" 贴图的尺寸(毫米), "2_"+角度): 墙面与地面的 uv 以米计, 贴图按尺寸平铺
     public static void SetYaoxianUVMeshChange(GameObject meshObj, string value)
     {
+        if (meshObj == null || string.IsNullOrEmpty(value))
+        {
+            return;
+        }
+        string[] v = value.Split('_');
+        Material material = meshObj.GetComponent<Renderer>().material;
+        if (v[0] == "1" && v.Length > 2)
+        {
+            float w = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(v[1]);
+            float h = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(v[2]);
+            if (w > 0 && h > 0)
+            {
+                material.SetTextureScale("_MainTex", new Vector2(1000f / w, 1000f / h));
+            }
+        }
+        else if (v[0] == "0" && v.Length > 2)
+        {
+            material.SetTextureOffset("_MainTex", new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(v[1]) / 1000f, DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(v[2]) / 1000f));
+        }
     }
 
     public static void SetNewFloorUVMeshChange(GameObject floorObj, string value)
     {
+        SetYaoxianUVMeshChange(floorObj, value);
     }
 
+    // 12: 3D地面贴图平铺(isDef 为默认平铺)
     public static void Refresh3DFloorMesh(GameObject floorObj, float uvScaleX, float uvScaleY, bool isDef)
     {
+        if (floorObj != null)
+        {
+            floorObj.GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(uvScaleX, uvScaleY));
+        }
     }
 
     // 12: 墙体变化时3D门窗的刷新

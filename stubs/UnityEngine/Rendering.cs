@@ -27,6 +27,7 @@ namespace UnityEngine
         Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
+        Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
         public Material(Shader shader) { m_Shader = shader; m_Colors["_Color"] = Color.white; }
 
@@ -42,6 +43,7 @@ namespace UnityEngine
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
             m_Textures = new Dictionary<string, Texture>(source.m_Textures);
             m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
+            m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
         }
 
         internal override Object CloneAsset()
@@ -66,6 +68,10 @@ namespace UnityEngine
         public Vector2 GetTextureScale(string name) { Vector2 s; return m_Scales.TryGetValue(name, out s) ? s : Vector2.one; }
 
         public void SetTextureScale(string name, Vector2 value) { m_Scales[name] = value; }
+
+        public Vector2 GetTextureOffset(string name) { Vector2 o; return m_Offsets.TryGetValue(name, out o) ? o : Vector2.zero; }
+
+        public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
 
         public bool HasProperty(string name)
         {

@@ -59,6 +59,15 @@ namespace Ace.Tests
                 ID = id, ProductLength = length, ProductWeight = width, ProductHeight = height, ModelMakeUPList = new List<ProductModelTextures>() } } };
         }
 
+        /// <summary>The product list shows the product's picture to drag (locked: greyed with its buy button), and it is dragged
+        /// to the plan point (in 3D at height cm).</summary>
+        protected static void DragFromList(Products product, float x, float z, bool locked = false, float height = 0f)
+        {
+            DragImage.Instance.ShowItem(int.Parse(product.ID), null, true, !locked, null);
+            StandIn.DragUI(DragImage.Instance.gameObject, new Vector2(100, 900), Program.ToScreen(x, z, height));
+            StandIn.RunFor(0.2f);
+        }
+
         protected static HouseLayoutSolutionDto Plan { get { return ShareMethods.currentProgramData; } }
 
         protected static RoomPointDto[] Points { get { return Plan.PointList.Where(p => p.DeleteStatus == 0).ToArray(); } }

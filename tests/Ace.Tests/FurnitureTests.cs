@@ -12,15 +12,6 @@ namespace Ace.Tests
 
         static RoomProductDto[] Products { get { return Plan.RoomProductDtoList.Where(p => p.DeleteStatus == 0).ToArray(); } }
 
-        /// <summary>The product list shows the product's picture to drag (locked: greyed with its buy button), and it is dragged
-        /// to the plan point.</summary>
-        static void DragFromList(Products product, float x, float z, bool locked = false)
-        {
-            DragImage.Instance.ShowItem(int.Parse(product.ID), null, true, !locked, null);
-            StandIn.DragUI(DragImage.Instance.gameObject, new Vector2(100, 900), Program.ToScreen(x, z));
-            StandIn.RunFor(0.2f);
-        }
-
         static void Shell2D(string json) { CUserInterface.userInterface.fnModify2DWall(json.Replace('\'', '"')); StandIn.RunFor(0.2f); }
         static void Shell3D(string json) { CUserInterface.userInterface.fnModifyProduce3D(json.Replace('\'', '"')); StandIn.RunFor(0.2f); }
 
