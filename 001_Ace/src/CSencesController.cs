@@ -493,20 +493,101 @@ public class CSencesController
     {
     }
 
+    /// <summary>
+    /// 组合选好了: 选中的产品(在组合中的带上它的最上级组合)组成一个新组合, 在它们的中心; 不到两样时提示. 之后退出组合状态.
+    /// </summary>
     public void fnAddGroupOK(string value)
     {
+        ShareMethods share = ShareMethods.shareMethods;
+        List<string> products = new List<string>();
+        List<HouseGroupProduct> groups = new List<HouseGroupProduct>();
+        List<Vector2> points = new List<Vector2>();
+        foreach (GameObject obj in share.currentGroupObjs)
+        {
+            RoomProductDto pro = obj == null ? null : ShareMethods.GetProductDataByGUID(obj.name);
+            if (pro == null || pro.DeleteStatus == 1)
+            {
+                continue;
+            }
+            HouseGroupProduct group, level1Group;
+            share.GetProductInGroupAndLevel1Group(pro.gUID, out group, out level1Group);
+            if (level1Group == null)
+            {
+                products.Add(pro.gUID);
+            }
+            else if (!groups.Contains(level1Group))
+            {
+                groups.Add(level1Group);
+            }
+            Vector3 p = GlobalObject.houseAnchor.transform.InverseTransformPoint(obj.transform.position);
+            points.Add(new Vector2(p.x, p.y));
+        }
+        if (products.Count + groups.Count < 2)
+        {
+            fnNewAlertCommonToast3DToIOS("请选择至少两个产品", 0);
+            fnOpenOrCloseAddGroup("1");
+            return;
+        }
+        Vector2 min = points[0], max = points[0];
+        foreach (Vector2 p in points)
+        {
+            min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
+            max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
+        }
+        Vector2 center = (min + max) / 2f;
+        share.addGroup(products, groups, center.x + "_" + center.y + "_0");
+        HouseGroupProduct added = ShareMethods.currentProgramData.groupProductList[ShareMethods.currentProgramData.groupProductList.Count - 1];
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, added, null, groups);
+        fnOpenOrCloseAddGroup("1");
     }
 
+    /// <summary>
+    /// 组合状态: "0"开始(在户型上框选产品), "1"结束; 选中的产品的颜色复原
+    /// </summary>
     public void fnOpenOrCloseAddGroup(string state)
     {
+        ShareMethods share = ShareMethods.shareMethods;
+        share.isAddProductGroup = state == "0";
+        foreach (GameObject obj in share.currentGroupObjs)
+        {
+            if (obj != null && obj.GetComponent<UITexture>() != null)
+            {
+                obj.GetComponent<UITexture>().color = Color.white;
+            }
+        }
+        share.currentGroupObjs.Clear();
     }
 
+    /// <summary>
+    /// 删除产品的加载框(没加载完的产品)
+    /// </summary>
     public void DeleteLoadingBoxToU3d()
     {
+        DownloadAndCreateAssect assect = DownloadAndCreateAssect.downloadAndCreateAssect;
+        GameObject box = ShareMethods.GetProductGObj(assect.currentChooseBox);
+        if (box != null)
+        {
+            ChangeProduct.Instance.DeleteFurniture(box, true, false);
+        }
+        assect.waitingLoadDic.Destroy(assect.currentChooseBox);
     }
 
+    /// <summary>
+    /// 确定拆分组合: 选中的产品(3D 中为 3D 选中的)所在的最上级组合拆开
+    /// </summary>
     public void ConfirmSplitGroupToU3d()
     {
+        GameObject chosen = ShareMethods.is3D ? DrawWallSizeInfo.current.currentXNT : DrawRoomScript.drawRoomScript.currentChooseProduct;
+        HouseGroupProduct group = null, level1Group = null;
+        if (chosen != null)
+        {
+            ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(chosen.name, out group, out level1Group);
+        }
+        if (level1Group != null)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.SplitGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, level1Group, null, null);
+            ShareMethods.shareMethods.deleteGroup(level1Group);
+        }
     }
 
     /// <summary>

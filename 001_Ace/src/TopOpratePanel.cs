@@ -13,6 +13,7 @@ public class TopOpratePanel : UIBase
     public Button goto3DHomeBtn;
     public Button goto2DBtn;
     public Button setLightBtn;
+    public Button combineBtn;
 
     /// <summary>
     /// 是否可以撤销
@@ -69,6 +70,12 @@ public class TopOpratePanel : UIBase
         {
             // 3D中当前房间的灯光设置: 打开或关闭
             CUserInterface.userInterface.fnCommonFromIOS(CHouse3D.cHouse3D.isSetCloudLight ? "CloseSetLight" : "OpenSetLight");
+        });
+        combineBtn.onClick.AddListener(() =>
+        {
+            // 组合: 在户型上框选产品, 组合面板确定或取消
+            CSencesController.Instance.fnOpenOrCloseAddGroup("0");
+            UIBaseManger.GetWindow<CombinePanel>().Open(string.Empty);
         });
         backBtn.onClick.AddListener(() =>
         {
