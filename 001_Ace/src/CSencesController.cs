@@ -192,9 +192,15 @@ public class CSencesController
         ToShell("fnreutrnDownLoadNum2D", number.ToString());
     }
 
+    /// <summary>
+    /// 3D中还在加载的产品数; PC端为 UnityToPC.ShowProgress
+    /// </summary>
     public void fnreutrnDownLoadNum3D(int number)
     {
-        ToShell("fnreutrnDownLoadNum3D", number.ToString());
+        if (!ToShell("fnreutrnDownLoadNum3D", number.ToString()))
+        {
+            UnityToPC.unityToPC.ShowProgress(number.ToString());
+        }
     }
 
     public void fnUserClickMapGoto3D()

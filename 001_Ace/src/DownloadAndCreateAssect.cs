@@ -196,6 +196,7 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		new GameObject("model").transform.SetParent(box.transform, false);
 		AddInfo(box, proDto.gUID, 0, pro);
 		CHouse3D.FurnitureInfoList.Add(box.GetComponent<FurnitureInfo3D>());
+		DownloadManage.downloadManage.ProductLoaded(proDto.gUID);
 		if (!string.IsNullOrEmpty(proDto.FlipStatus))
 		{
 			ChangeProduct.Instance.MirrorOverturn(proDto.FlipStatus, box, true, false);
@@ -219,6 +220,10 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		else if (win != null)
 		{
 			CreateDoorWin3D(win.wallGUID, win.gUID, win.distanceFromStart, win.marginFloor, win.realSize, "Window", 2, pro);
+		}
+		if (pro != null)
+		{
+			DownloadManage.downloadManage.ProductLoaded(pro.ID);
 		}
 		yield break;
 	}

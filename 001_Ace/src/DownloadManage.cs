@@ -44,6 +44,36 @@ public class DownloadManage : MonoBehaviour
 		downloadManage = this;
 	}
 
+	//正在建 3D 房间(DownloadAndCreateAssect.isNewAndProgram)
+	bool isBuilding3D;
+
+	/// <summary>
+	/// 3D 房间建好、它的产品都加载完(TotalProduct 空了)时关掉加载提示
+	/// </summary>
+	void Update()
+	{
+		if (DownloadAndCreateAssect.downloadAndCreateAssect.isNewAndProgram)
+		{
+			isBuilding3D = true;
+		}
+		else if (isBuilding3D && TotalProduct.Count == 0)
+		{
+			isBuilding3D = false;
+			CUserInterface.fnSetLoading("0");
+		}
+	}
+
+	/// <summary>
+	/// 一个产品(gUID, 门窗为产品ID)的模型加载完: 告诉壳还有几个在加载
+	/// </summary>
+	public void ProductLoaded(string guid)
+	{
+		if (TotalProduct.Remove(guid))
+		{
+			CSencesController.Instance.fnreutrnDownLoadNum3D(TotalProduct.Count);
+		}
+	}
+
 	/// <summary>
 	/// 开始取产品的图(已有或正在取时不再取)
 	/// </summary>
