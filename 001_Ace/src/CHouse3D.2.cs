@@ -1016,16 +1016,72 @@ public partial class CHouse3D : MonoBehaviour
 	{
 	}
 
-	//方案默认主图
+	/// <summary>
+	/// 方案默认主图: 2D 户型图截一张(同 CutImage)
+	/// </summary>
 	public IEnumerator SaveDefImage()
 	{
-		yield break;
+		yield return StartCoroutine(Cut(GlobalObject.camera2D, true));
 	}
 
-	//截取方案主图
+	/// <summary>
+	/// 截取方案主图: 现在的视图(3D 中为 3D 相机, 否则 2D 相机)截成 600×450 的图与 150×112 的小图(JPG), 存在本机方案的文件夹下
+	/// (ShareMethods.ReturnPanoramaChoosePath), 作为方案的一张效果图(isMainImage 时为封面, 方案主图的文件名随之改).
+	/// </summary>
 	public IEnumerator CutImage(bool isMainImage)
 	{
-		yield break;
+		yield return StartCoroutine(Cut(ShareMethods.is3D ? GlobalObject.camera3D : GlobalObject.camera2D, isMainImage));
+	}
+
+	//按最近的像素缩放
+	static Texture2D Scale(Texture2D source, int width, int height)
+	{
+		Texture2D scaled = new Texture2D(width, height, TextureFormat.RGB24, false);
+		Color[] pixels = new Color[width * height];
+		for (int y = 0; y < height; y++)
+		{
+			for (int x = 0; x < width; x++)
+			{
+				pixels[y * width + x] = source.GetPixel(x * source.width / width, y * source.height / height);
+			}
+		}
+		scaled.SetPixels(pixels);
+		scaled.Apply();
+		return scaled;
+	}
+
+	IEnumerator Cut(Camera cam, bool isMainImage)
+	{
+		yield return new WaitForEndOfFrame();
+		Rect view = cam.pixelRect;
+		float width = Mathf.Min(view.width, view.height * 600f / 450f);
+		float height = width * 450f / 600f;
+		Texture2D shot = new Texture2D((int)width, (int)height, TextureFormat.RGB24, false);
+		shot.ReadPixels(new Rect(view.x + (view.width - width) / 2f, view.y + (view.height - height) / 2f, width, height), 0, 0, false);
+		shot.Apply();
+		string guid = System.Guid.NewGuid().ToString();
+		string name = guid + ".jpg";
+		string smallName = guid + "_small.jpg";
+		string folder = ShareMethods.currentProgramData.id + string.Empty;
+		foreach (KeyValuePair<string, int> image in new[] { new KeyValuePair<string, int>(name, 600), new KeyValuePair<string, int>(smallName, 150) })
+		{
+			Texture2D scaled = Scale(shot, image.Value, image.Value * 450 / 600);
+			byte[] bytes = scaled.EncodeToJPG();
+			ShareMethods.CreateAssetsFile(ShareMethods.ReturnPanoramaChoosePath(image.Key, folder).Replace("file://", string.Empty), bytes, bytes.Length);
+		}
+		D3ProductScreenshotRelationshipDto dto = new D3ProductScreenshotRelationshipDto();
+		dto.gUID = guid;
+		dto.downLoadUrl = name;
+		dto.SmallImageUrl = smallName;
+		dto.houseGUID = ShareMethods.currentProgramData.gUID;
+		dto.RoomGUID = ShareMethods.currentClickRoomGUID;
+		dto.isMainPhoto = isMainImage;
+		ShareMethods.currentProgramData.solutionTextures.Add(dto);
+		if (isMainImage)
+		{
+			ShareMethods.currentProgramData.MainImageFullName = name;
+			ShareMethods.currentProgramData.MainSmallImageFullName = smallName;
+		}
 	}
 
 	/// <summary>
