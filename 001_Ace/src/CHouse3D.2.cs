@@ -1085,10 +1085,63 @@ public partial class CHouse3D : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 房间的产品与物料(波打线、腰线、柱子饰品等)清单; empty here (issue 12).
+	/// 房间的产品与物料清单(保存时): 产品、墙面/地面/天花的贴图、波打线、腰线、踢脚线与顶角线, 同一产品同一类合成一条记用了几处.
+	/// 两个房间共有的墙只算一次(alreadydetectionwall 记着算过的墙).
 	/// </summary>
 	public void GetProductAndWuCaiList(RoomDto room, out List<ProductDtos> products)
 	{
-		products = new List<ProductDtos>();
+		List<ProductDtos> list = new List<ProductDtos>();
+		System.Action<string, string> add = (id, type) =>
+		{
+			if (string.IsNullOrEmpty(id) || id == "0")
+			{
+				return;
+			}
+			ProductDtos item = list.Find(p => p.ProductID == id && p.Type == type);
+			if (item == null)
+			{
+				list.Add(item = new ProductDtos { RoomGUID = room.gUID, ProductID = id, Type = type });
+			}
+			item.Number++;
+		};
+		foreach (RoomProductDto pro in ShareMethods.currentProgramData.RoomProductDtoList)
+		{
+			if (pro != null && pro.DeleteStatus == 0 && pro.RoomDtoGuid == room.gUID)
+			{
+				add(pro.productID, "产品");
+			}
+		}
+		add(room.floorTextureID, "地面");
+		add(room.ceilingTextureID, "天花");
+		foreach (BoDaXianDto b in room.BoDaXianList)
+		{
+			if (b != null && b.DeleteStatus == 0 && b.BoDaXianTex != null)
+			{
+				add(b.BoDaXianTex.ProductID, "波打线");
+			}
+		}
+		foreach (string guid in room.WallGUIDList)
+		{
+			RoomWallDto wall = ShareMethods.GetWallDataByGUID(guid);
+			if (wall == null || wall.DeleteStatus == 1 || alreadydetectionwall.Contains(guid))
+			{
+				continue;
+			}
+			alreadydetectionwall += guid + ",";
+			add(wall.WallmeshATextureID, "墙面");
+			add(wall.WallmeshBTextureID, "墙面");
+			add(wall.WallMeshATiJiaoXianID, "踢脚线");
+			add(wall.WallMeshBTiJiaoXianID, "踢脚线");
+			add(wall.WallMeshADingXianID, "顶角线");
+			add(wall.WallMeshBDingXianID, "顶角线");
+			foreach (YaoXianDto y in wall.YaoXianList)
+			{
+				if (y.DeleteStatus == 0)
+				{
+					add(y.YaoXianTex.ProductID, "腰线");
+				}
+			}
+		}
+		products = list;
 	}
 }

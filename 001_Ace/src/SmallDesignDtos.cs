@@ -27,6 +27,15 @@ public class returnUnuserdProducts
 public class ProductDtos
 {
     public string RoomGUID { get; set; }
+    public string ProductID { get; set; }
+    /// <summary>
+    /// 产品, 墙面, 地面, 天花, 波打线, 腰线, 踢脚线, 顶角线
+    /// </summary>
+    public string Type { get; set; }
+    /// <summary>
+    /// 用了几处
+    /// </summary>
+    public int Number { get; set; }
 }
 
 /// <summary>

@@ -33,6 +33,9 @@ namespace Ace.Tests
             image.LoadImage(File.ReadAllBytes(ImagePath(json.MainImageFullName)));
             Assert.Equal(new[] { 600, 450 }, new[] { image.width, image.height });
             Assert.True(File.Exists(ImagePath(json.MainSmallImageFullName)));
+            // The room's product list goes with it.
+            ProductDtos sofa = Assert.Single(json.ProductsList);
+            Assert.Equal(new[] { "1001", "产品" }, new[] { sofa.ProductID, sofa.Type });
 
             Click("DesignUIRoot/TopOpratePanel/saveBtn");
             StandIn.RunFor(0.5f);
