@@ -947,7 +947,7 @@ public partial class CHouse3D : MonoBehaviour
 	GameObject lightsParent;
 
 	/// <summary>
-	/// 打开或关闭当前房间的灯光设置: 打开时房间第一次设置灯光得到房间默认灯(房间guid_RoomDefLight), 太阳(碰撞体 taiyang)在房间第一个点与中心之间、房顶上一米,
+	/// 打开或关闭当前房间的灯光设置: 打开时房间第一次设置灯光得到房间默认灯(房间guid_RoomDefLight), 太阳(碰撞体 taiyang)在房间左下角(户型坐标最小处)与中心之间、房顶上一米,
 	/// 每盏灯在房顶下; 点击选灯, 双击(手机为点击)把太阳或灯的数据交给壳.
 	/// </summary>
 	public void SetCloudLight(bool isOpen)
@@ -976,11 +976,14 @@ public partial class CHouse3D : MonoBehaviour
 		lightsParent.transform.localPosition = Vector3.zero;
 		float height = ShareMethods.returnRoomHeight(room);
 		Vector2 center = Vector2.zero;
+		Vector2 min = ShareMethods.GetPointDataByGUID(room.PointGUIDList[0]).MyV2();
 		foreach (string guid in room.PointGUIDList)
 		{
-			center += ShareMethods.GetPointDataByGUID(guid).MyV2() / room.PointGUIDList.Count;
+			Vector2 p = ShareMethods.GetPointDataByGUID(guid).MyV2();
+			center += p / room.PointGUIDList.Count;
+			min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
 		}
-		LightObject("sun", "taiyang", To3D((ShareMethods.GetPointDataByGUID(room.PointGUIDList[0]).MyV2() + center) / 2f, height + 1f), 0.5f);
+		LightObject("sun", "taiyang", To3D((min + center) / 2f, height + 1f), 0.5f);
 		for (int i = 0; i < room.addLightList.Count; i++)
 		{
 			LightObject(room.addLightList[i].productGUID, "light", To3D(center, height - 0.2f) + new Vector3(0.5f * i, 0f, 0f), 0.3f);
