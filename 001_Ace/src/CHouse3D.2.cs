@@ -1011,8 +1011,12 @@ public partial class CHouse3D : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// 环境光亮度: 记在方案上(门窗等的修改数据带着它), 这里不画光照
+	/// </summary>
 	public void ChangeNvironmentLight(float lightValue)
 	{
+		ShareMethods.currentProgramData.lightvalue = lightValue;
 	}
 
 	public void ModificationCustomImageData(Params par, GameObject customImageObj)
