@@ -56,16 +56,45 @@ public static class SceneSetup
         anchor.transform.localPosition = new Vector3(0, 0, 100);
         DrawRoomScript draw = anchor.GetComponent<DrawRoomScript>();
         draw.houseParent = anchor;
+        // A pinch zooms about its pivot (houseAnParent, beside the anchor), moved to where the pinch meets the background board behind the plan.
+        draw.houseAnParent = new GameObject("houseAnParent").transform;
+        draw.houseAnParent.SetParent(camera2D.transform, false);
+        GameObject board = new GameObject("DrawBG");
+        board.tag = "DrawBG";
+        board.AddComponent<BoxCollider>().size = new Vector3(100000, 100000, 0);
+        board.transform.SetParent(camera2D.transform, false);
+        board.transform.localPosition = new Vector3(0, 0, 110);
         // The prefabs (not shown in the scene) with the parts the code looks for among their children.
         Transform prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
         foreach (string part in new[] { "Sprite_A", "Sprite_B", "BOX" }) prefabs.Find("wallPrefab/" + part);
+        // A wall is tapped on its BOX child (tagged as walls are), whose collider follows the widget's size (the wall's length).
+        GameObject wallBox = prefabs.Find("wallPrefab/BOX").gameObject;
+        wallBox.tag = "Wall";
+        wallBox.AddComponent<BoxCollider>().size = Vector3.zero;
+        wallBox.AddComponent<UIWidget>().autoResizeBoxCollider = true;
         draw.wallPrefab = prefabs.Find("wallPrefab").gameObject;
         draw.pointPrefab = prefabs.Find("pointPrefab").gameObject;
         draw.floorPrefab = prefabs.Find("floorPrefab").gameObject;
         AddRecognizers(anchor, true);
         // The helper point a tap on overlapping furniture is measured with (ShareMethods.OverlapProductSuperstratum).
         new GameObject("OverlapProductPoint").transform.SetParent(anchor.transform, false);
+        // The tracing image's scale bar (shown with the image, over the plan): the bar and its two ends (above the bar), dragged through NGUI.
+        foreach (string part in new[] { "bilichiObj", "LeftDragPoint", "RightDragPoint" })
+        {
+            GameObject go = new GameObject(part, typeof(BilichiDrag), typeof(BoxCollider));
+            if (part != "bilichiObj") go.AddComponent<UISprite>().depth = 1;
+            go.GetComponent<BoxCollider>().size = new Vector3(40, 40, 0);
+            go.transform.SetParent(anchor.transform, false);
+            go.transform.localPosition = new Vector3(part == "bilichiObj" ? 0 : part == "LeftDragPoint" ? -100 : 100, 0, -20);
+            go.SetActive(false);
+        }
+        // The accurate plan's size handles at the two ends of a chosen door or window, named as the drag end reads them.
+        AccurateDrawCreateGObj accurate = anchor.GetComponent<AccurateDrawCreateGObj>();
+        accurate.accurateDraw2DParent = new GameObject("accurateDraw2DParent");
+        accurate.accurateDraw2DParent.transform.SetParent(anchor.transform, false);
+        accurate.LeftSanJiaoPrefab = SizeHandle(accurate, "left");
+        accurate.RightSanJiaoPrefab = SizeHandle(accurate, "right");
         // The scale bar, a sprite with its length label, over the 2D view.
         GameObject scaleBar = new GameObject("bilichiBar", typeof(UISprite));
         new GameObject("Label", typeof(UILabel)).transform.SetParent(scaleBar.transform, false);
@@ -96,6 +125,16 @@ public static class SceneSetup
         root.AddComponent<UIBaseManger>();
         // The picture of a product being dragged from the product list onto the plan, with its buy button.
         new GameObject("DragImage", typeof(RectTransform), typeof(Image), typeof(CanvasGroup), typeof(DragImage)).transform.SetParent(root.transform, false);
+    }
+
+    static GameObject SizeHandle(AccurateDrawCreateGObj accurate, string name)
+    {
+        GameObject handle = new GameObject(name, typeof(BoxCollider));
+        handle.tag = "MoveAccurate";
+        handle.GetComponent<BoxCollider>().size = new Vector3(30, 30, 1);
+        handle.transform.SetParent(accurate.accurateDraw2DParent.transform, false);
+        handle.SetActive(false);
+        return handle;
     }
 
     /// <summary>Tap, double tap, long press, one- and two-finger drag and pinch recognizers, and in 2D the finger detectors.</summary>
@@ -134,6 +173,16 @@ public static class SceneSetup
         activity.buttonPrefab = activity.transform.Find("parent/buttonPrefab").gameObject;
         activity.buttonPrefab.SetActive(false);
         activity.parent = activity.buttonPrefab.transform.parent;
+        // The client's solution rows are copies of the hidden row template under the solution list.
+        CustomDetailsPanel details = root.GetComponentInChildren<CustomDetailsPanel>();
+        details.solutionPrefab = details.transform.Find("solutionParent/solutionPrefab").gameObject.AddComponent<SolutionButtonNode>();
+        details.solutionPrefab.gameObject.SetActive(false);
+        details.solutionParent = details.solutionPrefab.transform.parent;
+        // A solution's edit and save-as buttons are shown with editOrSaveGame.
+        ViewSolutionsDetailsPanel view = root.GetComponentInChildren<ViewSolutionsDetailsPanel>();
+        view.editorBtn = view.transform.Find("editOrSaveGame/editorBtn").GetComponent<Button>();
+        view.saveAsBtn = view.transform.Find("editOrSaveGame/saveAsBtn").GetComponent<Button>();
+        view.editOrSaveGame = view.editorBtn.transform.parent.gameObject;
         root.AddComponent<UIManger>();
         new GameObject("MobileController", typeof(MobileController));
         new GameObject("HouseUIManger", typeof(RectTransform), typeof(Canvas), typeof(HouseUIManger));

@@ -57,9 +57,15 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 方案读取失败; PC端提示已由 fnNewAlertCommonToast3DToIOS 显示, 加载到此结束: UnityToPC._UserSetLoadingView("0")
+    /// </summary>
     public void fnAlertMessage(string message)
     {
-        ToShell("fnAlertMessage", message);
+        if (!ToShell("fnAlertMessage", message))
+        {
+            UnityToPC.unityToPC._UserSetLoadingView("0");
+        }
     }
 
     /// <summary>
@@ -130,6 +136,17 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 长按房间: 询问是否删除它
+    /// </summary>
+    public void fnUserLongpressDeleteRoom()
+    {
+        if (!ToShell("fnUserLongpressDeleteRoom"))
+        {
+            UnityToPC.unityToPC._UserLongpressDeleteRoom();
+        }
+    }
+
     public void fnCurrentHouseLayoutGUID(string guid)
     {
         if (!ToShell("fnCurrentHouseLayoutGUID", guid))
@@ -177,13 +194,18 @@ public class CSencesController
     }
 
     /// <summary>
-    /// 方案加载完成; 原生端(PC端为 UnityToPC._UserSetLoadingView)随之关闭加载提示
+    /// 方案加载完成; PC端关闭加载提示: UnityToPC._UserSetLoadingView("0"), 读取的方案(读取时进了3D)回到2D视图
     /// </summary>
     public void fnLoadHouseEnd()
     {
         if (!ToShell("fnLoadHouseEnd"))
         {
             UnityToPC.unityToPC._UserSetLoadingView("0");
+            if (LoadingPanel.loadingPanel != null && LoadingPanel.loadingPanel.BackTo2D)
+            {
+                LoadingPanel.loadingPanel.BackTo2D = false;
+                CHouse3D.cHouse3D.Goto2D();
+            }
         }
     }
 
@@ -597,17 +619,23 @@ public class CSencesController
     }
 
     /// <summary>
-    /// 临摹扫描结束: "1"确定 "2"清除
+    /// 临摹扫描结束: "1"确定 "2"清除扫描出的户型; 之后又可以点选和拖动(ReadOpenCVJson 扫描时禁止)
     /// </summary>
     public void closeFacsimileScanningStatus(string state)
     {
+        if (state == "2")
+        {
+            DrawRoomScript.drawRoomScript.clearOpenCVData();
+        }
+        DrawRoomScript.drawRoomScript.isBeginFacsimileScanning = false;
     }
 
     /// <summary>
-    /// 临摹图扫描出的户型JSON
+    /// 临摹图扫描出的户型JSON(ScanningDto, 上传图片的像素坐标)
     /// </summary>
     public void facsimileScanningEnd(string json)
     {
+        DrawRoomScript.drawRoomScript.ReadOpenCVJson(json);
     }
 
     #endregion

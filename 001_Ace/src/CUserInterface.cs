@@ -89,7 +89,7 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间, "Goto3D" 进入选中房间的3D, "Goto3DHome" 鸟瞰图, "Goto2D" 回到2D,
+    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间(精确户型: 点画房间), "Goto3D" 进入选中房间的3D, "Goto3DHome" 鸟瞰图, "Goto2D" 回到2D,
     /// "OpenSetLight"/"CloseSetLight" 打开/关闭3D中当前房间的灯光设置
     /// </summary>
     public void fnCommonFromIOS(string command)
@@ -100,7 +100,15 @@ public class CUserInterface
                 DrawRoomScript.drawRoomScript.BeginDrawRoom();
                 break;
             case "DrawRoom":
-                DrawRoomScript.drawRoomScript.BeginRectDrawRoom();
+                // 精确户型(ProviderVersion 2, ProviderType 2)的房间逐点点画, 从入户门所在的第一面墙开始
+                if (ShareMethods.currentProgramData.ProviderVersion == 2 && ShareMethods.currentProgramData.ProviderType == 2)
+                {
+                    DrawRoomScript.drawRoomScript.isDrawRoom = true;
+                }
+                else
+                {
+                    DrawRoomScript.drawRoomScript.BeginRectDrawRoom();
+                }
                 break;
             case "Goto3D":
                 DrawRoomScript.drawRoomScript.Goto3DClickDown();
@@ -161,22 +169,29 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 清除当前方案: "ClearView" 保存结束后重新打开设计场景, 新建方案; "QuitUnity" 离开设计(场景随后关闭)。
-    /// 方案的修改记录随之清除, 下一个方案没有修改时离开不再询问保存。
+    /// 清除当前方案: "ClearView" 保存结束后重新打开设计场景, 新建方案(PC端临摹时在当前场景清除户型); "QuitUnity" 离开设计(场景随后关闭)。
+    /// 方案的修改记录随之清除, 下一个方案没有修改时离开不再询问保存。清除结束告诉原生端(UnityToPC._UserClearCurrentProgramDataEnd)。
     /// </summary>
     public void fnClearCurrentProgramData(string type)
     {
         CHouse2D_UndoAndRedo.isRecordHave2D = false;
         CHous3D_UndoAndRedo.isRecordHave3D = false;
+        bool facsimile = !Application.isMobilePlatform && UIBaseManger.GetWindow<TopOpratePanel>().fascimlie;
         if (type == "ClearView")
         {
             DrawRoomScript.drawRoomScript.StartCoroutine(AfterSave(() =>
             {
+                if (facsimile)
+                {
+                    DrawRoomScript.drawRoomScript.clearOpenCVData();
+                    UnityToPC.unityToPC._UserClearCurrentProgramDataEnd();
+                    return;
+                }
                 PCController.curHouseLayoutJson = null;
                 SceneManager.LoadScene(1);
             }));
         }
-        if (!Application.isMobilePlatform)
+        if (!Application.isMobilePlatform && !(facsimile && type == "ClearView"))
         {
             UnityToPC.unityToPC._UserClearCurrentProgramDataEnd();
         }
@@ -205,6 +220,14 @@ public class CUserInterface
     public void fnModify2DWall(string json)
     {
         DrawRoomScript.drawRoomScript.Modification2DHouseParams(json);
+    }
+
+    /// <summary>
+    /// 修改选中墙的厚度(mm), 记入撤销
+    /// </summary>
+    public void fnChangeWallThickness(string thickness)
+    {
+        DrawRoomScript.drawRoomScript.ChangeWallThickness(float.Parse(thickness), true);
     }
 
     /// <summary>
@@ -331,12 +354,15 @@ public class CUserInterface
     /// </summary>
     public void facsimileImageFilePath(string path)
     {
+        DrawRoomScript drawRoomScript = DrawRoomScript.drawRoomScript;
+        drawRoomScript.StartCoroutine(drawRoomScript.facsimileImageFilePath2(path, true, false));
     }
 
     /// <summary>
-    /// 临摹图的实际尺寸
+    /// 临摹图的实际尺寸: 比例尺两端之间的实际长度(毫米)
     /// </summary>
     public void fnFacsimileRealScale(string value)
     {
+        DrawRoomScript.drawRoomScript.facsimileChooseProportion(value, 0, false);
     }
 }

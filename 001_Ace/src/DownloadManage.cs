@@ -138,8 +138,24 @@ public class DownloadManage : MonoBehaviour
 		callBack(new Material(GlobalObject.defWallMat), obj, url);
 	}
 
+	/// <summary>
+	/// 临摹底图: 本地路径或网址, 读到后回调(贴图, obj, null, url)
+	/// </summary>
 	public void downloadLinMoTestureAsset(string url, Action<Texture2D, GameObject, Products, string> callBack, GameObject obj)
 	{
+		StartCoroutine(DownloadLinMoTesture(url, callBack, obj));
+	}
+
+	IEnumerator DownloadLinMoTesture(string url, Action<Texture2D, GameObject, Products, string> callBack, GameObject obj)
+	{
+		WWW www = new WWW(url.Contains("://") ? url : "file://" + url);
+		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			ShareMethods.shareMethods.AddLogStrMessage("downloadLinMoTestureAsset " + url + " : " + www.error);
+			yield break;
+		}
+		callBack(www.texture, obj, null, url);
 	}
 
 	/// <summary>

@@ -297,6 +297,22 @@ public class PCController : MonoBehaviour
         Request("personCategoryMeta", new { CustomerID = customerID, CategoryIDs = categoryIDs }, callBack);
     }
 
+    /// <summary>
+    /// 客户保存的方案
+    /// </summary>
+    public void personGetClientSolutions(string clientGUID, Action<bool, ClientSolutionsResponseData> callBack)
+    {
+        Request("personGetClientSolutions", new { CustomerID = ZFTools.GetCustomerID(), ClientGUID = clientGUID }, callBack);
+    }
+
+    /// <summary>
+    /// 方案详情: 图片、位置、产品
+    /// </summary>
+    public void personGetHouseLayoutSolutionDetail(int solutionID, Action<bool, HouseLayoutSolutionDetailResponseData> callBack)
+    {
+        Request("personGetHouseLayoutSolutionDetail", new { CustomerID = ZFTools.GetCustomerID(), SolutionID = solutionID }, callBack);
+    }
+
     #endregion
 
     #region 设计场景
@@ -344,11 +360,20 @@ public class PCController : MonoBehaviour
                 showAlertMessage(data.ErrorMessage, 3f);
                 return;
             }
-            JsonData solution = JsonMapper.ToObject(data.Result);
-            solution["SaveStatus"] = stateID;
             isDesignBtnClick = false;
             curDesignInfoDataJson = null;
-            curHouseLayoutJson = solution.ToJson();
+            curHouseLayoutName = null;
+            try
+            {
+                JsonData solution = JsonMapper.ToObject(data.Result);
+                solution["SaveStatus"] = stateID;
+                curHouseLayoutJson = solution.ToJson();
+            }
+            catch (JsonException)
+            {
+                // 读不了的方案照样交给设计场景, 由它提示并新建
+                curHouseLayoutJson = data.Result;
+            }
             SceneManager.LoadScene(1);
         });
     }
@@ -387,12 +412,21 @@ public class PCController : MonoBehaviour
     /// <param name="fileExtension">例如 ".jpg"</param>
     public void personUploadFiles(byte[] bytes, string fileExtension, Action<bool, UploadFilesReponseData> callBack)
     {
+        JsonData body = new JsonData();
+        body["CustomerID"] = ZFTools.GetCustomerID();
+        body["Files"] = new JsonData();
+        body["Files"].Add(FileJson(Guid.NewGuid().ToString("N") + fileExtension, bytes));
+        Request("personUploadFiles", body, callBack);
     }
 
+    /// <summary>
+    /// 扫描上传的户型图, 返回扫描出的户型JSON(图片的像素坐标)
+    /// </summary>
     /// <param name="serverPath">上传后的服务器路径</param>
     /// <param name="scanIndex">第几次扫描</param>
     public void personScanHouseLayoutDiagram(string serverPath, int scanIndex, Action<bool, ScanCoreHouseLayoutDiagramReponseData> callBack)
     {
+        Request("personScanHouseLayoutDiagram", new { CustomerID = ZFTools.GetCustomerID(), ServerPath = serverPath, ScanIndex = scanIndex }, callBack);
     }
 
     #endregion

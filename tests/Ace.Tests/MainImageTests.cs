@@ -22,6 +22,8 @@ namespace Ace.Tests
             Click("DesignUIRoot/TopOpratePanel/saveBtn");
             StandIn.RunFor(0.5f);
             Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Click("DesignUIRoot/SelectCutomerPanel/clientParent/0");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
             StandIn.RunFor(0.5f);
 
             Backend.SavedSolution saved = Assert.Single(Server.State.SavedSolutions);

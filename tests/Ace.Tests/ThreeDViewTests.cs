@@ -29,6 +29,8 @@ namespace Ace.Tests
         public void Going_to_3D_builds_the_room_with_its_product_and_door_and_the_2D_button_comes_back()
         {
             OpenDraft(Draft, DraftProducts);
+            // Loading a design builds it in 3D and comes back to 2D when it is loaded.
+            Assert.False(ShareMethods.is3D);
             Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
             StandIn.RunFor(1f);
 
