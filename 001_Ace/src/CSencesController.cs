@@ -194,13 +194,18 @@ public class CSencesController
     }
 
     /// <summary>
-    /// 方案加载完成; PC端关闭加载提示: UnityToPC._UserSetLoadingView("0")
+    /// 方案加载完成; PC端关闭加载提示: UnityToPC._UserSetLoadingView("0"), 读取的方案(读取时进了3D)回到2D视图
     /// </summary>
     public void fnLoadHouseEnd()
     {
         if (!ToShell("fnLoadHouseEnd"))
         {
             UnityToPC.unityToPC._UserSetLoadingView("0");
+            if (LoadingPanel.loadingPanel != null && LoadingPanel.loadingPanel.BackTo2D)
+            {
+                LoadingPanel.loadingPanel.BackTo2D = false;
+                CHouse3D.cHouse3D.Goto2D();
+            }
         }
     }
 
@@ -209,9 +214,15 @@ public class CSencesController
         ToShell("fnreutrnDownLoadNum2D", number.ToString());
     }
 
+    /// <summary>
+    /// 3D中还在加载的产品数; PC端为 UnityToPC.ShowProgress
+    /// </summary>
     public void fnreutrnDownLoadNum3D(int number)
     {
-        ToShell("fnreutrnDownLoadNum3D", number.ToString());
+        if (!ToShell("fnreutrnDownLoadNum3D", number.ToString()))
+        {
+            UnityToPC.unityToPC.ShowProgress(number.ToString());
+        }
     }
 
     public void fnUserClickMapGoto3D()
@@ -219,6 +230,17 @@ public class CSencesController
         if (!ToShell("fnUserClickMapGoto3D"))
         {
             UnityToPC.unityToPC._ClickMapGoto3D();
+        }
+    }
+
+    /// <summary>
+    /// 回到了2D视图
+    /// </summary>
+    public void fnUserClickMapGoto2D()
+    {
+        if (!ToShell("fnUserClickMapGoto2D"))
+        {
+            UnityToPC.unityToPC._ClickMapGoto2D();
         }
     }
 
@@ -254,6 +276,72 @@ public class CSencesController
         if (!ToShell("fnUserChickEvent2D", json))
         {
             UnityToPC.unityToPC._UserHouseChickMessage2D(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击家具(DoubleClickProduct JSON)
+    /// </summary>
+    public void fnUserChickEvent3D(string json)
+    {
+        if (!ToShell("fnUserChickEvent3D", json))
+        {
+            UnityToPC.unityToPC._UserHouseChickEvent3D(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击门窗(ChangeType JSON)
+    /// </summary>
+    public void fnUserChickWindowEvent3D(string json)
+    {
+        if (!ToShell("fnUserChickWindowEvent3D", json))
+        {
+            UnityToPC.unityToPC._UserWindowAndDoorChickMessage3D(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击垭口(ChangeType JSON)
+    /// </summary>
+    public void fnUserChickHoleEvent3D(string json)
+    {
+        if (!ToShell("fnUserChickHoleEvent3D", json))
+        {
+            UnityToPC.unityToPC._UserHouseChickHoleMessage3D(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击墙面、地面或天花(ChangeType JSON)
+    /// </summary>
+    public void fnUserChickWallDecor3D(string json)
+    {
+        if (!ToShell("fnUserChickWallDecor3D", json))
+        {
+            UnityToPC.unityToPC._UserHouseChickWallDecorMessage3D(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击腰线(ChangeType JSON)
+    /// </summary>
+    public void fnYaoXianMessage(string json)
+    {
+        if (!ToShell("fnYaoXianMessage", json))
+        {
+            UnityToPC.unityToPC._UserYaoXianMessageToiOS(json);
+        }
+    }
+
+    /// <summary>
+    /// 3D中双击踢脚线或顶角线: "产品ID_高度"
+    /// </summary>
+    public void fnTiJiaoXianMessage(string value)
+    {
+        if (!ToShell("fnTiJiaoXianMessage", value))
+        {
+            UnityToPC.unityToPC._UserHouseChickTiJiaoXianAndDingXian(value);
         }
     }
 
@@ -353,6 +441,28 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 组合按钮显示("1")或隐藏
+    /// </summary>
+    public void fnSetZuHeBtnShowOrHidden(string state)
+    {
+        if (!ToShell("fnSetZuHeBtnShowOrHidden", state))
+        {
+            UnityToPC.unityToPC._UserSetZuHeBtnShowOrHidden(state);
+        }
+    }
+
+    /// <summary>
+    /// 拖进场景的产品是否没有放下("true"没放下, 拖的图留着)
+    /// </summary>
+    public void fnUserDragProDontAddLocal(string state)
+    {
+        if (!ToShell("fnUserDragProDontAddLocal", state))
+        {
+            UnityToPC.unityToPC._UserDragProDontAddLocal(state);
+        }
+    }
+
     public void fnSetRenderListButtonStatusToiOS(string state)
     {
         ToShell("fnSetRenderListButtonStatusToiOS", state);
@@ -411,20 +521,101 @@ public class CSencesController
     {
     }
 
+    /// <summary>
+    /// 组合选好了: 选中的产品(在组合中的带上它的最上级组合)组成一个新组合, 在它们的中心; 不到两样时提示. 之后退出组合状态.
+    /// </summary>
     public void fnAddGroupOK(string value)
     {
+        ShareMethods share = ShareMethods.shareMethods;
+        List<string> products = new List<string>();
+        List<HouseGroupProduct> groups = new List<HouseGroupProduct>();
+        List<Vector2> points = new List<Vector2>();
+        foreach (GameObject obj in share.currentGroupObjs)
+        {
+            RoomProductDto pro = obj == null ? null : ShareMethods.GetProductDataByGUID(obj.name);
+            if (pro == null || pro.DeleteStatus == 1)
+            {
+                continue;
+            }
+            HouseGroupProduct group, level1Group;
+            share.GetProductInGroupAndLevel1Group(pro.gUID, out group, out level1Group);
+            if (level1Group == null)
+            {
+                products.Add(pro.gUID);
+            }
+            else if (!groups.Contains(level1Group))
+            {
+                groups.Add(level1Group);
+            }
+            Vector3 p = GlobalObject.houseAnchor.transform.InverseTransformPoint(obj.transform.position);
+            points.Add(new Vector2(p.x, p.y));
+        }
+        if (products.Count + groups.Count < 2)
+        {
+            fnNewAlertCommonToast3DToIOS("请选择至少两个产品", 0);
+            fnOpenOrCloseAddGroup("1");
+            return;
+        }
+        Vector2 min = points[0], max = points[0];
+        foreach (Vector2 p in points)
+        {
+            min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
+            max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
+        }
+        Vector2 center = (min + max) / 2f;
+        share.addGroup(products, groups, center.x + "_" + center.y + "_0");
+        HouseGroupProduct added = ShareMethods.currentProgramData.groupProductList[ShareMethods.currentProgramData.groupProductList.Count - 1];
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, added, null, groups);
+        fnOpenOrCloseAddGroup("1");
     }
 
+    /// <summary>
+    /// 组合状态: "0"开始(在户型上框选产品), "1"结束; 选中的产品的颜色复原
+    /// </summary>
     public void fnOpenOrCloseAddGroup(string state)
     {
+        ShareMethods share = ShareMethods.shareMethods;
+        share.isAddProductGroup = state == "0";
+        foreach (GameObject obj in share.currentGroupObjs)
+        {
+            if (obj != null && obj.GetComponent<UITexture>() != null)
+            {
+                obj.GetComponent<UITexture>().color = Color.white;
+            }
+        }
+        share.currentGroupObjs.Clear();
     }
 
+    /// <summary>
+    /// 删除产品的加载框(没加载完的产品)
+    /// </summary>
     public void DeleteLoadingBoxToU3d()
     {
+        DownloadAndCreateAssect assect = DownloadAndCreateAssect.downloadAndCreateAssect;
+        GameObject box = ShareMethods.GetProductGObj(assect.currentChooseBox);
+        if (box != null)
+        {
+            ChangeProduct.Instance.DeleteFurniture(box, true, false);
+        }
+        assect.waitingLoadDic.Destroy(assect.currentChooseBox);
     }
 
+    /// <summary>
+    /// 确定拆分组合: 选中的产品(3D 中为 3D 选中的)所在的最上级组合拆开
+    /// </summary>
     public void ConfirmSplitGroupToU3d()
     {
+        GameObject chosen = ShareMethods.is3D ? DrawWallSizeInfo.current.currentXNT : DrawRoomScript.drawRoomScript.currentChooseProduct;
+        HouseGroupProduct group = null, level1Group = null;
+        if (chosen != null)
+        {
+            ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(chosen.name, out group, out level1Group);
+        }
+        if (level1Group != null)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.SplitGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, level1Group, null, null);
+            ShareMethods.shareMethods.deleteGroup(level1Group);
+        }
     }
 
     /// <summary>
@@ -453,18 +644,22 @@ public class CSencesController
 
     public Products fnGetProducts(string productID)
     {
-        return null;
+        return string.IsNullOrEmpty(productID) ? null : fnGetProductsByIDs(new List<string> { productID }).GetProductDto(productID);
     }
 
     public Dictionary<string, Products> fnGetProductsByIDs(List<string> productIDs)
     {
-        return new Dictionary<string, Products>();
+        return PCDatabase.pcDatabase.GetProducts(productIDs);
     }
 
     /// <param name="productIDs">逗号分隔的产品ID</param>
     public void GetProductInfoByProducts(string productIDs, out Dictionary<int, Products> products)
     {
         products = new Dictionary<int, Products>();
+        foreach (Products item in fnGetProductsByIDs(new List<string>(productIDs.Split(','))).Values)
+        {
+            products[int.Parse(item.ID)] = item;
+        }
     }
 
     public ProductModels fnGetProductModels(string modelID)

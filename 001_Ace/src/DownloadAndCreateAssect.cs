@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 产品加载: 2D/3D 的加载框(产品、门窗垭口、墙面、地面、天花、硅藻泥), 波打线与腰线物体.
 /// 2D: 产品与门窗在户型锚点(GlobalObject.houseAnchor)下各得一个以自身 gUID 命名的物体(产品 z -6, 门窗 z -16),
-/// 带 FurnitureInfo3D、与尺寸相同的 UITexture 和 BoxCollider; 这里不下载模型图, 物体直接是加载完成的样子(没有 "Cube" 子物体).
+/// 带 FurnitureInfo3D、与尺寸相同的 UITexture(产品的平面图, 取到前为空白) 和 BoxCollider; 物体直接是加载完成的样子(没有 "Cube" 子物体).
 /// The 3D boxes, finishes, skirting and waist lines carry their signatures only (issue 12).
 /// </summary>
 public class DownloadAndCreateAssect : MonoBehaviour
@@ -113,11 +113,31 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		tex.width = (int)Mathf.Round(length);
 		tex.height = (int)Mathf.Round(width);
 		box.AddComponent<BoxCollider>().size = new Vector3(length, width, 1f);
+		//产品的长宽标注(DrawRoomScript.SetSingleFurnitureSize), 开始不显示
+		if (tag == "Furniture")
+		{
+			foreach (string label in new[] { "leftLabel", "bottomLabel" })
+			{
+				GameObject go = new GameObject(label, typeof(UILabel));
+				go.transform.SetParent(box.transform, false);
+				go.SetActive(false);
+			}
+		}
 		return box;
 	}
 
 	void AddInfo(GameObject box, string guid, int myType, Products pro)
 	{
+		//2D 的图: 取到产品的图前(或没有时)为空白
+		UITexture tex = box.GetComponent<UITexture>();
+		if (tex != null)
+		{
+			tex.mainTexture = DownloadManage.BlankTexture;
+			if (pro != null)
+			{
+				StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => { if (tex != null) tex.mainTexture = texture; }));
+			}
+		}
 		FurnitureInfo3D info = box.AddComponent<FurnitureInfo3D>();
 		info.myProGUID = guid;
 		info.myType = myType;
@@ -129,8 +149,16 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// 2D 地面贴图
+	/// </summary>
 	public void CreateFloorLoadingBoxIn2D(RoomDto room, Products pro)
 	{
+		GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
+		if (floor != null && pro != null)
+		{
+			StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(floor, texture)));
+		}
 	}
 
 	public void Set2DPlanDoorWindowHoleTopImage(GameObject obj2D, int categoryID, int length, int width)
@@ -139,18 +167,102 @@ public class DownloadAndCreateAssect : MonoBehaviour
 	#endregion
 
 	#region 3D
+	/// <summary>
+	/// 3D 产品: 家具层(GlobalObject.furniturePanel)下以 gUID 命名的物体(tag Furniture), 位置为 2D 坐标与离地高度除以 exceptNum(户型 y 为 3D z),
+	/// 绕 y 转 -angle; BoxCollider 为 realSize(毫米)的尺寸, 底面在地上. 模型文件不在本机, 物体下的 "model" 为空白的占位.
+	/// </summary>
 	public void CreateProLoadingBoxIn3D(RoomProductDto proDto, Products pro)
 	{
+		if (ShareMethods.GetProduct3DGObj(proDto.gUID) != null)
+		{
+			return;
+		}
+		string[] coors = proDto.coordinate.Split('_');
+		GameObject box = new GameObject(proDto.gUID);
+		box.tag = "Furniture";
+		//组合中的产品在组合的节点下(坐标相对组合)
+		HouseGroupProduct group, level1Group;
+		ShareMethods.shareMethods.GetProductInGroupAndLevel1Group(proDto.gUID, out group, out level1Group);
+		if (group != null && ShareMethods.shareMethods.getGroupNodeObjIn3D(group.GUID) == null)
+		{
+			ShareMethods.shareMethods.addGroupParentNodeIn3D(group);
+		}
+		box.transform.parent = group != null ? ShareMethods.shareMethods.getGroupNodeObjIn3D(group.GUID).transform : GlobalObject.furniturePanel.transform;
+		box.transform.localPosition = new Vector3(float.Parse(coors[0]) / ShareMethods.exceptNum, (float)proDto.marginFloor / ShareMethods.exceptNum, float.Parse(coors[1]) / ShareMethods.exceptNum);
+		box.transform.localEulerAngles = new Vector3(0f, -(float)proDto.angle, 0f);
+		box.transform.localScale = Vector3.one;
+		Vector3 size = Size3D(proDto.realSize);
+		BoxCollider collider = box.AddComponent<BoxCollider>();
+		collider.size = size;
+		collider.center = new Vector3(0f, size.y / 2f, 0f);
+		new GameObject("model").transform.SetParent(box.transform, false);
+		AddInfo(box, proDto.gUID, 0, pro);
+		CHouse3D.FurnitureInfoList.Add(box.GetComponent<FurnitureInfo3D>());
+		DownloadManage.downloadManage.ProductLoaded(proDto.gUID);
+		if (!string.IsNullOrEmpty(proDto.FlipStatus))
+		{
+			ChangeProduct.Instance.MirrorOverturn(proDto.FlipStatus, box, true, false);
+		}
+	}
+
+	//"长_宽_高"(毫米)的米数: x 长, y 高, z 宽
+	static Vector3 Size3D(string realSize)
+	{
+		string[] s = realSize.Split('_');
+		float scale = ShareMethods.furnitureScale * ShareMethods.exceptNum;
+		return new Vector3(Mathf.Abs(float.Parse(s[0])) / scale, s.Length > 2 ? Mathf.Abs(float.Parse(s[2])) / scale : 0f, Mathf.Abs(float.Parse(s[1])) / scale);
 	}
 
 	public IEnumerator CreateDoorWinBoxIn3D(RoomWallDoorDto door, RoomWallWindowDto win, Products pro)
 	{
+		if (door != null)
+		{
+			CreateDoorWin3D(door.wallGUID, door.gUID, door.distanceFromStart, door.marginFloor, door.realSize, "Door", 1, pro);
+		}
+		else if (win != null)
+		{
+			CreateDoorWin3D(win.wallGUID, win.gUID, win.distanceFromStart, win.marginFloor, win.realSize, "Window", 2, pro);
+		}
+		if (pro != null)
+		{
+			DownloadManage.downloadManage.ProductLoaded(pro.ID);
+		}
 		yield break;
 	}
 
 	public IEnumerator CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products pro)
 	{
+		CreateDoorWin3D(hole.wallGUID, hole.gUID, hole.distanceFromStart, hole.marginFloor, hole.realSize, "Hole", 3, pro);
 		yield break;
+	}
+
+	/// <summary>
+	/// 3D 门窗洞: 3D 墙下名为 gUID_3D 的物体, 中心在墙上离起点 distanceFromStart 处, 离地 marginFloor; 碰撞体比墙厚 2 厘米, 点得到.
+	/// </summary>
+	void CreateDoorWin3D(string wallGUID, string guid, double distanceFromStart, double marginFloor, string realSize, string tag, int myType, Products pro)
+	{
+		RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+		GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
+		if (wall == null || wall3D == null || ShareMethods.GetWinAndDoor3DGObj(guid) != null)
+		{
+			return;
+		}
+		Vector2 b = wall.MyBPV2();
+		Vector2 e = wall.MyEPV2();
+		Vector2 pos = Vector2.MoveTowards(b, e, (float)distanceFromStart);
+		GameObject box = new GameObject(guid + "_3D");
+		box.tag = tag;
+		box.transform.parent = wall3D.transform;
+		box.transform.localPosition = CHouse3D.To3D(pos, (float)marginFloor / ShareMethods.exceptNum);
+		box.transform.localEulerAngles = new Vector3(0f, -Mathf.Atan2(e.y - b.y, e.x - b.x) / Mathf.Deg2Rad, 0f);
+		Vector3 size = Size3D(realSize);
+		BoxCollider collider = box.AddComponent<BoxCollider>();
+		collider.size = new Vector3(size.x, size.y, (float)wall.thickness / ShareMethods.exceptNum + 0.02f);
+		collider.center = new Vector3(0f, size.y / 2f, 0f);
+		new GameObject("model").transform.SetParent(box.transform, false);
+		AddInfo(box, guid, myType, pro);
+		CHouse3D.FurnitureInfoList.Add(box.GetComponent<FurnitureInfo3D>());
+		CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
 	}
 
 	public IEnumerator CreateGuiZaoNiProLoadingBox(List<RoomProductDto> proDtos, Products pro)
@@ -158,19 +270,55 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		yield break;
 	}
 
+	/// <summary>
+	/// 墙面贴图: 等产品的图(DownloadManage.downloadButtonImageUrl 取的)到了贴到墙面上(颜色回到白色)
+	/// </summary>
 	public IEnumerator CreateWallLoadingBox(GameObject wallMesh, Products pro, RoomWallDto wall, int type)
 	{
-		yield break;
+		if (wallMesh == null || pro == null)
+		{
+			yield break;
+		}
+		yield return StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(wallMesh, texture)));
 	}
 
+	static void SetTexture(GameObject obj, Texture2D texture)
+	{
+		if (obj != null)
+		{
+			Material material = obj.GetComponent<Renderer>().material;
+			material.mainTexture = texture;
+			material.color = Color.white;
+		}
+	}
+
+	/// <summary>
+	/// 天花贴图(pro 为空时为房间的天花产品)
+	/// </summary>
 	public IEnumerator CreateCellingLoadingBox(RoomDto room, Products pro)
 	{
-		yield break;
+		pro = pro ?? CSencesController.Instance.fnGetProducts(room.ceilingTextureID);
+		GameObject ceil, floor;
+		ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil, out floor);
+		if (pro == null || ceil == null)
+		{
+			yield break;
+		}
+		yield return StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(ceil, texture)));
 	}
 
+	/// <summary>
+	/// 3D 地面贴图
+	/// </summary>
 	public IEnumerator CreateFloorLoadingBox(RoomDto room, Products pro)
 	{
-		yield break;
+		GameObject ceil, floor;
+		ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil, out floor);
+		if (pro == null || floor == null)
+		{
+			yield break;
+		}
+		yield return StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(floor, texture)));
 	}
 
 	public void setShiPinHeightOrBedding(Products pro, string proGUID)
@@ -179,36 +327,166 @@ public class DownloadAndCreateAssect : MonoBehaviour
 	#endregion
 
 	#region 波打线 腰线
+	/// <summary>
+	/// 波打线(地面上沿房间边的一圈带子): 每段(BoDaXianWalls, 端点在 BoDaXianPoints, 户型坐标)一条宽 Width(厘米)的带子, 在段的左侧(房间内).
+	/// 3D 在 GlobalObject.boDaXianParent 下(离地 0.5 厘米, 朝上), 2D 在户型锚点下(z -5); 物体名为 GUID_段GUID(2D 加 _2D), tag boDaXian, 带 FurnitureInfo3D.
+	/// </summary>
 	public void CreateBoDaXianObj(BoDaXianDto boDaXian, bool is3D)
 	{
+		foreach (GameObject old in is3D ? getBoDaXianGroupObjs(boDaXian, false) : getBoDaXianGroupObjs2D(boDaXian, false))
+		{
+			DestroyImmediate(old);
+		}
+		if (boDaXian.BoDaXianWalls == null)
+		{
+			return;
+		}
+		foreach (BoDaXianWallDto seg in boDaXian.BoDaXianWalls)
+		{
+			BoDaXianPointDto b = getBoDaXianPointDto(seg.BeginPointGUID, boDaXian);
+			BoDaXianPointDto e = getBoDaXianPointDto(seg.EndPointGUID, boDaXian);
+			if (seg.DeleteStatus == 1 || b == null || e == null)
+			{
+				continue;
+			}
+			Vector2 bv = new Vector2((float)b.X, (float)b.Y);
+			Vector2 ev = new Vector2((float)e.X, (float)e.Y);
+			Vector2 dir = (ev - bv).normalized;
+			Vector2 inner = new Vector2(-dir.y, dir.x) * (float)boDaXian.Width;
+			Vector2[] quad = { bv, ev, ev + inner, bv + inner };
+			GameObject strip = new GameObject(boDaXian.GUID + "_" + seg.GUID + (is3D ? string.Empty : "_2D"), typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+			strip.tag = "boDaXian";
+			Vector3[] vertices = new Vector3[4];
+			for (int i = 0; i < 4; i++)
+			{
+				vertices[i] = is3D ? CHouse3D.To3D(quad[i], 0.005f) : new Vector3(quad[i].x, quad[i].y, 0f);
+			}
+			int[] triangles = { 0, 1, 2, 0, 2, 3 };
+			Vector3 up = is3D ? Vector3.up : Vector3.back;
+			if (Vector3.Dot(Vector3.Cross(vertices[1] - vertices[0], vertices[2] - vertices[0]), up) < 0f)
+			{
+				triangles = new int[] { 0, 2, 1, 0, 3, 2 };
+			}
+			Mesh mesh = ShareMethods.DrawMesh(vertices, new Vector2[] { Vector2.zero, new Vector2(1f, 0f), Vector2.one, new Vector2(0f, 1f) }, triangles);
+			strip.GetComponent<MeshFilter>().mesh = mesh;
+			strip.GetComponent<MeshCollider>().sharedMesh = mesh;
+			strip.GetComponent<Renderer>().material = new Material(GlobalObject.defWallMat);
+			strip.transform.SetParent(is3D ? GlobalObject.boDaXianParent.transform : GlobalObject.houseAnchor.transform, false);
+			strip.transform.localPosition = is3D ? Vector3.zero : new Vector3(0f, 0f, -5f);
+			FurnitureInfo3D info = strip.AddComponent<FurnitureInfo3D>();
+			info.myProGUID = boDaXian.GUID;
+			info.furniture = strip;
+			info.boDaXianDto = boDaXian;
+		}
 	}
 
 	public BoDaXianPointDto getBoDaXianPointDto(string pointGUID, BoDaXianDto boDaXian)
 	{
+		if (boDaXian.BoDaXianPoints != null)
+		{
+			foreach (BoDaXianPointDto p in boDaXian.BoDaXianPoints)
+			{
+				if (p.GUID == pointGUID)
+				{
+					return p;
+				}
+			}
+		}
 		return null;
 	}
 
+	//波打线的点(户型坐标)
 	public List<Vector2> getBoDaXianPointsVec(List<BoDaXianPointDto> points, bool is3D)
 	{
-		return new List<Vector2>();
+		List<Vector2> vec = new List<Vector2>();
+		if (points != null)
+		{
+			foreach (BoDaXianPointDto p in points)
+			{
+				vec.Add(new Vector2((float)p.X, (float)p.Y));
+			}
+		}
+		return vec;
 	}
 
+	/// <summary>
+	/// 波打线的 3D 物体(isActive 时含隐藏的)
+	/// </summary>
 	public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isActive)
 	{
-		return new List<GameObject>();
+		return BoDaXianObjs(GlobalObject.boDaXianParent, boDaXian, false);
 	}
 
 	public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isActive)
 	{
-		return new List<GameObject>();
+		return BoDaXianObjs(GlobalObject.houseAnchor, boDaXian, true);
 	}
 
+	static List<GameObject> BoDaXianObjs(GameObject parent, BoDaXianDto boDaXian, bool is2D)
+	{
+		List<GameObject> objs = new List<GameObject>();
+		for (int i = 0; i < parent.transform.childCount; i++)
+		{
+			GameObject child = parent.transform.GetChild(i).gameObject;
+			if (child.name.StartsWith(boDaXian.GUID + "_") && child.name.EndsWith("_2D") == is2D)
+			{
+				objs.Add(child);
+			}
+		}
+		return objs;
+	}
+
+	/// <summary>
+	/// 墙上的腰线: 每条(未删除的)一根贴着它那侧墙面(WallMeshName)的条子, 在家具层下以腰线 GUID 命名(tag yaoXian, 带 FurnitureInfo3D),
+	/// 离地 MarginFloor、宽 Width(厘米), 长为那侧墙面的长. 2D 中没有腰线.
+	/// </summary>
 	public void RefulshYaoXian(RoomWallDto wall, bool is3D)
 	{
+		if (wall == null || !is3D || ShareMethods.GetWall3DGObj(wall) == null)
+		{
+			return;
+		}
+		List<Vector2> front, behind;
+		ShareMethods.GetWallVertexs(wall, out front, out behind);
+		Vector2 dir = (wall.MyEPV2() - wall.MyBPV2()).normalized;
+		Vector3 normalA = new Vector3(-dir.y, 0f, dir.x);
+		foreach (YaoXianDto yaoXian in wall.YaoXianList)
+		{
+			GameObject old = ShareMethods.GetProduct3DGObj(yaoXian.GUID);
+			if (old != null)
+			{
+				DestroyImmediate(old);
+			}
+			if (yaoXian.DeleteStatus == 1)
+			{
+				continue;
+			}
+			bool isA = yaoXian.WallMeshName != "WallMesh_B";
+			List<Vector2> face = isA ? front : behind;
+			float width = (float)yaoXian.Width / ShareMethods.exceptNum;
+			GameObject line = new GameObject(yaoXian.GUID, typeof(BoxCollider));
+			line.tag = "yaoXian";
+			line.transform.SetParent(GlobalObject.furniturePanel.transform, false);
+			line.transform.localPosition = CHouse3D.To3D((face[0] + face[1]) / 2f, (float)yaoXian.MarginFloor / ShareMethods.exceptNum + width / 2f) + (isA ? normalA : -normalA) * 0.01f;
+			line.transform.localEulerAngles = new Vector3(0f, -Mathf.Atan2(dir.y, dir.x) / Mathf.Deg2Rad, 0f);
+			line.GetComponent<BoxCollider>().size = new Vector3(Vector2.Distance(face[0], face[1]) / ShareMethods.exceptNum, width, 0.02f);
+			FurnitureInfo3D info = line.AddComponent<FurnitureInfo3D>();
+			info.myProGUID = yaoXian.GUID;
+			info.furniture = line;
+		}
 	}
 
+	/// <summary>
+	/// 删除一条腰线: 标为删除, 去掉它的物体
+	/// </summary>
 	public void deleteYaoXian(YaoXianDto yaoXian)
 	{
+		yaoXian.DeleteStatus = 1;
+		GameObject obj = ShareMethods.GetProduct3DGObj(yaoXian.GUID);
+		if (obj != null)
+		{
+			DestroyImmediate(obj);
+		}
 	}
 
 	public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto proDto)

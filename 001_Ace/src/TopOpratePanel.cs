@@ -12,6 +12,11 @@ public class TopOpratePanel : UIBase
     public Button undoBtn;
     public Button redoBtn;
     public Button facsimileBtn;
+    public Button goto3DBtn;
+    public Button goto3DHomeBtn;
+    public Button goto2DBtn;
+    public Button setLightBtn;
+    public Button combineBtn;
 
     /// <summary>
     /// 是否可以撤销: 撤销按钮可点
@@ -51,6 +56,29 @@ public class TopOpratePanel : UIBase
         saveBtn.onClick.AddListener(() =>
         {
             CUserInterface.userInterface.fnModifySaveDataBase("0");
+        });
+        goto3DBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnCommonFromIOS("Goto3D");
+        });
+        goto3DHomeBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnCommonFromIOS("Goto3DHome");
+        });
+        goto2DBtn.onClick.AddListener(() =>
+        {
+            CUserInterface.userInterface.fnCommonFromIOS("Goto2D");
+        });
+        setLightBtn.onClick.AddListener(() =>
+        {
+            // 3D中当前房间的灯光设置: 打开或关闭
+            CUserInterface.userInterface.fnCommonFromIOS(CHouse3D.cHouse3D.isSetCloudLight ? "CloseSetLight" : "OpenSetLight");
+        });
+        combineBtn.onClick.AddListener(() =>
+        {
+            // 组合: 在户型上框选产品, 组合面板确定或取消
+            CSencesController.Instance.fnOpenOrCloseAddGroup("0");
+            UIBaseManger.GetWindow<CombinePanel>().Open(string.Empty);
         });
         // 撤销/重做二维户型的修改; 按钮状态由 UnityToPC._UserUndoRedoDisplayStatus 给出
         CanUnDo = CanReDo = false;
