@@ -17,6 +17,7 @@ using UnityEngine.UI;
 ///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg) (arg as the method's enum or number if it takes one)
 ///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt;, drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;
 ///                                gestures at plan coordinates, through the FingerGestures stand-in (design scene)
+///   drop &lt;x&gt; &lt;z&gt; &lt;path&gt;          drags the UI element at path and drops it at plan point x z (design scene)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
 ///   plan                         the design as drawn: its points, walls and rooms (design scene)
@@ -98,6 +99,11 @@ public static class Program
                 else FingerGesturesInput.Drag(ToScreen(v[0], v[1]), ToScreen(v[2], v[3]));
                 StandIn.RunFor(0.4f);
                 break;
+            case "drop":
+                string[] at = words[2].Split(new[] { ' ' }, 2);
+                Console.WriteLine(StandIn.DragUI(Find(at[1]), ToScreen(float.Parse(words[1]), float.Parse(at[0]))) ? "dropped" : "nothing to drag");
+                StandIn.RunFor(0.4f);
+                break;
             case "pinch":
                 FingerGesturesInput.Pinch(new Vector2(Screen.width / 2f, Screen.height / 2f), float.Parse(words[1]));
                 StandIn.RunFor(0.2f);
@@ -119,7 +125,7 @@ public static class Program
                 foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
                 break;
             default:
-                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> | drag <x1> <z1> <x2> <z2> | pinch <scale> | frames <n> | wait <s> | show | plan | quit");
+                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> | drag <x1> <z1> <x2> <z2> | pinch <scale> | drop <x> <z> <path> | frames <n> | wait <s> | show | plan | quit");
                 break;
         }
     }

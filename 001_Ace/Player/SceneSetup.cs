@@ -80,6 +80,11 @@ public static class SceneSetup
             go.transform.SetParent(root.transform, false);
             go.SetActive(popup == typeof(TopOpratePanel) || popup == typeof(LeftMenuManger));
         }
+        // The AI room list's rows are copies of the hidden row template under it.
+        AIRoomPanel aiRooms = root.GetComponentInChildren<AIRoomPanel>(true);
+        aiRooms.aiRoomPrefab = aiRooms.transform.Find("aiRoomParent/aiRoomPrefab").gameObject.AddComponent<DragAIRoomImage>();
+        aiRooms.aiRoomPrefab.gameObject.SetActive(false);
+        aiRooms.aiRoomParent = aiRooms.aiRoomPrefab.transform.parent;
         root.AddComponent<UIBaseManger>();
     }
 
@@ -107,6 +112,7 @@ public static class SceneSetup
         new GameObject("PCController", typeof(PCController));
         new GameObject("AlertGlobalTipPanel", typeof(RectTransform), typeof(AlertGlobalTipPanel));
         new GameObject("LoadingPanel", typeof(RectTransform), typeof(LoadingPanel));
+        new GameObject("AiRoomCancelPanel", typeof(RectTransform), typeof(AiRoomCancelPanel));
         new GameObject("UnityToPC", typeof(UnityToPC));
         GameObject root = new GameObject("UIRoot", typeof(RectTransform), typeof(Canvas));
         foreach (Type panel in HomePanels)

@@ -702,7 +702,7 @@ public class AIRoomLivingroom : AIRoomBuilderBase
                 if (dianshiqiangbeijing != null)
                 {
                     //1.获取电视桌前墙中心点
-                    Vector2 dsgqzhxdian = GetStartPointExtendPointInRoom(sfV2, sep, dianshiqiangbeijingHeightInt / 10 / 2);
+                    Vector2 dsgqzhxdian = GetStartPointExtendPointInRoom(sfV2, sep, Vector2.Distance(dianShiQiangZhongxinV2, shafaZhongxinV2) - dianshiqiangbeijingHeightInt / 10 / 2);
 
                     //4.创建电视桌背景墙dto
                     CreateZaoXingQiangOrChuangLianDto(dsgqzhxdian, dianshiqiangbeijing, dianshiqiangDto, shafajiajiao + 180);

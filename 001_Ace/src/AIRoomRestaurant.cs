@@ -240,7 +240,7 @@ public class AIRoomRestaurant : AIRoomBuilderBase
             createProductsOnTheMainProduct(canzhuo, zhuozibizhiDto);
             createMainProAroundShiPin(canzhuo, zhuozibizhiDto, 150);
 
-            if (canyi != null && tuanZhiWallDto != null)
+            if (canyi != null && tuanZhiWallDto != null && zhuozibizhiDto != null)
             {
                 TableAroundChairsType canyiCreateType = TableAroundChairsType.CreateLeftRight;
                 float tableAngle = Mathf.Abs((float)zhuozibizhiDto.angle % 180);

@@ -392,6 +392,50 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 智能摆放不能进行: "0" 房间里没有门窗, "2" 没有拖到房间里; PC端为 UnityToPC._UserReturnIsApplyNoopsuchePut
+    /// </summary>
+    public void fnReturnIsApplyNoopsuchePut(string state)
+    {
+        if (!ToShell("fnReturnIsApplyNoopsuchePut", state))
+        {
+            UnityToPC.unityToPC._UserReturnIsApplyNoopsuchePut(state);
+        }
+    }
+
+    /// <summary>
+    /// 房间里已有家具, 问是否继续智能摆放: "1" 清空家具, "2" 并修改房间功能, "3" 并修改风格
+    /// </summary>
+    public void fnReturniOSAiRoomHaveDataIsContinue(string state)
+    {
+        if (!ToShell("fnReturniOSAiRoomHaveDataIsContinue", state))
+        {
+            UnityToPC.unityToPC._UserReturniOSAiRoomHaveDataIsContinue(state);
+        }
+    }
+
+    /// <summary>
+    /// 智能摆放后智能房间里没有用上的产品(returnUnuserdProducts JSON)
+    /// </summary>
+    public void fnReturnUnuserdProducts(string json)
+    {
+        if (!ToShell("fnReturnUnuserdProducts", json))
+        {
+            UnityToPC.unityToPC._UserReturnUnuserdProducts(json);
+        }
+    }
+
+    /// <summary>
+    /// 智能摆放结束
+    /// </summary>
+    public void fnReturnAiRoomComplete()
+    {
+        if (!ToShell("fnReturnAiRoomComplete"))
+        {
+            UnityToPC.unityToPC._UserReturnAiRoomComplete();
+        }
+    }
+
     #endregion
 
     #region 原生端界面发给场景的命令
@@ -436,56 +480,65 @@ public class CSencesController
 
     public Products fnGetProducts(string productID)
     {
-        return null;
+        return string.IsNullOrEmpty(productID) ? null : fnGetProductsByIDs(new List<string> { productID }).GetProductDto(productID);
     }
 
     public Dictionary<string, Products> fnGetProductsByIDs(List<string> productIDs)
     {
-        return new Dictionary<string, Products>();
+        return PCDatabase.pcDatabase.GetProducts(productIDs);
     }
 
     /// <param name="productIDs">逗号分隔的产品ID</param>
     public void GetProductInfoByProducts(string productIDs, out Dictionary<int, Products> products)
     {
         products = new Dictionary<int, Products>();
+        foreach (Products item in fnGetProductsByIDs(new List<string>(productIDs.Split(','))).Values)
+        {
+            products[int.Parse(item.ID)] = item;
+        }
     }
 
     public ProductModels fnGetProductModels(string modelID)
     {
-        return null;
+        ProductModels model;
+        return fnGetProductModelsByIDs(new List<string> { modelID }).TryGetValue(modelID ?? string.Empty, out model) ? model : null;
     }
 
     public Dictionary<string, ProductModels> fnGetProductModelsByIDs(List<string> modelIDs)
     {
-        return new Dictionary<string, ProductModels>();
+        return PCDatabase.pcDatabase.GetProductModels(modelIDs);
     }
 
     public ProductModelTextures fnGetProductModelTextures(string makeupID)
     {
-        return null;
+        ProductModelTextures texture;
+        return fnGetProductModelTexturesListProductIDs(makeupID).TryGetValue(makeupID ?? string.Empty, out texture) ? texture : null;
     }
 
     /// <param name="makeupIDs">逗号分隔的材质ID</param>
     public Dictionary<string, ProductModelTextures> fnGetProductModelTexturesListProductIDs(string makeupIDs)
     {
-        return new Dictionary<string, ProductModelTextures>();
+        return PCDatabase.pcDatabase.GetModelTextures(new List<string>((makeupIDs ?? string.Empty).Split(',')));
     }
 
     /// <param name="productIDs">逗号分隔的产品ID</param>
     public List<ProductPriceOptionDetails> fnGetD3ProductPriceOptionDetailByProductIDs(string productIDs)
     {
-        return new List<ProductPriceOptionDetails>();
+        return PCDatabase.pcDatabase.GetPriceOptionDetails(new List<string>(productIDs.Split(',')));
     }
 
     /// <param name="productIDs">逗号分隔的产品ID</param>
     public List<Products> fnGetProductPriceAndDetails(string productIDs)
     {
-        return new List<Products>();
+        return new List<Products>(fnGetProductsByIDs(new List<string>(productIDs.Split(','))).Values);
     }
 
+    /// <summary>
+    /// 智能房间(AIRoomPanel 从服务器取得后存入本地数据库), 没有时为 null
+    /// </summary>
     public MyDBAIRoomData fnGetAIRoomData(string guid)
     {
-        return null;
+        return PCDatabase.pcDatabase.GetAIRoom(guid);
     }
 
     public UserCustomImage fnGetUserCustomImageLocal(string imageGUID)

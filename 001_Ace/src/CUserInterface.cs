@@ -241,14 +241,19 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 拖动智能房间中: "x_y"
+    /// 拖动智能房间中: "x_y"(屏幕位置)
     /// </summary>
     public void fnAIRoomDragUpDate(string value)
     {
+        AIRoomFurnishing.DragUpdate(value);
     }
 
+    /// <summary>
+    /// 智能房间放下(它的产品已存入本地数据库): 在放下处的房间智能摆放
+    /// </summary>
     public void fnAIRoomDragEnd(string guid)
     {
+        AIRoomFurnishing.DragEnd(guid);
     }
 
     /// <summary>
@@ -256,10 +261,15 @@ public class CUserInterface
     /// </summary>
     public void fnAiRoomIsContinue(string state)
     {
+        AIRoomFurnishing.IsContinue(state);
     }
 
+    /// <summary>
+    /// 取消正在进行的智能摆放
+    /// </summary>
     public void fnCancelAiRoom()
     {
+        AIRoomFurnishing.Cancel();
     }
 
     /// <summary>

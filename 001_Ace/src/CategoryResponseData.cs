@@ -141,6 +141,29 @@ public class ServiceResponseProductData
     public string Style { get; set; }
     public string BrandName { get; set; }
     public string Material { get; set; }
+    /// <summary>
+    /// 产品分类 (ProduceSortList)
+    /// </summary>
+    public int ProductSort { get; set; }
+    public int DefaultPriceID { get; set; }
+    public string ButtonImageUrl { get; set; }
+    public List<ServiceResponseProductModelData> Models { get; set; }
+    public List<ServiceResponseProductPriceOptionDetailData> PriceOptionDetails { get; set; }
+}
+
+/// <summary>
+/// 产品的模型: 模型尺寸、产品尺寸(毫米)与模型的贴图ID
+/// </summary>
+public class ServiceResponseProductModelData
+{
+    public string ID { get; set; }
+    public int Length { get; set; }
+    public int Weight { get; set; }
+    public int Height { get; set; }
+    public int ProductLength { get; set; }
+    public int ProductWeight { get; set; }
+    public int ProductHeight { get; set; }
+    public List<string> MakeupIDs { get; set; }
 }
 
 #endregion

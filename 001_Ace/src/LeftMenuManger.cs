@@ -1,10 +1,18 @@
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
-/// 设计的左侧菜单: 打开其中一个面板; 离开设计时回到方案选择(首页场景)。
+/// 设计的左侧菜单: 打开其中一个面板(智能房间按钮: AIRoomPanel); 离开设计时回到方案选择(首页场景)。
 /// </summary>
 public class LeftMenuManger : UIBase
 {
+    public Button aiRoomBtn;
+
+    public override void Init()
+    {
+        aiRoomBtn.onClick.AddListener(() => OpenSinglePanel<AIRoomPanel>());
+    }
+
     /// <summary>
     /// 打开菜单中的一个面板并返回它
     /// </summary>

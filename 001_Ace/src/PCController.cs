@@ -363,6 +363,11 @@ public class PCController : MonoBehaviour
             isDesignBtnClick = false;
             curDesignInfoDataJson = null;
             curHouseLayoutName = null;
+            // 方案用到的产品(详情里的产品数据)存入本地数据库, 设计场景从那里读取
+            if (detail != null && detail.Products != null)
+            {
+                PCDatabase.pcDatabase.insertProductByServiceResponseDatas(detail.Products.ConvertAll(p => p.Product));
+            }
             try
             {
                 JsonData solution = JsonMapper.ToObject(data.Result);
@@ -405,8 +410,20 @@ public class PCController : MonoBehaviour
         });
     }
 
+    /// <summary>
+    /// 产品详情(模型尺寸、贴图、价格选项), 存入本地数据库用
+    /// </summary>
     public void GetProductDetailController(List<string> productIDs, Action<bool, GetProductDetailsResponseData> callBack)
     {
+        Request("GetProductDetailController", new { CustomerID = ZFTools.GetCustomerID(), ProductIDs = productIDs }, callBack);
+    }
+
+    /// <summary>
+    /// 智能房间
+    /// </summary>
+    public void personGetAIRooms(Action<bool, AIRoomsResponseData> callBack)
+    {
+        Request("personGetAIRooms", new { CustomerID = ZFTools.GetCustomerID() }, callBack);
     }
 
     /// <param name="fileExtension">例如 ".jpg"</param>

@@ -1661,9 +1661,19 @@ public partial class ShareMethods
     {
     }
 
-    // 13: AI房间数据
+    /// <summary>
+    /// 方案里的智能房间: 摆放过智能房间(AIRoomID)的房间
+    /// </summary>
     public void GetShareAIRoomData(HouseLayoutSolutionDto data)
     {
+        data.houseAIRoomData = new HouseAIRoomData();
+        foreach (RoomDto room in data.RoomList)
+        {
+            if (room != null && room.DeleteStatus != 1 && !string.IsNullOrEmpty(room.AIRoomID))
+            {
+                data.houseAIRoomData.AIRoomS.Add(new HouseAIRoom { GUID = room.gUID });
+            }
+        }
     }
     #endregion
 }

@@ -1,4 +1,5 @@
 // 设计场景里只被声明或传递、尚未读取成员的小数据类
+using System.Collections.Generic;
 
 /// <summary>
 /// 云渲染的点
@@ -15,10 +16,12 @@ public class OrdersData
 }
 
 /// <summary>
-/// 智能布置返回的未使用的产品
+/// 智能布置返回的未使用的产品: 智能房间里没有摆进房间的产品ID
 /// </summary>
 public class returnUnuserdProducts
 {
+    public string RoomGUID { get; set; }
+    public List<string> ProductIDs { get; set; }
 }
 
 /// <summary>

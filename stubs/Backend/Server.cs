@@ -32,7 +32,14 @@ namespace Backend
     public class AppVersion { public string Version, DownloadUrl; public bool IsFocedUpgrade; }
     public class Category { public int ID, ParentID; public string Name, ABC; public List<int> RangeTypes; }
     public class CategoryProperty { public int CategoryID; public string Name, Value; }
-    public class Product { public int ID, CategoryID; public string Name, SmallImageURL; public double Price; public string Style, BrandName, Material; }
+    /// <summary>A product; Size ("length_width_height" in mm) gives it one model with one texture, ProductSort is the app's ProduceSortList.</summary>
+    public class Product
+    {
+        public int ID, CategoryID; public string Name, SmallImageURL; public double Price; public string Style, BrandName, Material;
+        public int ProductSort, DefaultPriceID; public string Size; public List<string> PriceOptions;
+    }
+    /// <summary>A furnished room of a design (HouseLayoutSolutionDto JSON) that the app lays out in a room of the user's design.</summary>
+    public class AIRoom { public string GUID, Name, ImageUrl, RoomGUID; public JObject HouseLayoutSolution; }
     public class PriceRange { public int CategoryID; public string Description; }
     public class ExtraData { public int CategoryID, ConfID; public string Description; public List<string> Values; }
     public class MenuItem { public int ID, ParentID; public string Name; public int CategoryID, RangeType; }
@@ -63,6 +70,7 @@ namespace Backend
         public List<Community> Communities = new List<Community>();
         public List<Solution> Solutions = new List<Solution>();
         public List<SavedSolution> SavedSolutions = new List<SavedSolution>();
+        public List<AIRoom> AIRooms = new List<AIRoom>();
         /// <summary>Seed files under files/: base64 text, or a JSON value written as it is.</summary>
         public Dictionary<string, JToken> Files = new Dictionary<string, JToken>();
     }
@@ -387,10 +395,13 @@ namespace Backend
                 {
                     Auth(r);
                     List<string> ids = r["ProductIDs"] is JArray ? r["ProductIDs"].ToObject<List<string>>() : new List<string>();
-                    List<object> products = State.Products.Where(p => ids.Contains(p.ID.ToString()))
-                        .Select(p => (object)new { p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price, p.Style, p.BrandName, p.Material }).ToList();
+                    List<object> products = State.Products.Where(p => ids.Contains(p.ID.ToString())).Select(ProductData).ToList();
                     return Ok(new { RecordCount = products.Count, Products = products });
                 }
+                case "personGetAIRooms":
+                    Auth(r);
+                    return Ok(State.AIRooms.Select(a => new { a.GUID, a.Name, ImageUrl = Url(a.ImageUrl), a.RoomGUID, ProductIDs = string.Join(",", AIRoomProductIDs(a)),
+                        HouseLayoutSolutionJson = a.HouseLayoutSolution.ToString(Formatting.None) }));
                 case "personalSolutionJson":
                 {
                     string city = City(Str(r, "Location")), community = Str(r, "CommunityName") ?? "";
@@ -447,13 +458,35 @@ namespace Backend
                         // the catalog's products the design holds, with their count
                         Products = (solution["RoomProductDtoList"] as JArray ?? new JArray()).Where(p => (int?)p["DeleteStatus"] != 1).GroupBy(p => (string)p["productID"])
                             .Join(State.Products, g => g.Key, p => p.ID.ToString(), (g, p) => new { ProductID = p.ID, PriceID = Number(g.First()["productPriceID"]), Count = g.Count(),
-                                Product = new { p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price } })
+                                Product = ProductData(p) })
                     });
                 }
                 case "personGetHouseLayoutSolutionJson":
                     return Ok(SavedSolutionOf(Auth(r), Int(r, "SolutionID")).Json);
             }
             return null;
+        }
+
+        /// <summary>A product as GetProductDetailController and the solution details give it.</summary>
+        object ProductData(Product p)
+        {
+            int[] size = (p.Size ?? "").Split('_').Select(x => int.Parse(x)).ToArray();
+            return new
+            {
+                p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price, p.Style, p.BrandName, p.Material, p.ProductSort, p.DefaultPriceID,
+                ButtonImageUrl = Url(p.SmallImageURL),
+                Models = p.Size == null ? new object[0] : new object[] { new { ID = "m" + p.ID, Length = size[0], Weight = size[1], Height = size[2],
+                    ProductLength = size[0], ProductWeight = size[1], ProductHeight = size[2], MakeupIDs = new[] { "t" + p.ID } } },
+                PriceOptionDetails = (p.PriceOptions ?? new List<string>()).Select(t => new { Title = t })
+            };
+        }
+
+        /// <summary>The products of the AI room: its live furniture and its floor and ceiling finishes.</summary>
+        static IEnumerable<string> AIRoomProductIDs(AIRoom a)
+        {
+            JToken room = (a.HouseLayoutSolution["RoomList"] as JArray ?? new JArray()).FirstOrDefault(x => (string)x["gUID"] == a.RoomGUID) ?? new JObject();
+            return (a.HouseLayoutSolution["RoomProductDtoList"] as JArray ?? new JArray()).Where(p => (string)p["RoomDtoGuid"] == a.RoomGUID && (int?)p["DeleteStatus"] != 1)
+                .Select(p => (string)p["productID"]).Concat(new[] { (string)room["floorTextureID"], (string)room["ceilingTextureID"] }).Where(id => !string.IsNullOrEmpty(id)).Distinct();
         }
 
         static int Number(JToken value)

@@ -480,6 +480,32 @@ namespace UnityEngine
             return (object)down != null || (object)click != null;
         }
 
+        /// <summary>A pointer drag of the UI element go to the screen point to, as the EventSystem delivers it: begin drag
+        /// at go's position, drag steps with the mouse moving there, then end drag over no UI element (the drop lands on
+        /// the scene). False if nothing took the begin.</summary>
+        public static bool DragUI(GameObject go, Vector2 to, int steps = 5)
+        {
+            return InFrame(() =>
+            {
+                if (Object.IsNull(go) || !go.activeInHierarchy) return false;
+                Vector2 from = go.transform.position;
+                PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
+                SetMousePosition(from);
+                GameObject handler = ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag((PointerEventData)d));
+                if (handler == null) return false;
+                for (int i = 1; i <= steps; i++)
+                {
+                    Vector2 p = Vector2.Lerp(from, to, i / (float)steps);
+                    data.delta = p - data.position;
+                    data.position = p;
+                    SetMousePosition(p);
+                    ExecuteEvents.Execute<IDragHandler>(handler, data, (h, d) => h.OnDrag((PointerEventData)d));
+                }
+                ExecuteEvents.Execute<IEndDragHandler>(handler, data, (h, d) => h.OnEndDrag((PointerEventData)d));
+                return true;
+            });
+        }
+
         /// <summary>Clicks into the InputField on go and types text a character at a time (the first replaces what was
         /// there, as focus selects it all; no text deletes it), then presses Enter, which ends the edit.</summary>
         public static bool Type(GameObject go, string text)
