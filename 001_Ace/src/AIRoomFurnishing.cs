@@ -136,10 +136,7 @@ public static class AIRoomFurnishing
             CHouse2D_UndoAndRedo.isRecordHave2D = true;
         }
         List<string> unused = productIDs.FindAll(id => !createdIDs.Contains(id));
-        if (unused.Count > 0)
-        {
-            CSencesController.Instance.fnReturnUnuserdProducts(JsonMapper.ToJson(new returnUnuserdProducts { RoomGUID = room.gUID, ProductIDs = unused }));
-        }
+        CSencesController.Instance.fnReturnUnuserdProducts(JsonMapper.ToJson(new returnUnuserdProducts { RoomGUID = room.gUID, ProductIDs = unused }));
         CSencesController.Instance.fnReturnAiRoomComplete();
     }
 

@@ -56,7 +56,7 @@ public class AIRoomPanel : UIBase
     }
 
     /// <summary>
-    /// 显示未使用的产品
+    /// 显示未使用的产品(全用上时不显示)
     /// </summary>
     public void ShowUsedPanel()
     {
@@ -65,6 +65,6 @@ public class AIRoomPanel : UIBase
         {
             names.Add(product.Name);
         }
-        unusedText.text = "未使用的产品: " + string.Join("、", names.ToArray());
+        unusedText.text = names.Count == 0 ? string.Empty : "未使用的产品: " + string.Join("、", names.ToArray());
     }
 }

@@ -20,10 +20,10 @@ namespace Ace.Tests
         }
 
         /// <summary>A design with a 600×450 room r1: walls w1 a(0,0)→b(600,0), w2 →c(600,450), w3 →d(0,450), w4 →a (or the same walls
-        /// the other way round), a door of 1 m on w1 doorAt from a, windows of 1.5 m on w2 at windowsAt (from b).</summary>
-        protected static string Design(int doorAt = 300, bool clockwise = false, params int[] windowsAt)
+        /// the other way round), a door of 1 m on w1 doorAt from a, windows of 1.5 m on w2 at windowsAt from b (225 if not given).</summary>
+        protected static string Design(int doorAt = 300, bool clockwise = false, int[] windowsAt = null)
         {
-            if (windowsAt.Length == 0) windowsAt = new[] { 225 };
+            windowsAt = windowsAt ?? new[] { 225 };
             string[][] walls = { new[] { "w1", "a", "b" }, new[] { "w2", "b", "c" }, new[] { "w3", "c", "d" }, new[] { "w4", "d", "a" } };
             string json = "{'gUID':'plan-1','name':'新房','ProviderVersion':1,'basicsProviderType':1," +
                 "'PointList':[{'gUID':'a','x':0,'y':0},{'gUID':'b','x':600,'y':0},{'gUID':'c','x':600,'y':450},{'gUID':'d','x':0,'y':450}],'WallList':[" +
@@ -166,6 +166,8 @@ namespace Ace.Tests
             Assert.All(living, guid => Assert.False(ShareMethods.GetProductGObj(guid).activeSelf));
             Assert.Single(Placed("3008"));
             Assert.Equal("餐厅", Rooms[0].name);
+            // the restaurant's products are all used
+            Assert.Equal("", TextAt("DesignUIRoot/AIRoomPanel/unusedText"));
             Assert.False(AiRoomCancelPanel.Instance.gameObject.activeSelf);
         }
 
