@@ -122,6 +122,11 @@ public static class SceneSetup
             go.transform.SetParent(root.transform, false);
             go.SetActive(popup == typeof(TopOpratePanel) || popup == typeof(LeftMenuManger));
         }
+        // The AI room list's rows are copies of the hidden row template under it.
+        AIRoomPanel aiRooms = root.GetComponentInChildren<AIRoomPanel>(true);
+        aiRooms.aiRoomPrefab = aiRooms.transform.Find("aiRoomParent/aiRoomPrefab").gameObject.AddComponent<DragAIRoomImage>();
+        aiRooms.aiRoomPrefab.gameObject.SetActive(false);
+        aiRooms.aiRoomParent = aiRooms.aiRoomPrefab.transform.parent;
         root.AddComponent<UIBaseManger>();
         // The picture of a product being dragged from the product list onto the plan, with its buy button.
         new GameObject("DragImage", typeof(RectTransform), typeof(Image), typeof(CanvasGroup), typeof(DragImage)).transform.SetParent(root.transform, false);
@@ -161,6 +166,7 @@ public static class SceneSetup
         new GameObject("PCController", typeof(PCController));
         new GameObject("AlertGlobalTipPanel", typeof(RectTransform), typeof(AlertGlobalTipPanel));
         new GameObject("LoadingPanel", typeof(RectTransform), typeof(LoadingPanel));
+        new GameObject("AiRoomCancelPanel", typeof(RectTransform), typeof(AiRoomCancelPanel));
         new GameObject("UnityToPC", typeof(UnityToPC));
         GameObject root = new GameObject("UIRoot", typeof(RectTransform), typeof(Canvas));
         foreach (Type panel in HomePanels)

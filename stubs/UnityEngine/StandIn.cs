@@ -480,26 +480,28 @@ namespace UnityEngine
             return (object)down != null || (object)click != null;
         }
 
-        /// <summary>A person's drag of the UI element go with the mouse (button up, as the UI takes the press): its begin-drag,
-        /// drag and end-drag handlers get the pointer from one screen point to the other in steps, a frame each; it is dropped
-        /// over no UI element (nothing is drawn to be over).</summary>
-        public static void DragUI(GameObject go, Vector2 from, Vector2 to, int steps = 5)
+        /// <summary>A person's drag of the UI element go (from where it is) to the screen point to: begin drag, drag steps with
+        /// the mouse moving there, a frame each, then end drag over no UI element (nothing is drawn to be over), so the drop
+        /// lands on the scene. False if nothing took the begin.</summary>
+        public static bool DragUI(GameObject go, Vector2 to, int steps = 5)
         {
+            if (Object.IsNull(go) || !go.activeInHierarchy) return false;
+            Vector2 from = go.transform.position;
             PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
             SetMousePosition(from);
-            InFrame(() => ExecuteEvents.Execute<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag((PointerEventData)d)));
-            Frame(1f / 30f);
+            GameObject handler = InFrame(() => ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag((PointerEventData)d)));
+            if (handler == null) return false;
             for (int i = 1; i <= steps; i++)
             {
-                Vector2 pos = from + (to - from) * ((float)i / steps);
-                SetMousePosition(pos);
-                data.delta = pos - data.position;
-                data.position = pos;
-                InFrame(() => ExecuteEvents.Execute<IDragHandler>(go, data, (h, d) => h.OnDrag((PointerEventData)d)));
                 Frame(1f / 30f);
+                Vector2 p = Vector2.Lerp(from, to, i / (float)steps);
+                data.delta = p - data.position;
+                data.position = p;
+                SetMousePosition(p);
+                InFrame(() => ExecuteEvents.Execute<IDragHandler>(handler, data, (h, d) => h.OnDrag((PointerEventData)d)));
             }
-            InFrame(() => ExecuteEvents.Execute<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag((PointerEventData)d)));
-            Frame(1f / 30f);
+            InFrame(() => ExecuteEvents.Execute<IEndDragHandler>(handler, data, (h, d) => h.OnEndDrag((PointerEventData)d)));
+            return true;
         }
 
         /// <summary>Clicks into the InputField on go and types text a character at a time (the first replaces what was

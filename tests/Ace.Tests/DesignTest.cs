@@ -64,7 +64,7 @@ namespace Ace.Tests
         protected static void DragFromList(Products product, float x, float z, bool locked = false, float height = 0f)
         {
             DragImage.Instance.ShowItem(int.Parse(product.ID), null, true, !locked, null);
-            StandIn.DragUI(DragImage.Instance.gameObject, new Vector2(100, 900), Program.ToScreen(x, z, height));
+            StandIn.DragUI(DragImage.Instance.gameObject, Program.ToScreen(x, z, height));
             StandIn.RunFor(0.2f);
         }
 
