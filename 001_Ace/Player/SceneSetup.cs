@@ -127,6 +127,11 @@ public static class SceneSetup
         aiRooms.aiRoomPrefab = aiRooms.transform.Find("aiRoomParent/aiRoomPrefab").gameObject.AddComponent<DragAIRoomImage>();
         aiRooms.aiRoomPrefab.gameObject.SetActive(false);
         aiRooms.aiRoomParent = aiRooms.aiRoomPrefab.transform.parent;
+        // The product list's rows are copies of the hidden row template under it.
+        ProductListPanel products = root.GetComponentInChildren<ProductListPanel>(true);
+        products.productPrefab = products.transform.Find("productParent/productPrefab").GetComponent<Button>();
+        products.productPrefab.gameObject.SetActive(false);
+        products.productParent = products.productPrefab.transform.parent;
         root.AddComponent<UIBaseManger>();
         // The picture of a product being dragged from the product list onto the plan, with its buy button.
         new GameObject("DragImage", typeof(RectTransform), typeof(Image), typeof(CanvasGroup), typeof(DragImage)).transform.SetParent(root.transform, false);

@@ -131,6 +131,14 @@ public class GetProductDetailsResultData
     public List<ServiceResponseProductData> Products { get; set; }
 }
 
+/// <summary>
+/// 产品是否已收藏
+/// </summary>
+public class ProductFavoriteResponseData : defaultAddData
+{
+    public bool Result { get; set; }
+}
+
 public class ServiceResponseProductData
 {
     public int ID { get; set; }

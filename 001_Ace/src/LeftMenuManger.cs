@@ -2,15 +2,17 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// 设计的左侧菜单: 打开其中一个面板(智能房间按钮: AIRoomPanel); 离开设计时回到方案选择(首页场景)。
+/// 设计的左侧菜单: 打开其中一个面板(智能房间按钮: AIRoomPanel, 产品库按钮: ProductListPanel); 离开设计时回到方案选择(首页场景)。
 /// </summary>
 public class LeftMenuManger : UIBase
 {
     public Button aiRoomBtn;
+    public Button productBtn;
 
     public override void Init()
     {
         aiRoomBtn.onClick.AddListener(() => OpenSinglePanel<AIRoomPanel>());
+        productBtn.onClick.AddListener(() => OpenSinglePanel<ProductListPanel>());
     }
 
     /// <summary>

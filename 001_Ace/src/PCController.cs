@@ -419,6 +419,30 @@ public class PCController : MonoBehaviour
     }
 
     /// <summary>
+    /// 产品库: 名称含 keyword 的产品(同 GetProductDetailController 的产品详情), 分页
+    /// </summary>
+    public void personGetProducts(string keyword, int pageIndex, int pageSize, Action<bool, GetProductDetailsResponseData> callBack)
+    {
+        Request("personGetProducts", new { CustomerID = ZFTools.GetCustomerID(), Keyword = keyword, PageIndex = pageIndex, PageSize = pageSize }, callBack);
+    }
+
+    /// <summary>
+    /// 收藏(isFavorite)或取消收藏产品
+    /// </summary>
+    public void personSetProductFavorite(int productID, bool isFavorite, Action<bool, defaultAddData> callBack)
+    {
+        Request("personSetProductFavorite", new { CustomerID = ZFTools.GetCustomerID(), ProductID = productID, IsFavorite = isFavorite }, callBack);
+    }
+
+    /// <summary>
+    /// 产品是否已收藏
+    /// </summary>
+    public void personGetProductFavorite(int productID, Action<bool, ProductFavoriteResponseData> callBack)
+    {
+        Request("personGetProductFavorite", new { CustomerID = ZFTools.GetCustomerID(), ProductID = productID }, callBack);
+    }
+
+    /// <summary>
     /// 智能房间
     /// </summary>
     public void personGetAIRooms(Action<bool, AIRoomsResponseData> callBack)

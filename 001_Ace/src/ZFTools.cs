@@ -177,6 +177,7 @@ public static class ZFTools
     /// </summary>
     public static void SetFavrioutState(int productID, bool favriout, Action<bool> callBack)
     {
+        PCController.pcController.personSetProductFavorite(productID, favriout, (ok, data) => callBack(data.IsOperationSuccess));
     }
 
     /// <summary>
@@ -184,6 +185,13 @@ public static class ZFTools
     /// </summary>
     public static void GetProductFavrioutState(string productID, Action<int> callBack)
     {
+        int id;
+        if (!int.TryParse(productID, out id))
+        {
+            callBack(2);
+            return;
+        }
+        PCController.pcController.personGetProductFavorite(id, (ok, data) => callBack(!data.IsOperationSuccess ? 2 : data.Result ? 0 : 1));
     }
 
     /// <summary>

@@ -24,6 +24,7 @@ namespace Backend
     {
         public int ID; public string PhoneNumber, NickName, CompanyName, City, ImageUrl, PersonalCompanyLogoUrl;
         public string YZAppInvitationCode, LicenseCode, MemberShipExpiredOn; public int RangeType; public bool IsCanRange;
+        public List<int> FavoriteProductIDs = new List<int>();
     }
     public class Client
     {
@@ -417,6 +418,24 @@ namespace Backend
                     List<object> products = State.Products.Where(p => ids.Contains(p.ID.ToString())).Select(ProductData).ToList();
                     return Ok(new { RecordCount = products.Count, Products = products });
                 }
+                case "personGetProducts":
+                {
+                    Auth(r);
+                    string keyword = Str(r, "Keyword") ?? "";
+                    List<Product> found = State.Products.Where(p => p.Name.Contains(keyword)).ToList();
+                    return Page(found, r, items => Ok(new { RecordCount = found.Count, Products = items.Select(ProductData) }));
+                }
+                case "personSetProductFavorite":
+                {
+                    Customer c = Auth(r);
+                    int id = Int(r, "ProductID");
+                    if (!State.Products.Any(p => p.ID == id)) throw new ApiError("产品不存在");
+                    c.FavoriteProductIDs.Remove(id);
+                    if (r["IsFavorite"] != null && (bool)r["IsFavorite"]) c.FavoriteProductIDs.Add(id);
+                    return Ok(null);
+                }
+                case "personGetProductFavorite":
+                    return Ok(Auth(r).FavoriteProductIDs.Contains(Int(r, "ProductID")));
                 case "personGetAIRooms":
                     Auth(r);
                     return Ok(State.AIRooms.Select(a => new { a.GUID, a.Name, ImageUrl = Url(a.ImageUrl), a.RoomGUID, ProductIDs = string.Join(",", AIRoomProductIDs(a)),
@@ -489,7 +508,7 @@ namespace Backend
         /// <summary>A product as GetProductDetailController and the solution details give it.</summary>
         object ProductData(Product p)
         {
-            int[] size = (p.Size ?? "").Split('_').Select(x => int.Parse(x)).ToArray();
+            int[] size = p.Size == null ? null : p.Size.Split('_').Select(x => int.Parse(x)).ToArray();
             return new
             {
                 p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price, p.Style, p.BrandName, p.Material, p.ProductSort, p.DefaultPriceID,
