@@ -265,8 +265,16 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
 	}
 
+	/// <summary>
+	/// 硅藻泥产品(同一产品的几处): 各建一个 3D 产品, 按它的层离墙(ShareMethods.setGuiZaoNiLocalPositionByWallGUID)
+	/// </summary>
 	public IEnumerator CreateGuiZaoNiProLoadingBox(List<RoomProductDto> proDtos, Products pro)
 	{
+		foreach (RoomProductDto proDto in proDtos)
+		{
+			CreateProLoadingBoxIn3D(proDto, pro);
+			ShareMethods.shareMethods.setGuiZaoNiLocalPositionByWallGUID(null, proDto);
+		}
 		yield break;
 	}
 
@@ -321,8 +329,32 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		yield return StartCoroutine(DownloadManage.downloadManage.WaitButtonImage(pro, texture => SetTexture(floor, texture)));
 	}
 
+	/// <summary>
+	/// 饰品(床品)放在它下面的家具上: 饰品处最高的别的家具(不是饰品)的顶面高过饰品的底时, 饰品升到那里(3D 物体与离地)
+	/// </summary>
 	public void setShiPinHeightOrBedding(Products pro, string proGUID)
 	{
+		RoomProductDto shiPin = ShareMethods.GetProductDataByGUID(proGUID);
+		GameObject obj = ShareMethods.GetProduct3DGObj(proGUID);
+		if (shiPin == null || obj == null)
+		{
+			return;
+		}
+		float top = obj.transform.position.y;
+		foreach (RaycastHit hit in Physics.RaycastAll(new Ray(obj.transform.position + Vector3.up * 100f, -Vector3.up), 200f))
+		{
+			FurnitureInfo3D info = CHouse3D_Drag.getXNT(hit.collider.gameObject).GetComponent<FurnitureInfo3D>();
+			if (info != null && info.gameObject != obj && hit.collider.CompareTag("Furniture") && (info.dtoParms == null || info.dtoParms.proSort != ProduceSortList.defaultShiPinID))
+			{
+				top = Mathf.Max(top, hit.point.y);
+			}
+		}
+		if (top > obj.transform.position.y)
+		{
+			Vector3 p = obj.transform.position;
+			obj.transform.position = new Vector3(p.x, top, p.z);
+			shiPin.marginFloor = obj.transform.localPosition.y * ShareMethods.exceptNum;
+		}
 	}
 	#endregion
 

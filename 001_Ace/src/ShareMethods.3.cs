@@ -1586,7 +1586,11 @@ public partial class ShareMethods
         dingXian = d == null ? null : d.gameObject;
     }
 
-    // 12: 贴图偏移/尺寸/角度("0_x_y" 偏移(毫米), "1_宽_高" 贴图的尺寸(毫米), "2_"+角度): 墙面与地面的 uv 以米计, 贴图按尺寸平铺
+    // 网格已转到的贴图角度(重建的网格从 0 度起)
+    static readonly Dictionary<Mesh, float> uvAngles = new Dictionary<Mesh, float>();
+
+    // 12: 贴图偏移/尺寸/角度("0_x_y" 偏移(毫米), "1_宽_高" 贴图的尺寸(毫米), "2_"+角度): 墙面与地面的 uv 以米计, 贴图按尺寸平铺;
+    // 角度转的是网格的 uv(绕 uv 原点, 逆时针)
     public static void SetYaoxianUVMeshChange(GameObject meshObj, string value)
     {
         if (meshObj == null || string.IsNullOrEmpty(value))
@@ -1607,6 +1611,21 @@ public partial class ShareMethods
         else if (v[0] == "0" && v.Length > 2)
         {
             material.SetTextureOffset("_MainTex", new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(v[1]) / 1000f, DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(v[2]) / 1000f));
+        }
+        else if (v[0] == "2" && v.Length > 1 && meshObj.GetComponent<MeshFilter>() != null)
+        {
+            Mesh mesh = meshObj.GetComponent<MeshFilter>().mesh;
+            float angle = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(v[1]);
+            float turned;
+            uvAngles.TryGetValue(mesh, out turned);
+            Quaternion turn = Quaternion.Euler(0f, 0f, angle - turned);
+            Vector2[] uv = mesh.uv;
+            for (int i = 0; i < uv.Length; i++)
+            {
+                uv[i] = turn * uv[i];
+            }
+            mesh.uv = uv;
+            uvAngles[mesh] = angle;
         }
     }
 

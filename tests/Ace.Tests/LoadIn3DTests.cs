@@ -1,0 +1,48 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Ace.Tests
+{
+    /// <summary>A design's room built in 3D: its decorations on the furniture under them, its diatom-mud panels, its textures' angles.</summary>
+    public class LoadIn3DTests : DesignTest
+    {
+        /// <summary>The draft with a vase standing in the sofa's place, a diatom-mud panel on the wall w3 (layer 10) and w2's A face
+        /// tiled with a texture turned 90°.</summary>
+        static readonly string Furnished = Draft.Replace("'RoomProductDtoGUIDList':['sofa1']", "'RoomProductDtoGUIDList':['sofa1','vase1','gzn1']")
+            .Replace("'RoomDtoGuid':'r1','FlipStatus':'00'}", "'RoomDtoGuid':'r1','FlipStatus':'00'},{'gUID':'vase1','productID':'3011','coordinate':'250_200','angle':0,'realSize':'200_200_350','RoomDtoGuid':'r1'}," +
+                "{'gUID':'gzn1','productID':'6001','categoryID':22260,'coordinate':'250_395','angle':180,'realSize':'3000_20_2600','RoomDtoGuid':'r1','wallGUID':'w3','GuiZaoNiLayer':10}")
+            .Replace("{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24}", "{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24," +
+                "'WallmeshATextureID':'4001','WallMeshATex':{'ProductID':'4001','TexSize':'1000_1000','TexOffset':'0_0','TexAngle':90}}");
+
+        static Vector2[] WallUV { get { return ShareMethods.getWallObjectByGUID("w2").transform.Find("WallMesh_A").GetComponent<MeshFilter>().mesh.uv; } }
+
+        class Near2 : System.Collections.Generic.IEqualityComparer<Vector2>
+        {
+            public bool Equals(Vector2 a, Vector2 b) { return Vector2.Distance(a, b) < 0.01f; }
+            public int GetHashCode(Vector2 v) { return 0; }
+        }
+
+        [Fact]
+        public void Entering_3D_puts_a_decoration_on_the_furniture_under_it_builds_the_diatom_mud_panel_off_its_wall_and_turns_the_texture()
+        {
+            Products tile = Product("4001", "瓷砖", ProduceSortList.defaultCommon);
+            tile.isMaterial = 1;
+            OpenDraft(Furnished, DraftProducts.Concat(new[] { Product("3011", "陶瓷花瓶", ProduceSortList.defaultShiPinID, 200, 200, 350),
+                Product("6001", "硅藻泥背景墙", ProduceSortList.defaultGuiZaoNiChanPin, 3000, 20, 2600), tile }).ToArray());
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+
+            Assert.Equal(80, ShareMethods.GetProductDataByGUID("vase1").marginFloor, 0);
+            Assert.Equal(0.8f, ShareMethods.GetProduct3DGObj("vase1").transform.localPosition.y, 2);
+            Assert.Equal(new Vector3(2.5f, 0f, 3.93f), ShareMethods.GetProduct3DGObj("gzn1").transform.localPosition, new Near());
+            // The face's uv (metres along the wall and up) turned a quarter turn, and not again when the room is built once more.
+            Vector2[] turned = { new Vector2(0, 0), new Vector2(0, 3.76f), new Vector2(-2.8f, 3.76f), new Vector2(-2.8f, 0) };
+            Assert.Equal(turned, WallUV, new Near2());
+            Click("DesignUIRoot/TopOpratePanel/goto2DBtn");
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            Assert.Equal(turned, WallUV, new Near2());
+        }
+    }
+}
