@@ -161,8 +161,17 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// 2D 门窗洞的平面图按尺寸: 长(沿墙)、宽(毫米)
+	/// </summary>
 	public void Set2DPlanDoorWindowHoleTopImage(GameObject obj2D, int categoryID, int length, int width)
 	{
+		UITexture tex = obj2D.GetComponent<UITexture>();
+		float x = Mathf.Abs(length) / ShareMethods.furnitureScale;
+		float y = Mathf.Abs(width) / ShareMethods.furnitureScale;
+		tex.width = (int)Mathf.Round(x);
+		tex.height = (int)Mathf.Round(y);
+		obj2D.GetComponent<BoxCollider>().size = new Vector3(x, y, 1f);
 	}
 	#endregion
 

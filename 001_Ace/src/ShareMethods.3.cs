@@ -1097,6 +1097,11 @@ public partial class ShareMethods
     /// </summary>
     public static GameObject GetProduct3DGObj(string guid)
     {
+        //门窗洞的3D物体(GUID_3D)在3D墙下
+        if (guid != null && guid.EndsWith("_3D"))
+        {
+            return GetWinAndDoor3DGObj(guid);
+        }
         return GetSubGameObjectBySubName(GlobalObject.furniturePanel, guid);
     }
 
@@ -1643,14 +1648,50 @@ public partial class ShareMethods
         }
     }
 
-    // 12: 墙体变化时3D门窗的刷新
+    // 12: 墙体变化时3D门窗的刷新: 变化前取墙上的3D门窗洞, 变化后把它们放回墙上离起点 distanceFromStart 处, 方向同墙(同建它们时)
     public static List<GameObject> BeginRefreshDoorAndWinTo3D(string wallGUID)
     {
-        return new List<GameObject>();
+        List<GameObject> objs = new List<GameObject>();
+        RoomWallDto wall = GetWallDataByGUID(wallGUID);
+        if (wall != null)
+        {
+            List<string> guids = new List<string>();
+            wall.WallDoorList.ForEach(d => guids.Add(d.gUID));
+            wall.WallWindowList.ForEach(w => guids.Add(w.gUID));
+            wall.WallHoleList.ForEach(h => guids.Add(h.gUID));
+            foreach (string guid in guids)
+            {
+                GameObject obj = GetWinAndDoor3DGObj(guid);
+                if (obj != null)
+                {
+                    objs.Add(obj);
+                }
+            }
+        }
+        return objs;
     }
 
     public static void EndRefreshDoorAndWinTo3D(string wallGUID, List<GameObject> doorAndWinObjs)
     {
+        RoomWallDto wall = GetWallDataByGUID(wallGUID);
+        if (wall == null)
+        {
+            return;
+        }
+        Vector2 b = wall.MyBPV2();
+        Vector2 e = wall.MyEPV2();
+        foreach (GameObject obj in doorAndWinObjs)
+        {
+            FurnitureInfo3D info = obj == null ? null : obj.GetComponent<FurnitureInfo3D>();
+            if (info == null)
+            {
+                continue;
+            }
+            double distance = info.GetMyDoorDto() != null ? info.GetMyDoorDto().distanceFromStart : info.GetMyWinDto() != null ? info.GetMyWinDto().distanceFromStart
+                : info.GetMyHoleDto() != null ? info.GetMyHoleDto().distanceFromStart : 0;
+            obj.transform.localPosition = CHouse3D.To3D(Vector2.MoveTowards(b, e, (float)distance), obj.transform.localPosition.y);
+            obj.transform.localEulerAngles = new Vector3(0f, -Mathf.Atan2(e.y - b.y, e.x - b.x) / Mathf.Deg2Rad, 0f);
+        }
     }
 
     // 12: 进入3D: 相机对准房间(没有房间时整个户型)
@@ -1738,10 +1779,10 @@ public partial class ShareMethods
         return false;
     }
 
-    // 12: 拼花产品
+    // 12: 拼花产品: 带着自己的地面贴图(ProductFloor 的产品)的产品
     public bool CheckRoomProductIsPinHua(RoomProductDto product)
     {
-        return false;
+        return product != null && product.ProductFloor != null && !string.IsNullOrEmpty(product.ProductFloor.ProductID);
     }
 
     // 12: 点选产品是否可删除

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Ace.Tests
 {
-    /// <summary>A design's room built in 3D: its decorations on the furniture under them, its diatom-mud panels, its textures' angles.</summary>
-    public class LoadIn3DTests : DesignTest
+    /// <summary>Pieces of building the room in 3D (decorations on the furniture under them, diatom-mud panels, textures' angles) and of 2D edits after it.</summary>
+    public class DesignPiecesTests : PlanEditTest
     {
         /// <summary>The draft with a vase standing in the sofa's place, a diatom-mud panel on the wall w3 (layer 10) and w2's A face
         /// tiled with a texture turned 90°.</summary>
@@ -43,6 +43,35 @@ namespace Ace.Tests
             Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
             StandIn.RunFor(1f);
             Assert.Equal(turned, WallUV, new Near2());
+        }
+
+        [Fact]
+        public void After_a_visit_to_3D_undo_and_redo_in_2D_take_the_3D_door_with_its_wall_and_the_door_back_to_its_size_and_a_floor_pattern_opens_its_panel()
+        {
+            OpenDraft(Draft.Replace("'realSize':'900_240_2100',", "'realSize':'900_240_2100','originalSize':'900_240_2100',")
+                .Replace("'RoomProductDtoGUIDList':['sofa1']", "'RoomProductDtoGUIDList':['sofa1','ph1']")
+                .Replace("'RoomDtoGuid':'r1','FlipStatus':'00'}", "'RoomDtoGuid':'r1','FlipStatus':'00'},{'gUID':'ph1','productID':'3001','coordinate':'100_330'," +
+                    "'angle':0,'realSize':'1000_1000_10','RoomDtoGuid':'r1','ProductFloor':{'ProductID':'4001'}}"), DraftProducts.Concat(new[] { Product("3001", "拼花", ProduceSortList.defaultCommon, 1000, 1000, 10) }).ToArray());
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            Click("DesignUIRoot/TopOpratePanel/goto2DBtn");
+            GameObject door3D = ShareMethods.GetWinAndDoor3DGObj("door1"), door2D = ShareMethods.GetWinAndDoor2DGObj("door1");
+
+            DoubleTap(250, 0);
+            Type("DesignUIRoot/ClickDoorPanel/widthInput", "1200");
+            Click("DesignUIRoot/ClickDoorPanel/sureBtn");
+            Assert.Equal(120, door2D.GetComponent<UITexture>().width);
+            Click("DesignUIRoot/TopOpratePanel/undoBtn");
+            Assert.Equal(new[] { 90, 24 }, new[] { door2D.GetComponent<UITexture>().width, door2D.GetComponent<UITexture>().height });
+            Drag(100, 0, 100, -50);
+            Click("DesignUIRoot/TopOpratePanel/undoBtn");
+            Click("DesignUIRoot/TopOpratePanel/redoBtn");
+            Assert.Equal(new Vector3(2.5f, 0f, -0.4f), door3D.transform.localPosition, new Near());
+
+            DoubleTap(100, 330);
+            Assert.True(Shown<Click3DPinHuaPanel>());
+            Assert.Equal("ph1", LitJson.JsonMapper.ToObject<RoomProductDto>(UIBaseManger.GetWindow<Click3DPinHuaPanel>().JsonValue).gUID);
+            Assert.False(Shown<HouseClickMessagePanel>());
         }
     }
 }
