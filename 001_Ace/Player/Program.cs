@@ -130,6 +130,8 @@ public static class Program
                         .Concat(w.WallHoleList.Select(d => new { d.gUID, d.name, d.realSize, d.DeleteStatus })).Where(d => d.DeleteStatus == 0))
                         Console.WriteLine("opening " + o.gUID + " " + o.name + " " + o.realSize + " on " + w.gUID);
                 foreach (RoomDto r in plan.RoomList.Where(r => r.DeleteStatus == 0)) Console.WriteLine("room " + r.gUID + " " + r.name + " walls " + r.WallGUIDList.Count);
+                foreach (RoomProductDto p in plan.RoomProductDtoList.Where(p => p.DeleteStatus == 0))
+                    Console.WriteLine("product " + p.gUID + " " + p.productID + " at " + p.coordinate + " size " + p.realSize + " in " + p.RoomDtoGuid);
                 break;
             case "show":
                 foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
