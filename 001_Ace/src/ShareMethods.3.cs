@@ -1756,8 +1756,23 @@ public partial class ShareMethods
     {
     }
 
+    // 进3D时清理2D中删除的产品: 删除时只隐藏(留着撤销), 进3D时撤销清空, 它们的2D、3D物体不再要了
     public void clearAll2DDontUsedPro()
     {
+        foreach (RoomProductDto pro in currentProgramData.RoomProductDtoList)
+        {
+            if (pro == null || pro.DeleteStatus != 1)
+            {
+                continue;
+            }
+            foreach (GameObject obj in new[] { GetProductGObj(pro.gUID), GetProduct3DGObj(pro.gUID) })
+            {
+                if (obj != null)
+                {
+                    DestroyImmediate(obj);
+                }
+            }
+        }
     }
 
     public List<string> getRemoveProductIDsByRoom(RoomDto room)

@@ -24,7 +24,7 @@ namespace Ace.Tests
         }
 
         [Fact]
-        public void Entering_3D_puts_a_decoration_on_the_furniture_under_it_builds_the_diatom_mud_panel_off_its_wall_and_turns_the_texture()
+        public void Entering_3D_puts_a_decoration_on_the_furniture_under_it_builds_the_diatom_mud_panel_off_its_wall_turns_the_texture_and_drops_what_2D_deleted()
         {
             Products tile = Product("4001", "瓷砖", ProduceSortList.defaultCommon);
             tile.isMaterial = 1;
@@ -39,10 +39,16 @@ namespace Ace.Tests
             // The face's uv (metres along the wall and up) turned a quarter turn, and not again when the room is built once more.
             Vector2[] turned = { new Vector2(0, 0), new Vector2(0, 3.76f), new Vector2(-2.8f, 3.76f), new Vector2(-2.8f, 0) };
             Assert.Equal(turned, WallUV, new Near2());
+            // The sofa deleted in 2D is hidden (for undo) until the room is built in 3D again, when its objects go.
             Click("DesignUIRoot/TopOpratePanel/goto2DBtn");
+            DoubleTap(320, 200);
+            CUserInterface.userInterface.fnModify2DWall("{\"methodType\":\"delete_2DProduct\"}");
+            Assert.False(ShareMethods.GetProductGObj("sofa1").activeSelf);
             Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
             StandIn.RunFor(1f);
             Assert.Equal(turned, WallUV, new Near2());
+            Assert.Null(ShareMethods.GetProductGObj("sofa1"));
+            Assert.Null(ShareMethods.GetProduct3DGObj("sofa1"));
         }
 
         [Fact]
