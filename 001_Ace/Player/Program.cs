@@ -21,7 +21,7 @@ using UnityEngine.UI;
 ///   drop &lt;x&gt; &lt;z&gt; &lt;path&gt;          drags the UI element at path and drops it at plan point x z (design scene)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
-///   plan                         the design as drawn: its points, walls and rooms (design scene)
+///   plan                         the design as drawn: its points, walls, openings, rooms and products, and the view (design scene)
 ///   quit
 /// With --backend [port] the backend stand-in is started first and the app is pointed at it.
 /// </summary>
@@ -130,6 +130,9 @@ public static class Program
                         .Concat(w.WallHoleList.Select(d => new { d.gUID, d.name, d.realSize, d.DeleteStatus })).Where(d => d.DeleteStatus == 0))
                         Console.WriteLine("opening " + o.gUID + " " + o.name + " " + o.realSize + " on " + w.gUID);
                 foreach (RoomDto r in plan.RoomList.Where(r => r.DeleteStatus == 0)) Console.WriteLine("room " + r.gUID + " " + r.name + " walls " + r.WallGUIDList.Count);
+                foreach (RoomProductDto p in plan.RoomProductDtoList.Where(p => p.DeleteStatus == 0))
+                    Console.WriteLine("product " + p.gUID + " " + p.productID + " at " + p.coordinate + " angle " + p.angle + " in " + p.RoomDtoGuid);
+                Console.WriteLine(ShareMethods.is3D ? "view 3D" : "view 2D");
                 break;
             case "show":
                 foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
