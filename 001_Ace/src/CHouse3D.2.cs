@@ -927,6 +927,13 @@ public partial class CHouse3D : MonoBehaviour
 			CSencesController.Instance.fnYaoXianMessage(JsonMapper.ToJson(changeType));
 			return true;
 		}
+		//波打线: 选中它, 壳给出删除
+		if (hitObject.CompareTag("boDaXian"))
+		{
+			DrawWallSizeInfo.current.OnTapChooseBoDaXian(2, hitObject);
+			CSencesController.Instance.fnBoDaXianMessage("0");
+			return true;
+		}
 		if (hitObject.CompareTag("tiJiaoXian"))
 		{
 			RoomWallDto wall = ShareMethods.GetWallDataByGUID(hitObject.transform.parent.name);
@@ -1007,9 +1014,156 @@ public partial class CHouse3D : MonoBehaviour
 		curTapOneSelectLight = null;
 	}
 
+	#region 手绘波打线
+	//正在手绘的波打线(第一点落下时加入那个房间)、它的贴图产品与宽度(厘米)
+	BoDaXianDto drawingBoDaXian;
+	string drawingBoDaXianProductID;
+	double drawingBoDaXianWidth;
+	//点回第一个点的距离(厘米): 画完
+	const float boDaXianCloseDistance = 20f;
+
+	/// <summary>
+	/// 开始手绘波打线(壳的命令, 只在 3D 中): 之后点地面逐点取点, 点回第一个点(或 EndDrawBoDaXian)画完; 告诉壳开始了(fnCreateBoDaXianMessage)
+	/// </summary>
+	public void BeginDrawBoDaXian(string productID, double width)
+	{
+		if (!ShareMethods.is3D || isBeginDrawBoDaXian)
+		{
+			return;
+		}
+		isBeginDrawBoDaXian = true;
+		drawingBoDaXian = null;
+		drawingBoDaXianProductID = productID;
+		drawingBoDaXianWidth = width;
+		CSencesController.Instance.fnCreateBoDaXianMessage();
+	}
+
+	/// <summary>
+	/// 手绘波打线取一点(point 为户型坐标, 厘米; 房间为 currentClickRoomGUID, isBegin 为点击取点): 第一点建立波打线(自定义, MyType 1),
+	/// 之后每点连一段; 同一房间之外的点、与上一点重合的点不要; 三点以上点回第一个点时画完. 点数告诉壳(fnBoDaXianMessage).
+	/// </summary>
 	public void CreateBoDaXianDto(Vector3 point, bool isBegin)
 	{
+		RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+		if (room == null || (drawingBoDaXian != null && drawingBoDaXian.RoomGUID != room.gUID))
+		{
+			return;
+		}
+		Vector2 p = new Vector2(point.x, point.z);
+		if (drawingBoDaXian == null)
+		{
+			drawingBoDaXian = new BoDaXianDto();
+			drawingBoDaXian.GUID = System.Guid.NewGuid().ToString();
+			drawingBoDaXian.RoomGUID = room.gUID;
+			drawingBoDaXian.MyType = 1;
+			drawingBoDaXian.Width = drawingBoDaXianWidth;
+			drawingBoDaXian.BoDaXianTex = new MyTextureDto();
+			drawingBoDaXian.BoDaXianTex.ProductID = drawingBoDaXianProductID;
+			drawingBoDaXian.FloorTex = new MyTextureDto();
+			drawingBoDaXian.FloorTex.ProductID = room.floorTextureID;
+			drawingBoDaXian.BoDaXianPoints = new List<BoDaXianPointDto>();
+			drawingBoDaXian.BoDaXianWalls = new List<BoDaXianWallDto>();
+			room.BoDaXianList.Add(drawingBoDaXian);
+		}
+		List<BoDaXianPointDto> points = drawingBoDaXian.BoDaXianPoints;
+		if (points.Count > 0)
+		{
+			if (points.Count >= 3 && Vector2.Distance(p, BoDaXianPointV2(points[0])) < boDaXianCloseDistance)
+			{
+				EndDrawBoDaXian(true);
+				return;
+			}
+			if (Vector2.Distance(p, BoDaXianPointV2(points[points.Count - 1])) < 1f)
+			{
+				return;
+			}
+		}
+		BoDaXianPointDto newPoint = new BoDaXianPointDto();
+		newPoint.GUID = System.Guid.NewGuid().ToString();
+		newPoint.ParentGUID = drawingBoDaXian.GUID;
+		newPoint.X = p.x;
+		newPoint.Y = p.y;
+		points.Add(newPoint);
+		if (points.Count > 1)
+		{
+			AddBoDaXianWall(drawingBoDaXian, points[points.Count - 2], newPoint);
+		}
+		DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(drawingBoDaXian, true);
+		CSencesController.Instance.fnBoDaXianMessage(points.Count.ToString());
 	}
+
+	/// <summary>
+	/// 结束手绘波打线: isComplete 且有三点以上时闭合(带子在轮廓内侧), 记入房间并建 3D 与 2D 物体; 否则去掉画了一半的. 告诉壳画完了(fnHandBoDaXianComplete("1")).
+	/// </summary>
+	public void EndDrawBoDaXian(bool isComplete)
+	{
+		if (!isBeginDrawBoDaXian)
+		{
+			return;
+		}
+		isBeginDrawBoDaXian = false;
+		BoDaXianDto boDaXian = drawingBoDaXian;
+		drawingBoDaXian = null;
+		if (boDaXian != null)
+		{
+			List<BoDaXianPointDto> points = boDaXian.BoDaXianPoints;
+			if (isComplete && points.Count >= 3)
+			{
+				if (DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianPointsVec(points, true).ToArray()))
+				{
+					points.Reverse();
+				}
+				boDaXian.BoDaXianWalls.Clear();
+				for (int i = 0; i < points.Count; i++)
+				{
+					AddBoDaXianWall(boDaXian, points[i], points[(i + 1) % points.Count]);
+				}
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(boDaXian, true);
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(boDaXian, false);
+				CHouse2D_UndoAndRedo.isRecordHave2D = true;
+			}
+			else
+			{
+				ShareMethods.GetRoomDtoDataByGUID(boDaXian.RoomGUID).BoDaXianList.Remove(boDaXian);
+				foreach (GameObject obj in DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(boDaXian, false))
+				{
+					DestroyImmediate(obj);
+				}
+			}
+		}
+		CSencesController.Instance.fnHandBoDaXianComplete("1");
+	}
+
+	/// <summary>
+	/// 删除波打线: 标为删除, 去掉它的 3D 与 2D 物体
+	/// </summary>
+	public void DeleteBoDaXian(BoDaXianDto boDaXian)
+	{
+		boDaXian.DeleteStatus = 1;
+		List<GameObject> objs = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(boDaXian, false);
+		objs.AddRange(DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs2D(boDaXian, false));
+		foreach (GameObject obj in objs)
+		{
+			DestroyImmediate(obj);
+		}
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
+	}
+
+	static Vector2 BoDaXianPointV2(BoDaXianPointDto point)
+	{
+		return new Vector2((float)point.X, (float)point.Y);
+	}
+
+	static void AddBoDaXianWall(BoDaXianDto boDaXian, BoDaXianPointDto begin, BoDaXianPointDto end)
+	{
+		BoDaXianWallDto wall = new BoDaXianWallDto();
+		wall.GUID = System.Guid.NewGuid().ToString();
+		wall.ParentGUID = boDaXian.GUID;
+		wall.BeginPointGUID = begin.GUID;
+		wall.EndPointGUID = end.GUID;
+		boDaXian.BoDaXianWalls.Add(wall);
+	}
+	#endregion
 
 	/// <summary>
 	/// 环境光亮度: 记在方案上(门窗等的修改数据带着它), 这里不画光照

@@ -409,6 +409,17 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 开始手绘波打线; PC端为 UnityToPC._UserCreateBoDaXianMessageToiOS
+    /// </summary>
+    public void fnCreateBoDaXianMessage()
+    {
+        if (!ToShell("fnCreateBoDaXianMessage"))
+        {
+            UnityToPC.unityToPC._UserCreateBoDaXianMessageToiOS();
+        }
+    }
+
     public void fnHandBoDaXianComplete(string state)
     {
         if (!ToShell("fnHandBoDaXianComplete", state))

@@ -360,6 +360,37 @@ public class CUserInterface
     }
 
     /// <summary>
+    /// 3D中开始手绘波打线(JSON: productID 波打线的贴图产品, Width 宽度(厘米)): 之后点地面取点, 点回第一个点画完
+    /// </summary>
+    public void fnBeginHandBoDaXian(string json)
+    {
+        JsonData data = JsonMapper.ToObject(json);
+        CHouse3D.cHouse3D.BeginDrawBoDaXian((string)data["productID"], double.Parse(data["Width"].ToString()));
+    }
+
+    /// <summary>
+    /// 结束手绘波打线: "1"画完(闭合已取的点), "0"取消
+    /// </summary>
+    public void fnEndHandBoDaXian(string state)
+    {
+        CHouse3D.cHouse3D.EndDrawBoDaXian(state == "1");
+    }
+
+    /// <summary>
+    /// 删除选中的波打线(3D中点选或双击的, 2D中双击的)
+    /// </summary>
+    public void fnDeleteBoDaXian()
+    {
+        GameObject chosen = ShareMethods.is3D ? DrawWallSizeInfo.current.currentBoDaXian : DrawRoomScript.drawRoomScript.currentChooseProduct;
+        FurnitureInfo3D info = chosen == null ? null : chosen.GetComponent<FurnitureInfo3D>();
+        if (info != null && info.boDaXianDto != null)
+        {
+            CHouse3D.cHouse3D.DeleteBoDaXian(info.boDaXianDto);
+            DrawWallSizeInfo.current.OnTapChooseEnd();
+        }
+    }
+
+    /// <summary>
     /// 临摹图片的本地路径
     /// </summary>
     public void facsimileImageFilePath(string path)

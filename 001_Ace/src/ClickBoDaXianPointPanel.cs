@@ -1,7 +1,7 @@
 using UnityEngine.UI;
 
 /// <summary>
-/// 手绘波打线取点时的弹窗, 打开时给出点的信息; 关闭按钮关闭它。
+/// 手绘波打线取点时的弹窗, 打开时给出已取的点数(开始时的提示随之关闭); 关闭按钮关闭它。
 /// </summary>
 public class ClickBoDaXianPointPanel : UIBase
 {
@@ -13,5 +13,11 @@ public class ClickBoDaXianPointPanel : UIBase
         {
             Close();
         });
+    }
+
+    public override void Open(string json)
+    {
+        base.Open(json);
+        UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().Close();
     }
 }
