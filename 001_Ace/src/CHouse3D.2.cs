@@ -1173,8 +1173,38 @@ public partial class CHouse3D : MonoBehaviour
 		ShareMethods.currentProgramData.lightvalue = lightValue;
 	}
 
+	/// <summary>
+	/// 修改自定义贴图(拖动墙后重新摆放也用它): 显示方式(isJuZhong/isZhengPu/isPingPu)与宽高(毫米, 0 为不变), 按数据重新摆好;
+	/// 不再居中时画收起, 图贴到那一面上
+	/// </summary>
 	public void ModificationCustomImageData(Params par, GameObject customImageObj)
 	{
+		HouseUsedCustomImage image = ShareMethods.currentProgramData.HouseUsedCustomImage.Find(i => i.State != 1 && !string.IsNullOrEmpty(i.gUID) && customImageObj.name.Contains(i.gUID));
+		if (image == null)
+		{
+			return;
+		}
+		image.ShowType = par.isJuZhong == 1 ? CustomImageType.JuZhong : par.isZhengPu == 1 ? CustomImageType.ZhengPu : CustomImageType.PingPu;
+		if (par.width > 0 && par.height > 0)
+		{
+			image.Width = par.width;
+			image.Height = par.height;
+		}
+		GameObject face = CHouse3D_DragObject.current.CustomImageFace(image);
+		if (face == null)
+		{
+			return;
+		}
+		if (image.ShowType != CustomImageType.JuZhong)
+		{
+			customImageObj.SetActive(false);
+			face.GetComponent<Renderer>().material.mainTexture = customImageObj.GetComponent<Renderer>().material.mainTexture;
+			CHouse3D_DragObject.current.PlaceCustomImage(image, face, face);
+		}
+		else
+		{
+			CHouse3D_DragObject.current.PlaceCustomImage(image, customImageObj, face);
+		}
 	}
 
 	/// <summary>

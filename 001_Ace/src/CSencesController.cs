@@ -760,9 +760,12 @@ public class CSencesController
         return PCDatabase.pcDatabase.GetAIRoom(guid);
     }
 
+    /// <summary>
+    /// 用户图库(本地数据库)里的自定义图片, 没有时为 null
+    /// </summary>
     public UserCustomImage fnGetUserCustomImageLocal(string imageGUID)
     {
-        return null;
+        return PCDatabase.pcDatabase.GetUserCustomImage(imageGUID);
     }
 
     /// <summary>

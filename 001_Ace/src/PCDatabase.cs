@@ -28,7 +28,8 @@ public class PCDatabase
         "CREATE TABLE IF NOT EXISTS ProductModel (ID TEXT PRIMARY KEY, ProductID TEXT, Data TEXT);" +
         "CREATE TABLE IF NOT EXISTS ModelTexture (ID TEXT PRIMARY KEY, ModelID TEXT);" +
         "CREATE TABLE IF NOT EXISTS PriceOption (ProductID TEXT, Title TEXT, PRIMARY KEY (ProductID, Title));" +
-        "CREATE TABLE IF NOT EXISTS AIRoom (GUID TEXT PRIMARY KEY, Name TEXT, ImageUrl TEXT, ProductIDs TEXT, RoomGUID TEXT, HouseLayoutSolutionJson TEXT);";
+        "CREATE TABLE IF NOT EXISTS AIRoom (GUID TEXT PRIMARY KEY, Name TEXT, ImageUrl TEXT, ProductIDs TEXT, RoomGUID TEXT, HouseLayoutSolutionJson TEXT);" +
+        "CREATE TABLE IF NOT EXISTS UserCustomImage (GUID TEXT PRIMARY KEY, DownloadUrl TEXT);";
 
     /// <summary>
     /// 写入产品类目
@@ -218,6 +219,24 @@ public class PCDatabase
             GUID = r.GetString(0), Name = r[1] as string, ImageUrl = r[2] as string, ProductIDs = r[3] as string, RoomGUID = r[4] as string, HouseLayoutSolutionJson = r[5] as string
         });
         return room;
+    }
+
+    /// <summary>
+    /// 写入用户的自定义图片
+    /// </summary>
+    public void insertUserCustomImages(List<UserCustomImage> images)
+    {
+        Write("INSERT OR REPLACE INTO UserCustomImage (GUID, DownloadUrl) VALUES (@0, @1)", images.ConvertAll(i => new object[] { i.GUID, i.DownloadUrl }));
+    }
+
+    /// <summary>
+    /// 读取用户的自定义图片, 没有记录时为 null
+    /// </summary>
+    public UserCustomImage GetUserCustomImage(string guid)
+    {
+        UserCustomImage image = null;
+        Select("SELECT GUID, DownloadUrl FROM UserCustomImage WHERE GUID = @0", new List<string> { guid }, r => image = new UserCustomImage { GUID = r.GetString(0), DownloadUrl = r[1] as string });
+        return image;
     }
 
     /// <summary>

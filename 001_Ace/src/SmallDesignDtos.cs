@@ -46,6 +46,7 @@ public class ProductDtos
 /// </summary>
 public class UserCustomImage
 {
+    public string GUID { get; set; }
     public string DownloadUrl { get; set; }
 }
 
