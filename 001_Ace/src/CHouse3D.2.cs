@@ -399,7 +399,7 @@ public partial class CHouse3D : MonoBehaviour
 		{
 			return;
 		}
-		if (ChooseLine(hitObject) || ChooseFace(hitObject))
+		if (ChooseLine(hitObject) || ChooseCeilingPartition(hitObject) || ChooseFace(hitObject))
 		{
 			return;
 		}
@@ -1013,6 +1013,62 @@ public partial class CHouse3D : MonoBehaviour
 	{
 		curTapOneSelectLight = null;
 	}
+
+	#region 天花分区
+	/// <summary>
+	/// 双击天花分区: 选中它, 把它的数据交给壳, 壳打开分区修改面板; 不是天花分区时为 false
+	/// </summary>
+	bool ChooseCeilingPartition(GameObject hitObject)
+	{
+		CeilingPartitionDto partition = hitObject.CompareTag("CeilingPartition") ? GetCeilingPartition(hitObject.name) : null;
+		if (partition == null)
+		{
+			return false;
+		}
+		DrawWallSizeInfo.current.OnTapChooseCeilingPartition(2, hitObject, true);
+		CSencesController.Instance.fnDoubleCeilingPartitionModify(JsonMapper.ToJson(partition));
+		return true;
+	}
+
+	static CeilingPartitionDto GetCeilingPartition(string guid)
+	{
+		foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
+		{
+			CeilingPartitionDto partition = room == null || room.DeleteStatus == 1 ? null : room.CeilingPartitionList.Find(c => c.GUID == guid);
+			if (partition != null)
+			{
+				return partition;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// 修改选中的天花分区(壳的 ClickCeilModifyPanel): 下吊高度(毫米)或 "Delete"
+	/// </summary>
+	public void ModifyCeilingPartition(string value)
+	{
+		GameObject chosen = DrawWallSizeInfo.current.currentCeilingPartition;
+		CeilingPartitionDto partition = chosen == null ? null : GetCeilingPartition(chosen.name);
+		if (partition == null)
+		{
+			return;
+		}
+		if (value == "Delete")
+		{
+			ShareMethods.GetRoomDtoDataByGUID(partition.RoomGUID).CeilingPartitionList.Remove(partition);
+			DestroyImmediate(chosen);
+			DrawWallSizeInfo.current.OnTapChooseEnd();
+		}
+		else
+		{
+			partition.Height = double.Parse(value) / 10;
+			DrawCeilingPartition.current.RefreshCeilingPartitionMesh(partition);
+			DrawWallSizeInfo.current.OnTapChooseCeilingPartition(2, ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, partition.GUID), true);
+		}
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
+	}
+	#endregion
 
 	#region 手绘波打线
 	//正在手绘的波打线(第一点落下时加入那个房间)、它的贴图产品与宽度(厘米)

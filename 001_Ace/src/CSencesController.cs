@@ -410,6 +410,17 @@ public class CSencesController
     }
 
     /// <summary>
+    /// 3D中双击天花分区(分区的JSON); PC端为 UnityToPC._UserDoubleCeilingPartitionModify
+    /// </summary>
+    public void fnDoubleCeilingPartitionModify(string json)
+    {
+        if (!ToShell("fnDoubleCeilingPartitionModify", json))
+        {
+            UnityToPC.unityToPC._UserDoubleCeilingPartitionModify(json);
+        }
+    }
+
+    /// <summary>
     /// 开始手绘波打线; PC端为 UnityToPC._UserCreateBoDaXianMessageToiOS
     /// </summary>
     public void fnCreateBoDaXianMessage()

@@ -360,6 +360,14 @@ public class CUserInterface
     }
 
     /// <summary>
+    /// 3D中修改选中的天花分区: 下吊高度(毫米)或 "Delete"
+    /// </summary>
+    public void fnModifyCeilingPartition(string value)
+    {
+        CHouse3D.cHouse3D.ModifyCeilingPartition(value);
+    }
+
+    /// <summary>
     /// 3D中开始手绘波打线(JSON: productID 波打线的贴图产品, Width 宽度(厘米)): 之后点地面取点, 点回第一个点画完
     /// </summary>
     public void fnBeginHandBoDaXian(string json)
