@@ -1079,18 +1079,20 @@ public partial class CHouse3D : MonoBehaviour
 	const float boDaXianCloseDistance = 20f;
 
 	/// <summary>
-	/// 开始手绘波打线(壳的命令, 只在 3D 中): 之后点地面逐点取点, 点回第一个点(或 EndDrawBoDaXian)画完; 告诉壳开始了(fnCreateBoDaXianMessage)
+	/// 开始手绘波打线(壳的命令, 只在 3D 中; JSON: productID 波打线的贴图产品, Width 宽度(厘米)): 之后点地面逐点取点, 点回第一个点(或 EndDrawBoDaXian)画完;
+	/// 告诉壳开始了(fnCreateBoDaXianMessage)
 	/// </summary>
-	public void BeginDrawBoDaXian(string productID, double width)
+	public void BeginDrawBoDaXian(string json)
 	{
 		if (!ShareMethods.is3D || isBeginDrawBoDaXian)
 		{
 			return;
 		}
+		JsonData data = JsonMapper.ToObject(json);
 		isBeginDrawBoDaXian = true;
 		drawingBoDaXian = null;
-		drawingBoDaXianProductID = productID;
-		drawingBoDaXianWidth = width;
+		drawingBoDaXianProductID = (string)data["productID"];
+		drawingBoDaXianWidth = double.Parse(data["Width"].ToString());
 		CSencesController.Instance.fnCreateBoDaXianMessage();
 	}
 

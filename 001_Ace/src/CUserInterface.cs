@@ -372,8 +372,7 @@ public class CUserInterface
     /// </summary>
     public void fnBeginHandBoDaXian(string json)
     {
-        JsonData data = JsonMapper.ToObject(json);
-        CHouse3D.cHouse3D.BeginDrawBoDaXian((string)data["productID"], double.Parse(data["Width"].ToString()));
+        CHouse3D.cHouse3D.BeginDrawBoDaXian(json);
     }
 
     /// <summary>

@@ -7,6 +7,8 @@ namespace Ace.Tests
     /// <summary>Floor borders drawn by hand in the 3D view: the shell starts the drawing, taps on the floor are its corners.</summary>
     public class FloorBordersTests : DesignTest
     {
+        const string Begin = "{\"productID\":\"3001\",\"Width\":15}";
+
         static T Window<T>() where T : UIBase { return UIBaseManger.GetWindow<T>(); }
 
         void OpenIn3DAndBegin()
@@ -14,7 +16,7 @@ namespace Ace.Tests
             OpenDraft(Draft, DraftProducts);
             Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
             StandIn.RunFor(1f);
-            CUserInterface.userInterface.fnBeginHandBoDaXian("{\"productID\":\"3001\",\"Width\":15}");
+            CUserInterface.userInterface.fnBeginHandBoDaXian(Begin);
         }
 
         static BoDaXianDto[] Borders { get { return Rooms[0].BoDaXianList.Where(b => b.DeleteStatus == 0).ToArray(); } }
@@ -62,7 +64,7 @@ namespace Ace.Tests
             Click("DesignUIRoot/ClickShowBoDaXianPanel/completeBtn");
             Assert.Empty(Rooms[0].BoDaXianList);
 
-            CUserInterface.userInterface.fnBeginHandBoDaXian("{\"productID\":\"3001\",\"Width\":15}");
+            CUserInterface.userInterface.fnBeginHandBoDaXian(Begin);
             Tap(100, 100);
             Tap(100, 300);
             Tap(400, 300);
@@ -70,7 +72,7 @@ namespace Ace.Tests
             Assert.Empty(Rooms[0].BoDaXianList);
             Assert.Equal(0, GlobalObject.boDaXianParent.transform.childCount);
 
-            CUserInterface.userInterface.fnBeginHandBoDaXian("{\"productID\":\"3001\",\"Width\":15}");
+            CUserInterface.userInterface.fnBeginHandBoDaXian(Begin);
             Tap(100, 100);
             Tap(100, 300);
             Tap(400, 300);
