@@ -399,7 +399,7 @@ public partial class CHouse3D : MonoBehaviour
 		{
 			return;
 		}
-		if (ChooseLine(hitObject) || ChooseFace(hitObject))
+		if (ChooseLine(hitObject) || ChooseCeilingPartition(hitObject) || ChooseFace(hitObject))
 		{
 			return;
 		}
@@ -927,6 +927,13 @@ public partial class CHouse3D : MonoBehaviour
 			CSencesController.Instance.fnYaoXianMessage(JsonMapper.ToJson(changeType));
 			return true;
 		}
+		//波打线: 选中它, 壳给出删除
+		if (hitObject.CompareTag("boDaXian"))
+		{
+			DrawWallSizeInfo.current.OnTapChooseBoDaXian(2, hitObject);
+			CSencesController.Instance.fnBoDaXianMessage("0");
+			return true;
+		}
 		if (hitObject.CompareTag("tiJiaoXian"))
 		{
 			RoomWallDto wall = ShareMethods.GetWallDataByGUID(hitObject.transform.parent.name);
@@ -1007,9 +1014,214 @@ public partial class CHouse3D : MonoBehaviour
 		curTapOneSelectLight = null;
 	}
 
+	#region 天花分区
+	/// <summary>
+	/// 双击天花分区: 选中它, 把它的数据交给壳, 壳打开分区修改面板; 不是天花分区时为 false
+	/// </summary>
+	bool ChooseCeilingPartition(GameObject hitObject)
+	{
+		CeilingPartitionDto partition = hitObject.CompareTag("CeilingPartition") ? GetCeilingPartition(hitObject.name) : null;
+		if (partition == null)
+		{
+			return false;
+		}
+		DrawWallSizeInfo.current.OnTapChooseCeilingPartition(2, hitObject, true);
+		CSencesController.Instance.fnDoubleCeilingPartitionModify(JsonMapper.ToJson(partition));
+		return true;
+	}
+
+	static CeilingPartitionDto GetCeilingPartition(string guid)
+	{
+		foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
+		{
+			CeilingPartitionDto partition = room == null || room.DeleteStatus == 1 ? null : room.CeilingPartitionList.Find(c => c.GUID == guid);
+			if (partition != null)
+			{
+				return partition;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// 修改选中的天花分区(壳的 ClickCeilModifyPanel): 下吊高度(毫米)或 "Delete"
+	/// </summary>
+	public void ModifyCeilingPartition(string value)
+	{
+		GameObject chosen = DrawWallSizeInfo.current.currentCeilingPartition;
+		CeilingPartitionDto partition = chosen == null ? null : GetCeilingPartition(chosen.name);
+		if (partition == null)
+		{
+			return;
+		}
+		if (value == "Delete")
+		{
+			ShareMethods.GetRoomDtoDataByGUID(partition.RoomGUID).CeilingPartitionList.Remove(partition);
+			DestroyImmediate(chosen);
+			DrawWallSizeInfo.current.OnTapChooseEnd();
+		}
+		else
+		{
+			partition.Height = double.Parse(value) / 10;
+			DrawCeilingPartition.current.RefreshCeilingPartitionMesh(partition);
+			DrawWallSizeInfo.current.OnTapChooseCeilingPartition(2, ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, partition.GUID), true);
+		}
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
+	}
+	#endregion
+
+	#region 手绘波打线
+	//正在手绘的波打线(第一点落下时加入那个房间)、它的贴图产品与宽度(厘米)
+	BoDaXianDto drawingBoDaXian;
+	string drawingBoDaXianProductID;
+	double drawingBoDaXianWidth;
+	//点回第一个点的距离(厘米): 画完
+	const float boDaXianCloseDistance = 20f;
+
+	/// <summary>
+	/// 开始手绘波打线(壳的命令, 只在 3D 中; JSON: productID 波打线的贴图产品, Width 宽度(厘米)): 之后点地面逐点取点, 点回第一个点(或 EndDrawBoDaXian)画完;
+	/// 告诉壳开始了(fnCreateBoDaXianMessage)
+	/// </summary>
+	public void BeginDrawBoDaXian(string json)
+	{
+		if (!ShareMethods.is3D || isBeginDrawBoDaXian)
+		{
+			return;
+		}
+		JsonData data = JsonMapper.ToObject(json);
+		isBeginDrawBoDaXian = true;
+		drawingBoDaXian = null;
+		drawingBoDaXianProductID = (string)data["productID"];
+		drawingBoDaXianWidth = double.Parse(data["Width"].ToString());
+		CSencesController.Instance.fnCreateBoDaXianMessage();
+	}
+
+	/// <summary>
+	/// 手绘波打线取一点(point 为户型坐标, 厘米; 房间为 currentClickRoomGUID, isBegin 为点击取点): 第一点建立波打线(自定义, MyType 1),
+	/// 之后每点连一段; 同一房间之外的点、与上一点重合的点不要; 三点以上点回第一个点时画完. 点数告诉壳(fnBoDaXianMessage).
+	/// </summary>
 	public void CreateBoDaXianDto(Vector3 point, bool isBegin)
 	{
+		RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+		if (room == null || (drawingBoDaXian != null && drawingBoDaXian.RoomGUID != room.gUID))
+		{
+			return;
+		}
+		Vector2 p = new Vector2(point.x, point.z);
+		if (drawingBoDaXian == null)
+		{
+			drawingBoDaXian = new BoDaXianDto();
+			drawingBoDaXian.GUID = System.Guid.NewGuid().ToString();
+			drawingBoDaXian.RoomGUID = room.gUID;
+			drawingBoDaXian.MyType = 1;
+			drawingBoDaXian.Width = drawingBoDaXianWidth;
+			drawingBoDaXian.BoDaXianTex = new MyTextureDto();
+			drawingBoDaXian.BoDaXianTex.ProductID = drawingBoDaXianProductID;
+			drawingBoDaXian.FloorTex = new MyTextureDto();
+			drawingBoDaXian.FloorTex.ProductID = room.floorTextureID;
+			drawingBoDaXian.BoDaXianPoints = new List<BoDaXianPointDto>();
+			drawingBoDaXian.BoDaXianWalls = new List<BoDaXianWallDto>();
+			room.BoDaXianList.Add(drawingBoDaXian);
+		}
+		List<BoDaXianPointDto> points = drawingBoDaXian.BoDaXianPoints;
+		if (points.Count > 0)
+		{
+			if (points.Count >= 3 && Vector2.Distance(p, BoDaXianPointV2(points[0])) < boDaXianCloseDistance)
+			{
+				EndDrawBoDaXian(true);
+				return;
+			}
+			if (Vector2.Distance(p, BoDaXianPointV2(points[points.Count - 1])) < 1f)
+			{
+				return;
+			}
+		}
+		BoDaXianPointDto newPoint = new BoDaXianPointDto();
+		newPoint.GUID = System.Guid.NewGuid().ToString();
+		newPoint.ParentGUID = drawingBoDaXian.GUID;
+		newPoint.X = p.x;
+		newPoint.Y = p.y;
+		points.Add(newPoint);
+		if (points.Count > 1)
+		{
+			AddBoDaXianWall(drawingBoDaXian, points[points.Count - 2], newPoint);
+		}
+		DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(drawingBoDaXian, true);
+		CSencesController.Instance.fnBoDaXianMessage(points.Count.ToString());
 	}
+
+	/// <summary>
+	/// 结束手绘波打线: isComplete 且有三点以上时闭合(带子在轮廓内侧), 记入房间并建 3D 与 2D 物体; 否则去掉画了一半的. 告诉壳画完了(fnHandBoDaXianComplete("1")).
+	/// </summary>
+	public void EndDrawBoDaXian(bool isComplete)
+	{
+		if (!isBeginDrawBoDaXian)
+		{
+			return;
+		}
+		isBeginDrawBoDaXian = false;
+		BoDaXianDto boDaXian = drawingBoDaXian;
+		drawingBoDaXian = null;
+		if (boDaXian != null)
+		{
+			List<BoDaXianPointDto> points = boDaXian.BoDaXianPoints;
+			if (isComplete && points.Count >= 3)
+			{
+				if (DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianPointsVec(points, true).ToArray()))
+				{
+					points.Reverse();
+				}
+				boDaXian.BoDaXianWalls.Clear();
+				for (int i = 0; i < points.Count; i++)
+				{
+					AddBoDaXianWall(boDaXian, points[i], points[(i + 1) % points.Count]);
+				}
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(boDaXian, true);
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(boDaXian, false);
+				CHouse2D_UndoAndRedo.isRecordHave2D = true;
+			}
+			else
+			{
+				ShareMethods.GetRoomDtoDataByGUID(boDaXian.RoomGUID).BoDaXianList.Remove(boDaXian);
+				foreach (GameObject obj in DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(boDaXian, false))
+				{
+					DestroyImmediate(obj);
+				}
+			}
+		}
+		CSencesController.Instance.fnHandBoDaXianComplete("1");
+	}
+
+	/// <summary>
+	/// 删除波打线: 标为删除, 去掉它的 3D 与 2D 物体
+	/// </summary>
+	public void DeleteBoDaXian(BoDaXianDto boDaXian)
+	{
+		boDaXian.DeleteStatus = 1;
+		List<GameObject> objs = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(boDaXian, false);
+		objs.AddRange(DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs2D(boDaXian, false));
+		foreach (GameObject obj in objs)
+		{
+			DestroyImmediate(obj);
+		}
+		CHouse2D_UndoAndRedo.isRecordHave2D = true;
+	}
+
+	static Vector2 BoDaXianPointV2(BoDaXianPointDto point)
+	{
+		return new Vector2((float)point.X, (float)point.Y);
+	}
+
+	static void AddBoDaXianWall(BoDaXianDto boDaXian, BoDaXianPointDto begin, BoDaXianPointDto end)
+	{
+		BoDaXianWallDto wall = new BoDaXianWallDto();
+		wall.GUID = System.Guid.NewGuid().ToString();
+		wall.ParentGUID = boDaXian.GUID;
+		wall.BeginPointGUID = begin.GUID;
+		wall.EndPointGUID = end.GUID;
+		boDaXian.BoDaXianWalls.Add(wall);
+	}
+	#endregion
 
 	/// <summary>
 	/// 环境光亮度: 记在方案上(门窗等的修改数据带着它), 这里不画光照
@@ -1019,8 +1231,38 @@ public partial class CHouse3D : MonoBehaviour
 		ShareMethods.currentProgramData.lightvalue = lightValue;
 	}
 
+	/// <summary>
+	/// 修改自定义贴图(拖动墙后重新摆放也用它): 显示方式(isJuZhong/isZhengPu/isPingPu)与宽高(毫米, 0 为不变), 按数据重新摆好;
+	/// 不再居中时画收起, 图贴到那一面上
+	/// </summary>
 	public void ModificationCustomImageData(Params par, GameObject customImageObj)
 	{
+		HouseUsedCustomImage image = ShareMethods.currentProgramData.HouseUsedCustomImage.Find(i => i.State != 1 && !string.IsNullOrEmpty(i.gUID) && customImageObj.name.Contains(i.gUID));
+		if (image == null)
+		{
+			return;
+		}
+		image.ShowType = par.isJuZhong == 1 ? CustomImageType.JuZhong : par.isZhengPu == 1 ? CustomImageType.ZhengPu : CustomImageType.PingPu;
+		if (par.width > 0 && par.height > 0)
+		{
+			image.Width = par.width;
+			image.Height = par.height;
+		}
+		GameObject face = CHouse3D_DragObject.current.CustomImageFace(image);
+		if (face == null)
+		{
+			return;
+		}
+		if (image.ShowType != CustomImageType.JuZhong)
+		{
+			customImageObj.SetActive(false);
+			face.GetComponent<Renderer>().material.mainTexture = customImageObj.GetComponent<Renderer>().material.mainTexture;
+			CHouse3D_DragObject.current.PlaceCustomImage(image, face, face);
+		}
+		else
+		{
+			CHouse3D_DragObject.current.PlaceCustomImage(image, customImageObj, face);
+		}
 	}
 
 	/// <summary>

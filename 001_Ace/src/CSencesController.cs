@@ -409,6 +409,28 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 3D中双击天花分区(分区的JSON); PC端为 UnityToPC._UserDoubleCeilingPartitionModify
+    /// </summary>
+    public void fnDoubleCeilingPartitionModify(string json)
+    {
+        if (!ToShell("fnDoubleCeilingPartitionModify", json))
+        {
+            UnityToPC.unityToPC._UserDoubleCeilingPartitionModify(json);
+        }
+    }
+
+    /// <summary>
+    /// 开始手绘波打线; PC端为 UnityToPC._UserCreateBoDaXianMessageToiOS
+    /// </summary>
+    public void fnCreateBoDaXianMessage()
+    {
+        if (!ToShell("fnCreateBoDaXianMessage"))
+        {
+            UnityToPC.unityToPC._UserCreateBoDaXianMessageToiOS();
+        }
+    }
+
     public void fnHandBoDaXianComplete(string state)
     {
         if (!ToShell("fnHandBoDaXianComplete", state))
@@ -749,9 +771,12 @@ public class CSencesController
         return PCDatabase.pcDatabase.GetAIRoom(guid);
     }
 
+    /// <summary>
+    /// 用户图库(本地数据库)里的自定义图片, 没有时为 null
+    /// </summary>
     public UserCustomImage fnGetUserCustomImageLocal(string imageGUID)
     {
-        return null;
+        return PCDatabase.pcDatabase.GetUserCustomImage(imageGUID);
     }
 
     /// <summary>
