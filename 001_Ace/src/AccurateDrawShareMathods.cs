@@ -274,9 +274,9 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                         DestroyImmediate(curDObj);
 
 						// The back arguments are null and zero because this attachment has only a
-						// face wall.
+						// face wall. An L window is built again at its corner (the end of its face wall).
 						ManagerDoubleFaceAttachment resultModel = AccurateDrawCreateGObj.current.drawingEnginee.DragDoubleFaceAttachment (DFA, 
-							null, 
+							DFA.Type == AttachmentType.LBayWindow ? DFA.faceWall.EndingPoint : null, 
 							curFaceWall,
 							null,
 							(int)faceWidth,

@@ -147,21 +147,26 @@ public class CSencesController
         }
     }
 
+    /// <summary>
+    /// 打开的方案(新建或读取)的GUID, 打开的最后一步; PC端新建的方案没有要加载的, 加载提示到此关闭(读取的由 fnLoadHouseEnd 关闭)
+    /// </summary>
     public void fnCurrentHouseLayoutGUID(string guid)
     {
         if (!ToShell("fnCurrentHouseLayoutGUID", guid))
         {
             UnityToPC.unityToPC._UserCurrentHouseLayoutGUID(guid);
+            if (!DrawRoomScript.drawRoomScript.isLoadHouseFromData) UnityToPC.unityToPC._UserSetLoadingView("0");
         }
     }
 
     /// <summary>
-    /// 保存方案: 方案JSON交给原生端写入数据库; PC端为 UnityToPC._UserHouseSaveToDataBase
+    /// 保存方案: 方案JSON交给原生端写入数据库; PC端为 UnityToPC._UserHouseSaveToDataBase, 场景这边的保存(加载提示)到此结束
     /// </summary>
     public void fnUserChickEventSaveProgramData(string json)
     {
         if (!ToShell("fnUserChickEventSaveProgramData", json))
         {
+            UnityToPC.unityToPC._UserSetLoadingView("0");
             UnityToPC.unityToPC._UserHouseSaveToDataBase(json);
         }
     }
@@ -173,6 +178,7 @@ public class CSencesController
     {
         if (!ToShell("fnEnterDecoSaveProgramData", json))
         {
+            UnityToPC.unityToPC._UserSetLoadingView("0");
             UnityToPC.unityToPC._UserHouseSaveToDataBase(json);
         }
     }

@@ -1709,8 +1709,25 @@ public partial class ShareMethods
     {
     }
 
+    /// <summary>
+    /// 引擎房间进入3D时要加载的产品: 房间里(RoomDtoGuid 或挂在它的墙上)还没有3D物体、产品数据在的产品, 记入下载列表,
+    /// 数量为 my3DProductTheCurrentLoad; 没有选中房间(null)的3D只建房间, 没有要加载的产品
+    /// </summary>
     public void getNy3DAllProducts(BrareNia.GaiaRoom room)
     {
+        RoomDto dto = room == null ? null : GetRoomDtoDataByGUID(room.GUID);
+        List<string> guids = new List<string>();
+        foreach (RoomProductDto pro in currentProgramData.RoomProductDtoList)
+        {
+            if (dto != null && pro != null && pro.DeleteStatus == 0 && ((pro.RoomDtoGuid != null && pro.RoomDtoGuid.Contains(dto.gUID))
+                || (pro.wallGUID != null && dto.WallGUIDList.Contains(pro.wallGUID.Split('_')[0])))
+                && GetProduct3DGObj(pro.gUID) == null && CSencesController.Instance.fnGetProducts(pro.productID) != null)
+            {
+                guids.Add(pro.gUID);
+            }
+        }
+        DownloadManage.downloadManage.TotalProduct = guids;
+        my3DProductTheCurrentLoad = guids.Count;
     }
 
     // 12: 只在3D中创建的产品类别
