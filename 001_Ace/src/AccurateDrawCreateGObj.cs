@@ -106,6 +106,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		curGaiaRoom = curGaiaRoom == null ? null : data.GetRoom(curGaiaRoom.GUID);
 		curfloorMark = curfloorMark == null ? null : data.GetRoomFloorMark(curfloorMark.GUID);
 		curDoubleFaceAttachment = curDoubleFaceAttachment == null ? null : data.GetDoubleFaceAttachment(curDoubleFaceAttachment.GUID);
+		my2DfloorMarkWallDisplay();
+		SetDoorMarkingLineDisplay();
 		if (isRender3D && ShareMethods.is3D) {
 			foreach (GaiaRoom room in drawingEnginee.Result.Rooms) {
 				if (string.IsNullOrEmpty(cur3DDisplayRoom) || cur3DDisplayRoom == room.GUID) {
@@ -553,11 +555,59 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		RightSanJiaoPrefab.SetActive(false);
 	}
 
-	/// <summary>地标到墙的尺寸线: 精确户型的2D里不画, 没有要隐藏的</summary>
-	public void my2DfloorMarkWallDisplay() {
+	// 选中的地标、门窗洞的尺寸线, 选中或重画时重建
+	readonly List<GameObject> floorMarkLines = new List<GameObject>();
+	readonly List<GameObject> doorMarkingLines = new List<GameObject>();
+
+	/// <summary>尺寸线: 从 a 到 b, 标签是长度(毫米)</summary>
+	GameObject MarkingLine(List<GameObject> lines, string name, Vector2 a, Vector2 b) {
+		GameObject line = NewObject(name, accurateDraw2DParent, "MarkingLine", (a + b) / 2f, -7f, Angle(a, b));
+		line.AddComponent<UILabel>().text = ((int)System.Math.Round(Vector2.Distance(a, b) * 10f)).ToString();
+		lines.Add(line);
+		return line;
 	}
 
-	/// <summary>门的标注线: 精确户型的2D里不画, 没有要隐藏的</summary>
+	static void ClearLines(List<GameObject> lines) {
+		foreach (GameObject line in lines) {
+			if (line != null) DestroyImmediate(line);
+		}
+		lines.Clear();
+	}
+
+	/// <summary>选中地标的四边到房间墙的尺寸线(引擎量出); 没有选中的地标时(进入3D前清掉了选中)清掉</summary>
+	public void my2DfloorMarkWallDisplay() {
+		ClearLines(floorMarkLines);
+		RoomFloorMark mark = curfloorMark == null ? null : drawingEnginee.Result.DataContext.GetRoomFloorMark(curfloorMark.GUID);
+		if (mark == null || mark.Room == null) {
+			return;
+		}
+		Vector3 c = mark.Position;
+		float x = mark.Specification.Length / 2f, z = mark.Specification.Width / 2f;
+		List<BoxPoint> box = new List<BoxPoint> {
+			new BoxPoint { PositionType = DirectionType.Up, Point = c + new Vector3(0, 0, z) }, new BoxPoint { PositionType = DirectionType.Donw, Point = c - new Vector3(0, 0, z) },
+			new BoxPoint { PositionType = DirectionType.Left, Point = c - new Vector3(x, 0, 0) }, new BoxPoint { PositionType = DirectionType.Right, Point = c + new Vector3(x, 0, 0) } };
+		// 只是量距离, 不经引擎的编辑(那会多一步撤销)
+		foreach (BoxPointToLine d in new PointRelatedWallsManager(mark.Room, box).GetPointWallDistances()) {
+			MarkingLine(floorMarkLines, mark.GUID + "_" + d.PositionType, new Vector2(d.BoxPoint.x, d.BoxPoint.z), new Vector2(d.LinePoint.x, d.LinePoint.z));
+		}
+	}
+
+	/// <summary>选中门窗洞的标注线: 沿它的墙, 它两端到同一直线上前后两段墙的另一端; 没有选中的门窗洞时清掉</summary>
 	public void SetDoorMarkingLineDisplay() {
+		ClearLines(doorMarkingLines);
+		DoubleFaceAttachment attachment = curDoubleFaceAttachment == null ? null : drawingEnginee.Result.DataContext.GetDoubleFaceAttachment(curDoubleFaceAttachment.GUID);
+		GaiaWall wall = attachment == null ? null : attachment.faceWall ?? attachment.backWall;
+		if (wall == null) {
+			return;
+		}
+		Vector2 direction = (wall.EndingPoint.ToVector2() - wall.StartingPoint.ToVector2()).normalized;
+		GaiaWall[] sides = { wall.GetLastWall(), wall.GetNextWall() };
+		for (int i = 0; i < 2; i++) {
+			Vector2 a = sides[i] == null ? Vector2.zero : sides[i].StartingPoint.ToVector2(), b = sides[i] == null ? Vector2.zero : sides[i].EndingPoint.ToVector2();
+			// 转角处的墙不在同一直线上, 不标
+			if (sides[i] != null && sides[i] != wall && Vector2.Dot((b - a).normalized, direction) > 0.999f) {
+				MarkingLine(doorMarkingLines, attachment.GUID + (i == 0 ? "_left" : "_right"), a, b);
+			}
+		}
 	}
 }

@@ -66,10 +66,11 @@ public class AccurateDrawRoom : MonoBehaviour
 		}
 	}
 
-	/// <summary>双击地标: 选中它, 原生端的修改作用于它</summary>
+	/// <summary>双击地标: 选中它(显示它到墙的尺寸线), 原生端的修改作用于它</summary>
 	public void doubleTapFloorMark(RoomFloorMark floorMark) {
 		AccurateDrawCreateGObj.current.curfloorMark = floorMark;
 		AccurateDrawShareMathods.current.selectedGUID = floorMark == null ? null : floorMark.GUID;
+		AccurateDrawCreateGObj.current.my2DfloorMarkWallDisplay();
 	}
 
 	/// <summary>引擎的结果: 失败时提示原因; 都按引擎重画</summary>

@@ -142,12 +142,15 @@ public partial class AccurateDrawShareMathods
 		draw.LeftSanJiaoPrefab.SetActive(false);
 		draw.RightSanJiaoPrefab.SetActive(false);
 		selectedGUID = null;
+		draw.my2DfloorMarkWallDisplay();
+		draw.SetDoorMarkingLineDisplay();
 		if (hit == null) {
 			return;
 		}
 		if (IsAttachment(hit)) {
 			draw.curDoubleFaceAttachment = GetDoubleFaceAttachmentByGUID(hit.name);
 			ShowSizeHandles(draw.curDoubleFaceAttachment);
+			draw.SetDoorMarkingLineDisplay();
 		} else if (hit.CompareTag("Wall") && GetGaiaWallByWallGUID(hit.name) != null) {
 			GaiaWall wall = GetGaiaWallByWallGUID(hit.name);
 			DrawRoomScript.drawRoomScript.currentChooseWall = hit;
@@ -159,6 +162,7 @@ public partial class AccurateDrawShareMathods
 			DrawRoomScript.drawRoomScript._SendJsonToIOS(clickWall);
 		} else if (hit.CompareTag("2DFloorMarkTag")) {
 			draw.curfloorMark = GetRoomFloorMarkByGUID(hit.name);
+			draw.my2DfloorMarkWallDisplay();
 		} else if (!(hit.CompareTag("2DWallMarkTag") || hit.CompareTag("2DBeamTag") || hit.CompareTag("BeiZhuLabelTag") || hit.CompareTag("BeiZhuAnchorTag"))) {
 			return;
 		}
