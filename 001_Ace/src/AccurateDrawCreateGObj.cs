@@ -82,7 +82,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		}
 	}
 
-	/// <summary>清掉画出的2D户型, 按引擎重画; 在3D中时当前显示的房间也重建</summary>
+	/// <summary>清掉画出的2D户型, 按引擎重画(选中的地标、门窗洞的尺寸线也是); 在3D中时当前显示的房间也重建</summary>
 	public void ClearAllAndRenderRoom(bool isRender3D) {
 		DrawRoomScript script = DrawRoomScript.drawRoomScript;
 		string tapped = script.ontapGObj != null && rendered2D.Contains(script.ontapGObj) ? script.ontapGObj.name : null;

@@ -76,7 +76,7 @@ public class DrawLineTo2D : MonoBehaviour
 		}
 	}
 
-	/// <summary>墙的尺寸标注随选中物体刷新: 这里没有画出的尺寸标注</summary>
+	/// <summary>家具到墙的尺寸标注随选中物体刷新(双击家具时): 家具的尺寸标注没有画出, 没有要刷新的(精确户型的尺寸线由 AccurateDrawCreateGObj 画)</summary>
 	public void refreshWallSize(Vector2 pos) {
 	}
 }
