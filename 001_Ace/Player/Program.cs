@@ -153,28 +153,32 @@ public static class Program
         return types[0].IsEnum ? Enum.Parse(types[0], text) : Convert.ChangeType(text, types[0], CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Answers the next file dialog from a WinForms timer ticking in its modal loop, as a person would: it goes to the
-    /// folder of path, then the file name is typed and OK pressed (null: Cancel).</summary>
-    static void AnswerFileDialog(string path)
+    /// <summary>Answers the next file dialog from a WinForms timer ticking in its modal loop, as a person would: the file's
+    /// whole path is typed as its name and OK pressed (null: Cancel).</summary>
+    public static void AnswerFileDialog(string path)
     {
         int ticks = 0;
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
-            System.Windows.Forms.Form dialog = System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>().LastOrDefault();
-            // each step waits: Mono's dialog fails when closed while its file view still makes thumbnails
-            if (dialog == null || ++ticks % 10 != 0) return;
-            System.Windows.Forms.Control view = dialog.Controls.Cast<System.Windows.Forms.Control>().First(c => c.GetType().Name == "MWFFileView");
-            if (ticks == 10 && path != null)
+            // the open file dialog (one an earlier dialog left behind is no longer shown)
+            System.Windows.Forms.Form dialog = System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>()
+                .LastOrDefault(f => f.Visible && f.Controls.Cast<System.Windows.Forms.Control>().Any(c => c.GetType().Name == "MWFFileView"));
+            // it waits a moment, then stops the file view's thumbnails (Mono's dialog deadlocks when closed while its file view
+            // still makes them) and lets the view finish before it answers
+            if (dialog == null || ++ticks < 10) return;
+            if (ticks == 10)
             {
-                view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)) });
-                return;
+                System.Windows.Forms.Control view = dialog.Controls.Cast<System.Windows.Forms.Control>().First(c => c.GetType().Name == "MWFFileView");
+                object thumbnails = view.GetType().GetField("thumbCreator", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+                if (thumbnails != null) thumbnails.GetType().GetField("stopped", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(thumbnails, true);
             }
+            if (ticks < 20) return;
             timer.Stop();
             if (path == null) ((System.Windows.Forms.Button)dialog.CancelButton).PerformClick();
             else
             {
-                dialog.Controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.GetType() == typeof(System.Windows.Forms.ComboBox) && c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = System.IO.Path.GetFileName(path);
+                dialog.Controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.GetType() == typeof(System.Windows.Forms.ComboBox) && c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = System.IO.Path.GetFullPath(path);
                 ((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
             }
         };

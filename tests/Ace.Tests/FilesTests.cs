@@ -39,7 +39,7 @@ namespace Ace.Tests
         {
             StartSignedIn();
             string pdf = Path.Combine(Application.persistentDataPath, "export.pdf");
-            HomeSceneHelpers.AnswerFileDialog(pdf);
+            Program.AnswerFileDialog(pdf);
             SelectPicturePanel.Instance.SavePdf(new ExportData { clientName = "王先生新房" });
             Assert.Equal("保存pdf成功", Tip);
 

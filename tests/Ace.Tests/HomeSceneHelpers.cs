@@ -8,39 +8,9 @@ using Button = System.Windows.Forms.Button;
 
 namespace Ace.Tests
 {
-    /// <summary>What several home-scene tests share: a person answering a WinForms file dialog, more clients, the design scene's popups.</summary>
+    /// <summary>What several home-scene tests share: more clients, the design scene's popups.</summary>
     static class HomeSceneHelpers
     {
-        /// <summary>The next file dialog is answered as a person would: it goes to the folder of path, then gets the file
-        /// name typed and OK pressed (null: Cancel), from a WinForms timer that ticks inside the dialog's modal loop.</summary>
-        public static void AnswerFileDialog(string path)
-        {
-            int ticks = 0;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form dialog = Application.OpenForms.OfType<Form>().LastOrDefault();
-                // each step waits: Mono's dialog fails when closed while its file view still makes thumbnails
-                if (dialog == null || ++ticks % 10 != 0) return;
-                Control view = dialog.Controls.Cast<Control>().First(c => c.GetType().Name == "MWFFileView");
-                if (ticks == 10 && path != null)
-                {
-                    // its start folder ("c:\" here) may not exist, and then it refuses any name
-                    view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetDirectoryName(path) });
-                    return;
-                }
-                timer.Stop();
-                if (path == null)
-                {
-                    ((Button)dialog.CancelButton).PerformClick();
-                    return;
-                }
-                dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.GetFileName(path);
-                ((Button)dialog.AcceptButton).PerformClick();
-            };
-            timer.Start();
-        }
-
         /// <summary>12 more clients of the customer, older than the seed's 3: 15 in all, two pages of 10.</summary>
         public static void AddClients(Backend.State state, int customerID)
         {

@@ -87,7 +87,7 @@ namespace Ace.Tests
         /// <summary>The top bar's trace button with the file dialog answered with image (null: cancelled).</summary>
         protected static void ChooseTracingImage(string image)
         {
-            HomeSceneHelpers.AnswerFileDialog(image);
+            Program.AnswerFileDialog(image);
             Click("DesignUIRoot/TopOpratePanel/facsimileBtn");
             StandIn.RunFor(1f);
         }

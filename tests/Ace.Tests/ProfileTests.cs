@@ -22,7 +22,7 @@ namespace Ace.Tests
             Type(Info + "nickInput", "张总设计");
             string logo = Path.Combine(Application.persistentDataPath, "logo.png");
             File.Copy(Path.Combine(Server.FilesPath, "images/blue.png"), logo);
-            HomeSceneHelpers.AnswerFileDialog(logo);
+            Program.AnswerFileDialog(logo);
             Click(Info + "logoBtn");
             Assert.Equal(8, Program.Find(Info + "logoImage").GetComponent<RawImage>().texture.width);
             Click(Info + "editorBtn");
@@ -47,7 +47,7 @@ namespace Ace.Tests
             Click(Info + "editorBtn");
             Type(Info + "nickInput", " ");
             Texture logo = Panel<CustomerDataInfoPanel>().logoImage.texture;
-            HomeSceneHelpers.AnswerFileDialog(null);
+            Program.AnswerFileDialog(null);
             Click(Info + "logoBtn");
             Assert.Same(logo, Panel<CustomerDataInfoPanel>().logoImage.texture);
             Click(Info + "editorBtn");

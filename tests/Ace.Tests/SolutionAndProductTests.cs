@@ -40,7 +40,7 @@ namespace Ace.Tests
 
             Click(Details + "showImageBtn");
             string png = Path.Combine(Application.persistentDataPath, "solution.png");
-            HomeSceneHelpers.AnswerFileDialog(png);
+            Program.AnswerFileDialog(png);
             Click("UIRoot/LoadSolutionImagePanel/downLoadBtn");
             Assert.Equal("保存图片成功", Tip);
             Texture2D saved = new Texture2D(2, 2);

@@ -58,7 +58,7 @@ namespace Ace.Tests
             DrawWalls(0, 0, 400, 0, 400, 300, 0, 300, 0, 0);
             Click("DesignUIRoot/TopOpratePanel/facsimileBtn");
             Assert.Equal("是否保存样板间？", TextAt("DesignUIRoot/NewBuildPanel/text"));
-            HomeSceneHelpers.AnswerFileDialog(PlanImage());
+            Program.AnswerFileDialog(PlanImage());
             Click("DesignUIRoot/NewBuildPanel/dontSaveBtn");
             StandIn.RunFor(1f);
             Assert.Empty(Walls);
