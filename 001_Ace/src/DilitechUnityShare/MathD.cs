@@ -85,16 +85,7 @@ namespace DilitechUnityShare
 		/// </summary>
 		public Vector2 GetVerticalIntersectionPoint(Vector2 a, Vector2 b, Vector2 point, out bool isInSegment)
 		{
-			Vector2 dir = b - a;
-			float len2 = dir.sqrMagnitude;
-			if (len2 == 0)
-			{
-				isInSegment = false;
-				return a;
-			}
-			float t = Vector2.Dot(point - a, dir) / len2;
-			isInSegment = t >= 0 && t <= 1;
-			return a + dir * t;
+			return BrareNia.Vector3Extensions.GetVerticalIntersectionPointExtensionCord(a, b, point, out isInSegment);
 		}
 
 		public Vector2 GetVerticalIntersectionPointExtensionCord(Vector2 a, Vector2 b, Vector2 point, out bool isInSegment)
