@@ -129,6 +129,23 @@ public static class Program
                     foreach (var o in w.WallDoorList.Select(d => new { d.gUID, d.name, d.realSize, d.DeleteStatus }).Concat(w.WallWindowList.Select(d => new { d.gUID, d.name, d.realSize, d.DeleteStatus }))
                         .Concat(w.WallHoleList.Select(d => new { d.gUID, d.name, d.realSize, d.DeleteStatus })).Where(d => d.DeleteStatus == 0))
                         Console.WriteLine("opening " + o.gUID + " " + o.name + " " + o.realSize + " on " + w.gUID);
+                foreach (RoomWallDto w in plan.WallList.Where(w => w.DeleteStatus == 0))
+                {
+                    // the wall's label (length, area) as ShowLengthRulers / ShowAreaRulers leave it; a hidden one is not printed
+                    Transform wallObj = ShareMethods.GetWallGObj(w) == null ? null : ShareMethods.GetWallGObj(w).transform;
+                    Transform label = wallObj == null ? null : Enumerable.Range(0, wallObj.childCount).Select(wallObj.GetChild).FirstOrDefault(c => c.name == "Sprite_B");
+                    if (label != null && label.gameObject.activeInHierarchy) Console.WriteLine("label " + w.gUID + " " + label.GetComponentInChildren<UILabel>().text);
+                }
+                if (plan.ProviderVersion == 2 && AccurateDrawCreateGObj.current != null)
+                {
+                    BrareNia.DataContext data = AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext;
+                    foreach (BrareNia.Attachment.RoomFloorMark m in data.GetRoomFloorMarks())
+                        Console.WriteLine("floor mark " + m.GUID + " " + m.RoomFloorMarkType + " at " + m.Position + " size " + Size(m.Specification));
+                    foreach (BrareNia.Attachment.WallMark m in data.GetWallMarks())
+                        Console.WriteLine("wall mark " + m.GUID + " " + m.WallMarkType + " at " + m.Position + " size " + Size(m.Specification) + " on " + m.Wall.GUID);
+                    foreach (BrareNia.Attachment.Beam b in data.GetBeams()) Console.WriteLine("beam " + b.GUID + " at " + b.Position + " size " + Size(b.Specification));
+                    foreach (BrareNia.Attachment.Comment c in data.GetComments()) Console.WriteLine("comment " + c.GUID + " " + c.Content + " at " + c.ContentPosition);
+                }
                 foreach (RoomDto r in plan.RoomList.Where(r => r.DeleteStatus == 0)) Console.WriteLine("room " + r.gUID + " " + r.name + " walls " + r.WallGUIDList.Count);
                 foreach (RoomProductDto p in plan.RoomProductDtoList.Where(p => p.DeleteStatus == 0))
                     Console.WriteLine("product " + p.gUID + " " + p.productID + " at " + p.coordinate + " angle " + p.angle + " in " + p.RoomDtoGuid);
@@ -151,6 +168,12 @@ public static class Program
             .Where(m => m.Name == method && m.GetParameters().Length == 1).Select(m => m.GetParameters()[0].ParameterType).ToArray();
         if (types.Length == 0 || types.Contains(typeof(string)) || !(types[0].IsEnum || types[0].IsPrimitive)) return text;
         return types[0].IsEnum ? Enum.Parse(types[0], text) : Convert.ChangeType(text, types[0], CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>An engine size (plan units) as length x width x height.</summary>
+    static string Size(BrareNia.Specification3 s)
+    {
+        return s.Length + "x" + s.Width + "x" + s.Height;
     }
 
     /// <summary>Answers the next file dialog from a WinForms timer ticking in its modal loop, as a person would: the file's

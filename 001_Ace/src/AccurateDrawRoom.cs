@@ -195,6 +195,8 @@ public class AccurateDrawRoom : MonoBehaviour
 			Finish(Engine.UpdateDoubleFaceAttachmentSpeication(attachment, spec, data.margin / 10, data.MirrorX, data.MirrorZ, Spec(data.length, data.width, data.height)));
 		} else if (context.GetRoomFloorMark(guid) != null) {
 			Finish(Engine.UpdateRoomFloorMark(context.GetRoomFloorMark(guid), spec));
+		} else if (wallMark != null && data.margin > 0 && (wallMark.WallMarkType == WallMarkType.WallColumn || wallMark.WallMarkType == WallMarkType.Flue)) {
+			MoveColumn(wallMark, data, spec);
 		} else if (wallMark != null) {
 			Finish(Engine.UpdateWallMark(wallMark, spec, data.margin > 0 ? OnWall(wallMark.Wall, data, wallMark.Position.y) : wallMark.Position));
 		} else if (beam != null) {
@@ -205,6 +207,29 @@ public class AccurateDrawRoom : MonoBehaviour
 		} else {
 			Refuse(null, "请先选择要修改的对象");
 		}
+	}
+
+	/// <summary>
+	/// 柱子、烟道换位置: 它是它所在的墙上的一个凹口(自己的短墙), 引擎按凹口定它的位置; 拆掉凹口, 在合回的整面墙上
+	/// 按 margin(中心距墙起点)重新加上, 仍是选中的; 加不上时(墙上已有门窗)撤回拆除
+	/// </summary>
+	void MoveColumn(WallMark column, ChangeFloorMarkOrWallMarkData data, Specification3 spec) {
+		GaiaRoom room = column.Wall.Room;
+		Vector3 at = column.Position;
+		CommonActionResult deleted = Engine.DeleteWallMark(column);
+		if (!deleted.IsSuccess) {
+			Finish(deleted);
+			return;
+		}
+		GaiaWall wall = Engine.Result.DataContext.GetRoom(room.GUID).GetWalls()
+			.OrderBy(w => Vector3Extensions.GetMinDistance(w.StartingPoint.ToVector3(), w.EndingPoint.ToVector3(), new Vector3(at.x, 0, at.z))).First();
+		ManagerWallMarkResult added = Engine.AddWallMark(wall, column.WallMarkType, OnWall(wall, data, at.y), spec, null);
+		if (added.IsSuccess) {
+			AccurateDrawShareMathods.current.selectedGUID = added.AffactedWallMark.GUID;
+		} else {
+			Engine.Undo();
+		}
+		Finish(added);
 	}
 
 	/// <summary>删除选中的门窗洞、地标、墙上标注、梁或备注</summary>

@@ -137,13 +137,7 @@ public partial class AccurateDrawShareMathods
 	public void accurateDrawOnTapAction() {
 		GameObject hit = LastHit;
 		AccurateDrawCreateGObj draw = AccurateDrawCreateGObj.current;
-		draw.curDoubleFaceAttachment = null;
-		draw.curfloorMark = null;
-		draw.LeftSanJiaoPrefab.SetActive(false);
-		draw.RightSanJiaoPrefab.SetActive(false);
-		selectedGUID = null;
-		draw.my2DfloorMarkWallDisplay();
-		draw.SetDoorMarkingLineDisplay();
+		ClearChoice();
 		if (hit == null) {
 			return;
 		}
@@ -168,6 +162,18 @@ public partial class AccurateDrawShareMathods
 		}
 		DrawRoomScript.drawRoomScript.ontapGObj = hit;
 		selectedGUID = hit.name.Replace("_anchor", string.Empty);
+	}
+
+	/// <summary>之前选中的门窗洞(尺寸手柄)、地标、标注、梁或备注不再选中</summary>
+	void ClearChoice() {
+		AccurateDrawCreateGObj draw = AccurateDrawCreateGObj.current;
+		draw.curDoubleFaceAttachment = null;
+		draw.curfloorMark = null;
+		draw.LeftSanJiaoPrefab.SetActive(false);
+		draw.RightSanJiaoPrefab.SetActive(false);
+		selectedGUID = null;
+		draw.my2DfloorMarkWallDisplay();
+		draw.SetDoorMarkingLineDisplay();
 	}
 
 	Vector2[] leftHandleLine = new Vector2[2], rightHandleLine = new Vector2[2];
@@ -237,8 +243,9 @@ public partial class AccurateDrawShareMathods
 		OnTap3D(pos);
 	}
 
-	/// <summary>点中房间地面(房间GUID_myFloor): 它成为当前房间</summary>
+	/// <summary>点中房间地面(房间GUID_myFloor): 只选中它, 它成为当前房间</summary>
 	public void setRoomSelectedStatus(string roomName) {
+		ClearChoice();
 		string guid = roomName.Replace("_myFloor", string.Empty);
 		AccurateDrawCreateGObj.current.curGaiaRoom = GetGaiaRoomByRoomGUID(guid);
 		DrawRoomScript.drawRoomScript.currentChooseRoom = ShareMethods.GetFloorGObj(guid);

@@ -89,7 +89,7 @@ public class CUserInterface
     }
 
     /// <summary>
-    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间(精确户型: 点画房间), "Goto3D" 进入选中房间的3D, "Goto3DHome" 鸟瞰图, "Goto2D" 回到2D,
+    /// 设计场景的通用命令: "DrawHouse" 画墙, "DrawRoom" 画矩形房间(精确户型: 两者都点画房间), "Goto3D" 进入选中房间的3D, "Goto3DHome" 鸟瞰图, "Goto2D" 回到2D,
     /// "OpenSetLight"/"CloseSetLight" 打开/关闭3D中当前房间的灯光设置
     /// </summary>
     public void fnCommonFromIOS(string command)
@@ -97,13 +97,15 @@ public class CUserInterface
         switch (command)
         {
             case "DrawHouse":
-                DrawRoomScript.drawRoomScript.BeginDrawRoom();
-                break;
             case "DrawRoom":
-                // 精确户型(ProviderVersion 2, ProviderType 2)的房间逐点点画, 从入户门所在的第一面墙开始
+                // 精确户型(ProviderVersion 2, ProviderType 2)的房间逐点点画, 从入户门所在的第一面墙开始(画墙也是)
                 if (ShareMethods.currentProgramData.ProviderVersion == 2 && ShareMethods.currentProgramData.ProviderType == 2)
                 {
                     DrawRoomScript.drawRoomScript.isDrawRoom = true;
+                }
+                else if (command == "DrawHouse")
+                {
+                    DrawRoomScript.drawRoomScript.BeginDrawRoom();
                 }
                 else
                 {

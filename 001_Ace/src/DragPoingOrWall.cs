@@ -55,7 +55,7 @@ public class DragPoingOrWall : MonoBehaviour {
         } 
             
         else if (_currentObj.CompareTag("Wall")) {
-            Ray ray = UICamera.mainCamera.ScreenPointToRay(Input.mousePosition);
+            Ray ray = UICamera.mainCamera.ScreenPointToRay(fingerPos);
             RaycastHit hit;
             // If the ray hits nothing, currentWallVs keeps the value from the previous wall drag,
             // and the first update measures from that stale anchor.

@@ -467,6 +467,12 @@ public partial class DrawRoomScript : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("ReadOpenCVJson end");
     }
 
+    /// <summary>原生端对扫描的回答(按名字发来, 同 ReadOpenCVJson): "1"确定 "2"清除</summary>
+    public void closeFacsimileScanningStatus(string state)
+    {
+        CSencesController.Instance.closeFacsimileScanningStatus(state);
+    }
+
     /// <summary>
     /// Sets the 2D zoom, then resets label sizes and the scale bar to match it.
     /// </summary>

@@ -137,7 +137,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
             // 墙的碰撞框在子物体BOX(或Sprite_)上, 墙物体(名为墙GUID)是它的父物体
             GameObject obj = hit.collider.name.Contains("Sprite_") || hit.collider.name.Contains("BOX") ? hit.collider.transform.parent.gameObject : hit.collider.gameObject;
             draw.isDragWall = true;
-            DragPoingOrWall.current.OnDragBeing(obj, gesture.Position, false);
+            DragPoingOrWall.current.OnDragBeing(obj, gesture.StartPosition, false);
         }
     }
 

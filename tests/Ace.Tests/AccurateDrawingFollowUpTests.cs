@@ -8,7 +8,8 @@ namespace Ace.Tests
 {
     /// <summary>
     /// Accurate drawing's follow-ups: the chosen mark's and opening's dimension lines, an L window dragged, an engine room's
-    /// products loaded in 3D, and the loading view around a new design and a save.
+    /// products loaded in 3D, the loading view around a new design and a save, the top bar's draw-wall button, the room
+    /// chosen alone by a floor tap and a wall column moved along its wall.
     /// </summary>
     public class AccurateDrawingFollowUpTests : DesignTest
     {
@@ -100,6 +101,41 @@ namespace Ace.Tests
             Click("DesignUIRoot/TopOpratePanel/saveBtn");
             Assert.True(UIBaseManger.GetWindow<SaveClientSolutionPanel>().gameObject.activeSelf);
             Assert.False(Loading);
+        }
+
+        [Fact]
+        public void The_top_bars_draw_wall_button_draws_by_taps_as_the_accurate_design_does()
+        {
+            StartSignedIn();
+            OpenAccurateDesign();
+            Click("DesignUIRoot/TopOpratePanel/drawWallBtn");
+            foreach (int[] p in new[] { new[] { 0, 0 }, new[] { 400, 0 }, new[] { 400, 300 }, new[] { 0, 300 } }) Tap(p[0], p[1]);
+            Assert.True(Assert.Single(Engine.Result.Rooms).IsClosed);
+            Click("DesignUIRoot/TopOpratePanel/drawWallBtn");
+            Assert.Equal(2, Plan.ProviderVersion);
+            Assert.True(DrawRoomScript.drawRoomScript.isDrawRoom);
+        }
+
+        [Fact]
+        public void A_floor_tap_chooses_the_room_alone_and_a_wall_column_given_a_margin_moves_along_its_wall()
+        {
+            StartSignedIn();
+            DrawRoom();
+            Tap(200, 150);
+            AccurateDrawingTests.Send("addAccurateFloorMark", "{\"name\":\"Drain\",\"length\":100,\"width\":100}");
+            Tap(200, 150);
+            Tap(100, 100);
+            AccurateDrawingTests.Send("deleteAccurateData");
+            Assert.Single(Engine.Result.DataContext.GetRoomFloorMarks());
+
+            Tap(412, 150);
+            AccurateDrawingTests.Send("addAccurateWallMark", "{\"name\":\"WallColumn\",\"length\":400,\"width\":300,\"height\":1000}");
+            Tap(385, 150);
+            AccurateDrawingTests.Send("changeAccurateData", "{\"length\":400,\"width\":300,\"height\":1000,\"margin\":1000}");
+            WallMark column = Assert.Single(Engine.Result.DataContext.GetWallMarks());
+            Assert.Equal(new Vector3(400, 0, 100), AccurateDrawingTests.Round(column.Position));
+            Assert.Equal("(370.0, 80.0)-(370.0, 120.0)", AccurateDrawingTests.Span(column.Wall));
+            Assert.Equal(column.GUID, AccurateDrawShareMathods.current.selectedGUID);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Ace.Tests
             Drag(100, 0, 100, -50);
             Click("DesignUIRoot/TopOpratePanel/undoBtn");
             Click("DesignUIRoot/TopOpratePanel/redoBtn");
-            Assert.Equal(new Vector3(2.5f, 0f, -0.4f), door3D.transform.localPosition, new Near());
+            Assert.Equal(new Vector3(2.5f, 0f, -0.5f), door3D.transform.localPosition, new Near());
 
             DoubleTap(100, 330);
             Assert.True(Shown<Click3DPinHuaPanel>());

@@ -64,10 +64,10 @@ namespace Ace.Tests
             Assert.Equal("0,0-0,300 0,0-500,0 0,300-500,300 500,0-500,300 | 1", Drawn);
             Nudge("right");             // the dragged corner alone
             Assert.Equal("0,0-0,300 0,0-500,0 0,300-501,300 500,0-501,300 | 1", Drawn);
-            Drag(200, 0, 200, -100);    // the wall follows from the drag's first step, 10 units on
-            Assert.Equal("0,-90-0,300 0,-90-500,-90 0,300-501,300 500,-90-501,300 | 1", Drawn);
+            Drag(200, 0, 200, -100);    // the wall follows the whole drag, from where it was pressed
+            Assert.Equal("0,-100-0,300 0,-100-500,-100 0,300-501,300 500,-100-501,300 | 1", Drawn);
             Nudge("down");
-            Assert.Equal("0,-91-0,300 0,-91-500,-91 0,300-501,300 500,-91-501,300 | 1", Drawn);
+            Assert.Equal("0,-101-0,300 0,-101-500,-101 0,300-501,300 500,-101-501,300 | 1", Drawn);
         }
 
         [Fact]
@@ -108,7 +108,7 @@ namespace Ace.Tests
             Rectangle(0, 0, 400, 300);
             Rectangle(500, -100, 900, 400);
             string apart = Drawn;
-            Drag(400, 150, 510, 250);   // across: 99 along x (from the first step on); the last 1 snaps onto the wall at 500
+            Drag(400, 150, 495, 250);   // across: 95 along x; the last 5 snap onto the wall at 500
             string merged = "0,0-0,300 0,0-500,0 0,300-500,300 500,-100-500,0 500,-100-900,-100 500,0-500,300 500,300-500,400 500,400-900,400 900,-100-900,400 | 2";
             Assert.Equal(merged, Drawn);
             Click("DesignUIRoot/TopOpratePanel/undoBtn");
@@ -131,10 +131,10 @@ namespace Ace.Tests
             Transform door = GameObject.Find(Walls[0].WallDoorList[0].gUID).transform;
             Transform window = GameObject.Find(Walls[1].WallWindowList[0].gUID).transform;
             Drag(3000, 1000, 3100, 1000);
-            Assert.Equal("(3090.0, 0.0, -16.0)", window.localPosition.ToString());
+            Assert.Equal("(3100.0, 0.0, -16.0)", window.localPosition.ToString());
             Drag(-3000, 2250, -3000, 2350);   // the top wall's corners go up together
             Assert.Equal("(0.0, 2350.0, -16.0)", door.localPosition.ToString());
-            Assert.Equal("(3090.0, 100.0, -16.0)", window.localPosition.ToString());
+            Assert.Equal("(3100.0, 100.0, -16.0)", window.localPosition.ToString());
         }
 
         [Fact]

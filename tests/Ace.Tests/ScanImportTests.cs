@@ -54,7 +54,7 @@ namespace Ace.Tests
             Assert.False(Shown<RoomChickMessage2DPanel>());
             Assert.Equal(4, Walls.Length);
 
-            CSencesController.Instance.closeFacsimileScanningStatus("1");
+            Program.Find("Camera2D/HouseAnchor").SendMessage("closeFacsimileScanningStatus", "1");   // the shell's answer, by name
             Tap(500, -250);
             Assert.Equal(WallAt(500, -100, 500, -400).gUID, Draw.currentChooseWall.name);
         }

@@ -53,9 +53,8 @@ namespace Ace.Tests
             Drag(900, 250, 1000, 250);   // the corner, its neighbour at 900,-100 follows
             Drag(800, -100, 800, -200);  // the wall 600,-100-1000,-100
             string drawn = Drawn;
-            // The wall follows the drag from its first step (10 units on).
-            Assert.Equal("0,0-0,300 0,0-400,0 0,300-400,300 1000,-190-1000,250 1000,-190-600,-190 1000,250-600,250 400,0-400,300 600,-190-600,250"
-                + " | 0,0 0,300 1000,-190 1000,250 400,0 400,300 600,-190 600,250 | 2", drawn);
+            Assert.Equal("0,0-0,300 0,0-400,0 0,300-400,300 1000,-200-1000,250 1000,-200-600,-200 1000,250-600,250 400,0-400,300 600,-200-600,250"
+                + " | 0,0 0,300 1000,-200 1000,250 400,0 400,300 600,-200 600,250 | 2", drawn);
             Assert.True(TopBar.CanUnDo);
             Assert.False(TopBar.CanReDo);
             // Five taps, the rectangle and the two drags.
@@ -137,18 +136,18 @@ namespace Ace.Tests
             Drag(200, 0, 200, -100);   // chooses the wall
             string start = Drawn;
             for (int i = 0; i < 20; i++) Edit("finetuning_2DWall", "{\"changeType\":\"down\"}");
-            Assert.Contains("0,-110-400,-110", Drawn);
+            Assert.Contains("0,-120-400,-120", Drawn);
             for (int i = 0; i < 20; i++) Undo();
             Assert.Equal(start, Drawn);
             Assert.False(TopBar.CanUnDo);
             Undo();
             Assert.Equal(start, Drawn);
             Redo();
-            Assert.Contains("0,-91-400,-91", Drawn);
+            Assert.Contains("0,-101-400,-101", Drawn);
             Edit("finetuning_2DWall", "{\"changeType\":\"up\"}");
             Assert.False(TopBar.CanReDo);
             Undo();
-            Assert.Contains("0,-91-400,-91", Drawn);
+            Assert.Contains("0,-101-400,-101", Drawn);
         }
     }
 }
