@@ -21,7 +21,8 @@ using UnityEngine.UI;
 ///   drop &lt;x&gt; &lt;z&gt; &lt;path&gt;          drags the UI element at path and drops it at plan point x z (design scene)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
-///   plan                         the design as drawn: its points, walls, openings, rooms and products, and the view (design scene)
+///   plan                         the design as drawn: its points, walls, openings, wall labels, rooms and products, an accurate
+///                                design's marks, beams and comments, and the view (design scene)
 ///   quit
 /// With --backend [port] the backend stand-in is started first and the app is pointed at it.
 /// </summary>
