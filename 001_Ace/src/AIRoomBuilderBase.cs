@@ -74,6 +74,7 @@ public abstract class AIRoomBuilderBase
         {
             mAddRoomDto.floorTextureID = mAIRoomDto.floorTextureID;
             mAddRoomDto.FloorTex = mAIRoomDto.FloorTex.Clone();
+            mAddRoomDto.FloorTex.ProductID = mAddRoomDto.floorTextureID;
             Products floor = UseProduct(mAddRoomDto.floorTextureID);
             if (floor != null)
             {
@@ -88,6 +89,7 @@ public abstract class AIRoomBuilderBase
         {
             mAddRoomDto.ceilingTextureID = mAIRoomDto.ceilingTextureID;
             mAddRoomDto.CeilingTex = mAIRoomDto.CeilingTex.Clone();
+            mAddRoomDto.CeilingTex.ProductID = mAddRoomDto.ceilingTextureID;
             mAddRoomDto.ceilingTextureColor = mAIRoomDto.ceilingTextureColor;
             Products ceiling = UseProduct(mAddRoomDto.ceilingTextureID);
             if (ceiling != null && ShareMethods.is3D)

@@ -1275,7 +1275,7 @@ public partial class CHouse3D : MonoBehaviour
 
 	/// <summary>
 	/// 截取方案主图: 现在的视图(3D 中为 3D 相机, 否则 2D 相机)截成 600×450 的图与 150×112 的小图(JPG), 存在本机方案的文件夹下
-	/// (ShareMethods.ReturnPanoramaChoosePath), 作为方案的一张效果图(isMainImage 时为封面, 方案主图的文件名随之改).
+	/// (ShareMethods.ReturnPanoramaChoosePath), 大图上传(personUploadFiles)后以其地址作为方案的一张效果图(isMainImage 时为封面, 方案主图的文件名随之改).
 	/// </summary>
 	public IEnumerator CutImage(bool isMainImage)
 	{
@@ -1309,18 +1309,23 @@ public partial class CHouse3D : MonoBehaviour
 		shot.ReadPixels(new Rect(view.x + (view.width - width) / 2f, view.y + (view.height - height) / 2f, width, height), 0, 0, false);
 		shot.Apply();
 		string guid = System.Guid.NewGuid().ToString();
-		string name = guid + ".jpg";
 		string smallName = guid + "_small.jpg";
 		string folder = ShareMethods.currentProgramData.id + string.Empty;
-		foreach (KeyValuePair<string, int> image in new[] { new KeyValuePair<string, int>(name, 600), new KeyValuePair<string, int>(smallName, 150) })
+		// the 600×450 picture is uploaded; the returned URL is the picture's (the cover's) address, and the local copy takes
+		// its file name (without an answer the picture stays local under its own name)
+		byte[] main = Scale(shot, 600, 450).EncodeToJPG();
+		string url = null;
+		PCController.pcController.personUploadFiles(main, ".jpg", (ok, data) =>
 		{
-			Texture2D scaled = Scale(shot, image.Value, image.Value * 450 / 600);
-			byte[] bytes = scaled.EncodeToJPG();
-			ShareMethods.CreateAssetsFile(ShareMethods.ReturnPanoramaChoosePath(image.Key, folder).Replace("file://", string.Empty), bytes, bytes.Length);
-		}
+			if (ok && data.IsOperationSuccess && data.Result.Count > 0) url = data.Result[0].ServerPathInfo;
+		});
+		string name = url == null ? guid + ".jpg" : System.IO.Path.GetFileName(url);
+		ShareMethods.CreateAssetsFile(ShareMethods.ReturnPanoramaChoosePath(name, folder).Replace("file://", string.Empty), main, main.Length);
+		byte[] small = Scale(shot, 150, 112).EncodeToJPG();
+		ShareMethods.CreateAssetsFile(ShareMethods.ReturnPanoramaChoosePath(smallName, folder).Replace("file://", string.Empty), small, small.Length);
 		D3ProductScreenshotRelationshipDto dto = new D3ProductScreenshotRelationshipDto();
 		dto.gUID = guid;
-		dto.downLoadUrl = name;
+		dto.downLoadUrl = url ?? name;
 		dto.SmallImageUrl = smallName;
 		dto.houseGUID = ShareMethods.currentProgramData.gUID;
 		dto.RoomGUID = ShareMethods.currentClickRoomGUID;

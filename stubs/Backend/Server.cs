@@ -493,8 +493,11 @@ namespace Backend
                     {
                         Images = (solution["solutionTextures"] as JArray ?? new JArray()).Select(t => new { ImageURL = (string)t["downLoadUrl"] }).Where(t => !string.IsNullOrEmpty(t.ImageURL)),
                         SolutionArea = area,
-                        // the catalog's products the design holds, with their count
+                        // the catalog's products the design holds, with their count, then the rest of its saved product list
+                        // (finishes, lines, openings), one each
                         Products = (solution["RoomProductDtoList"] as JArray ?? new JArray()).Where(p => (int?)p["DeleteStatus"] != 1).GroupBy(p => (string)p["productID"])
+                            .Concat((solution["houseLayoutProIDs"] as JArray ?? new JArray()).Select(id => new JObject { ["productID"] = id }).GroupBy(p => (string)p["productID"]))
+                            .GroupBy(g => g.Key).Select(g => g.First())
                             .Join(State.Products, g => g.Key, p => p.ID.ToString(), (g, p) => new { ProductID = p.ID, PriceID = Number(g.First()["productPriceID"]), Count = g.Count(),
                                 Product = ProductData(p) })
                     });

@@ -127,14 +127,14 @@ namespace Ace.Tests
             Click("HouseUIManger/HouseTypeSearch/searchBtn");
             Click("HouseUIManger/HouseSearchResult/parent/1");
             StandIn.RunFor(3f);
-            // A 6000 x 4500 room, the door 3000 from the corner -3000,2250 on the top wall, the window 2250 down the right wall.
+            // A 1092.9 x 819.7 room, the door in the middle of the top wall, the window in the middle of the right wall.
             Transform door = GameObject.Find(Walls[0].WallDoorList[0].gUID).transform;
             Transform window = GameObject.Find(Walls[1].WallWindowList[0].gUID).transform;
-            Drag(3000, 1000, 3100, 1000);
-            Assert.Equal("(3090.0, 0.0, -16.0)", window.localPosition.ToString());
-            Drag(-3000, 2250, -3000, 2350);   // the top wall's corners go up together
-            Assert.Equal("(0.0, 2350.0, -16.0)", door.localPosition.ToString());
-            Assert.Equal("(3090.0, 100.0, -16.0)", window.localPosition.ToString());
+            Drag(546.45f, 200, 646.45f, 200);
+            Assert.Equal("(636.4, 0.0, -16.0)", window.localPosition.ToString());
+            Drag(-546.45f, 409.84f, -546.45f, 509.84f);   // the top wall's corners go up together
+            Assert.Equal("(0.0, 499.8, -16.0)", door.localPosition.ToString());
+            Assert.Equal("(636.4, 90.0, -16.0)", window.localPosition.ToString());
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace Ace.Tests
             HouseLayoutSolutionDto json = LitJson.JsonMapper.ToObject<HouseLayoutSolutionDto>(saved.Json);
             D3ProductScreenshotRelationshipDto main = Assert.Single(json.solutionTextures);
             Assert.True(main.isMainPhoto);
-            Assert.Equal(main.downLoadUrl, json.MainImageFullName);
+            Assert.Equal(Path.GetFileName(main.downLoadUrl), json.MainImageFullName);
             Texture2D image = new Texture2D(2, 2);
             image.LoadImage(File.ReadAllBytes(ImagePath(json.MainImageFullName)));
             Assert.Equal(new[] { 600, 450 }, new[] { image.width, image.height });
@@ -43,7 +43,31 @@ namespace Ace.Tests
             StandIn.RunFor(0.5f);
             D3ProductScreenshotRelationshipDto next = Assert.Single(Plan.solutionTextures);
             Assert.NotEqual(main.gUID, next.gUID);
-            Assert.Equal(next.downLoadUrl, Plan.MainImageFullName);
+            Assert.Equal(Path.GetFileName(next.downLoadUrl), Plan.MainImageFullName);
+        }
+
+        [Fact]
+        public void The_cover_is_uploaded_as_it_is_saved_and_the_clients_details_show_it_and_download_it()
+        {
+            OpenDraft(Draft, DraftProducts);
+            Click("DesignUIRoot/TopOpratePanel/saveBtn");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Click("DesignUIRoot/SelectCutomerPanel/clientParent/0");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Click("DesignUIRoot/TopOpratePanel/backBtn");
+            StandIn.RunFor(1f);
+
+            Click("UIRoot/PersonHomePanel/viewParent/1");
+            Click("UIRoot/CustomDetailsPanel/solutionParent/0/button");
+            Texture cover = Panel<ViewSolutionsDetailsPanel>().solutionImage.texture;
+            Assert.Equal(new[] { 600, 450 }, new[] { cover.width, cover.height });
+            Click("UIRoot/ViewSolutionsDetailsPanel/showImageBtn");
+            string path = Path.Combine(Application.persistentDataPath, "cover.png");
+            Program.AnswerFileDialog(path);
+            Click("UIRoot/LoadSolutionImagePanel/downLoadBtn");
+            Texture2D saved = new Texture2D(2, 2);
+            saved.LoadImage(File.ReadAllBytes(path));
+            Assert.Equal(new[] { 600, 450 }, new[] { saved.width, saved.height });
         }
     }
 }

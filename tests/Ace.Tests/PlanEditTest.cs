@@ -53,7 +53,7 @@ namespace Ace.Tests
         }
 
         /// <summary>Opens a house type with a scanned layout from the house-type search; by default the seed's in 西溪花园, a
-        /// 6000×4500 room with a door and a window.</summary>
+        /// 1092.9×819.7 room (89.5 m²) with a door and a window.</summary>
         protected void OpenScannedHouse(string community = "西溪花园", int solutionID = 1)
         {
             StartSignedIn();

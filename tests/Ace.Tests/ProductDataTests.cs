@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 using UnityEngine;
@@ -37,6 +38,35 @@ namespace Ace.Tests
             // the design's products were laid out in 2D from those records
             Assert.All(new[] { "p1", "p2" }, guid => Assert.NotNull(ShareMethods.GetProductGObj(guid)));
             Assert.Equal(1065, ShareMethods.GetProductGObj("p1").GetComponent<FurnitureInfo3D>().dtoParms.CategoryID);
+        }
+
+        [Fact]
+        public void A_design_furnished_by_an_AI_room_opens_on_another_PC_with_its_finishes_and_furniture()
+        {
+            OpenDesign(Design());
+            DropAIRoom(Living);
+            Click("DesignUIRoot/TopOpratePanel/saveBtn");
+            Type("DesignUIRoot/SaveClientSolutionPanel/nameInput", "客厅方案");
+            Click("DesignUIRoot/SaveClientSolutionPanel/clientBtn");
+            Click("DesignUIRoot/SelectCutomerPanel/clientParent/0");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Assert.Equal("保存成功", Tip);
+            string[] placed = Plan.RoomProductDtoList.Select(p => p.gUID).ToArray();
+            Click("DesignUIRoot/TopOpratePanel/backBtn");
+            StandIn.RunFor(1f);
+
+            // another PC: the same backend, an empty local database
+            File.Delete(PCDatabase.pcDBPath);
+            Click("UIRoot/PersonHomePanel/viewParent/1");
+            Click("UIRoot/CustomDetailsPanel/solutionParent/0/button");
+            Click("UIRoot/ViewSolutionsDetailsPanel/to3DBtn");
+            Click("UIRoot/ViewSolutionsDetailsPanel/editOrSaveGame/editorBtn");
+            StandIn.RunFor(3f);
+
+            RoomDto room = Assert.Single(Rooms);
+            Assert.Equal(new[] { "3017", "3018" }, new[] { room.floorTextureID, room.ceilingTextureID }.Select(id => CSencesController.Instance.fnGetProducts(id).ID));
+            Assert.Equal(placed, Plan.RoomProductDtoList.Select(p => p.gUID));
+            Assert.All(placed, guid => Assert.NotNull(ShareMethods.GetProductGObj(guid)));
         }
 
         [Fact]

@@ -62,8 +62,8 @@ namespace Ace.Tests
         {
             OpenScannedHouse();
             Shell("ShowAreaRulers");
-            // 6000 plan units at a height of 2.8 less the 10 m by 2.2 m door
-            Assert.Equal("60000mm,146.00m²", ShareMethods.GetWallGObj(Walls[0]).transform.Find("Sprite_B").GetComponentInChildren<UILabel>().text);
+            // 10.92 m at a height of 2.8 less the 1.821 m by 2.2 m door
+            Assert.Equal("10920mm,26.57m²", ShareMethods.GetWallGObj(Walls[0]).transform.Find("Sprite_B").GetComponentInChildren<UILabel>().text);
         }
     }
 }

@@ -94,6 +94,16 @@ namespace Ace.Tests
     
 
         [Fact]
+        public void The_seeds_scanned_house_type_opens_at_about_the_area_it_is_listed_with()
+        {
+            OpenScannedHouse();
+            // plan units are cm; the room's corners in order enclose about 西溪花园's listed 89.5 m²
+            RoomPointDto[] corners = Rooms[0].PointGUIDList.Select(ShareMethods.GetPointDataByGUID).ToArray();
+            double area = System.Math.Abs(corners.Select((p, i) => p.x * corners[(i + 1) % corners.Length].y - corners[(i + 1) % corners.Length].x * p.y).Sum()) / 2 / 10000;
+            Assert.InRange(area, 89.5 * 0.98, 89.5 * 1.02);
+        }
+
+        [Fact]
         public void A_house_types_scanned_layout_is_scaled_by_its_ruler_and_gets_its_doors_and_windows_on_their_walls_only()
         {
             // 20 ruler units a pixel, twice the plan's scale: a pixel is a tenth of a plan unit, and the plan is centred

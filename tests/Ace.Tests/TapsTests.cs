@@ -66,7 +66,7 @@ namespace Ace.Tests
             DoubleTap(at.x, at.y);
             Assert.True(Shown<ClickDoorPanel>());
             Assert.Equal("ClickWindow", JsonMapper.ToObject<ChangeType>(UIBaseManger.GetWindow<ClickDoorPanel>().JsonValue).methodType);
-            Assert.Equal("10000", InputAt("DesignUIRoot/ClickDoorPanel/widthInput"));
+            Assert.Equal("1821", InputAt("DesignUIRoot/ClickDoorPanel/widthInput"));
             Assert.Equal("2200", InputAt("DesignUIRoot/ClickDoorPanel/heightIput"));
         }
 
