@@ -328,8 +328,8 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         {
             if (addPoints.Count > 0)
             {
-                // The list is created only when there is at least one item. Handlers must treat a
-                // null list as "nothing recorded".
+                // The list is created only when there is at least one item (the wall and room lists below
+                // are kept even when empty: the move handlers count and walk them).
                 if (insertData.addPoints == null)
                 {
                     insertData.addPoints = new List<RoomPointDto>();
@@ -382,7 +382,6 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         }
         if (addWalls != null)
         {
-            if (addWalls.Count > 0)
             {
                 if (insertData.addWalls == null)
                 {
@@ -397,7 +396,6 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         }
         if (delWalls != null)
         {
-            if (delWalls.Count > 0)
             {
                 if (insertData.delWalls == null)
                 {
@@ -442,7 +440,6 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         }
         if (currentRooms != null)
         {
-            if (currentRooms.Count > 0)
             {
                 if (insertData.currentRooms == null)
                 {

@@ -129,6 +129,28 @@ namespace Ace.Tests
         }
 
         [Fact]
+        public void A_loose_corner_and_a_wall_moved_in_an_open_rectangle_are_undone()
+        {
+            OpenNewDesign();
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(0, 0, 400, 300);
+            Tap(0, 150);
+            Click("DesignUIRoot/ClickWindowAndDoor/delBtn");
+            Click("DesignUIRoot/DeleteMessagePanel/delBtn");
+            string open = Drawn;
+            Drag(0, 300, 100, 350);   // the corner on one wall only: no wall begins at it
+            Assert.Contains("100,350", Drawn);
+            Undo();
+            Assert.Equal(open, Drawn);
+            Drag(400, 150, 500, 150);   // the wall, with no room about it
+            Assert.NotEqual(open, Drawn);
+            Undo();
+            Assert.Equal(open, Drawn);
+            Undo();
+            Assert.Single(Rooms);
+        }
+
+        [Fact]
         public void The_history_keeps_the_last_20_steps_and_a_new_step_drops_the_steps_undone()
         {
             OpenNewDesign();
