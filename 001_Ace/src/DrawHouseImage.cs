@@ -1359,7 +1359,7 @@ public class DrawHouseImage : MonoBehaviour {
 							    if(((DrawPointBeginPoint.y > rBegin.y && DrawPointBeginPoint.y < rEnd.y)||(DrawPointBeginPoint.y < rBegin.y && DrawPointBeginPoint.y > rEnd.y))|| 
 							       ((DrawPointEndPoint.y > rBegin.y && DrawPointEndPoint.y < rEnd.y)|| (DrawPointEndPoint.y < rBegin.y && DrawPointEndPoint.y > rEnd.y))||
 							       ((rBegin.y > DrawPointBeginPoint.y && rBegin.y < DrawPointEndPoint.y) || (rBegin.y < DrawPointBeginPoint.y && rBegin.y > DrawPointEndPoint.y) || 
-							       (rEnd.y > DrawPointBeginPoint.y && rEnd.y < DrawPointEndPoint.y) || (rEnd.y < DrawPointBeginPoint.y && rEnd.y > DrawPointEndPoint.y)))
+							       (rEnd.y > DrawPointBeginPoint.y && rEnd.y < DrawPointEndPoint.y) || (rEnd.y < DrawPointBeginPoint.y && rEnd.y > DrawPointEndPoint.y) || (DrawPointBeginPoint.y == rBegin.y && DrawPointEndPoint.y == rEnd.y) || (DrawPointBeginPoint.y == rEnd.y && DrawPointEndPoint.y == rBegin.y)))
 										{
 												overlapWall = 1;
 										}
@@ -1369,7 +1369,7 @@ public class DrawHouseImage : MonoBehaviour {
 									if( ((DrawPointBeginPoint.x > rBegin.x && DrawPointBeginPoint.x < rEnd.x)||(DrawPointBeginPoint.x < rBegin.x && DrawPointBeginPoint.x > rEnd.x))|| 
 								   ((DrawPointEndPoint.x > rBegin.x && DrawPointEndPoint.x < rEnd.x)|| (DrawPointEndPoint.x < rBegin.x && DrawPointEndPoint.x > rEnd.x))||
 								   ((rBegin.x > DrawPointBeginPoint.x && rBegin.x < DrawPointEndPoint.x) || (rBegin.x < DrawPointBeginPoint.x && rBegin.x > DrawPointEndPoint.x) || 
-								   (rEnd.x > DrawPointBeginPoint.x && rEnd.x < DrawPointEndPoint.x) || (rEnd.x < DrawPointBeginPoint.x && rEnd.x > DrawPointEndPoint.x)))
+								   (rEnd.x > DrawPointBeginPoint.x && rEnd.x < DrawPointEndPoint.x) || (rEnd.x < DrawPointBeginPoint.x && rEnd.x > DrawPointEndPoint.x) || (DrawPointBeginPoint.x == rBegin.x && DrawPointEndPoint.x == rEnd.x) || (DrawPointBeginPoint.x == rEnd.x && DrawPointEndPoint.x == rBegin.x)))
 										{
 												overlapWall = 2;
 										}

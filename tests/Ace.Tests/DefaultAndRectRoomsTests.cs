@@ -87,5 +87,20 @@ namespace Ace.Tests
             Assert.Equal(3, Rooms.Length);
             Assert.Equal(new[] { 4, 5, 5 }, Rooms.Select(r => r.WallGUIDList.Count).OrderBy(n => n));
         }
+
+        [Fact]
+        public void A_rectangle_laid_exactly_on_a_wall_shares_that_wall()
+        {
+            OpenNewDesign();
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(0, 0, 400, 300);
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(400, 0, 700, 300);
+            Assert.Equal(6, Points.Length);
+            Assert.Equal(7, Walls.Length);
+            Assert.Equal(2, Rooms.Length);
+            RoomWallDto shared = Assert.Single(Walls, w => new[] { w.BeginPointGUID, w.EndPointGUID }.All(g => Mathf.Round((float)ShareMethods.GetPointDataByGUID(g).x) == 400));
+            Assert.All(Rooms, r => Assert.Contains(shared.gUID, r.WallGUIDList));
+        }
     }
 }
