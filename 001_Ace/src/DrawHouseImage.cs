@@ -2241,6 +2241,7 @@ public class DrawHouseImage : MonoBehaviour {
 					}
 			} else {
 					//区域已存在 清空旧墙
+					newRoomdto.PointGUIDList = _tmepPoints.ConvertAll (p => p.gUID);   // a split or joined wall leaves the room a corner more or less
 					if (newRoomdto.WallGUIDList.Count > 0) {
 							newRoomdto.WallGUIDList.Clear ();
 					}

@@ -601,9 +601,38 @@ public partial class ShareMethods
     }
 
     /// <summary>
-    /// 这些点(和墙)是否正好是房间room的点(和墙)
+    /// 这些点(和墙)是否正好是房间room的点(和墙). Given points alone, the room whose wall was split or joined (one corner more or
+    /// less, lying on its own wall) is still that room, so it keeps its name, type, style and height, unless another room has
+    /// exactly these points.
     /// </summary>
     public static bool WhetherTheCurrentRoom(List<RoomPointDto> points, List<RoomWallDto> walls, RoomDto room)
+    {
+        if (SameRoomPoints(points, walls, room))
+        {
+            return true;
+        }
+        if (walls != null || room == null || points == null || points.Contains(null) || Mathf.Abs(points.Count - room.PointGUIDList.Count) != 1)
+        {
+            return false;
+        }
+        List<string> guids = points.ConvertAll(p => p.gUID);
+        List<string> more = guids.Count > room.PointGUIDList.Count ? guids : room.PointGUIDList;
+        List<string> less = more == guids ? room.PointGUIDList : guids;
+        List<string> extra = more.FindAll(g => !less.Contains(g));
+        if (extra.Count != 1 || !less.TrueForAll(more.Contains))
+        {
+            return false;
+        }
+        int i = more.IndexOf(extra[0]);
+        RoomPointDto before = GetPointDataByGUID(more[(i + more.Count - 1) % more.Count]), corner = GetPointDataByGUID(extra[0]), after = GetPointDataByGUID(more[(i + 1) % more.Count]);
+        if (before == null || corner == null || after == null || DistanceToSegment(new Vector2((float)corner.x, (float)corner.y), new Vector2((float)before.x, (float)before.y), new Vector2((float)after.x, (float)after.y)) >= 0.5f)
+        {
+            return false;
+        }
+        return !currentProgramData.RoomList.Exists(r => r != room && SameRoomPoints(points, null, r));
+    }
+
+    private static bool SameRoomPoints(List<RoomPointDto> points, List<RoomWallDto> walls, RoomDto room)
     {
         if (room == null || points == null || points.Count == 0 || points.Count != room.PointGUIDList.Count)
         {

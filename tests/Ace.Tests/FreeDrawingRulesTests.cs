@@ -84,9 +84,8 @@ namespace Ace.Tests
             RoomPointDto split = PointAt(200, 0);
             Assert.Equal(5, Walls.Length);
             RoomDto first = Assert.Single(Rooms);
-            Assert.NotEqual(before, first.gUID);
+            Assert.Equal(before, first.gUID);   // the room gained a corner on its own wall: still that room
             Assert.Equal(5, first.WallGUIDList.Count);
-            Assert.DoesNotContain(Plan.RoomList, r => r.gUID == before);
 
             Tap(200, -200);
             Tap(400, -200);

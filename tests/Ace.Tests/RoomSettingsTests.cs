@@ -70,6 +70,27 @@ namespace Ace.Tests
         }
 
         [Fact]
+        public void A_room_whose_wall_is_split_and_joined_again_keeps_its_name_type_and_style()
+        {
+            OpenNewDesign();
+            Click("DesignUIRoot/TopOpratePanel/drawRoomBtn");
+            Drag(0, 0, 400, 300);
+            GameObject.Find("Camera2D/HouseAnchor").SendMessage("Modification2DHouseParams", JsonMapper.ToJson(new ChangeType { methodType = "sure_ChangeRoom",
+                paramsAry = new Params { RoomName = "客厅", romeTypeCode = 101, roomStyleID = 2, height = 2800 } }));
+            RoomDto room = Assert.Single(Rooms);
+            Tap(200, 0);
+            Click("DesignUIRoot/ClickWindowAndDoor/separateBtn");
+            Assert.Same(room, Assert.Single(Rooms));
+            Assert.Equal(5, room.WallGUIDList.Count);
+            Assert.Equal(5, room.PointGUIDList.Count);
+            LongPress(200, 0);
+            Assert.Same(room, Assert.Single(Rooms));
+            Assert.Equal(4, room.PointGUIDList.Count);
+            Assert.Equal(new object[] { "客厅", "101", 2 }, new object[] { room.name, room.romeTypeCode, room.roomStyleID });
+            Assert.Equal("客厅", NameLabel(room).text);
+        }
+
+        [Fact]
         public void The_shell_renames_the_design_and_sets_its_address_and_height_and_the_save_keeps_them()
         {
             OpenNewDesign("旧名字");
