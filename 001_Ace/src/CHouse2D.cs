@@ -59,13 +59,28 @@ public class CHouse2D : MonoBehaviour
     {
     }
 
-    // 11: 旋转产品
+    /// <summary>
+    /// 旋转开始时的产品(其角度)
+    /// </summary>
+    RoomProductDto rotateBeginDto;
+
+    // 11: 旋转产品: the shell's rotation (rotation_2DProduct steps between the two) is one undo step
     public void BeginRotateProduct(GameObject productObj)
     {
+        FurnitureInfo3D info = productObj == null ? null : productObj.GetComponent<FurnitureInfo3D>();
+        RoomProductDto pro = info == null ? null : info.GetMyProductDto();
+        rotateBeginDto = pro == null ? null : pro.Clone();
     }
 
     public void EndRotateProduct(GameObject productObj, bool isInsertUndoAndRedo)
     {
+        FurnitureInfo3D info = productObj == null ? null : productObj.GetComponent<FurnitureInfo3D>();
+        RoomProductDto pro = info == null ? null : info.GetMyProductDto();
+        if (isInsertUndoAndRedo && pro != null && rotateBeginDto != null && rotateBeginDto.gUID == pro.gUID && rotateBeginDto.angle != pro.angle)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.RotationFurniture, null, null, null, rotateBeginDto, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
+        }
+        rotateBeginDto = null;
     }
 
     /// <summary>

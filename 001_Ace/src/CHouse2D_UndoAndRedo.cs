@@ -2671,9 +2671,9 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         {
             if (status == UndoOrRedoStatus.UndoStatus)
             {
-                // Undo rotates relative to the live angle that was read in the loop. Redo applies
-                // the recorded absolute angle through ChangeProduct.
-                UndoRotateProduct(productGObj, curAngle);
+                // Undo turns back by the rotation made (the live angle read in the loop less the
+                // recorded one). Redo applies the recorded absolute angle through ChangeProduct.
+                UndoRotateProduct(productGObj, curAngle - angle);
             }
             else
             {

@@ -81,6 +81,34 @@ namespace Ace.Tests
         }
 
         [Fact]
+        public void A_rotation_from_the_shell_is_one_undo_step_undone_and_redone()
+        {
+            OpenDraft(Draft, DraftProducts);
+            Tap(250, 200);
+            GameObject anchor = Program.Find("Camera2D/HouseAnchor");
+            RoomProductDto sofa = ShareMethods.GetProductDataByGUID("sofa1");
+            foreach (int[] steps in new[] { new[] { 30, 60, 90 }, new[] { 135, 180 } })
+            {
+                anchor.SendMessage("isStartOrEndRotateProduct", true);
+                foreach (int angle in steps) Shell2D("{'methodType':'rotation_2DProduct','paramsAry':{'angle':" + angle + "}}");
+                anchor.SendMessage("isStartOrEndRotateProduct", false);
+            }
+            TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
+            foreach (float angle in new[] { 90f, 0f })
+            {
+                Click("DesignUIRoot/TopOpratePanel/undoBtn");
+                Assert.Equal(angle, (float)sofa.angle, 3);
+                Assert.Equal(angle, ShareMethods.GetProductGObj("sofa1").transform.localEulerAngles.z, 3);
+            }
+            Assert.False(top.CanUnDo);
+            foreach (float angle in new[] { 90f, 180f })
+            {
+                Click("DesignUIRoot/TopOpratePanel/redoBtn");
+                Assert.Equal(angle, (float)sofa.angle, 3);
+            }
+        }
+
+        [Fact]
         public void In_3D_the_chosen_product_is_turned_and_deleted_in_both_views()
         {
             OpenDraft(Draft, DraftProducts);
