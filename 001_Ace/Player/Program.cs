@@ -15,10 +15,11 @@ using UnityEngine.UI;
 ///   scroll &lt;path&gt; &lt;0..1&gt;        moves the ScrollRect at or under path to that vertical position (0 the bottom)
 ///   choose &lt;path&gt; &lt;index&gt;       picks that option of the Dropdown at or under path
 ///   send &lt;object&gt; &lt;method&gt; [arg]  GameObject.Find(object).SendMessage(method, arg) (arg as the method's enum or number if it takes one)
-///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt; [height], drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;
+///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt; [height], drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;,
+///   fingers &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt; (two fingers down at the two points, then up)
 ///                                gestures at plan coordinates, through the FingerGestures stand-in (design scene)
 ///   dialog [path]                the next file dialog (a modal WinForms one) goes to path's folder and opens it (no path: Cancel)
-///   drop &lt;x&gt; &lt;z&gt; &lt;path&gt;          drags the UI element at path and drops it at plan point x z (design scene)
+///   drop &lt;x&gt; &lt;z&gt; [height] &lt;path&gt; drags the UI element at path and drops it at plan point x z (design scene; in 3D height cm up)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
 ///   plan                         the design as drawn: its points, walls, openings, rooms and products, and the view (design scene)
@@ -103,11 +104,19 @@ public static class Program
                 break;
             case "drop":
                 string[] at = words[2].Split(new[] { ' ' }, 2);
-                Console.WriteLine(StandIn.DragUI(Find(at[1]), ToScreen(float.Parse(words[1]), float.Parse(at[0]))) ? "dropped" : "nothing to drag");
+                float dropHeight;
+                if (at.Length > 1 && float.TryParse(at[1].Split(' ')[0], out dropHeight)) at = new[] { at[0], at[1].Substring(at[1].IndexOf(' ') + 1) };
+                else dropHeight = 0f;
+                Console.WriteLine(StandIn.DragUI(Find(at[1]), ToScreen(float.Parse(words[1]), float.Parse(at[0]), dropHeight)) ? "dropped" : "nothing to drag");
                 StandIn.RunFor(0.4f);
                 break;
             case "pinch":
                 FingerGesturesInput.Pinch(new Vector2(Screen.width / 2f, Screen.height / 2f), float.Parse(words[1]));
+                StandIn.RunFor(0.2f);
+                break;
+            case "fingers":
+                float[] f = string.Join(" ", words.Skip(1)).Split(' ').Select(float.Parse).ToArray();
+                FingerGesturesInput.TwoFingers(ToScreen(f[0], f[1]), ToScreen(f[2], f[3]));
                 StandIn.RunFor(0.2f);
                 break;
             case "dialog":
@@ -138,7 +147,7 @@ public static class Program
                 foreach (GameObject root in StandIn.GetRootObjects()) Show(root.transform, root.name);
                 break;
             default:
-                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> [height] | drag <x1> <z1> <x2> <z2> | pinch <scale> | dialog [path] | drop <x> <z> <path> | frames <n> | wait <s> | show | plan | quit");
+                Console.WriteLine("commands: click <path> | type <path> [text] | scroll <path> <0..1> | choose <path> <index> | send <object> <method> [arg] | tap|doubletap|longpress <x> <z> [height] | drag <x1> <z1> <x2> <z2> | pinch <scale> | fingers <x1> <z1> <x2> <z2> | dialog [path] | drop <x> <z> [height] <path> | frames <n> | wait <s> | show | plan | quit");
                 break;
         }
     }

@@ -2281,6 +2281,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (_door != null)
             {
                 _door.DeleteStatus = 0;
+                ShareMethods.GetWinAndDoor2DGObj(_data.doorDto.gUID).SetActive(true);
                 GameObject obj = ShareMethods.GetWinAndDoor2DGObj(_data.doorDto.gUID + "_3D");
                 if (obj != null)
                 {
@@ -2296,6 +2297,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (_window != null)
             {
                 _window.DeleteStatus = 0;
+                ShareMethods.GetWinAndDoor2DGObj(_data.winDto.gUID).SetActive(true);
                 GameObject obj = ShareMethods.GetWinAndDoor2DGObj(_data.winDto.gUID + "_3D");
                 if (obj != null)
                 {
@@ -2311,6 +2313,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (_Hole != null)
             {
                 _Hole.DeleteStatus = 0;
+                ShareMethods.GetWinAndDoor2DGObj(_data.holeDto.gUID).SetActive(true);
                 GameObject obj = ShareMethods.GetWinAndDoor2DGObj(_data.holeDto.gUID + "_3D");
                 if (obj != null)
                 {

@@ -597,7 +597,7 @@ public partial class CHouse3D : MonoBehaviour
 	public GameObject currentFace;
 
 	//墙面所属的墙(墙面的上层物体以墙 gUID 命名)
-	static RoomWallDto FaceWall(GameObject face)
+	internal static RoomWallDto FaceWall(GameObject face)
 	{
 		return face != null && (face.name == "WallMesh_A" || face.name == "WallMesh_B") && face.transform.parent != null && all3DWallParent.Contains(face.transform.parent.gameObject) ? ShareMethods.GetWallDataByGUID(face.transform.parent.name) : null;
 	}

@@ -153,6 +153,10 @@ public class ServiceResponseProductData
     /// 产品分类 (ProduceSortList)
     /// </summary>
     public int ProductSort { get; set; }
+    /// <summary>
+    /// 材质产品: 0 家具, 1 墙地顶贴图, 2 腰线, 3 踢脚线/顶角线 (Products.isMaterial)
+    /// </summary>
+    public int isMaterial { get; set; }
     public int DefaultPriceID { get; set; }
     public string ButtonImageUrl { get; set; }
     public List<ServiceResponseProductModelData> Models { get; set; }

@@ -130,7 +130,7 @@ public class PCDatabase
         List<Products> rows = products.ConvertAll(p => new Products
         {
             ID = p.ID.ToString(), Name = p.Name, CategoryID = p.CategoryID, proSort = (ProduceSortList)p.ProductSort,
-            DefaultFinallyPrice = p.Price, DefaultPriceID = p.DefaultPriceID, ButtonImageUrl = p.ButtonImageUrl, SmallImageURL = p.SmallImageURL,
+            DefaultFinallyPrice = p.Price, DefaultPriceID = p.DefaultPriceID, ButtonImageUrl = p.ButtonImageUrl, SmallImageURL = p.SmallImageURL, isMaterial = p.isMaterial,
             ModelList = (p.Models ?? new List<ServiceResponseProductModelData>()).ConvertAll(m => new ProductModels
             {
                 ID = m.ID, Length = m.Length, Weight = m.Weight, Height = m.Height,

@@ -1112,7 +1112,8 @@ public partial class ShareMethods
     {
         if (name != null && name.EndsWith("_3D"))
         {
-            return GameObject.Find(name);
+            //藏起来的(删除或撤销了的)也找得到: 撤销再显示它
+            return GetSubGameObjectBySubName(CHouse3D.cHouse3D.gameObject, name);
         }
         return GetSubGameObjectBySubName(GlobalObject.houseAnchor, name);
     }
@@ -1926,7 +1927,7 @@ public partial class ShareMethods
     }
 
     /// <summary>
-    /// 拆分组合: 组合标为删除, 产品与下级组合回到上一层(坐标改回户型坐标), 节点删掉.
+    /// 拆分组合: 组合标为删除, 产品与下级组合回到上一层(坐标改回户型坐标), 节点藏起(2D)或删掉(3D).
     /// </summary>
     public void deleteGroup(HouseGroupProduct group)
     {
@@ -1966,12 +1967,16 @@ public partial class ShareMethods
             }
         }
         group.DeleteStatus = 1;
-        foreach (GameObject node in new[] { getGroupNodeObjIn2D(group.GUID), getGroupNodeObjIn3D(group.GUID) })
+        //2D 节点藏起来留给撤销(拆分的撤销、组合的重做把它显示出来, 产品挂回去), 3D 节点删掉
+        GameObject node2D = getGroupNodeObjIn2D(group.GUID);
+        if (node2D != null)
         {
-            if (node != null)
-            {
-                DestroyImmediate(node);
-            }
+            node2D.SetActive(false);
+        }
+        GameObject node3D = getGroupNodeObjIn3D(group.GUID);
+        if (node3D != null)
+        {
+            DestroyImmediate(node3D);
         }
         CheckZuHeBtnShowOrHidden();
     }

@@ -37,11 +37,12 @@ namespace Backend
     public class AppVersion { public string Version, DownloadUrl; public bool IsFocedUpgrade; }
     public class Category { public int ID, ParentID; public string Name, ABC; public List<int> RangeTypes; }
     public class CategoryProperty { public int CategoryID; public string Name, Value; }
-    /// <summary>A product; Size ("length_width_height" in mm) gives it one model with one texture, ProductSort is the app's ProduceSortList.</summary>
+    /// <summary>A product; Size ("length_width_height" in mm) gives it one model with one texture, ProductSort is the app's ProduceSortList,
+    /// isMaterial its material kind (0 furniture, 1 texture, 2 waistline, 3 skirting or top line).</summary>
     public class Product
     {
         public int ID, CategoryID; public string Name, SmallImageURL; public double Price; public string Style, BrandName, Material;
-        public int ProductSort, DefaultPriceID; public string Size; public List<string> PriceOptions;
+        public int ProductSort, DefaultPriceID, isMaterial; public string Size; public List<string> PriceOptions;
     }
     /// <summary>A furnished room of a design (HouseLayoutSolutionDto JSON) that the app lays out in a room of the user's design.</summary>
     public class AIRoom { public string GUID, Name, ImageUrl, RoomGUID; public JObject HouseLayoutSolution; }
@@ -511,7 +512,7 @@ namespace Backend
             int[] size = p.Size == null ? null : p.Size.Split('_').Select(x => int.Parse(x)).ToArray();
             return new
             {
-                p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price, p.Style, p.BrandName, p.Material, p.ProductSort, p.DefaultPriceID,
+                p.ID, p.CategoryID, p.Name, SmallImageURL = Url(p.SmallImageURL), p.Price, p.Style, p.BrandName, p.Material, p.ProductSort, p.DefaultPriceID, p.isMaterial,
                 ButtonImageUrl = Url(p.SmallImageURL),
                 Models = p.Size == null ? new object[0] : new object[] { new { ID = "m" + p.ID, Length = size[0], Weight = size[1], Height = size[2],
                     ProductLength = size[0], ProductWeight = size[1], ProductHeight = size[2], MakeupIDs = new[] { "t" + p.ID } } },

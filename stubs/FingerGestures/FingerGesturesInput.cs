@@ -68,6 +68,17 @@ public static class FingerGesturesInput
         Frames(FrameTime);
     }
 
+    /// <summary>Two fingers go down at a and b (finger 0 at a, 1 at b), stay a moment and come up.</summary>
+    public static void TwoFingers(Vector2 a, Vector2 b)
+    {
+        StandIn.SetTouches(new Touch { position = a, phase = TouchPhase.Began }, new Touch { position = b, phase = TouchPhase.Began });
+        Frames(0.1f);
+        StandIn.SetTouches(new Touch { position = a, phase = TouchPhase.Ended }, new Touch { position = b, phase = TouchPhase.Ended });
+        Frames(FrameTime);
+        StandIn.SetTouches();
+        Frames(FrameTime);
+    }
+
     static void Touches(Vector2 center, float half, TouchPhase phase)
     {
         StandIn.SetTouches(new Touch { position = center - new Vector2(half, 0f), phase = phase },

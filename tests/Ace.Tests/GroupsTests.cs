@@ -13,15 +13,11 @@ namespace Ace.Tests
 
         static string[] Coordinates { get { return Chairs.Select(c => string.Join("_", c.coordinate.Split('_').Select(v => Mathf.Round(float.Parse(v)).ToString()).ToArray())).ToArray(); } }
 
-        /// <summary>Two fingers go down at the corners of a plan rectangle, then up.</summary>
+        /// <summary>Two fingers go down at the corners of a plan rectangle, then up (the start's fingers command).</summary>
         static void TwoFingers(float x1, float z1, float x2, float z2)
         {
-            StandIn.SetTouches(new Touch { position = Program.ToScreen(x1, z1), phase = TouchPhase.Began }, new Touch { position = Program.ToScreen(x2, z2), phase = TouchPhase.Began });
-            StandIn.RunFor(0.1f);
-            StandIn.SetTouches(new Touch { position = Program.ToScreen(x1, z1), phase = TouchPhase.Ended }, new Touch { position = Program.ToScreen(x2, z2), phase = TouchPhase.Ended });
-            StandIn.RunFor(0.1f);
-            StandIn.SetTouches();
-            StandIn.RunFor(0.1f);
+            FingerGesturesInput.TwoFingers(Program.ToScreen(x1, z1), Program.ToScreen(x2, z2));
+            StandIn.RunFor(0.2f);
         }
 
         void OpenWithTwoChairs()
@@ -56,6 +52,36 @@ namespace Ace.Tests
             Assert.Equal(1, group.DeleteStatus);
             Assert.Equal(new[] { "100_100", "150_100" }, Coordinates);
             Assert.Same(GlobalObject.houseAnchor.transform, chair2D.transform.parent);
+        }
+
+        [Fact]
+        public void A_split_group_is_made_again_by_undo_and_its_making_undone_and_redone()
+        {
+            OpenWithTwoChairs();
+            Click("DesignUIRoot/TopOpratePanel/combineBtn");
+            TwoFingers(50, 50, 200, 150);
+            Click("DesignUIRoot/CombinePanel/bottom/completeBtn");
+            HouseGroupProduct group = Assert.Single(Plan.groupProductList);
+            DoubleTap(100, 100);
+            Program.Find("UnityToPC").SendMessage("_UserSplitGroupAlert");
+            Click("DesignUIRoot/DeleteMessagePanel/delBtn");
+
+            Click("DesignUIRoot/TopOpratePanel/undoBtn");
+            Assert.Equal(0, group.DeleteStatus);
+            Assert.Equal(new[] { "-25_0_0", "25_0_0" }, Coordinates);
+            GameObject chair2D = ShareMethods.GetProductGObj(Chairs[0].gUID);
+            Assert.Equal(group.GUID, chair2D.transform.parent.name);
+            Assert.True(chair2D.activeInHierarchy);
+
+            Click("DesignUIRoot/TopOpratePanel/undoBtn");
+            Assert.Equal(1, group.DeleteStatus);
+            Assert.Equal(new[] { "100_100", "150_100" }, Coordinates);
+            Assert.Same(GlobalObject.houseAnchor.transform, chair2D.transform.parent);
+
+            Click("DesignUIRoot/TopOpratePanel/redoBtn");
+            Assert.Equal(0, group.DeleteStatus);
+            Assert.Equal(new[] { "-25_0_0", "25_0_0" }, Coordinates);
+            Assert.Equal(new Vector3(100, 100, -6), GlobalObject.houseAnchor.transform.InverseTransformPoint(chair2D.transform.position), new Near());
         }
 
         [Fact]
