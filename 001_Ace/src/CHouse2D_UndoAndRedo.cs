@@ -2278,6 +2278,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (_door != null)
             {
                 _door.DeleteStatus = 0;
+                ShareMethods.GetWinAndDoor2DGObj(_data.doorDto.gUID).SetActive(true);
                 GameObject obj = ShareMethods.GetWinAndDoor2DGObj(_data.doorDto.gUID + "_3D");
                 if (obj != null)
                 {
@@ -2293,6 +2294,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (_window != null)
             {
                 _window.DeleteStatus = 0;
+                ShareMethods.GetWinAndDoor2DGObj(_data.winDto.gUID).SetActive(true);
                 GameObject obj = ShareMethods.GetWinAndDoor2DGObj(_data.winDto.gUID + "_3D");
                 if (obj != null)
                 {
@@ -2308,6 +2310,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (_Hole != null)
             {
                 _Hole.DeleteStatus = 0;
+                ShareMethods.GetWinAndDoor2DGObj(_data.holeDto.gUID).SetActive(true);
                 GameObject obj = ShareMethods.GetWinAndDoor2DGObj(_data.holeDto.gUID + "_3D");
                 if (obj != null)
                 {
