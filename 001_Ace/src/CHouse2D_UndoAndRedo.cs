@@ -36,8 +36,10 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     ChangeDoorWin cChangeDoorWin;
     /// <summary>
     /// Set by both insert methods when any step is recorded. This class never clears it.
+    /// Each time it is set true, PCController keeps the changed design in its temporary file.
     /// </summary>
-    public static bool isRecordHave2D = false;
+    public static bool isRecordHave2D { get { return recordHave2D; } set { recordHave2D = value; if (value && PCController.pcController != null) PCController.pcController.KeepTemporary(); } }
+    static bool recordHave2D = false;
     [HideInInspector]
     public bool isBeginUndoOrRedo;
 

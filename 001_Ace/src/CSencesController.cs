@@ -130,6 +130,11 @@ public class CSencesController
     /// </summary>
     public void fnUndoOrRedoDisplayStatus(string json)
     {
+        // 撤销和重做也改了方案
+        if (PCController.pcController != null)
+        {
+            PCController.pcController.KeepTemporary();
+        }
         if (!ToShell("fnUndoOrRedoDisplayStatus", json))
         {
             UnityToPC.unityToPC._UserUndoRedoDisplayStatus(json);

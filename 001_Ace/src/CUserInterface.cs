@@ -148,6 +148,11 @@ public class CUserInterface
     /// </summary>
     public void fnLoadProgectList(string houseLayoutJson)
     {
+        if (string.IsNullOrEmpty(houseLayoutJson))
+        {
+            // 新建方案(新设计、户型)如同程序刚开始, 不沿用上一个方案的 id 和 GUID, 否则保存时覆盖它
+            ShareMethods.currentProgramData = new HouseLayoutSolutionDto();
+        }
         JsonData play = new JsonData();
         play["houseLayoutSolutionData"] = houseLayoutJson ?? string.Empty;
         play["HouseLayoutSolutionName"] = PCController.curHouseLayoutName ?? string.Empty;
@@ -176,6 +181,7 @@ public class CUserInterface
     {
         CHouse2D_UndoAndRedo.isRecordHave2D = false;
         CHous3D_UndoAndRedo.isRecordHave3D = false;
+        PCController.pcController.DeleteTemporary();
         bool facsimile = !Application.isMobilePlatform && UIBaseManger.GetWindow<TopOpratePanel>().fascimlie;
         if (type == "ClearView")
         {
@@ -184,6 +190,9 @@ public class CUserInterface
                 if (facsimile)
                 {
                     DrawRoomScript.drawRoomScript.clearOpenCVData();
+                    // 临摹的户型是新的方案, 保存时不覆盖清除前的方案
+                    ShareMethods.currentProgramData.id = 0;
+                    ShareMethods.currentProgramData.gUID = System.Guid.NewGuid().ToString();
                     UnityToPC.unityToPC._UserClearCurrentProgramDataEnd();
                     return;
                 }

@@ -16,6 +16,7 @@ public class NewBuildPanel : UIBase
         closeBtn.onClick.AddListener(() =>
         {
             PCController.isNewBuildBtnClick = false;
+            PCController.backExitDesign = false;
             Close();
         });
         dontSaveBtn.onClick.AddListener(() =>

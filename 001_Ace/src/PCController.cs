@@ -324,8 +324,46 @@ public class PCController : MonoBehaviour
     {
         isDesignBtnClick = false;
         curHouseLayoutJson = File.ReadAllText(pcTemporaryPath);
+        // 打开过的设计不再询问恢复, 再修改时重新写入
+        DeleteTemporary();
         yield return null;
         SceneManager.LoadScene(1);
+    }
+
+    bool keepingTemporary;
+
+    /// <summary>
+    /// 方案有了修改(CHouse2D_UndoAndRedo.isRecordHave2D 置为 true, 撤销或重做): 这一帧结束时, 修改已做完, 把有修改的方案写入临时文件,
+    /// 程序中途结束后下次打开时询问是否恢复
+    /// </summary>
+    public void KeepTemporary()
+    {
+        if (!keepingTemporary)
+        {
+            keepingTemporary = true;
+            StartCoroutine(KeepTemporaryAtEndOfFrame());
+        }
+    }
+
+    IEnumerator KeepTemporaryAtEndOfFrame()
+    {
+        yield return new WaitForEndOfFrame();
+        keepingTemporary = false;
+        if (CHouse2D_UndoAndRedo.isRecordHave2D && ShareMethods.currentProgramData != null && DrawRoomScript.drawRoomScript != null)
+        {
+            // 与保存交出的方案JSON一样带上精确绘图引擎的数据; 删除了的点、墙、房间和产品打开时去掉
+            HouseLayoutSolutionDto design = ShareMethods.currentProgramData.Clone();
+            design.GaiaHouseSolutionDataString = AccurateDrawCreateGObj.current.drawingEnginee.ToString();
+            File.WriteAllText(pcTemporaryPath, JsonMapper.ToJson(design));
+        }
+    }
+
+    /// <summary>
+    /// 方案保存了或者离开了(NewBuildPanel), 不再需要恢复
+    /// </summary>
+    public void DeleteTemporary()
+    {
+        File.Delete(pcTemporaryPath);
     }
 
     public void BeginNewDesign()
@@ -401,6 +439,7 @@ public class PCController : MonoBehaviour
             if (ok && data.IsOperationSuccess)
             {
                 DrawRoomScript.drawRoomScript.SaveProgramDataSuccess();
+                DeleteTemporary();
                 showAlertMessage("保存成功", 2f);
             }
             else

@@ -152,6 +152,88 @@ namespace Ace.Tests
             Assert.NotNull(saved.ClientGUID);
         }
 
+        /// <summary>The top bar's save with no client chosen: the dialog, its first client, then save.</summary>
+        static void SaveForFirstClient()
+        {
+            Click("DesignUIRoot/TopOpratePanel/saveBtn");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Click("DesignUIRoot/SelectCutomerPanel/clientParent/0");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+        }
+
+        [Fact]
+        public void Closing_the_question_on_leaving_cancels_leaving_so_that_the_save_button_saves()
+        {
+            OpenNewDesign();
+            DrawWalls(0, 0, 400, 0, 400, 300, 0, 300, 0, 0);
+            SaveForFirstClient();
+            DrawWalls(600, 0, 800, 0);
+            Click("DesignUIRoot/TopOpratePanel/backBtn");
+            Click("DesignUIRoot/NewBuildPanel/closeBtn");
+            Click("DesignUIRoot/TopOpratePanel/saveBtn");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Assert.Equal(5, LitJson.JsonMapper.ToObject<HouseLayoutSolutionDto>(Assert.Single(Server.State.SavedSolutions).Json).WallList.Count);
+        }
+
+        /// <summary>The program ends, as in a crash, and starts again: the engine stand-in and the app's statics as a new process has them.</summary>
+        void EndAndStartAgain()
+        {
+            StandIn.Reset();
+            CHouse2D_UndoAndRedo.isRecordHave2D = false;
+            ShareMethods.currentProgramData = new HouseLayoutSolutionDto();
+            SceneSetup.Register();
+            StartSignedIn();
+        }
+
+        static string PlanText()
+        {
+            return string.Join(" ", Points.Select(p => p.gUID + "@" + p.x + "," + p.y)) + " | " + string.Join(" ", Walls.Select(w => w.gUID + ":" + w.BeginPointGUID + "-" + w.EndPointGUID));
+        }
+
+        [Fact]
+        public void A_changed_design_the_program_ended_in_is_offered_at_the_next_start_and_opens_as_it_was_once()
+        {
+            OpenNewDesign();
+            DrawWalls(0, 0, 400, 0, 400, 300, 0, 300, 0, 0);
+            Click("DesignUIRoot/TopOpratePanel/undoBtn");
+            string plan = PlanText();
+
+            EndAndStartAgain();
+            Assert.Equal("是否恢复到您刚才的设计?", Panel<PersonAlertPanel>().messageText.text);
+            Click("UIRoot/PersonAlertPanel/okBtn");
+            StandIn.RunFor(3f);
+            Assert.Equal(1, Scene);
+            Assert.Equal(plan, PlanText());
+
+            EndAndStartAgain();
+            Assert.False(IsOpen<PersonAlertPanel>());
+        }
+
+        [Fact]
+        public void A_house_type_just_opened_counts_as_changed_and_is_kept_to_restore()
+        {
+            StartSignedIn();
+            ChooseHouseType("西溪花园", "parent/1");
+            string kept = File.ReadAllText(PCController.pcController.pcTemporaryPath);
+            Assert.Equal(4, LitJson.JsonMapper.ToObject<HouseLayoutSolutionDto>(kept).WallList.Count);
+        }
+
+        [Fact]
+        public void A_saved_design_or_one_left_through_the_question_leaves_nothing_to_restore()
+        {
+            OpenNewDesign();
+            string temporary = PCController.pcController.pcTemporaryPath;
+            DrawWalls(0, 0, 400, 0, 400, 300, 0, 300, 0, 0);
+            Assert.True(File.Exists(temporary));
+            SaveForFirstClient();
+            Assert.False(File.Exists(temporary));
+
+            DrawWalls(600, 0, 800, 0);
+            Assert.True(File.Exists(temporary));
+            Leave("dontSaveBtn");
+            Assert.False(File.Exists(temporary));
+        }
+
         [Fact]
         public void A_house_type_for_free_drawing_starts_drawing_a_rectangle_room()
         {

@@ -67,6 +67,25 @@ namespace Ace.Tests
         }
 
         [Fact]
+        public void A_tracing_after_the_design_is_saved_saves_as_a_new_design()
+        {
+            OpenNewDesign();
+            DrawWalls(0, 0, 400, 0, 400, 300, 0, 300, 0, 0);
+            Program.AnswerFileDialog(PlanImage());
+            Click("DesignUIRoot/TopOpratePanel/facsimileBtn");
+            Click("DesignUIRoot/NewBuildPanel/saveBtn");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Click("DesignUIRoot/SelectCutomerPanel/clientParent/0");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            StandIn.RunFor(1f);
+            SetRealScale("6000");
+            Click("DesignUIRoot/FacsimilePanel/sureBtn");
+            Click("DesignUIRoot/TopOpratePanel/saveBtn");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Assert.Equal(2, Server.State.SavedSolutions.Select(s => s.GUID).Distinct().Count());
+        }
+
+        [Fact]
         public void The_shell_hides_and_shows_the_image_and_clearing_the_scan_keeps_the_image_for_drawing_over_it()
         {
             OpenNewDesign();
