@@ -349,7 +349,7 @@ public class PCController : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         keepingTemporary = false;
-        if (CHouse2D_UndoAndRedo.isRecordHave2D && ShareMethods.currentProgramData != null && DrawRoomScript.drawRoomScript != null)
+        if (CHouse2D_UndoAndRedo.isRecordHave2D && DrawRoomScript.drawRoomScript != null)
         {
             // 与保存交出的方案JSON一样带上精确绘图引擎的数据; 删除了的点、墙、房间和产品打开时去掉
             HouseLayoutSolutionDto design = ShareMethods.currentProgramData.Clone();
