@@ -17,6 +17,7 @@ public class NewBuildPanel : UIBase
         {
             PCController.isNewBuildBtnClick = false;
             PCController.backExitDesign = false;
+            UIBaseManger.GetWindow<TopOpratePanel>().fascimlie = false;
             Close();
         });
         dontSaveBtn.onClick.AddListener(() =>

@@ -173,6 +173,14 @@ namespace Ace.Tests
             Click("DesignUIRoot/TopOpratePanel/saveBtn");
             Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
             Assert.Equal(5, LitJson.JsonMapper.ToObject<HouseLayoutSolutionDto>(Assert.Single(Server.State.SavedSolutions).Json).WallList.Count);
+
+            // closing the question a tracing asks cancels the tracing: leaving afterwards goes home
+            DrawWalls(800, 0, 800, 200);
+            Click("DesignUIRoot/TopOpratePanel/facsimileBtn");
+            Click("DesignUIRoot/NewBuildPanel/closeBtn");
+            Assert.False(UIBaseManger.GetWindow<TopOpratePanel>().fascimlie);   // else leaving would open the tracing's file dialog
+            Leave("dontSaveBtn");
+            Assert.Equal(0, Scene);
         }
 
         /// <summary>The program ends, as in a crash, and starts again: the engine stand-in and the app's statics as a new process has them.</summary>
