@@ -628,7 +628,7 @@ public partial class DrawRoomScript : MonoBehaviour {
             Vector3 oldPoint = point;
             //计算是否足够近，吸附到其他点上面去
             foreach (RoomPointDto item in ShareMethods.currentProgramData.PointList) {
-                if (item.DeleteStatus == 1 || item.gUID == curMovePointGObj.name) {
+                if (item.DeleteStatus == 1 || item.gUID == curMovePointGObj.name || (isDragCall && rightAnglePoints.Contains(item))) {
                     continue;
                 }
 

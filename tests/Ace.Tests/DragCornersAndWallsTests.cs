@@ -133,8 +133,8 @@ namespace Ace.Tests
             Drag(546.45f, 200, 646.45f, 200);
             Assert.Equal("(646.4, 0.0, -16.0)", window.localPosition.ToString());
             Drag(-546.45f, 409.84f, -546.45f, 509.84f);   // the top wall's corners go up together
-            Assert.Equal("(0.0, 499.8, -16.0)", door.localPosition.ToString());
-            Assert.Equal("(646.4, 90.0, -16.0)", window.localPosition.ToString());
+            Assert.Equal("(0.0, 509.8, -16.0)", door.localPosition.ToString());
+            Assert.Equal("(646.4, 100.0, -16.0)", window.localPosition.ToString());
         }
 
         [Fact]
