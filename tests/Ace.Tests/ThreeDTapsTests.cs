@@ -94,5 +94,17 @@ namespace Ace.Tests
                 CSencesController.Instance.IsLock3D = false;
             }
         }
+
+        [Fact]
+        public void Beyond_plan_y_1000_a_double_tap_reaches_the_3D_floor_not_the_2D_board()
+        {
+            OpenDraft(Draft.Replace("'y':0", "'y':900").Replace("'y':400", "'y':1300"), DraftProducts);
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            DoubleTap(100, 950);
+            HouseChickWallDecorMessagePanel panel = UIBaseManger.GetWindow<HouseChickWallDecorMessagePanel>();
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.Contains("ClickFloor", panel.JsonValue);
+        }
     }
 }
