@@ -385,6 +385,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		get {
 			if (parent3D == null) {
 				parent3D = new GameObject("AccurateDraw3D");
+				// 在3D户型之下: 3D相机和点击看的是它
+				parent3D.transform.SetParent(CHouse3D.cHouse3D.transform, false);
 			}
 			return parent3D;
 		}
@@ -464,7 +466,9 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 			GameObject obj = new GameObject(room.GUID + (ceiling ? "_3DCeiling" : isDiBan ? "_3DFloor" : "_3DFloorTile"));
 			obj.transform.SetParent(Parent3D.transform, false);
 			obj.tag = ceiling ? "CeilingPartition" : "Floor";
-			obj.AddComponent<MeshFilter>().mesh = ShareMethods.DrawMesh(outline.Select(p => To3D(p, y)).ToArray(), outline.Select(p => p / 100f).ToArray(), triangles);
+			Vector3[] vertices = outline.Select(p => To3D(p, y)).ToArray();
+			// 地面朝上, 天花朝下
+			obj.AddComponent<MeshFilter>().mesh = ShareMethods.DrawMesh(vertices, outline.Select(p => p / 100f).ToArray(), CHouse3D.FaceTo(vertices, (int[])triangles.Clone(), ceiling ? -Vector3.up : Vector3.up));
 			obj.AddComponent<MeshRenderer>();
 			obj.AddComponent<MeshCollider>();
 			List<GameObject> list = ceiling ? CHouse3D.all3DCeilingParent : CHouse3D.all3DFloorParent;
@@ -490,7 +494,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		float bottom = (attachment.HeightFromGround ?? 0) / 100f;
 		string tag = attachment.Type == AttachmentType.Door ? "3DDefaultDoorTag" : AttachmentTag(attachment.Type) == "2DDefaultYaKouTag" ? "3DDefaultYaKouTag" : "3DDefaultWinTag";
 		Box(attachment.GUID + "_3D", tag, To3D(Vector2.MoveTowards(s, e, offset), bottom + spec.Height / 200f), e - s,
-			new Vector3(spec.Length / 100f, Mathf.Max(spec.Width, ShareMethods.lineWidth) / 100f, spec.Height / 100f));
+			new Vector3(spec.Length / 100f, spec.Height / 100f, Mathf.Max(spec.Width, ShareMethods.lineWidth) / 100f));
 		attachment.HasRender = true;
 	}
 

@@ -159,7 +159,7 @@ public partial class CHouse3D : MonoBehaviour
 	}
 
 	//三角形的朝向: 法线(右手)与 normal 相反的翻转过来, 使该面从 normal 一侧可见、可点
-	static int[] FaceTo(Vector3[] vertices, int[] triangles, Vector3 normal)
+	internal static int[] FaceTo(Vector3[] vertices, int[] triangles, Vector3 normal)
 	{
 		for (int i = 0; i + 2 < triangles.Length; i += 3)
 		{

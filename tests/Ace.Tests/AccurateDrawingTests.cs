@@ -292,10 +292,27 @@ namespace Ace.Tests
             Assert.Equal(2.8f, ceiling.GetComponent<MeshFilter>().mesh.bounds.center.y, 3);
             Assert.NotNull(floor);
             GameObject window = GameObject.Find(Opening(AttachmentType.Window).GUID + "_3D");
-            Assert.Equal(new Vector3(2, 1.65f, 3), Round(window.transform.position * 100) / 100);
+            Assert.Equal(new Vector3(2, 1.65f, 3), Round(CHouse3D.cHouse3D.transform.InverseTransformPoint(window.transform.position) * 100) / 100);
             Assert.NotNull(GameObject.Find(Opening(AttachmentType.Door).GUID + "_3D"));
             Assert.NotNull(GameObject.Find(Engine.Result.DataContext.GetRoomFloorMarks()[0].GUID + "_3DFloorMark"));
             Assert.NotNull(GameObject.Find(Engine.Result.DataContext.GetWallMarks()[0].GUID + "_3DWallMark"));
+        }
+    
+
+        [Fact]
+        public void In_3D_the_accurate_plan_lies_in_the_3D_house_and_a_tap_chooses_its_window_for_the_shells_change()
+        {
+            DrawRoom();
+            Tap(200, 312);
+            Send("addAccurateDoubleFaceAttachment", "{\"name\":\"Window\",\"length\":1000,\"width\":240,\"height\":1500,\"margin\":900}");
+            Send("Goto3DClickDown");
+            StandIn.RunFor(1f);
+            GameObject window = GameObject.Find(Opening(AttachmentType.Window).GUID + "_3D");
+            Assert.Equal(new Vector3(1, 1.5f, 0.24f), window.GetComponent<BoxCollider>().size, new Near());
+            // Through the ceiling (it faces down), onto the window's inner face.
+            Tap(200, 295, 165);
+            Send("changeAccurateData", "{\"length\":1200,\"width\":240,\"height\":1500,\"margin\":900}");
+            Assert.Equal(120, Opening(AttachmentType.Window).Specification.Length);
         }
     }
 }
