@@ -500,7 +500,14 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 
 	public void create3DDoubleFaceAttachment(RoomWallDoorDto door, RoomWallWindowDto window, RoomWallHoleDto hole) {
 		string guid = door != null ? door.gUID : window != null ? window.gUID : hole != null ? hole.gUID : null;
-		create3DDoubleFaceAttachment(AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(guid));
+		DoubleFaceAttachment attachment = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(guid);
+		if (attachment != null) {
+			create3DDoubleFaceAttachment(attachment);
+			return;
+		}
+		// 不用引擎画的户型(户型图)的默认门窗洞: 按它自己的数据建到它的3D墙下, 墙上开洞
+		DownloadAndCreateAssect assect = DownloadAndCreateAssect.downloadAndCreateAssect;
+		StartCoroutine(hole != null ? assect.CreateHoleLoadingBoxIn3D(hole, null) : assect.CreateDoorWinBoxIn3D(door, window, null));
 	}
 
 	static IEnumerable<GaiaRoom> RoomsOrAll(GaiaRoom room) {

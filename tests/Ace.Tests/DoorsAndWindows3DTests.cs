@@ -67,5 +67,38 @@ namespace Ace.Tests
             Assert.True(hole.gameObject.activeSelf);
             Assert.Equal(1200, (double)LitJson.JsonMapper.ToObject(hole.JsonValue)["paramsAry"]["width"]);
         }
+    
+
+        [Fact]
+        public void A_house_types_default_window_is_built_in_3D_from_its_own_data_and_the_panel_changes_it()
+        {
+            OpenDraft(Draft.Replace("{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24}", "{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24," +
+                "'WallWindowList':[{'gUID':'win1','wallGUID':'w2','name':'窗','distanceFromStart':200,'realSize':'1500_240_1500','marginFloor':90,'isGaiaDefault':true,'doorProductID':'','FlipStatus':'00'}]}"),
+                DraftProducts);
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            // The wall face is open around the window (four quads), and the window's box stands in it.
+            Assert.Equal(16, ShareMethods.getWallObjectByGUID("w2").transform.Find("WallMesh_A").GetComponent<MeshFilter>().mesh.vertexCount);
+            GameObject window3D = ShareMethods.GetWinAndDoor3DGObj("win1");
+            Assert.Equal(new Vector3(1.5f, 1.5f), (Vector2)window3D.GetComponent<BoxCollider>().size, new Near());
+            DoubleTap(490, 200, 150);
+            Assert.Equal("1500", UIBaseManger.GetWindow<ClickWinsowAndDoorMessag3DPanel>().widthInput.text);
+            Type(Panel + "disLandInput", "3000");
+            Click(Panel + "sureBtn");
+            RoomWallWindowDto window = Walls[1].WallWindowList[0];
+            Assert.Equal("1500_240_1500", window.realSize);
+            Type(Panel + "widthInput", "1200");
+            Type(Panel + "disLandInput", "900");
+            Click(Panel + "sureBtn");
+            Assert.Equal("1200_240_1500", window.realSize);
+            Assert.Equal(1.2f, window3D.GetComponent<BoxCollider>().size.x, 3);
+
+            DoubleTap(490, 200, 150);
+            Click(Panel + "mirrorBtn");
+            Assert.Equal("01", window.FlipStatus);
+            Click(Panel + "delBtn");
+            Assert.Equal(1, window.DeleteStatus);
+            Assert.False(window3D.activeSelf);
+        }
     }
 }
