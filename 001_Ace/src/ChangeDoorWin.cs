@@ -95,7 +95,7 @@ public class ChangeDoorWin : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 确定尺寸: 宽、高(毫米), 离地(毫米); 厚度不变. 2D 宽度、3D 碰撞体与离地、墙上开口随之改.
+	/// 确定尺寸: 宽、高(毫米), 离地(毫米); 厚度不变. 2D 宽度、3D 缩放与离地、墙上开口随之改.
 	/// </summary>
 	public void sure_doorAndWindow(Params par, string name)
 	{
@@ -126,10 +126,7 @@ public class ChangeDoorWin : MonoBehaviour
 		GameObject obj3D = ShareMethods.GetWinAndDoor3DGObj(guid);
 		if (obj3D != null)
 		{
-			float scale = ShareMethods.furnitureScale * ShareMethods.exceptNum;
-			BoxCollider box = obj3D.GetComponent<BoxCollider>();
-			box.size = new Vector3((float)par.width / scale, (float)par.height / scale, box.size.z);
-			box.center = new Vector3(0f, box.size.y / 2f, 0f);
+			DownloadAndCreateAssect.SetDoorWinScale(obj3D, realSize);
 			Vector3 p = obj3D.transform.localPosition;
 			obj3D.transform.localPosition = new Vector3(p.x, (float)marginFloor / ShareMethods.exceptNum, p.z);
 		}

@@ -226,11 +226,11 @@ public class DownloadAndCreateAssect : MonoBehaviour
 	{
 		if (door != null)
 		{
-			CreateDoorWin3D(door.wallGUID, door.gUID, door.distanceFromStart, door.marginFloor, door.realSize, "Door", 1, pro);
+			CreateDoorWin3D(door.wallGUID, door.gUID, door.distanceFromStart, door.marginFloor, door.realSize, door.originalSize, "Door", 1, pro);
 		}
 		else if (win != null)
 		{
-			CreateDoorWin3D(win.wallGUID, win.gUID, win.distanceFromStart, win.marginFloor, win.realSize, "Window", 2, pro);
+			CreateDoorWin3D(win.wallGUID, win.gUID, win.distanceFromStart, win.marginFloor, win.realSize, win.originalSize, "Window", 2, pro);
 		}
 		if (pro != null)
 		{
@@ -241,37 +241,50 @@ public class DownloadAndCreateAssect : MonoBehaviour
 
 	public IEnumerator CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products pro)
 	{
-		CreateDoorWin3D(hole.wallGUID, hole.gUID, hole.distanceFromStart, hole.marginFloor, hole.realSize, "Hole", 3, pro);
+		CreateDoorWin3D(hole.wallGUID, hole.gUID, hole.distanceFromStart, hole.marginFloor, hole.realSize, hole.originalSize, "Hole", 3, pro);
 		yield break;
 	}
 
 	/// <summary>
-	/// 3D 门窗洞: 3D 墙下名为 gUID_3D 的物体, 中心在墙上离起点 distanceFromStart 处, 离地 marginFloor; 碰撞体比墙厚 2 厘米, 点得到.
+	/// 3D 门窗洞: 3D 墙下名为 gUID_3D 的物体, 中心在墙上离起点 distanceFromStart 处, 离地 marginFloor; 碰撞体为原尺寸(originalSize,
+	/// 没有时为 realSize), 比墙厚 2 厘米, 点得到; 缩放为 realSize / originalSize(同撤销改尺寸). 已有的(再进3D)跟着墙与尺寸重放.
 	/// </summary>
-	void CreateDoorWin3D(string wallGUID, string guid, double distanceFromStart, double marginFloor, string realSize, string tag, int myType, Products pro)
+	void CreateDoorWin3D(string wallGUID, string guid, double distanceFromStart, double marginFloor, string realSize, string originalSize, string tag, int myType, Products pro)
 	{
 		RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
 		GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
-		if (wall == null || wall3D == null || ShareMethods.GetWinAndDoor3DGObj(guid) != null)
+		if (wall == null || wall3D == null)
 		{
 			return;
+		}
+		GameObject box = ShareMethods.GetWinAndDoor3DGObj(guid);
+		if (box == null)
+		{
+			box = new GameObject(guid + "_3D");
+			box.tag = tag;
+			Vector3 size = Size3D(string.IsNullOrEmpty(originalSize) ? realSize : originalSize);
+			BoxCollider collider = box.AddComponent<BoxCollider>();
+			collider.size = new Vector3(size.x, size.y, (float)wall.thickness / ShareMethods.exceptNum + 0.02f);
+			collider.center = new Vector3(0f, size.y / 2f, 0f);
+			new GameObject("model").transform.SetParent(box.transform, false);
+			AddInfo(box, guid, myType, pro);
+			CHouse3D.FurnitureInfoList.Add(box.GetComponent<FurnitureInfo3D>());
 		}
 		Vector2 b = wall.MyBPV2();
 		Vector2 e = wall.MyEPV2();
 		Vector2 pos = Vector2.MoveTowards(b, e, (float)distanceFromStart);
-		GameObject box = new GameObject(guid + "_3D");
-		box.tag = tag;
 		box.transform.parent = wall3D.transform;
 		box.transform.localPosition = CHouse3D.To3D(pos, (float)marginFloor / ShareMethods.exceptNum);
 		box.transform.localEulerAngles = new Vector3(0f, -Mathf.Atan2(e.y - b.y, e.x - b.x) / Mathf.Deg2Rad, 0f);
-		Vector3 size = Size3D(realSize);
-		BoxCollider collider = box.AddComponent<BoxCollider>();
-		collider.size = new Vector3(size.x, size.y, (float)wall.thickness / ShareMethods.exceptNum + 0.02f);
-		collider.center = new Vector3(0f, size.y / 2f, 0f);
-		new GameObject("model").transform.SetParent(box.transform, false);
-		AddInfo(box, guid, myType, pro);
-		CHouse3D.FurnitureInfoList.Add(box.GetComponent<FurnitureInfo3D>());
+		SetDoorWinScale(box, realSize);
 		CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+	}
+
+	/// <summary>3D 门窗洞的缩放: 宽、高为 realSize 比碰撞体(原尺寸), 镜像(x 的正负)与厚不变</summary>
+	public static void SetDoorWinScale(GameObject box, string realSize)
+	{
+		Vector3 real = Size3D(realSize), size = box.GetComponent<BoxCollider>().size, s = box.transform.localScale;
+		box.transform.localScale = new Vector3((s.x < 0f ? -1f : 1f) * real.x / size.x, real.y / size.y, s.z);
 	}
 
 	/// <summary>

@@ -79,5 +79,28 @@ namespace Ace.Tests
             Assert.Equal("ph1", LitJson.JsonMapper.ToObject<RoomProductDto>(UIBaseManger.GetWindow<Click3DPinHuaPanel>().JsonValue).gUID);
             Assert.False(Shown<HouseClickMessagePanel>());
         }
+    
+
+        [Fact]
+        public void A_3D_door_follows_its_wall_moved_in_2D_and_its_size_after_a_resize_and_its_undo()
+        {
+            OpenDraft(Draft.Replace("'realSize':'900_240_2100',", "'realSize':'900_240_2100','originalSize':'900_240_2100',"), DraftProducts);
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            Click("DesignUIRoot/TopOpratePanel/goto2DBtn");
+            GameObject door3D = ShareMethods.GetWinAndDoor3DGObj("door1");
+            Drag(100, 0, 100, -50);
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            Assert.Equal(new Vector3(2.5f, 0f, -0.4f), door3D.transform.localPosition, new Near());
+            Click("DesignUIRoot/TopOpratePanel/goto2DBtn");
+
+            DoubleTap(250, -40);
+            Type("DesignUIRoot/ClickDoorPanel/widthInput", "1200");
+            Click("DesignUIRoot/ClickDoorPanel/sureBtn");
+            Assert.Equal(1.2f, DoorsAndWindows3DTests.Size(door3D).x, 3);
+            Click("DesignUIRoot/TopOpratePanel/undoBtn");
+            Assert.Equal(0.9f, DoorsAndWindows3DTests.Size(door3D).x, 3);
+        }
     }
 }

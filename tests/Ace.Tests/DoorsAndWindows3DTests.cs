@@ -9,6 +9,13 @@ namespace Ace.Tests
     {
         const string Panel = "DesignUIRoot/ClickWinsowAndDoorMessag3DPanel/";
 
+        /// <summary>The 3D opening's width and height as shown (its box scaled).</summary>
+        internal static Vector2 Size(GameObject opening)
+        {
+            Vector3 size = opening.GetComponent<BoxCollider>().size, scale = opening.transform.localScale;
+            return new Vector2(size.x * Mathf.Abs(scale.x), size.y * scale.y);
+        }
+
         static int OpeningVertices { get { return ShareMethods.getWallObjectByGUID("w1").transform.Find("WallMesh_A").GetComponent<MeshFilter>().mesh.vertexCount; } }
 
         [Fact]
@@ -31,7 +38,7 @@ namespace Ace.Tests
             Assert.Equal("1000_240_2200", door.realSize);
             Assert.Equal(10, door.marginFloor);
             GameObject door3D = ShareMethods.GetWinAndDoor3DGObj("door1");
-            Assert.Equal(new Vector3(1f, 2.2f), (Vector2)door3D.GetComponent<BoxCollider>().size, new Near());
+            Assert.Equal(new Vector3(1f, 2.2f), Size(door3D), new Near());
             Assert.Equal(0.1f, door3D.transform.localPosition.y, 3);
             // The wall face is left open beside, below and above the door: four quads.
             Assert.Equal(16, OpeningVertices);
@@ -39,7 +46,7 @@ namespace Ace.Tests
             DoubleTap(250, 0, 100);
             Click(Panel + "mirrorBtn");
             Assert.Equal("01", door.FlipStatus);
-            Assert.Equal(-1f, door3D.transform.localScale.x);
+            Assert.True(door3D.transform.localScale.x < 0f);
             Click(Panel + "delBtn");
             Assert.Equal(1, door.DeleteStatus);
             Assert.False(door3D.activeSelf);
@@ -80,7 +87,7 @@ namespace Ace.Tests
             // The wall face is open around the window (four quads), and the window's box stands in it.
             Assert.Equal(16, ShareMethods.getWallObjectByGUID("w2").transform.Find("WallMesh_A").GetComponent<MeshFilter>().mesh.vertexCount);
             GameObject window3D = ShareMethods.GetWinAndDoor3DGObj("win1");
-            Assert.Equal(new Vector3(1.5f, 1.5f), (Vector2)window3D.GetComponent<BoxCollider>().size, new Near());
+            Assert.Equal(new Vector3(1.5f, 1.5f), Size(window3D), new Near());
             DoubleTap(490, 200, 150);
             Assert.Equal("1500", UIBaseManger.GetWindow<ClickWinsowAndDoorMessag3DPanel>().widthInput.text);
             Type(Panel + "disLandInput", "3000");
@@ -91,7 +98,7 @@ namespace Ace.Tests
             Type(Panel + "disLandInput", "900");
             Click(Panel + "sureBtn");
             Assert.Equal("1200_240_1500", window.realSize);
-            Assert.Equal(1.2f, window3D.GetComponent<BoxCollider>().size.x, 3);
+            Assert.Equal(1.2f, Size(window3D).x, 3);
 
             DoubleTap(490, 200, 150);
             Click(Panel + "mirrorBtn");
