@@ -61,8 +61,8 @@ public static class SceneSetup
         draw.houseAnParent.SetParent(camera2D.transform, false);
         GameObject board = new GameObject("DrawBG");
         board.tag = "DrawBG";
-        // It covers the screen and no more, clear of the 3D house below (y -10000), so that in 3D only the 3D house answers taps.
-        board.AddComponent<BoxCollider>().size = new Vector3(4000, 4000, 0);
+        // Well beyond the screen, but only 5000 down: clear of the 3D house below (y -10000), so that in 3D only the 3D house answers taps.
+        board.AddComponent<BoxCollider>().size = new Vector3(100000, 10000, 0);
         board.transform.SetParent(camera2D.transform, false);
         board.transform.localPosition = new Vector3(0, 0, 110);
         // The prefabs (not shown in the scene) with the parts the code looks for among their children.
