@@ -3899,7 +3899,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                     {
                         // The 2D top image is redrawn using the first two size components
                         // truncated to int.
-                        DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage(temp2d, product.CategoryID, (int)float.Parse(_realS[0]), (int)float.Parse(_realS[1]));
+                        DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage(temp2d, product == null ? 0 : product.CategoryID, (int)float.Parse(_realS[0]), (int)float.Parse(_realS[1]));
                     }
                 }
             }
@@ -3935,7 +3935,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 Products product = CSencesController.Instance.fnGetProducts(_data.winDto.doorProductID);
                 if (temp2d != null)
                 {
-                    DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage(temp2d, product.CategoryID, (int)float.Parse(_realS[0]), (int)float.Parse(_realS[1]));
+                    DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage(temp2d, product == null ? 0 : product.CategoryID, (int)float.Parse(_realS[0]), (int)float.Parse(_realS[1]));
                 }
             }
         }
@@ -3970,7 +3970,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 Products product = CSencesController.Instance.fnGetProducts(_data.holeDto.doorProductID);
                 if (temp2d != null)
                 {
-                    DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage(temp2d, product.CategoryID, (int)float.Parse(_realS[0]), (int)float.Parse(_realS[1]));
+                    DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage(temp2d, product == null ? 0 : product.CategoryID, (int)float.Parse(_realS[0]), (int)float.Parse(_realS[1]));
                 }
             }
         }

@@ -82,9 +82,9 @@ namespace Ace.Tests
     
 
         [Fact]
-        public void A_3D_door_follows_its_wall_moved_in_2D_and_its_size_after_a_resize_and_its_undo()
+        public void A_3D_default_door_follows_its_wall_moved_in_2D_and_its_size_after_a_resize_and_its_undo()
         {
-            OpenDraft(Draft.Replace("'realSize':'900_240_2100',", "'realSize':'900_240_2100','originalSize':'900_240_2100',"), DraftProducts);
+            OpenDraft(Draft.Replace("'realSize':'900_240_2100','doorProductID':'2001'", "'realSize':'900_240_2100','originalSize':'900_240_2100','doorProductID':'','isGaiaDefault':true"), DraftProducts);
             Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
             StandIn.RunFor(1f);
             Click("DesignUIRoot/TopOpratePanel/goto2DBtn");
@@ -101,6 +101,7 @@ namespace Ace.Tests
             Assert.Equal(1.2f, DoorsAndWindows3DTests.Size(door3D).x, 3);
             Click("DesignUIRoot/TopOpratePanel/undoBtn");
             Assert.Equal(0.9f, DoorsAndWindows3DTests.Size(door3D).x, 3);
+            Assert.Equal(90, ShareMethods.GetWinAndDoor2DGObj("door1").GetComponent<UITexture>().width);
         }
     }
 }
