@@ -92,10 +92,10 @@ namespace Ace.Tests
             Drag(100, 0, 100, -50);
             Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
             StandIn.RunFor(1f);
-            Assert.Equal(new Vector3(2.5f, 0f, -0.4f), door3D.transform.localPosition, new Near());
+            Assert.Equal(new Vector3(2.5f, 0f, -0.5f), door3D.transform.localPosition, new Near());
             Click("DesignUIRoot/TopOpratePanel/goto2DBtn");
 
-            DoubleTap(250, -40);
+            DoubleTap(250, -50);
             Type("DesignUIRoot/ClickDoorPanel/widthInput", "1200");
             Click("DesignUIRoot/ClickDoorPanel/sureBtn");
             Assert.Equal(1.2f, DoorsAndWindows3DTests.Size(door3D).x, 3);
