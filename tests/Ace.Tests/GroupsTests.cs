@@ -28,7 +28,7 @@ namespace Ace.Tests
         }
 
         [Fact]
-        public void Products_picked_with_two_fingers_are_combined_and_the_group_is_split_again()
+        public void Products_picked_with_two_fingers_are_combined_the_group_split_again_and_both_undone_and_redone()
         {
             OpenWithTwoChairs();
             Click("DesignUIRoot/TopOpratePanel/combineBtn");
@@ -52,24 +52,11 @@ namespace Ace.Tests
             Assert.Equal(1, group.DeleteStatus);
             Assert.Equal(new[] { "100_100", "150_100" }, Coordinates);
             Assert.Same(GlobalObject.houseAnchor.transform, chair2D.transform.parent);
-        }
 
-        [Fact]
-        public void A_split_group_is_made_again_by_undo_and_its_making_undone_and_redone()
-        {
-            OpenWithTwoChairs();
-            Click("DesignUIRoot/TopOpratePanel/combineBtn");
-            TwoFingers(50, 50, 200, 150);
-            Click("DesignUIRoot/CombinePanel/bottom/completeBtn");
-            HouseGroupProduct group = Assert.Single(Plan.groupProductList);
-            DoubleTap(100, 100);
-            Program.Find("UnityToPC").SendMessage("_UserSplitGroupAlert");
-            Click("DesignUIRoot/DeleteMessagePanel/delBtn");
-
+            // undo makes the group again, undo again unmakes it, redo makes it
             Click("DesignUIRoot/TopOpratePanel/undoBtn");
             Assert.Equal(0, group.DeleteStatus);
             Assert.Equal(new[] { "-25_0_0", "25_0_0" }, Coordinates);
-            GameObject chair2D = ShareMethods.GetProductGObj(Chairs[0].gUID);
             Assert.Equal(group.GUID, chair2D.transform.parent.name);
             Assert.True(chair2D.activeInHierarchy);
 
