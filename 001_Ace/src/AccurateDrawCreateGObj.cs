@@ -396,10 +396,6 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		return new Vector3(plan.x / 100f, y, plan.y / 100f);
 	}
 
-	static float RoomHeight(GaiaRoom room) {
-		return room != null && room.RoomHeight > 0 ? room.RoomHeight / 1000f : (float)ShareMethods.currentProgramData.houseHeight;
-	}
-
 	/// <summary>以中心、沿墙方向(平面)、尺寸(米)放一个长方体</summary>
 	GameObject Box(string name, string tag, Vector3 center, Vector2 direction, Vector3 size) {
 		GameObject obj = new GameObject(name);
@@ -419,15 +415,6 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		return obj;
 	}
 
-	static void Replace(List<GameObject> list, string name, GameObject obj) {
-		GameObject old = list.FirstOrDefault(o => o != null && o.name == name);
-		if (old != null) {
-			list.Remove(old);
-			DestroyImmediate(old);
-		}
-		if (obj != null) list.Add(obj);
-	}
-
 	void Build3DRoom(GaiaRoom room) {
 		foreach (GaiaWall wall in room.GetWalls()) {
 			Create3DWall(wall);
@@ -438,47 +425,30 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		createWallMark3DGobjByRoom(room, true);
 	}
 
-	/// <summary>3D墙: 墙线(房间内侧)向外一个墙厚, 高为房间层高</summary>
+	/// <summary>
+	/// 3D墙: 墙线(房间内侧)向外一个墙厚, 同手画户型的3D墙(CHouse3D.Create3DWall: 两侧墙面 WallMesh_A/B, 门窗洞处开洞), 3D中双击墙面同样打开它的面板
+	/// </summary>
 	public void Create3DWall(GaiaWall wall) {
-		if (wall == null) {
+		RoomWallDto dto = wall == null ? null : ShareMethods.GetWallDataByGUID(wall.GUID);
+		if (dto == null) {
 			return;
 		}
 		Vector2 s = wall.StartingPoint.ToVector2(), e = wall.EndingPoint.ToVector2();
 		Vector2 direction = (e - s).normalized;
-		Vector2 outside = IsAntiClockwise(wall.Room) ? new Vector2(direction.y, -direction.x) : new Vector2(-direction.y, direction.x);
-		float height = RoomHeight(wall.Room);
-		Vector2 center = (s + e) / 2f + outside * (ShareMethods.lineWidth / 2f);
-		GameObject obj = Box(wall.GUID, "Wall", To3D(center, height / 2f), direction,
-			new Vector3(Vector2.Distance(s, e) / 100f, height, ShareMethods.lineWidth / 100f));
-		Replace(CHouse3D.all3DWallParent, wall.GUID, obj);
+		// 逆时针的房间外侧在墙的右边, 房间内侧的墙面(墙线)就是左侧的 A 面
+		bool insideIsA = IsAntiClockwise(wall.Room);
+		Vector2 outside = (insideIsA ? new Vector2(direction.y, -direction.x) : new Vector2(-direction.y, direction.x)) * ShareMethods.lineWidth;
+		List<Vector2> inside = new List<Vector2> { s, e }, outer = new List<Vector2> { s + outside, e + outside };
+		CHouse3D.cHouse3D.Create3DWall(dto, new List<Vector2> { s, e, e + outside, s + outside }, insideIsA ? inside : outer, insideIsA ? outer : inside, true);
 		wall.HasRender = true;
 	}
 
-	/// <summary>房间的3D地面(isDiBan: 木地板, 否则地砖)和天花</summary>
+	/// <summary>房间的3D地面和天花, 同手画户型的(CHouse3D.Create3DCeilAndFloor: 以房间GUID命名, isDiBan: 木地板, 否则地砖)</summary>
 	public void Create3DCeilAndFloor(GaiaRoom room, bool isDiBan) {
-		if (room == null || !room.IsClosed) {
-			return;
+		if (room != null && room.IsClosed) {
+			CHouse3D.cHouse3D.Create3DCeilAndFloor(ShareMethods.GetRoomDtoDataByGUID(room.GUID), isDiBan);
+			room.HasRender = true;
 		}
-		List<Vector2> outline = room.GetPoints().Select(p => p.ToVector2()).ToList();
-		int[] triangles = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(outline.ToArray());
-		foreach (bool ceiling in new[] { false, true }) {
-			float y = ceiling ? RoomHeight(room) : 0f;
-			GameObject obj = new GameObject(room.GUID + (ceiling ? "_3DCeiling" : isDiBan ? "_3DFloor" : "_3DFloorTile"));
-			obj.transform.SetParent(Parent3D.transform, false);
-			obj.tag = ceiling ? "CeilingPartition" : "Floor";
-			Vector3[] vertices = outline.Select(p => To3D(p, y)).ToArray();
-			// 地面朝上, 天花朝下
-			obj.AddComponent<MeshFilter>().mesh = ShareMethods.DrawMesh(vertices, outline.Select(p => p / 100f).ToArray(), CHouse3D.FaceTo(vertices, (int[])triangles.Clone(), ceiling ? -Vector3.up : Vector3.up));
-			obj.AddComponent<MeshRenderer>();
-			obj.AddComponent<MeshCollider>();
-			List<GameObject> list = ceiling ? CHouse3D.all3DCeilingParent : CHouse3D.all3DFloorParent;
-			foreach (GameObject old in list.Where(o => o != null && o.name.StartsWith(room.GUID)).ToList()) {
-				list.Remove(old);
-				DestroyImmediate(old);
-			}
-			list.Add(obj);
-		}
-		room.HasRender = true;
 	}
 
 	/// <summary>默认门窗洞的3D物体("GUID_3D"), 在墙上它的位置, 离地高度起</summary>
@@ -493,8 +463,12 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		Specification3 spec = attachment.Specification;
 		float bottom = (attachment.HeightFromGround ?? 0) / 100f;
 		string tag = attachment.Type == AttachmentType.Door ? "3DDefaultDoorTag" : AttachmentTag(attachment.Type) == "2DDefaultYaKouTag" ? "3DDefaultYaKouTag" : "3DDefaultWinTag";
-		Box(attachment.GUID + "_3D", tag, To3D(Vector2.MoveTowards(s, e, offset), bottom + spec.Height / 200f), e - s,
+		GameObject box = Box(attachment.GUID + "_3D", tag, To3D(Vector2.MoveTowards(s, e, offset), bottom + spec.Height / 200f), e - s,
 			new Vector3(spec.Length / 100f, spec.Height / 100f, Mathf.Max(spec.Width, ShareMethods.lineWidth) / 100f));
+		// 同手画户型的门窗洞(1 门, 2 窗, 3 垭口, 数据是墙上跟随引擎的默认门窗洞): 3D中双击打开门窗面板
+		FurnitureInfo3D info = box.AddComponent<FurnitureInfo3D>();
+		info.myProGUID = attachment.GUID;
+		info.myType = tag == "3DDefaultDoorTag" ? 1 : tag == "3DDefaultWinTag" ? 2 : 3;
 		attachment.HasRender = true;
 	}
 

@@ -232,6 +232,36 @@ public class AccurateDrawRoom : MonoBehaviour
 		Finish(added);
 	}
 
+	/// <summary>
+	/// 3D门窗面板(ClickWinsowAndDoorMessag3DPanel)作用于引擎的门窗洞 guid: 确定(宽即沿墙的长、高、离地, 毫米)与镜像同 changeAccurateData
+	/// (其余尺寸和镜像保持), 删除同 deleteAccurateData
+	/// </summary>
+	public void ModifyOpening3D(ChangeType par, string guid) {
+		DoubleFaceAttachment attachment = Engine.Result.DataContext.GetDoubleFaceAttachment(guid);
+		if (attachment == null) {
+			return;
+		}
+		AccurateDrawShareMathods.current.selectedGUID = guid;
+		if (par.methodType == "delete_3DDoorAndWindow") {
+			deleteAccurateData();
+			return;
+		}
+		Specification3 a = attachment.Specification, b = attachment.LWinBSpecification ?? new Specification3();
+		ChangeFloorMarkOrWallMarkData data = new ChangeFloorMarkOrWallMarkData { length = a.Length * 10, width = a.Width * 10, height = a.Height * 10,
+			length2 = b.Length * 10, width2 = b.Width * 10, margin = (attachment.HeightFromGround ?? 0) * 10, MirrorX = attachment.mirrorX, MirrorZ = attachment.mirrorZ };
+		if (par.methodType == "sure_3DDoorAndWindow") {
+			data.length = (int)par.paramsAry.width;
+			data.height = (int)par.paramsAry.height;
+			data.margin = (int)par.paramsAry.margin;
+		} else {
+			int x, z;
+			ShareMethods.GetFlipStatus(par.paramsAry.MirrorValue, out x, out z);
+			data.MirrorX = x < 0;
+			data.MirrorZ = z < 0;
+		}
+		changeAccurateData(JsonMapper.ToJson(data));
+	}
+
 	/// <summary>删除选中的门窗洞、地标、墙上标注、梁或备注</summary>
 	public void deleteAccurateData() {
 		string guid = AccurateDrawShareMathods.current.selectedGUID;

@@ -239,8 +239,10 @@ public partial class AccurateDrawShareMathods
 		}
 	}
 
+	/// <summary>3D中双击: 同点击选中, 再同其他方案的3D交给壳, 打开门窗洞、墙面、地面或天花的面板</summary>
 	public void OnDoubleTap3D(Vector2 pos) {
 		OnTap3D(pos);
+		CHouse3D.cHouse3D.myTapTwoAction();
 	}
 
 	/// <summary>点中房间地面(房间GUID_myFloor): 只选中它, 它成为当前房间</summary>
@@ -281,6 +283,8 @@ public partial class AccurateDrawShareMathods
 		dto.WallHoleList.RemoveAll(d => d.isGaiaDefault && !guids.Contains(d.gUID));
 		foreach (DoubleFaceAttachment attachment in attachments) {
 			Specification3 spec = attachment.Specification;
+			// 镜像同 ShareMethods.GetFlipStatus: 01 左右, 11 上下, 10 都翻
+			string flip = attachment.mirrorX ? (attachment.mirrorZ ? "10" : "01") : attachment.mirrorZ ? "11" : "00";
 			string size = spec.Length * 10 + "_" + spec.Width * 10 + "_" + spec.Height * 10;
 			double distance = wall.GUID == attachment.AttachedWallFaceGUID ? attachment.OffsetOfFaceWallLineStartingPoint : attachment.OffsetOfBackWallLineStartingPoint;
 			string tag = AccurateDrawCreateGObj.AttachmentTag(attachment.Type);
@@ -292,6 +296,7 @@ public partial class AccurateDrawShareMathods
 					dto.WallDoorList.Add(door);
 				}
 				door.distanceFromStart = distance;
+				door.FlipStatus = flip;
 				door.realSize = size;
 			} else if (tag == "2DDefaultYaKouTag") {
 				RoomWallHoleDto hole = dto.WallHoleList.FirstOrDefault(d => d.gUID == attachment.GUID);
@@ -300,6 +305,7 @@ public partial class AccurateDrawShareMathods
 					dto.WallHoleList.Add(hole);
 				}
 				hole.distanceFromStart = distance;
+				hole.FlipStatus = flip;
 				hole.realSize = hole.originalSize = size;
 			} else {
 				RoomWallWindowDto window = dto.WallWindowList.FirstOrDefault(d => d.gUID == attachment.GUID);
@@ -309,6 +315,7 @@ public partial class AccurateDrawShareMathods
 					dto.WallWindowList.Add(window);
 				}
 				window.distanceFromStart = distance;
+				window.FlipStatus = flip;
 				window.realSize = size;
 			}
 		}

@@ -390,7 +390,7 @@ public partial class CHouse3D : MonoBehaviour
 	/// <summary>
 	/// 双击或长按 3D 中的物体: 家具(单品或组合)、门窗洞把它们的数据交给壳, 壳打开对应的修改面板.
 	/// </summary>
-	private void myTapTwoAction()
+	internal void myTapTwoAction()
 	{
 		GameObject hitObject;
 		Vector3 hitPoint;
@@ -528,6 +528,12 @@ public partial class CHouse3D : MonoBehaviour
 		FurnitureInfo3D info = chosen == null ? null : chosen.GetComponent<FurnitureInfo3D>();
 		if (info == null || info.myType < 1 || info.myType > 3)
 		{
+			return;
+		}
+		//精确绘制的门窗洞是引擎的
+		if (ShareMethods.currentProgramData.ProviderType == 2)
+		{
+			AccurateDrawRoom.current.ModifyOpening3D(par, info.myProGUID);
 			return;
 		}
 		ChangeDoorWin changeDoorWin = GameObject.Find("Initial").GetComponent<ChangeDoorWin>();

@@ -289,7 +289,7 @@ namespace Ace.Tests
             Assert.All(room.GetWalls(), w => Assert.NotNull(ShareMethods.getWallObjectByGUID(w.GUID)));
             GameObject ceiling, floor;
             ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.GUID, out ceiling, out floor);
-            Assert.Equal(2.8f, ceiling.GetComponent<MeshFilter>().mesh.bounds.center.y, 3);
+            Assert.Equal(2.8f, ceiling.transform.localPosition.y + ceiling.GetComponent<MeshFilter>().mesh.bounds.center.y, 3);
             Assert.NotNull(floor);
             GameObject window = GameObject.Find(Opening(AttachmentType.Window).GUID + "_3D");
             Assert.Equal(new Vector3(2, 1.65f, 3), Round(CHouse3D.cHouse3D.transform.InverseTransformPoint(window.transform.position) * 100) / 100);
@@ -313,6 +313,28 @@ namespace Ace.Tests
             Tap(200, 295, 165);
             Send("changeAccurateData", "{\"length\":1200,\"width\":240,\"height\":1500,\"margin\":900}");
             Assert.Equal(120, Opening(AttachmentType.Window).Specification.Length);
+        }
+
+        [Fact]
+        public void In_3D_a_double_tap_opens_the_accurate_plans_floor_wall_and_window_panels_and_the_window_panel_changes_the_engines_window()
+        {
+            DrawRoom();
+            Tap(200, 312);
+            Send("addAccurateDoubleFaceAttachment", "{\"name\":\"Window\",\"length\":1000,\"width\":240,\"height\":1500,\"margin\":900}");
+            Send("Goto3DClickDown");
+            StandIn.RunFor(1f);
+            HouseChickWallDecorMessagePanel decor = UIBaseManger.GetWindow<HouseChickWallDecorMessagePanel>();
+            DoubleTap(200, 150, 0);
+            Assert.Contains("ClickFloor", decor.JsonValue);
+            DoubleTap(395, 150, 100);
+            Assert.Contains("ClickWall", decor.JsonValue);
+            DoubleTap(200, 295, 165);
+            const string panel = "DesignUIRoot/ClickWinsowAndDoorMessag3DPanel/";
+            Type(panel + "widthInput", "1200");
+            Type(panel + "disLandInput", "800");
+            Click(panel + "sureBtn");
+            DoubleFaceAttachment window = Opening(AttachmentType.Window);
+            Assert.Equal(new[] { 120, 80 }, new[] { window.Specification.Length, window.HeightFromGround ?? 0 });
         }
     }
 }
