@@ -109,6 +109,14 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		my2DfloorMarkWallDisplay();
 		SetDoorMarkingLineDisplay();
 		if (isRender3D && ShareMethods.is3D) {
+			// 引擎里已没有的墙(门窗洞删掉后合回的墙段)和门窗洞: 3D物体也去掉
+			foreach (GameObject wall in CHouse3D.all3DWallParent.Where(w => w != null && data.GetWall(w.name) == null).ToList()) {
+				CHouse3D.all3DWallParent.Remove(wall);
+				DestroyImmediate(wall);
+			}
+			foreach (FurnitureInfo3D box in Parent3D.GetComponentsInChildren<FurnitureInfo3D>().Where(i => i.myType > 0 && data.GetDoubleFaceAttachment(i.myProGUID) == null).ToList()) {
+				DestroyImmediate(box.gameObject);
+			}
 			foreach (GaiaRoom room in drawingEnginee.Result.Rooms) {
 				if (string.IsNullOrEmpty(cur3DDisplayRoom) || cur3DDisplayRoom == room.GUID) {
 					Build3DRoom(room);
@@ -493,9 +501,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		foreach (GaiaRoom item in RoomsOrAll(room)) {
 			foreach (GaiaWall wall in item.GetWalls()) {
 				foreach (DoubleFaceAttachment attachment in wall.GetDoubleFaceAttachments()) {
-					if (GameObject.Find(attachment.GUID + "_3D") == null) {
-						create3DDoubleFaceAttachment(attachment);
-					}
+					// 已有的重建: 改过的尺寸、位置跟着引擎
+					create3DDoubleFaceAttachment(attachment);
 				}
 			}
 		}

@@ -335,6 +335,12 @@ namespace Ace.Tests
             Click(panel + "sureBtn");
             DoubleFaceAttachment window = Opening(AttachmentType.Window);
             Assert.Equal(new[] { 120, 80 }, new[] { window.Specification.Length, window.HeightFromGround ?? 0 });
+            Assert.Equal(1.2f, GameObject.Find(window.GUID + "_3D").GetComponent<BoxCollider>().size.x, 3);
+            DoubleTap(200, 295, 165);
+            Click(panel + "delBtn");
+            Assert.Empty(Engine.Result.DataContext.GetDoubleFaceAttachments().Where(a => a.Type == AttachmentType.Window));
+            Assert.Null(GameObject.Find(window.GUID + "_3D"));
+            Assert.Equal(Engine.Result.DataContext.GetWalls().Count, CHouse3D.all3DWallParent.Count);
         }
     }
 }
