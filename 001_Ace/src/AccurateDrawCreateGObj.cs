@@ -471,7 +471,10 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		Specification3 spec = attachment.Specification;
 		float bottom = (attachment.HeightFromGround ?? 0) / 100f;
 		string tag = attachment.Type == AttachmentType.Door ? "3DDefaultDoorTag" : AttachmentTag(attachment.Type) == "2DDefaultYaKouTag" ? "3DDefaultYaKouTag" : "3DDefaultWinTag";
-		GameObject box = Box(attachment.GUID + "_3D", tag, To3D(Vector2.MoveTowards(s, e, offset), bottom + spec.Height / 200f), e - s,
+		// 墙线是房间内侧, 墙向外一个墙厚(同 Create3DWall): 门窗洞在墙厚中间
+		Vector2 direction = (e - s).normalized;
+		Vector2 outside = IsAntiClockwise(wall.Room) ? new Vector2(direction.y, -direction.x) : new Vector2(-direction.y, direction.x);
+		GameObject box = Box(attachment.GUID + "_3D", tag, To3D(Vector2.MoveTowards(s, e, offset) + outside * (ShareMethods.lineWidth / 2f), bottom + spec.Height / 200f), e - s,
 			new Vector3(spec.Length / 100f, spec.Height / 100f, Mathf.Max(spec.Width, ShareMethods.lineWidth) / 100f));
 		// 同手画户型的门窗洞(1 门, 2 窗, 3 垭口, 数据是墙上跟随引擎的默认门窗洞): 3D中双击打开门窗面板
 		FurnitureInfo3D info = box.AddComponent<FurnitureInfo3D>();

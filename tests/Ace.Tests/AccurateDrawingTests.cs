@@ -292,7 +292,8 @@ namespace Ace.Tests
             Assert.Equal(2.8f, ceiling.transform.localPosition.y + ceiling.GetComponent<MeshFilter>().mesh.bounds.center.y, 3);
             Assert.NotNull(floor);
             GameObject window = GameObject.Find(Opening(AttachmentType.Window).GUID + "_3D");
-            Assert.Equal(new Vector3(2, 1.65f, 3), Round(CHouse3D.cHouse3D.transform.InverseTransformPoint(window.transform.position) * 100) / 100);
+            // in the middle of the wall, which stands outside the room's line (y 300) by its thickness
+            Assert.Equal(new Vector3(2, 1.65f, 3.12f), Round(CHouse3D.cHouse3D.transform.InverseTransformPoint(window.transform.position) * 100) / 100);
             Assert.NotNull(GameObject.Find(Opening(AttachmentType.Door).GUID + "_3D"));
             Assert.NotNull(GameObject.Find(Engine.Result.DataContext.GetRoomFloorMarks()[0].GUID + "_3DFloorMark"));
             Assert.NotNull(GameObject.Find(Engine.Result.DataContext.GetWallMarks()[0].GUID + "_3DWallMark"));
