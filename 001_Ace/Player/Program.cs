@@ -142,7 +142,8 @@ public static class Program
                 foreach (RoomWallDto w in plan.WallList.Where(w => w.DeleteStatus == 0))
                 {
                     // the wall's label (length, area) as ShowLengthRulers / ShowAreaRulers leave it; a hidden one is not printed
-                    Transform wallObj = ShareMethods.GetWallGObj(w) == null ? null : ShareMethods.GetWallGObj(w).transform;
+                    GameObject wallGObj = ShareMethods.GetWallGObj(w);
+                    Transform wallObj = wallGObj == null ? null : wallGObj.transform;
                     Transform label = wallObj == null ? null : Enumerable.Range(0, wallObj.childCount).Select(wallObj.GetChild).FirstOrDefault(c => c.name == "Sprite_B");
                     if (label != null && label.gameObject.activeInHierarchy) Console.WriteLine("label " + w.gUID + " " + label.GetComponentInChildren<UILabel>().text);
                 }

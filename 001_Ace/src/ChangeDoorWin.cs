@@ -7,11 +7,11 @@ using UnityEngine;
 public class ChangeDoorWin : MonoBehaviour
 {
 	/// <summary>
-	/// 门窗洞的数据(三者只有一个不为空)与它的墙
+	/// 门窗洞的 gUID、数据(三者只有一个不为空)与它的墙
 	/// </summary>
-	static RoomWallDto Find(string name, out RoomWallDoorDto door, out RoomWallWindowDto win, out RoomWallHoleDto hole)
+	static RoomWallDto Find(string name, out string guid, out RoomWallDoorDto door, out RoomWallWindowDto win, out RoomWallHoleDto hole)
 	{
-		string guid = name.EndsWith("_3D") ? name.Substring(0, name.Length - 3) : name;
+		guid = name.EndsWith("_3D") ? name.Substring(0, name.Length - 3) : name;
 		RoomWallDto wall;
 		ShareMethods.GetDoorInWall(guid, out wall, out door);
 		if (door == null)
@@ -43,10 +43,11 @@ public class ChangeDoorWin : MonoBehaviour
 	/// </summary>
 	public void mirror_DoorAndWindow(string mirrorValue, string name, bool isUndo, bool is3D)
 	{
+		string guid;
 		RoomWallDoorDto door;
 		RoomWallWindowDto win;
 		RoomWallHoleDto hole;
-		Find(name, out door, out win, out hole);
+		Find(name, out guid, out door, out win, out hole);
 		if (door == null && win == null && hole == null)
 		{
 			return;
@@ -55,7 +56,6 @@ public class ChangeDoorWin : MonoBehaviour
 		{
 			Record(UndoOrRedoType.MirrorDoorOrWin, door, win, hole);
 		}
-		string guid = door != null ? door.gUID : win != null ? win.gUID : hole.gUID;
 		if (door != null) door.FlipStatus = mirrorValue;
 		if (win != null) win.FlipStatus = mirrorValue;
 		if (hole != null) hole.FlipStatus = mirrorValue;
@@ -68,15 +68,15 @@ public class ChangeDoorWin : MonoBehaviour
 	/// </summary>
 	public void delete_DoorAndWindow(string name, bool isAddUndo)
 	{
+		string guid;
 		RoomWallDoorDto door;
 		RoomWallWindowDto win;
 		RoomWallHoleDto hole;
-		RoomWallDto wall = Find(name, out door, out win, out hole);
+		RoomWallDto wall = Find(name, out guid, out door, out win, out hole);
 		if (door == null && win == null && hole == null)
 		{
 			return;
 		}
-		string guid = door != null ? door.gUID : win != null ? win.gUID : hole.gUID;
 		if (door != null) door.DeleteStatus = 1;
 		if (win != null) win.DeleteStatus = 1;
 		if (hole != null) hole.DeleteStatus = 1;
@@ -99,16 +99,16 @@ public class ChangeDoorWin : MonoBehaviour
 	/// </summary>
 	public void sure_doorAndWindow(Params par, string name)
 	{
+		string guid;
 		RoomWallDoorDto door;
 		RoomWallWindowDto win;
 		RoomWallHoleDto hole;
-		RoomWallDto wall = Find(name, out door, out win, out hole);
+		RoomWallDto wall = Find(name, out guid, out door, out win, out hole);
 		if (door == null && win == null && hole == null)
 		{
 			return;
 		}
 		Record(UndoOrRedoType.ChangeDoorOrWin, door, win, hole);
-		string guid = door != null ? door.gUID : win != null ? win.gUID : hole.gUID;
 		string[] size = (door != null ? door.realSize : win != null ? win.realSize : hole.realSize).Split('_');
 		string realSize = par.width + "_" + (size.Length > 1 ? size[1] : "0") + "_" + par.height;
 		double marginFloor = par.margin / ShareMethods.furnitureScale;
