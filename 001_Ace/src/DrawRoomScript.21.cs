@@ -602,14 +602,17 @@ public partial class DrawRoomScript : MonoBehaviour {
     }
 
     public void ShowLengthRulers() {
-        // Furniture labels are updated before the flag changes; wall labels are not reloaded here.
         SetAllFurnitureSize();
         IsLengthShow = true;
+        ShowRulers();
+        ReloadWallMarkingLine();
     }
 
     public void HideLengthRulers() {
         SetAllFurnitureSize(false);
         IsLengthShow = false;
+        ShowRulers();
+        ReloadWallMarkingLine();
     }
 
     public void ShowAreaRulers() {

@@ -460,7 +460,6 @@ namespace Backend
                     Customer c = Auth(r);
                     string guid = Str(r, "SolutionGUID"), client = Str(r, "ClientGUID"), json = Str(r, "Json");
                     if (string.IsNullOrEmpty(guid)) throw new ApiError("缺少方案GUID");
-                    if (string.IsNullOrWhiteSpace(Str(r, "Name"))) throw new ApiError("方案名称不能为空");
                     if (client != null && !State.Clients.Any(x => x.CustomerID == c.ID && x.GUID == client)) throw new ApiError("客户不存在");
                     JObject solution;
                     try { solution = JObject.Parse(json ?? ""); }

@@ -53,10 +53,15 @@ namespace Ace.Tests
         }
 
         /// <summary>Opens a house type with a scanned layout from the house-type search; by default the seed's in 西溪花园, a
-        /// 1092.9×819.7 room (89.5 m²) with a door and a window.</summary>
-        protected void OpenScannedHouse(string community = "西溪花园", int solutionID = 1)
+        /// 1092.9×819.7 room (89.5 m²) with a door and a window; a client (its row on the home panel) may be chosen first.</summary>
+        protected void OpenScannedHouse(string community = "西溪花园", int solutionID = 1, string client = null)
         {
             StartSignedIn();
+            if (client != null)
+            {
+                Click(client);
+                Click("UIRoot/CustomDetailsPanel/closeBtn");
+            }
             GameObject.Find("HouseUIManger").SendMessage("Open", "HouseTypeSearch");
             Type("HouseUIManger/HouseTypeSearch/locationInput", "浙江省-杭州市");
             Type("HouseUIManger/HouseTypeSearch/communityInput", community);

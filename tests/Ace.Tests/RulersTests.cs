@@ -43,18 +43,21 @@ namespace Ace.Tests
     
 
         [Fact]
-        public void With_lengths_hidden_the_labels_show_areas_only_and_with_both_hidden_no_label_shows()
+        public void The_lengths_show_and_hide_at_once_beside_the_areas_and_with_both_hidden_no_label_shows()
         {
             OpenSquareRoom();
             Shell("HideLengthRulers");
-            Assert.Equal(new[] { "5000" }, Labels);
+            Assert.Equal(new[] { "" }, Labels);
             Shell("ShowAreaRulers");
             Assert.Equal(new[] { "14.00m²" }, Labels);
             Shell("HideAreaRulers");
             Assert.Equal(new[] { "" }, Labels);
             Shell("ShowLengthRulers");
+            Assert.Equal(new[] { "5000" }, Labels);
             Shell("ShowAreaRulers");
             Assert.Equal(new[] { "5000mm,14.00m²" }, Labels);
+            Shell("HideLengthRulers");
+            Assert.Equal(new[] { "14.00m²" }, Labels);
         }
 
         [Fact]

@@ -104,6 +104,24 @@ namespace Ace.Tests
         }
 
         [Fact]
+        public void A_house_type_saves_straight_for_the_client_chosen_on_the_home_panel_and_opens_again_from_its_details()
+        {
+            OpenScannedHouse(client: "UIRoot/PersonHomePanel/viewParent/3"); // 王先生新房
+            string corners = Corners;
+            Click("DesignUIRoot/TopOpratePanel/saveBtn");
+            Assert.Equal("保存成功", Tip);
+            Assert.Equal("5d1c2a40-0c1e-4a53-9a0e-2f8b6e0c1a01", Assert.Single(Server.State.SavedSolutions).ClientGUID);
+            Click("DesignUIRoot/TopOpratePanel/backBtn");
+            StandIn.RunFor(1f);
+            Click("UIRoot/PersonHomePanel/viewParent/3");
+            Click("UIRoot/CustomDetailsPanel/solutionParent/0/button");
+            Click("UIRoot/ViewSolutionsDetailsPanel/to3DBtn");
+            Click("UIRoot/ViewSolutionsDetailsPanel/editOrSaveGame/editorBtn");
+            StandIn.RunFor(1.2f);
+            Assert.Equal(corners, Corners);
+        }
+
+        [Fact]
         public void A_house_types_scanned_layout_is_scaled_by_its_ruler_and_gets_its_doors_and_windows_on_their_walls_only()
         {
             // 20 ruler units a pixel, twice the plan's scale: a pixel is a tenth of a plan unit, and the plan is centred
