@@ -18,7 +18,8 @@ using UnityEngine.UI;
 ///   tap | doubletap | longpress &lt;x&gt; &lt;z&gt; [height], drag &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt;, pinch &lt;scale&gt;,
 ///   fingers &lt;x1&gt; &lt;z1&gt; &lt;x2&gt; &lt;z2&gt; (two fingers down at the two points, then up)
 ///                                gestures at plan coordinates, through the FingerGestures stand-in (design scene)
-///   dialog [path]                the next file dialog (a modal WinForms one) goes to path's folder and opens it (no path: Cancel)
+///   dialog [path]                the next file dialog (a modal WinForms one) goes to path's folder and opens it (no path: Cancel);
+///                                a save onto a file that exists is let write over it
 ///   drop &lt;x&gt; &lt;z&gt; [height] &lt;path&gt; drags the UI element at path and drops it at plan point x z (design scene; in 3D height cm up)
 ///   frames &lt;n&gt; | wait &lt;seconds&gt;    runs frames
 ///   show                         the active panels and their texts
@@ -213,6 +214,16 @@ public static class Program
             else
             {
                 dialog.Controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.GetType() == typeof(System.Windows.Forms.ComboBox) && c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = System.IO.Path.GetFullPath(path);
+                // a save onto a file that exists asks whether to write over it, modally, while this tick waits in the click:
+                // a second timer answers yes
+                System.Windows.Forms.Timer question = new System.Windows.Forms.Timer { Interval = 50 };
+                question.Tick += (s2, e2) =>
+                {
+                    System.Windows.Forms.Form box = System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                    if (box != null || !dialog.Visible) question.Stop();
+                    if (box != null) ((System.Windows.Forms.Button)box.AcceptButton).PerformClick();
+                };
+                question.Start();
                 ((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
             }
         };

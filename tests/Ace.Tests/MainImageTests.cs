@@ -47,7 +47,7 @@ namespace Ace.Tests
         }
 
         [Fact]
-        public void The_cover_is_uploaded_as_it_is_saved_and_the_clients_details_show_it_and_download_it()
+        public void The_cover_is_uploaded_as_it_is_saved_and_the_clients_details_show_it_and_download_it_over_a_file_there()
         {
             OpenDraft(Draft, DraftProducts);
             Click("DesignUIRoot/TopOpratePanel/saveBtn");
@@ -63,6 +63,7 @@ namespace Ace.Tests
             Assert.Equal(new[] { 600, 450 }, new[] { cover.width, cover.height });
             Click("UIRoot/ViewSolutionsDetailsPanel/showImageBtn");
             string path = Path.Combine(Application.persistentDataPath, "cover.png");
+            File.WriteAllText(path, "an older file the download writes over");
             Program.AnswerFileDialog(path);
             Click("UIRoot/LoadSolutionImagePanel/downLoadBtn");
             Texture2D saved = new Texture2D(2, 2);
