@@ -297,6 +297,7 @@ public partial class AccurateDrawShareMathods
 				}
 				door.distanceFromStart = distance;
 				door.FlipStatus = flip;
+				door.marginFloor = attachment.HeightFromGround ?? 0;
 				door.realSize = size;
 			} else if (tag == "2DDefaultYaKouTag") {
 				RoomWallHoleDto hole = dto.WallHoleList.FirstOrDefault(d => d.gUID == attachment.GUID);
@@ -306,6 +307,7 @@ public partial class AccurateDrawShareMathods
 				}
 				hole.distanceFromStart = distance;
 				hole.FlipStatus = flip;
+				hole.marginFloor = attachment.HeightFromGround ?? 0;
 				hole.realSize = hole.originalSize = size;
 			} else {
 				RoomWallWindowDto window = dto.WallWindowList.FirstOrDefault(d => d.gUID == attachment.GUID);
@@ -316,6 +318,7 @@ public partial class AccurateDrawShareMathods
 				}
 				window.distanceFromStart = distance;
 				window.FlipStatus = flip;
+				window.marginFloor = attachment.HeightFromGround ?? 0;
 				window.realSize = size;
 			}
 		}

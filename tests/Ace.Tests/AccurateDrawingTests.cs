@@ -3,6 +3,7 @@ using LitJson;
 using BrareNia;
 using BrareNia.Attachment;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Ace.Tests
@@ -342,6 +343,33 @@ namespace Ace.Tests
             Assert.Empty(Engine.Result.DataContext.GetDoubleFaceAttachments().Where(a => a.Type == AttachmentType.Window));
             Assert.Null(GameObject.Find(window.GUID + "_3D"));
             Assert.Equal(Engine.Result.DataContext.GetWalls().Count, CHouse3D.all3DWallParent.Count);
+        }
+
+        const string WindowPanel = "DesignUIRoot/ClickWinsowAndDoorMessag3DPanel/";
+
+        /// <summary>The room with a window 1000 x 1500 at 900 on its top wall, in 3D, the window's panel opened by a double tap.</summary>
+        void OpenWindowPanelIn3D()
+        {
+            DrawRoom();
+            Tap(200, 312);
+            Send("addAccurateDoubleFaceAttachment", "{\"name\":\"Window\",\"length\":1000,\"width\":240,\"height\":1500,\"margin\":900}");
+            Send("Goto3DClickDown");
+            StandIn.RunFor(1f);
+            DoubleTap(200, 295, 165);
+        }
+
+        [Fact]
+        public void In_3D_the_window_panels_floor_distance_moves_the_window_shows_again_and_stays_at_the_next_confirm()
+        {
+            OpenWindowPanelIn3D();
+            Type(WindowPanel + "disLandInput", "500");
+            Click(WindowPanel + "sureBtn");
+            // below the old sill (900): the box and the wall's hole are there now
+            DoubleTap(200, 295, 70);
+            Assert.Equal("500", Program.Find(WindowPanel + "disLandInput").GetComponent<InputField>().text);
+            Type(WindowPanel + "widthInput", "1200");
+            Click(WindowPanel + "sureBtn");
+            Assert.Equal(new[] { 120, 50 }, new[] { Opening(AttachmentType.Window).Specification.Length, Opening(AttachmentType.Window).HeightFromGround ?? 0 });
         }
     }
 }
