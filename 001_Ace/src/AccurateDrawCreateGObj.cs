@@ -109,6 +109,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 		my2DfloorMarkWallDisplay();
 		SetDoorMarkingLineDisplay();
 		if (isRender3D && ShareMethods.is3D) {
+			// 3D中选中的门窗洞(3D门窗面板作用于它)换成重建的同名物体
+			string chosen3D = DrawWallSizeInfo.current.currentXNT != null ? DrawWallSizeInfo.current.currentXNT.name : null;
 			// 引擎里已没有的墙(门窗洞删掉后合回的墙段)和门窗洞: 3D物体也去掉
 			foreach (GameObject wall in CHouse3D.all3DWallParent.Where(w => w != null && data.GetWall(w.name) == null).ToList()) {
 				CHouse3D.all3DWallParent.Remove(wall);
@@ -121,6 +123,9 @@ public class AccurateDrawCreateGObj : MonoBehaviour
 				if (string.IsNullOrEmpty(cur3DDisplayRoom) || cur3DDisplayRoom == room.GUID) {
 					Build3DRoom(room);
 				}
+			}
+			if (chosen3D != null && DrawWallSizeInfo.current.currentXNT == null) {
+				DrawWallSizeInfo.current.currentXNT = GameObject.Find(chosen3D);
 			}
 		}
 	}

@@ -371,5 +371,16 @@ namespace Ace.Tests
             Click(WindowPanel + "sureBtn");
             Assert.Equal(new[] { 120, 50 }, new[] { Opening(AttachmentType.Window).Specification.Length, Opening(AttachmentType.Window).HeightFromGround ?? 0 });
         }
+
+        [Fact]
+        public void In_3D_the_window_panels_mirror_leaves_its_other_buttons_working()
+        {
+            OpenWindowPanelIn3D();
+            Click(WindowPanel + "mirrorBtn");
+            Click(WindowPanel + "mirrorBtn");
+            Assert.True(Opening(AttachmentType.Window).mirrorZ);
+            Click(WindowPanel + "delBtn");
+            Assert.DoesNotContain(Engine.Result.DataContext.GetDoubleFaceAttachments(), a => a.Type == AttachmentType.Window);
+        }
     }
 }
