@@ -136,6 +136,13 @@ public class AccurateDrawRoom : MonoBehaviour
 		return new Vector3(p.x, y, p.z);
 	}
 
+	/// <summary>柱子、烟道放不下时提示: 它的两端要在墙内(到了墙端引擎做不出它的凹口)</summary>
+	static bool OffWall(GaiaWall wall, ChangeFloorMarkOrWallMarkData data) {
+		float length = wall.GetWallRealDistance(), half = data.length / 20f;
+		float centre = data.margin > 0 ? data.margin / 10f : length / 2f;
+		return (centre <= half || centre + half >= length) && Refuse(null, "墙柱或烟道要在墙面以内");
+	}
+
 	static float BeamY(GaiaRoom room, ChangeFloorMarkOrWallMarkData data) {
 		return (room.RoomHeight > 0 ? room.RoomHeight : (float)ShareMethods.currentProgramData.houseHeight * 1000f) / 10f - data.height / 10f;
 	}
@@ -148,6 +155,9 @@ public class AccurateDrawRoom : MonoBehaviour
 			return;
 		}
 		WallMarkType type = (WallMarkType)Enum.Parse(typeof(WallMarkType), data.name);
+		if ((type == WallMarkType.WallColumn || type == WallMarkType.Flue) && OffWall(wall, data)) {
+			return;
+		}
 		Finish(Engine.AddWallMark(wall, type, OnWall(wall, data, type == WallMarkType.WallBeam ? BeamY(wall.Room, data) : 0f),
 			Spec(data.length / 10, data.width / 10, data.height / 10), null));
 	}
@@ -211,7 +221,7 @@ public class AccurateDrawRoom : MonoBehaviour
 
 	/// <summary>
 	/// 柱子、烟道换位置: 它是它所在的墙上的一个凹口(自己的短墙), 引擎按凹口定它的位置; 拆掉凹口, 在合回的整面墙上
-	/// 按 margin(中心距墙起点)重新加上, 仍是选中的; 加不上时(墙上已有门窗)撤回拆除
+	/// 按 margin(中心距墙起点)重新加上, 仍是选中的; 加不上时(墙上已有门窗, 或它放不下)撤回拆除
 	/// </summary>
 	void MoveColumn(WallMark column, ChangeFloorMarkOrWallMarkData data, Specification3 spec) {
 		GaiaRoom room = column.Wall.Room;
@@ -223,13 +233,13 @@ public class AccurateDrawRoom : MonoBehaviour
 		}
 		GaiaWall wall = Engine.Result.DataContext.GetRoom(room.GUID).GetWalls()
 			.OrderBy(w => Vector3Extensions.GetMinDistance(w.StartingPoint.ToVector3(), w.EndingPoint.ToVector3(), new Vector3(at.x, 0, at.z))).First();
-		ManagerWallMarkResult added = Engine.AddWallMark(wall, column.WallMarkType, OnWall(wall, data, at.y), spec, null);
-		if (added.IsSuccess) {
+		ManagerWallMarkResult added = OffWall(wall, data) ? null : Engine.AddWallMark(wall, column.WallMarkType, OnWall(wall, data, at.y), spec, null);
+		if (added != null && added.IsSuccess) {
 			AccurateDrawShareMathods.current.selectedGUID = added.AffactedWallMark.GUID;
 		} else {
 			Engine.Undo();
 		}
-		Finish(added);
+		Finish(added ?? deleted);
 	}
 
 	/// <summary>

@@ -127,5 +127,23 @@ namespace Ace.Tests
             AccurateDrawingTests.Send("From3DHomeTo2D");
             Assert.Equal(AppMode.NormalMode, DrawRoomScript.drawRoomScript.AppCurrentMode);
         }
+
+        [Fact]
+        public void A_wall_column_that_would_reach_its_walls_end_is_refused_and_the_room_keeps_its_column()
+        {
+            DrawRoom();
+            string drawn = Corners;
+            Tap(412, 150);
+            AccurateDrawingTests.Send("addAccurateWallMark", "{\"name\":\"WallColumn\",\"length\":400,\"width\":300,\"height\":1000,\"margin\":2900}");
+            Assert.Empty(Engine.Result.DataContext.GetWallMarks());
+            Assert.Equal(drawn, Corners);
+
+            AccurateDrawingTests.Send("addAccurateWallMark", "{\"name\":\"WallColumn\",\"length\":400,\"width\":300,\"height\":1000}");
+            drawn = Corners;
+            Tap(385, 150);
+            AccurateDrawingTests.Send("changeAccurateData", "{\"length\":400,\"width\":300,\"height\":1000,\"margin\":2800}");
+            Assert.Equal(drawn, Corners);
+            Assert.NotNull(Assert.Single(Engine.Result.DataContext.GetWallMarks()).Wall);
+        }
     }
 }
