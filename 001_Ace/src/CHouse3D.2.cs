@@ -322,9 +322,9 @@ public partial class CHouse3D : MonoBehaviour
 	{
 		foreach (FurnitureInfo3D info in FurnitureInfoList)
 		{
-			if (info != null && info.GetComponent<BoxCollider>() != null)
+			if (info != null && info.GetComponentInChildren<BoxCollider>() != null)
 			{
-				info.GetComponent<BoxCollider>().enabled = true;
+				info.GetComponentInChildren<BoxCollider>().enabled = true;
 			}
 		}
 	}

@@ -156,11 +156,11 @@ public partial class CHouse3D : MonoBehaviour
         // below can reach what lies behind it.
         if (DrawWallSizeInfo.current.currentXNT != null)
 			{
-				if (DrawWallSizeInfo.current.currentXNT.GetComponent<BoxCollider>() != null)
+				if (DrawWallSizeInfo.current.currentXNT.GetComponentInChildren<BoxCollider>() != null)
 				{
 					if (DrawWallSizeInfo.current.currentXNT.transform.CompareTag("Furniture"))
 					{
-						DrawWallSizeInfo.current.currentXNT.GetComponent<BoxCollider>().enabled = false;
+						DrawWallSizeInfo.current.currentXNT.GetComponentInChildren<BoxCollider>().enabled = false;
 					}
 				}
 			}

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// 家具编辑: 镜像翻转、删除、旋转、改尺寸、微调(移动)、复制. 给出的物体是产品的 2D 或 3D 物体(带 FurnitureInfo3D);
-/// 产品数据与两边的物体一起改. 2D 物体在户型锚点下(x, y 为户型坐标, 绕 z 转 angle), 3D 物体在家具层下(米, 户型 y 为 z, 绕 y 转 -angle).
+/// 产品数据与两边的物体一起改. 2D 物体在户型锚点下(x, y 为户型坐标, 绕 z 转 angle), 3D 物体在家具层下(米, 户型 y 为 z; 它的 child(0) 绕 y 转 -angle, 带碰撞体).
 /// </summary>
 public class ChangeProduct : MonoBehaviour
 {
@@ -106,7 +106,7 @@ public class ChangeProduct : MonoBehaviour
 		GameObject obj3D = ShareMethods.GetProduct3DGObj(pro.gUID);
 		if (obj3D != null)
 		{
-			obj3D.transform.localEulerAngles = new Vector3(0f, -(float)angle, 0f);
+			obj3D.transform.GetChild(0).localEulerAngles = new Vector3(0f, -(float)angle, 0f);
 		}
 	}
 
@@ -139,8 +139,8 @@ public class ChangeProduct : MonoBehaviour
 		{
 			float scale = ShareMethods.furnitureScale * ShareMethods.exceptNum;
 			Vector3 size = new Vector3((float)par.length / scale, (float)par.height / scale, (float)par.width / scale);
-			obj3D.GetComponent<BoxCollider>().size = size;
-			obj3D.GetComponent<BoxCollider>().center = new Vector3(0f, size.y / 2f, 0f);
+			obj3D.transform.GetChild(0).GetComponent<BoxCollider>().size = size;
+			obj3D.transform.GetChild(0).GetComponent<BoxCollider>().center = new Vector3(0f, size.y / 2f, 0f);
 			Vector3 p = obj3D.transform.localPosition;
 			obj3D.transform.localPosition = new Vector3(p.x, (float)pro.marginFloor / ShareMethods.exceptNum, p.z);
 		}

@@ -177,8 +177,8 @@ public class DownloadAndCreateAssect : MonoBehaviour
 
 	#region 3D
 	/// <summary>
-	/// 3D 产品: 家具层(GlobalObject.furniturePanel)下以 gUID 命名的物体(tag Furniture), 位置为 2D 坐标与离地高度除以 exceptNum(户型 y 为 3D z),
-	/// 绕 y 转 -angle; BoxCollider 为 realSize(毫米)的尺寸, 底面在地上. 模型文件不在本机, 物体下的 "model" 为空白的占位.
+	/// 3D 产品: 家具层(GlobalObject.furniturePanel)下以 gUID 命名的物体(tag Furniture), 位置为 2D 坐标与离地高度除以 exceptNum(户型 y 为 3D z).
+	/// 模型文件不在本机, 物体下的 "model"(child(0), tag Furniture)为空白的占位: 它绕 y 转 -angle, 带 realSize(毫米)尺寸的 BoxCollider, 底面在地上.
 	/// </summary>
 	public void CreateProLoadingBoxIn3D(RoomProductDto proDto, Products pro)
 	{
@@ -198,13 +198,16 @@ public class DownloadAndCreateAssect : MonoBehaviour
 		}
 		box.transform.parent = group != null ? ShareMethods.shareMethods.getGroupNodeObjIn3D(group.GUID).transform : GlobalObject.furniturePanel.transform;
 		box.transform.localPosition = new Vector3(float.Parse(coors[0]) / ShareMethods.exceptNum, (float)proDto.marginFloor / ShareMethods.exceptNum, float.Parse(coors[1]) / ShareMethods.exceptNum);
-		box.transform.localEulerAngles = new Vector3(0f, -(float)proDto.angle, 0f);
+		box.transform.localEulerAngles = Vector3.zero;
 		box.transform.localScale = Vector3.one;
+		GameObject model = new GameObject("model");
+		model.tag = "Furniture";
+		model.transform.SetParent(box.transform, false);
+		model.transform.localEulerAngles = new Vector3(0f, -(float)proDto.angle, 0f);
 		Vector3 size = Size3D(proDto.realSize);
-		BoxCollider collider = box.AddComponent<BoxCollider>();
+		BoxCollider collider = model.AddComponent<BoxCollider>();
 		collider.size = size;
 		collider.center = new Vector3(0f, size.y / 2f, 0f);
-		new GameObject("model").transform.SetParent(box.transform, false);
 		AddInfo(box, proDto.gUID, 0, pro);
 		CHouse3D.FurnitureInfoList.Add(box.GetComponent<FurnitureInfo3D>());
 		DownloadManage.downloadManage.ProductLoaded(proDto.gUID);

@@ -49,9 +49,9 @@ public class DrawWallSizeInfo : MonoBehaviour
     /// </summary>
     public void OnTapChooseEnd()
     {
-        if (currentXNT != null && currentXNT.GetComponent<BoxCollider>() != null)
+        if (currentXNT != null && currentXNT.GetComponentInChildren<BoxCollider>() != null)
         {
-            currentXNT.GetComponent<BoxCollider>().enabled = true;
+            currentXNT.GetComponentInChildren<BoxCollider>().enabled = true;
         }
         currentXNT = null;
         currentSize = null;

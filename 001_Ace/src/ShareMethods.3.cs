@@ -1982,6 +1982,13 @@ public partial class ShareMethods
                     pro.transform.SetParent(pro.transform.parent.parent, true);
                 }
             }
+            //3D 产品的转向在它的 child(0) 上(组合的转向也归到那里)
+            GameObject obj3D = GetProduct3DGObj(guid);
+            if (obj3D != null)
+            {
+                obj3D.transform.localRotation = Quaternion.identity;
+                obj3D.transform.GetChild(0).localEulerAngles = new Vector3(0f, -(float)dto.angle, 0f);
+            }
         }
         foreach (HouseGroupProduct sub in GetGroupSubGroups(group))
         {

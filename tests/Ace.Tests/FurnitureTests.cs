@@ -109,6 +109,33 @@ namespace Ace.Tests
         }
 
         [Fact]
+        public void A_rotation_undone_and_redone_in_2D_turns_the_3D_product_and_what_a_tap_finds_with_it()
+        {
+            OpenDraft(Draft, DraftProducts);
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            Click("DesignUIRoot/TopOpratePanel/goto2DBtn");
+            Tap(250, 200);
+            GameObject anchor = Program.Find("Camera2D/HouseAnchor");
+            anchor.SendMessage("isStartOrEndRotateProduct", true);
+            Shell2D("{'methodType':'rotation_2DProduct','paramsAry':{'angle':90}}");
+            anchor.SendMessage("isStartOrEndRotateProduct", false);
+            Click("DesignUIRoot/TopOpratePanel/undoBtn");
+            Transform sofa3D = ShareMethods.GetProduct3DGObj("sofa1").transform;
+            Assert.Equal(new Vector3(1, 0, 0), sofa3D.GetChild(0).rotation * new Vector3(1, 0, 0), new Near());
+            Click("DesignUIRoot/TopOpratePanel/redoBtn");
+            Assert.Equal(new Vector3(0, 0, 1), sofa3D.GetChild(0).rotation * new Vector3(1, 0, 0), new Near());
+
+            // In 3D the turned sofa (2000 x 900 at 250,200) stands across 250,120, no longer at 320,200.
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            DoubleTap(320, 200, 40);
+            Assert.False(UIBaseManger.GetWindow<HouseChick3DEventPanel>().gameObject.activeSelf);
+            DoubleTap(250, 120, 40);
+            Assert.Equal("sofa1", (string)LitJson.JsonMapper.ToObject(UIBaseManger.GetWindow<HouseChick3DEventPanel>().JsonValue)["RoomProduct"]["gUID"]);
+        }
+
+        [Fact]
         public void In_3D_the_chosen_product_is_turned_and_deleted_in_both_views()
         {
             OpenDraft(Draft, DraftProducts);
@@ -116,8 +143,8 @@ namespace Ace.Tests
             StandIn.RunFor(1f);
             Tap(250, 200, 80);
             Shell3D("{'methodType':'rotation_3DProduct','paramsAry':{'angle':90}}");
-            // Turned 90° in the plan (x toward y), the 3D sofa's x points along 3D z.
-            Assert.Equal(new Vector3(0, 0, 1), ShareMethods.GetProduct3DGObj("sofa1").transform.localRotation * new Vector3(1, 0, 0), new Near());
+            // Turned 90° in the plan (x toward y), the 3D sofa's x points along 3D z: its turn is on its child(0).
+            Assert.Equal(new Vector3(0, 0, 1), ShareMethods.GetProduct3DGObj("sofa1").transform.GetChild(0).rotation * new Vector3(1, 0, 0), new Near());
             Assert.Equal(90f, ShareMethods.GetProductGObj("sofa1").transform.localEulerAngles.z, 3);
             Shell3D("{'methodType':'delete_3DProduct'}");
             Assert.False(ShareMethods.GetProduct3DGObj("sofa1").activeSelf);

@@ -45,7 +45,7 @@ namespace Ace.Tests
             // The sofa stands at its plan point (cm) in metres, its box as big as its size (mm).
             GameObject sofa = ShareMethods.GetProduct3DGObj("sofa1");
             Assert.Equal(new Vector3(2.5f, 0f, 2f), sofa.transform.localPosition);
-            Assert.Equal(new Vector3(2f, 0.8f, 0.9f), sofa.GetComponent<BoxCollider>().size);
+            Assert.Equal(new Vector3(2f, 0.8f, 0.9f), sofa.transform.GetChild(0).GetComponent<BoxCollider>().size);
             // The door stands in its wall, which has an opening where it is.
             GameObject door = ShareMethods.GetWinAndDoor3DGObj("door1");
             Assert.Same(ShareMethods.getWallObjectByGUID("w1"), door.transform.parent.gameObject);
