@@ -111,7 +111,7 @@ public partial class CHouse3D : MonoBehaviour
 		//沿墙依次: 墙段 [from, to] 的下沿与上沿
 		List<float[]> rects = new List<float[]>();
 		float from = 0f;
-		float offset = Vector2.Distance(begin, wall.MyBPV2()) / ShareMethods.exceptNum;
+		float offset = Vector3.Dot(b - To3D(wall.MyBPV2(), 0f), along);
 		foreach (MyDoorWinInWall item in openings)
 		{
 			float width, bottom, top;

@@ -76,12 +76,13 @@ namespace Ace.Tests
         }
     
 
+        static readonly string WindowDraft = Draft.Replace("{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24}", "{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24," +
+            "'WallWindowList':[{'gUID':'win1','wallGUID':'w2','name':'窗','distanceFromStart':200,'realSize':'1500_240_1500','marginFloor':90,'isGaiaDefault':true,'doorProductID':'','FlipStatus':'00'}]}");
+
         [Fact]
         public void A_house_types_default_window_is_built_in_3D_from_its_own_data_and_the_panel_changes_it()
         {
-            OpenDraft(Draft.Replace("{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24}", "{'gUID':'w2','BeginPointGUID':'b','EndPointGUID':'c','thickness':24," +
-                "'WallWindowList':[{'gUID':'win1','wallGUID':'w2','name':'窗','distanceFromStart':200,'realSize':'1500_240_1500','marginFloor':90,'isGaiaDefault':true,'doorProductID':'','FlipStatus':'00'}]}"),
-                DraftProducts);
+            OpenDraft(WindowDraft, DraftProducts);
             Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
             StandIn.RunFor(1f);
             // The wall face is open around the window (four quads), and the window's box stands in it.
@@ -106,6 +107,27 @@ namespace Ace.Tests
             Click(Panel + "delBtn");
             Assert.Equal(1, window.DeleteStatus);
             Assert.False(window3D.activeSelf);
+        }
+
+        [Fact]
+        public void A_walls_hole_matches_its_window_just_beyond_either_edge_is_the_wall_and_just_inside_the_window()
+        {
+            OpenDraft(WindowDraft, DraftProducts);
+            Click("DesignUIRoot/TopOpratePanel/goto3DBtn");
+            StandIn.RunFor(1f);
+            // The window spans 125..275 along w2, whose inner face is at x 488 (its corner 12 along from the wall's start).
+            foreach (float z in new[] { 123f, 277f })
+            {
+                DoubleTap(488, z, 150);
+                Assert.Equal("WallMesh_A", CHouse3D.cHouse3D.currentFace.name);
+                CHouse3D.cHouse3D.currentFace = null;
+            }
+            foreach (float z in new[] { 127f, 273f })
+            {
+                DoubleTap(488, z, 150);
+                Assert.Same(ShareMethods.GetWinAndDoor3DGObj("win1"), DrawWallSizeInfo.current.currentXNT);
+                DrawWallSizeInfo.current.OnTapChooseEnd();
+            }
         }
     }
 }
