@@ -733,7 +733,7 @@ public partial class CHouse3D : MonoBehaviour
 			yaoXian.GUID = System.Guid.NewGuid().ToString();
 			yaoXian.WallGUID = wall.gUID;
 			yaoXian.RoomGUID = room == null ? string.Empty : room.gUID;
-			yaoXian.WallMeshName = face.name;
+			yaoXian.WallMeshName = side.ToLower();
 			yaoXian.YaoXianTex.ProductID = pro.ID;
 			yaoXian.Width = pro.ModelList[0].ProductHeight / ShareMethods.furnitureScale;
 			yaoXian.MarginFloor = Mathf.Round(hitPoint.y * ShareMethods.exceptNum - (float)yaoXian.Width / 2f);
@@ -837,7 +837,7 @@ public partial class CHouse3D : MonoBehaviour
 				YaoXianDto copy = yaoXian.Clone();
 				copy.GUID = System.Guid.NewGuid().ToString();
 				copy.WallGUID = wall.gUID;
-				copy.WallMeshName = roomA == room ? "WallMesh_A" : "WallMesh_B";
+				copy.WallMeshName = roomA == room ? "a" : "b";
 				wall.YaoXianList.Add(copy);
 				group.Add(copy);
 			}

@@ -494,7 +494,7 @@ public class DownloadAndCreateAssect : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 墙上的腰线: 每条(未删除的)一根贴着它那侧墙面(WallMeshName)的条子, 在家具层下以腰线 GUID 命名(tag yaoXian, 带 FurnitureInfo3D),
+	/// 墙上的腰线: 每条(未删除的)一根贴着它那侧墙面(WallMeshName "a"/"b")的条子, 在家具层下以腰线 GUID 命名(tag yaoXian, 带 FurnitureInfo3D),
 	/// 离地 MarginFloor、宽 Width(厘米), 长为那侧墙面的长. 2D 中没有腰线.
 	/// </summary>
 	public void RefulshYaoXian(RoomWallDto wall, bool is3D)
@@ -518,7 +518,7 @@ public class DownloadAndCreateAssect : MonoBehaviour
 			{
 				continue;
 			}
-			bool isA = yaoXian.WallMeshName != "WallMesh_B";
+			bool isA = yaoXian.WallMeshName != "b";
 			List<Vector2> face = isA ? front : behind;
 			float width = (float)yaoXian.Width / ShareMethods.exceptNum;
 			GameObject line = new GameObject(yaoXian.GUID, typeof(BoxCollider));

@@ -72,7 +72,7 @@ namespace Ace.Tests
             OpenIn3D(Finish("5001", 2, 80), Finish("5002", 3, 100));
             DragFromList(Product("5001", "", 0), 488, 200, height: 100);
             YaoXianDto yaoXian = Assert.Single(YaoXians);
-            Assert.Equal(new[] { "w2", "WallMesh_A", "r1" }, new[] { yaoXian.WallGUID, yaoXian.WallMeshName, yaoXian.RoomGUID });
+            Assert.Equal(new[] { "w2", "a", "r1" }, new[] { yaoXian.WallGUID, yaoXian.WallMeshName, yaoXian.RoomGUID });
             Assert.Equal(new[] { 8.0, 96.0 }, new[] { yaoXian.Width, yaoXian.MarginFloor });
 
             DoubleTap(488, 200, 100);
@@ -106,6 +106,20 @@ namespace Ace.Tests
             Assert.Null(ShareMethods.getWallObjectByGUID("w2").transform.Find("TiJiaoXian_A"));
         }
     
+        [Fact]
+        public void A_waistline_dropped_in_3D_is_in_the_product_list_of_the_saved_design()
+        {
+            OpenIn3D(Finish("5001", 2, 80));
+            DragFromList(Product("5001", "", 0), 488, 200, height: 100);
+            Click("DesignUIRoot/TopOpratePanel/saveBtn");
+            Type("DesignUIRoot/SaveClientSolutionPanel/nameInput", "腰线方案");
+            Click("DesignUIRoot/SaveClientSolutionPanel/clientBtn");
+            Click("DesignUIRoot/SelectCutomerPanel/clientParent/0");
+            Click("DesignUIRoot/SaveClientSolutionPanel/sureBtn");
+            Assert.Equal("保存成功", Tip);
+            Assert.Contains("5001", Plan.houseLayoutProIDs);
+        }
+
         [Fact]
         public void A_wall_takes_two_waistlines_at_most_and_in_2D_a_texture_goes_on_the_rooms_floor()
         {
