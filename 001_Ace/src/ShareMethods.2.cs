@@ -32,7 +32,7 @@ public partial class ShareMethods : MonoBehaviour {
 				itemFURNITURE.transform.localPosition = position;
 				// The panel is pushed forward off the wall face by GuiZaoNiLayer/500, so thicker
 				// layers stand further out. The wall-based branch below uses /1000 instead.
-				itemFURNITURE.transform.Translate(Vector3.forward * (roomPro.GuiZaoNiLayer/500f));
+				itemFURNITURE.transform.Translate(itemFURNITURE.transform.GetChild(0).localRotation * Vector3.forward * (roomPro.GuiZaoNiLayer/500f));
 			}
 		}else if(wallGUID!=null){
 			shareMethods.AddDiagnosisLogStrMessage("setGuiZaoNiLocalPositionByWallGUID wallGUID != null ");
