@@ -111,7 +111,7 @@ public partial class CHouse3D : MonoBehaviour
 		//沿墙依次: 墙段 [from, to] 的下沿与上沿
 		List<float[]> rects = new List<float[]>();
 		float from = 0f;
-		float offset = Vector2.Distance(begin, wall.MyBPV2()) / ShareMethods.exceptNum;
+		float offset = Vector3.Dot(b - To3D(wall.MyBPV2(), 0f), along);
 		foreach (MyDoorWinInWall item in openings)
 		{
 			float width, bottom, top;
@@ -322,9 +322,9 @@ public partial class CHouse3D : MonoBehaviour
 	{
 		foreach (FurnitureInfo3D info in FurnitureInfoList)
 		{
-			if (info != null && info.GetComponent<BoxCollider>() != null)
+			if (info != null && info.GetComponentInChildren<BoxCollider>() != null)
 			{
-				info.GetComponent<BoxCollider>().enabled = true;
+				info.GetComponentInChildren<BoxCollider>().enabled = true;
 			}
 		}
 	}
@@ -733,7 +733,7 @@ public partial class CHouse3D : MonoBehaviour
 			yaoXian.GUID = System.Guid.NewGuid().ToString();
 			yaoXian.WallGUID = wall.gUID;
 			yaoXian.RoomGUID = room == null ? string.Empty : room.gUID;
-			yaoXian.WallMeshName = face.name;
+			yaoXian.WallMeshName = side.ToLower();
 			yaoXian.YaoXianTex.ProductID = pro.ID;
 			yaoXian.Width = pro.ModelList[0].ProductHeight / ShareMethods.furnitureScale;
 			yaoXian.MarginFloor = Mathf.Round(hitPoint.y * ShareMethods.exceptNum - (float)yaoXian.Width / 2f);
@@ -837,7 +837,7 @@ public partial class CHouse3D : MonoBehaviour
 				YaoXianDto copy = yaoXian.Clone();
 				copy.GUID = System.Guid.NewGuid().ToString();
 				copy.WallGUID = wall.gUID;
-				copy.WallMeshName = roomA == room ? "WallMesh_A" : "WallMesh_B";
+				copy.WallMeshName = roomA == room ? "a" : "b";
 				wall.YaoXianList.Add(copy);
 				group.Add(copy);
 			}
