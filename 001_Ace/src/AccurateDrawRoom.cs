@@ -132,15 +132,19 @@ public class AccurateDrawRoom : MonoBehaviour
 
 	/// <summary>选中墙上的位置(margin: 中心距墙起点, 毫米; 0 为墙的中间), 墙梁在房间顶上</summary>
 	static Vector3 OnWall(GaiaWall wall, ChangeFloorMarkOrWallMarkData data, float y) {
-		Vector3 p = Vector3.MoveTowards(wall.StartingPoint.ToVector3(), wall.EndingPoint.ToVector3(), data.margin > 0 ? data.margin / 10f : wall.GetWallRealDistance() / 2f);
+		Vector3 p = Vector3.MoveTowards(wall.StartingPoint.ToVector3(), wall.EndingPoint.ToVector3(), Centre(wall, data));
 		return new Vector3(p.x, y, p.z);
+	}
+
+	//中心距墙起点(厘米)
+	static float Centre(GaiaWall wall, ChangeFloorMarkOrWallMarkData data) {
+		return data.margin > 0 ? data.margin / 10f : wall.GetWallRealDistance() / 2f;
 	}
 
 	/// <summary>柱子、烟道放不下时提示: 它的两端要在墙内(到了墙端引擎做不出它的凹口)</summary>
 	static bool OffWall(GaiaWall wall, ChangeFloorMarkOrWallMarkData data) {
-		float length = wall.GetWallRealDistance(), half = data.length / 20f;
-		float centre = data.margin > 0 ? data.margin / 10f : length / 2f;
-		return (centre <= half || centre + half >= length) && Refuse(null, "墙柱或烟道要在墙面以内");
+		float centre = Centre(wall, data), half = data.length / 20f;
+		return (centre <= half || centre + half >= wall.GetWallRealDistance()) && Refuse(null, "墙柱或烟道要在墙面以内");
 	}
 
 	static float BeamY(GaiaRoom room, ChangeFloorMarkOrWallMarkData data) {
