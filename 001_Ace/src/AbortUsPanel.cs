@@ -47,6 +47,7 @@ public class AbortUsPanel : UIView
             Debug.Log("xxxxx...");
         };
         // Hooks the native image request so it returns the last stored RenderData.
+        BrowserNative.zfb_getImage -= Test;
         BrowserNative.zfb_getImage += Test;
     }
     BrowserNative.RenderData renderData;
@@ -58,6 +59,11 @@ public class AbortUsPanel : UIView
 
     private BrowserNative.RenderData Test(int id, bool state)
     {
+        foreach (System.Delegate d in BrowserNative.zfb_getImage.GetInvocationList())
+        {
+            if (!(d.Target is AbortUsPanel))
+                renderData = (BrowserNative.RenderData)d.DynamicInvoke(id, state);
+        }
         return RenderData;
     }
 
@@ -162,7 +168,7 @@ public class AbortUsPanel : UIView
             item.name = (i + 1).ToString();
             item.transform.localEulerAngles = Vector3.zero;
             item.transform.localScale = Vector3.one;
-            item.transform.SetParent(parent);
+            item.transform.SetParent(parent, false);
             ButtonNode node = new ButtonNode();
             node.item = item;
             node.image = item.transform.GetComponent<Image>();
