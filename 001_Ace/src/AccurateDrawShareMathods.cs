@@ -108,7 +108,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 						// its distances to both ends sum to no more than the wall length;
 						// otherwise the point has passed one end and the attachment moves to the
 						// neighbouring wall on that side.
-						if (Vector3.Distance (wallBackStartVec2, wallBackEndVec2) >= distance1 + distance2) {
+						if (Vector3.Distance (wallBackStartVec2, wallBackEndVec2) >= distance1 + distance2 ||
+						    Mathf.Approximately (Vector3.Distance (wallBackStartVec2, wallBackEndVec2), distance1 + distance2)) {
 							// Widths are measured from the drop point to each wall's starting
 							// point and are cast to int, which drops the fraction, before going to
 							// the engine.
@@ -142,8 +143,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 							(int)faceWidth,
 							(int)backWidth);
 
-						// On failure nothing is removed and the room is not redrawn.
-						if (resultModel.IsSuccess) {
+						// On failure nothing is removed and the room is redrawn from the model.
+						if (!resultModel.IsSuccess) {
+							AccurateDrawCreateGObj.current.ClearAllAndRenderRoom (true);
+						} else {
 							//删除贴在墙面上的标注
 							foreach (string markStrID in resultModel.deleteWallMarkGUIDs) {
 								// Wall marks named by the engine are removed in both views: the 2D
@@ -190,7 +193,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 
 						// Same end test as the two-wall case, but with only the back wall; the
 						// face arguments become null and zero.
-						if (Vector3.Distance (wallBackStartVec2, wallBackEndVec2) >= distance1 + distance2) {
+						if (Vector3.Distance (wallBackStartVec2, wallBackEndVec2) >= distance1 + distance2 ||
+						    Mathf.Approximately (Vector3.Distance (wallBackStartVec2, wallBackEndVec2), distance1 + distance2)) {
 							backWidth = Vector2.Distance (tp, DFA.backWall.StartingPoint.ToVector2 ());
 							curBackWall = DFA.backWall;
 						} else if (distance1 > distance2) {
@@ -210,7 +214,9 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 							0,
 							(int)backWidth);
 
-						if (resultModel.IsSuccess) {
+						if (!resultModel.IsSuccess) {
+							AccurateDrawCreateGObj.current.ClearAllAndRenderRoom (true);
+						} else {
 							//删除贴在墙面上的标注
 							foreach (string markStrID in resultModel.deleteWallMarkGUIDs) {
 								GameObject markWall = ShareMethods.GetSubGameObjectBySubName (AccurateDrawCreateGObj.current.accurateDraw2DParent,
@@ -258,7 +264,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 
 						// A drop point past an end of the face wall moves the attachment to the
 						// previous or next wall on that side.
-						if (Vector3.Distance (wallBackStartVec2, wallBackEndVec2) >= distance1 + distance2) {
+						if (Vector3.Distance (wallBackStartVec2, wallBackEndVec2) >= distance1 + distance2 ||
+						    Mathf.Approximately (Vector3.Distance (wallBackStartVec2, wallBackEndVec2), distance1 + distance2)) {
 							curFaceWall = DFA.faceWall;
 							faceWidth = Vector2.Distance (tp, DFA.faceWall.StartingPoint.ToVector2 ());
 
@@ -282,7 +289,9 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 							(int)faceWidth,
 							0);
 
-						if (resultModel.IsSuccess) {
+						if (!resultModel.IsSuccess) {
+							AccurateDrawCreateGObj.current.ClearAllAndRenderRoom (true);
+						} else {
 							//删除贴在墙面上的标注
 							foreach (string markStrID in resultModel.deleteWallMarkGUIDs) {
 								GameObject markWall = ShareMethods.GetSubGameObjectBySubName (AccurateDrawCreateGObj.current.accurateDraw2DParent,
