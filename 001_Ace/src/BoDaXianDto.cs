@@ -30,17 +30,18 @@ public class BoDaXianDto
     {
         // A texture may be null, since these properties have no initializer, so each one is copied
         // only when present.
+        BoDaXianDto dto = (BoDaXianDto)this.MemberwiseClone();
         if (this.BoDaXianTex != null)
         {
-            this.BoDaXianTex = this.BoDaXianTex.Clone();
+            dto.BoDaXianTex = this.BoDaXianTex.Clone();
         }
         if (this.FloorTex != null)
         {
-            this.FloorTex = this.FloorTex.Clone();
+            dto.FloorTex = this.FloorTex.Clone();
         }
-        // Both texture copies were assigned to this instance first, so the clone refers to the
-        // same new texture objects.
-        return (BoDaXianDto)this.MemberwiseClone();
+        // Both texture copies are assigned to the clone only, so this instance keeps its own
+        // texture objects.
+        return dto;
     }
 
     /// <summary>
