@@ -844,6 +844,10 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         else if (_data.type == UndoOrRedoType.RotationFurniture)
         {
             UndoOrRedoChangeFurniture(UndoOrRedoStatus.RedoStatus, _data.productDto, _data.type, _data);
+            if (_data.beddingDto != null)
+            {
+                UndoOrRedoChangeFurniture(UndoOrRedoStatus.RedoStatus, _data.beddingDto, _data.type, _data);
+            }
             if (_data.onCurrentProducts != null)
             {
                 if (_data.onCurrentProducts.Count > 0)
@@ -1989,8 +1993,16 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 _winDto.isGaiaDefault = _data.winDto.isGaiaDefault;
                 _winDto.originalSize = _data.winDto.originalSize;
                 string _2dName = _data.winDto.gUID + "_3D";
-                GameObject temp2d = ShareMethods.GetWinAndDoor2DGObj(_2dName);
-                Destroy(temp2d);
+                if (tempDto.isGaiaDefault)
+                {
+                    GameObject _2d = ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, _data.winDto.gUID);
+                    Destroy(_2d);
+                }
+                else
+                {
+                    GameObject temp2d = ShareMethods.GetWinAndDoor2DGObj(_2dName);
+                    Destroy(temp2d);
+                }
                 GameObject temp3d = GameObject.Find(_2dName);
                 Destroy(temp3d);
 
@@ -2549,8 +2561,12 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             }
         }
 
-        // Only the wall the element came from has its opening mesh rebuilt.
+        // The wall the element came from, and the target wall if different, have their opening meshes rebuilt.
         CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(_currentWall);
+        if (_newWall != null && _currentWall != null && _newWall.gUID != _currentWall.gUID)
+        {
+            CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(_newWall);
+        }
     }
 
     /// <summary>
@@ -3131,6 +3147,14 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         }
         ShareMethods.shareMethods.AddLogStrMessage("UndoOrRedoMovePoint _point_point");
         //判断是否删除一个点--会影响3水平墙一垂直墙
+        if (_data.addWalls == null)
+        {
+            _data.addWalls = new List<RoomWallDto>();
+        }
+        if (_data.delWalls == null)
+        {
+            _data.delWalls = new List<RoomWallDto>();
+        }
         if (allWallList.Count != _data.addWalls.Count + _data.delWalls.Count)
         {
             RoomWallDto leftWall = null;
@@ -3735,8 +3759,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (doorDto != null)
             {
                 status = doorDto.FlipStatus;
-                // For doors the recorded flip is applied, while the window branch passes the live
-                // flip. Both then store the previous live flip.
+                // Both branches apply the recorded flip and then store the previous live flip.
                 this.cChangeDoorWin.mirror_DoorAndWindow(_data.doorDto.FlipStatus, _data.doorDto.gUID, true, true);
                 _data.doorDto.FlipStatus = status;
             }
@@ -3747,7 +3770,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             if (winDto != null)
             {
                 status = winDto.FlipStatus;
-                this.cChangeDoorWin.mirror_DoorAndWindow(winDto.FlipStatus, _data.winDto.gUID, true, true);
+                this.cChangeDoorWin.mirror_DoorAndWindow(_data.winDto.FlipStatus, _data.winDto.gUID, true, true);
                 _data.winDto.FlipStatus = status;
             }
         }
@@ -4316,7 +4339,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         pro.angel = obj2D.transform.localEulerAngles.z;
         if (obj3D != null)
         {
-            obj3D.transform.localEulerAngles = new Vector3(0, -(float)_data.houseGroupPro.angel, 0);
+            obj3D.transform.localEulerAngles = new Vector3(0, -(float)pro.angel, 0);
         }
     }
 

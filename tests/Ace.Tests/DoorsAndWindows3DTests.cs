@@ -104,6 +104,8 @@ namespace Ace.Tests
             DoubleTap(490, 200, 150);
             Click(Panel + "mirrorBtn");
             Assert.Equal("01", window.FlipStatus);
+            Click("DesignUIRoot/TopOpratePanel/undoBtn");
+            Assert.Equal("00", window.FlipStatus);
             Click(Panel + "delBtn");
             Assert.Equal(1, window.DeleteStatus);
             Assert.False(window3D.activeSelf);
