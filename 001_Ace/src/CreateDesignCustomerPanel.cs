@@ -123,9 +123,15 @@ public class CreateDesignCustomerPanel : UIBase
         clientData.Category = dropList.captionText.text;    //客户级别
         clientData.HouseName = buildInput.text;            //楼盘名称
         clientData.HouseAddress = houseAddress.text;       //楼盘地址
-        // Empty area gives 0; any non-integer text such as "85.5" makes int.Parse throw and
+        // Empty area gives 0; any non-integer text such as "85.5" shows a message and
         // nothing is sent.
-        clientData.HouseAreaSquareMeter = string.IsNullOrEmpty(areaIput.text) ? 0 : int.Parse(areaIput.text);     //建筑面积
+        int area = 0;
+        if (!string.IsNullOrEmpty(areaIput.text) && !int.TryParse(areaIput.text, out area))
+        {
+            PCController.pcController.showAlertMessage("建筑面积请填写整数", 3);
+            return;
+        }
+        clientData.HouseAreaSquareMeter = area;     //建筑面积
         clientData.HouseType = modelInput.text;            //户型
         clientData.WeiXin = wxOrqqIput.text;               //绑定QQ或者微信
         clientData.PhoneNumber = telephoneInput.text;      //绑定手机号

@@ -85,6 +85,9 @@ namespace Ace.Tests
             Assert.Equal("请填写完用户信息", Tip);
 
             Type("DesignUIRoot/CreateDesignCustomerPanel/titleInput", "周先生办公室");
+            Type("DesignUIRoot/CreateDesignCustomerPanel/areaIput", "85.5");
+            Click("DesignUIRoot/CreateDesignCustomerPanel/createBtn");
+            Assert.Equal("建筑面积请填写整数", Tip);
             Type("DesignUIRoot/CreateDesignCustomerPanel/areaIput", "120");
             Click("DesignUIRoot/CreateDesignCustomerPanel/createBtn");
             Backend.Client created = Server.State.Clients.Single(c => c.Name == "周先生办公室");
