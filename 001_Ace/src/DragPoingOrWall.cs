@@ -833,7 +833,7 @@ public class DragPoingOrWall : MonoBehaviour {
         }
         string wallGuid = currentObj.name;
         // Uses the same split as the drag. Only left and right move a vertical wall, and only up
-        // and down move a horizontal one. Any other key gives a step of -LastTargetPos.
+        // and down move a horizontal one. Any other key gives a step of zero.
         int wallAngle = Mathf.Abs((int)ShareMethods.GetWallAngle(null, wallGuid));
         bool isHorVorWall = false;
         if ((wallAngle < 45) || (wallAngle < 225 && wallAngle > 135) || wallAngle > 315) {
@@ -847,7 +847,7 @@ public class DragPoingOrWall : MonoBehaviour {
         // nudges in one direction each give the same step of 1.
         LastTargetPos = currentWallVs;
 
-        Vector3 targetPos = new Vector3();
+        Vector3 targetPos = LastTargetPos;
         if (tuningType == "left" && isHorVorWall) {
             targetPos = new Vector3(LastTargetPos.x - 1, LastTargetPos.y, LastTargetPos.z);
         }

@@ -68,6 +68,8 @@ namespace Ace.Tests
             Assert.Equal("0,-100-0,300 0,-100-500,-100 0,300-501,300 500,-100-501,300 | 1", Drawn);
             Nudge("down");
             Assert.Equal("0,-101-0,300 0,-101-500,-101 0,300-501,300 500,-101-501,300 | 1", Drawn);
+            Nudge("left");              // across a horizontal wall: it stays
+            Assert.Equal("0,-101-0,300 0,-101-500,-101 0,300-501,300 500,-101-501,300 | 1", Drawn);
         }
 
         [Fact]
