@@ -570,7 +570,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     if (newD3spd.gUID == d3spd.gUID)
                     {
                         d3spd.downLoadUrl = newD3spd.downLoadUrl;
-                        d3spd.downLoadAllUrl = newD3spd.downLoadUrl;
+                        d3spd.downLoadAllUrl = newD3spd.downLoadAllUrl;
                         d3spd.SmallImageUrl = newD3spd.SmallImageUrl;
                         d3spd.Type = newD3spd.Type;
                         d3spd.isMainPhoto = newD3spd.isMainPhoto;
