@@ -238,10 +238,10 @@ public partial class DrawRoomScript : MonoBehaviour
             #region 当前是否存在正在渲染的底面纹理
 
             D3ProductScreenshotRelationshipDto _renderingImage = null;
-            // This loop has no null check on the list itself, unlike the block above. It picks the
-            // first texture with a cloud render ID whose progress is below 100. Only that one
-            // render is resumed for polling.
-            foreach (D3ProductScreenshotRelationshipDto obj in ShareMethods.currentProgramData.solutionTextures)
+            // A missing texture list is treated as empty. This loop picks the first texture with a
+            // cloud render ID whose progress is below 100. Only that one render is resumed for
+            // polling.
+            foreach (D3ProductScreenshotRelationshipDto obj in ShareMethods.currentProgramData.solutionTextures ?? new List<D3ProductScreenshotRelationshipDto>())
             {
                 if (obj == null)
                 {
@@ -1007,8 +1007,8 @@ public partial class DrawRoomScript : MonoBehaviour
         }
 
         // A copy of the texture list taken after loading, so later edits to solutionTextures can
-        // be compared against it. On the load path, solutionTextures must be non-null here.
-        origenSenolutionTextures = new List<D3ProductScreenshotRelationshipDto>(ShareMethods.currentProgramData.solutionTextures);
+        // be compared against it. A missing texture list gives an empty copy.
+        origenSenolutionTextures = new List<D3ProductScreenshotRelationshipDto>(ShareMethods.currentProgramData.solutionTextures ?? new List<D3ProductScreenshotRelationshipDto>());
         CHouse3D_DragObject.isSolution = false;
         ShareMethods.CheckZuHeBtnShowOrHidden();
         CSencesController.Instance.fnCurrentHouseLayoutGUID(ShareMethods.currentProgramData.gUID);
