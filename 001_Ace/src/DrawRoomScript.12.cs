@@ -507,7 +507,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 					
 					// This is a substring match, so several images can match one room; each one
 					// refreshes the floor mesh and starts another download into the same object.
-					if(parms.WallGUID.Contains(_room.gUID))
+					if(parms.WallGUID!=null&&parms.WallGUID.Contains(_room.gUID))
 					{
 
 						GameObject floor2D=ShareMethods.GetFloorGObj(_room.gUID);
@@ -660,7 +660,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 				
 				// Custom floor images are matched by the 3D floor object's name rather than by
 				// room GUID.
-				if(parms.WallGUID==floorGObj.name)
+				if(floorGObj!=null&&parms.WallGUID==floorGObj.name)
 				{
 					yield return StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(parms,true));
 				}
@@ -719,17 +719,16 @@ public partial class DrawRoomScript : MonoBehaviour {
 				}
 				if(_room.FloorTex!=null&&_room.FloorTex.ProductID!=null&&_room.FloorTex.ProductID.Length>0)
 				{
-					// Offset is gated on FloorTex.ProductID, while size and angle below are gated
-					// on floorTextureID; the two IDs can differ per room.
+					// Offset, size and angle are all gated on FloorTex.ProductID.
 					if(_room.FloorTex.TexOffset!=null&&_room.FloorTex.TexOffset.Length>0&&int.Parse(_room.FloorTex.ProductID)>ShareMethods.newDizhuanID)
 					{
 						ShareMethods.SetNewFloorUVMeshChange(floorGObj,"0_"+_room.FloorTex.TexOffset);
 					}
-					if(_room.FloorTex.TexSize!=null&&_room.FloorTex.TexSize.Length>0&&int.Parse(_room.floorTextureID)>ShareMethods.newDizhuanID)
+					if(_room.FloorTex.TexSize!=null&&_room.FloorTex.TexSize.Length>0&&int.Parse(_room.FloorTex.ProductID)>ShareMethods.newDizhuanID)
 					{
 						ShareMethods.SetNewFloorUVMeshChange(floorGObj,"1_"+_room.FloorTex.TexSize);
 					}
-					if(_room.FloorTex.TexAngle>0&&int.Parse(_room.floorTextureID)>ShareMethods.newDizhuanID)
+					if(_room.FloorTex.TexAngle>0&&int.Parse(_room.FloorTex.ProductID)>ShareMethods.newDizhuanID)
 					{
 						ShareMethods.SetNewFloorUVMeshChange(floorGObj,"2_"+_room.FloorTex.TexAngle);
 						
