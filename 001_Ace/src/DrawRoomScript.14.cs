@@ -183,22 +183,24 @@ public partial class DrawRoomScript : MonoBehaviour
                     }
                 }
             }
-            // When no wall collider was hit, the first active wall is used whose perpendicular
-            // foot from the point's screen position exists and lies within 20.
+            // When no wall collider was hit, the first other active wall is used whose perpendicular
+            // foot from the point's local position exists and lies within 20.
             if (wallGObj == null)
             {
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MovePointEnd 5 ");
+                Vector2 localPos = new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y);
                 foreach (var wall in ShareMethods.currentProgramData.WallList)
                 {
                     if (wall == null || wall.DeleteStatus == 1) continue;
+                    if (beginWallList.Exists(w => w.gUID == wall.gUID) || endWallList.Exists(w => w.gUID == wall.gUID)) continue;
                     RoomPointDto beginPoint, endPoint;
                     ShareMethods.GetWallBeginAndEndPoint(wall, out beginPoint, out endPoint);
                     if (beginPoint != null)
                     {
                         bool isExiVerticalPoint1;
                         Vector2 tempPoint1 = shareMathD.GetVerticalIntersectionPoint(new Vector2((float)beginPoint.x, (float)beginPoint.y),
-                                new Vector2((float)endPoint.x, (float)endPoint.y), new Vector2(mPoint.x, mPoint.y), out isExiVerticalPoint1);
-                        if (isExiVerticalPoint1 && Vector2.Distance(tempPoint1, new Vector2(mPoint.x, mPoint.y)) < 20)
+                                new Vector2((float)endPoint.x, (float)endPoint.y), localPos, out isExiVerticalPoint1);
+                        if (isExiVerticalPoint1 && Vector2.Distance(tempPoint1, localPos) < 20)
                         {
                             wallGObj = ShareMethods.GetWallGObj(wall);
                             break;
@@ -842,13 +844,15 @@ public partial class DrawRoomScript : MonoBehaviour
                         bool isExiVerticalPoint;
                         Vector2 tempPoint = shareMathD.GetVerticalIntersectionPoint(new Vector2((float)tempBeginPoint.x, (float)tempBeginPoint.y),
                                 new Vector2((float)tempEndPoint.x, (float)tempEndPoint.y), screenPos, out isExiVerticalPoint);
-                        if (Mathf.Abs((float)(beginPoint.x - tempBeginPoint.x)) < range && Mathf.Abs((float)(endPoint.x - tempEndPoint.x)) < range && Mathf.Abs(tempPoint.y-screenPos.y)< range*4)
+                        if (Mathf.Abs((float)(beginPoint.x - endPoint.x)) < range && Mathf.Abs((float)(tempBeginPoint.x - tempEndPoint.x)) < range &&
+                            Mathf.Abs((float)(beginPoint.x - tempBeginPoint.x)) < range && Mathf.Abs((float)(endPoint.x - tempEndPoint.x)) < range && Mathf.Abs(tempPoint.y-screenPos.y)< range*4)
                         {
                             isOverlap = true;
                             beginPoint.x = tempBeginPoint.x;
                             endPoint.x = tempBeginPoint.x;
                         }
-                        if (Mathf.Abs((float)(beginPoint.y - tempBeginPoint.y)) < range && Mathf.Abs((float)(endPoint.y - tempEndPoint.y)) < range && Mathf.Abs(tempPoint.x - screenPos.x) < range*4)
+                        if (Mathf.Abs((float)(beginPoint.y - endPoint.y)) < range && Mathf.Abs((float)(tempBeginPoint.y - tempEndPoint.y)) < range &&
+                            Mathf.Abs((float)(beginPoint.y - tempBeginPoint.y)) < range && Mathf.Abs((float)(endPoint.y - tempEndPoint.y)) < range && Mathf.Abs(tempPoint.x - screenPos.x) < range*4)
                         {
                             isOverlap = true;
                             beginPoint.y = tempBeginPoint.y;
