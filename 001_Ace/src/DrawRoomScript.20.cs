@@ -40,8 +40,8 @@ public partial class DrawRoomScript : MonoBehaviour
 
             // Both angles are cut to whole degrees and folded into 0..359 so that they can be
             // compared.
-            int t1 = Mathf.Abs((int)beginAngle) % 360;
-            int t2 = Mathf.Abs((int)changeType.paramsAry.angle) % 360;
+            int t1 = ((int)beginAngle % 360 + 360) % 360;
+            int t2 = ((int)changeType.paramsAry.angle % 360 + 360) % 360;
             float newEndPosX=0;
             float newEndPosY=0;
             // Treats the requested angle as unchanged when it is within 3 degrees of the current
@@ -401,9 +401,14 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         #region 方案1：产品分配
         ShareMethods.shareMethods.AddLogStrMessage("SetAllRoomHeight begin 22");
+        RoomDto clickRoom = ShareMethods.currentProgramData.ProviderVersion == 1 ? null : ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
         foreach (RoomProductDto item in ShareMethods.currentProgramData.RoomProductDtoList)
         {
             if (item == null || item.DeleteStatus == 1)
+            {
+                continue;
+            }
+            if (clickRoom != null && !clickRoom.RoomProductDtoGUIDList.Contains(item.gUID))
             {
                 continue;
             }
