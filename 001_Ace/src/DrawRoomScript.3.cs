@@ -201,14 +201,17 @@ public partial class DrawRoomScript : MonoBehaviour {
                 //设置地砖、天花的贴图
                 yield return StartCoroutine(SetChoose3DCeilingFloorTexture(_room));
 
-                foreach (CeilingPartitionDto model in _room.CeilingPartitionList)
+                if (_room.CeilingPartitionList != null)
                 {
-                    DrawCeilingPartition.current.RefreshCeilingPartitionMesh(model);
-                }
+                    foreach (CeilingPartitionDto model in _room.CeilingPartitionList)
+                    {
+                        DrawCeilingPartition.current.RefreshCeilingPartitionMesh(model);
+                    }
 
-                if (_room.CeilingPartitionList.Count > 0)
-                {
-                    DrawCeilingPartition.current.setCeilingOpenDrawState(false);
+                    if (_room.CeilingPartitionList.Count > 0)
+                    {
+                        DrawCeilingPartition.current.setCeilingOpenDrawState(false);
+                    }
                 }
             }
         }
@@ -665,7 +668,7 @@ public partial class DrawRoomScript : MonoBehaviour {
                     continue;
                 }
 
-                if (cu.WallGUID.Contains(_currentRoomDto.gUID))
+                if (cu.WallGUID != null && cu.WallGUID.Contains(_currentRoomDto.gUID))
                 {
                     yield return StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(cu, true)); //创建新的替换门贴图
                 }
