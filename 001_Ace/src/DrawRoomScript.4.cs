@@ -212,7 +212,7 @@ public partial class DrawRoomScript : MonoBehaviour {
                         if (houseUsedCustomImage == null || houseUsedCustomImage.State == 1) { continue; }
                         // This is the same substring match, against WallGUID. It picks centered
                         // images whose WallGUID holds the room GUID, not a wall GUID.
-                        if (houseUsedCustomImage.WallGUID.Contains(item.gUID) && houseUsedCustomImage.ShowType == CustomImageType.JuZhong)
+                        if (houseUsedCustomImage.WallGUID != null && houseUsedCustomImage.WallGUID.Contains(item.gUID) && houseUsedCustomImage.ShowType == CustomImageType.JuZhong)
                         {
                             GameObject furnitureObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.furniturePanel, houseUsedCustomImage.gUID);
                             if (furnitureObj != null)
