@@ -433,7 +433,7 @@ public partial class DrawRoomScript : MonoBehaviour
                                 }
 
                             }
-                            else if (currentPro.ModelList[0].ModelMakeUPList.Count > 0 && currentPro.ModelList[0].ModelMakeUPList[0].ID != pro.MakeupID && pro.MakeupID != "0")//可以是0
+                            else if (currentPro.ModelList[0].ModelMakeUPList.Count > 0 && pro.MakeupID != null && currentPro.ModelList[0].ModelMakeUPList[0].ID != pro.MakeupID && pro.MakeupID != "0")//可以是0
                             {
                                 // 替换模型材质贴图
                                 if (proTextureDic.ContainsKey(pro.MakeupID))
@@ -522,8 +522,8 @@ public partial class DrawRoomScript : MonoBehaviour
                             Go3DIsCreateDoorWin.Add(wallDoor.gUID);
                         }
                         // Default openings are built in place. Product openings are counted in
-                        // TotalProduct and then downloaded. fnGetProducts returning null would
-                        // throw here.
+                        // TotalProduct and then downloaded. An opening whose product is not
+                        // found is skipped.
                         if (wallDoor.isGaiaDefault)
                         {
                             AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(wallDoor, null, null);
@@ -532,6 +532,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         {
                             ShareMethods.shareMethods.addProToUsed(wallDoor.doorProductID);
                             Products tem_pro = CSencesController.Instance.fnGetProducts(wallDoor.doorProductID);
+                            if (tem_pro == null) { continue; }
                             DownloadManage.downloadManage.TotalProduct.Add(tem_pro.ID);
                             StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(wallDoor, null, tem_pro));
                         }
@@ -563,6 +564,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         {
                             ShareMethods.shareMethods.addProToUsed(wallWindow.doorProductID);
                             Products tem_pro = CSencesController.Instance.fnGetProducts(wallWindow.doorProductID);
+                            if (tem_pro == null) { continue; }
                             DownloadManage.downloadManage.TotalProduct.Add(tem_pro.ID);
                             StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(null, wallWindow, tem_pro));
                         }
@@ -627,8 +629,7 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             if (cui == null || cui.State == 1) { continue; }
             // WallGUID is tested for containing the room GUID, which is a substring match.
-            // cui.WallGUID being null would throw.
-            if (cui.WallGUID.Contains(currentRoom.gUID))
+            if (cui.WallGUID != null && cui.WallGUID.Contains(currentRoom.gUID))
             {
                 yield return StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(cui, true));
             }
@@ -657,6 +658,7 @@ public partial class DrawRoomScript : MonoBehaviour
         // since relation runs skip this step, the spread stops after one level.
         if (!isRelationRoom)
         {
+            List<RoomDto> startedRelationRooms = new List<RoomDto>();
             foreach (string wGUID in currentRoom.WallGUIDList)
             {
                 RoomWallDto rw = ShareMethods.GetWallDataByGUID(wGUID);
@@ -680,12 +682,13 @@ public partial class DrawRoomScript : MonoBehaviour
                         break;
                     }
 
-                    if (haveDos)
+                    if (haveDos && !startedRelationRooms.Contains(rd))
                     {
                         if (!dontRenderRoom.Contains(rd))
                         {
                             dontRenderRoom.Add(rd);
                         }
+                        startedRelationRooms.Add(rd);
                         StartCoroutine(Go3DByAsynchronous(false, rd, null, true, true));
                     }
                 }
