@@ -75,8 +75,8 @@ public partial class DrawRoomScript : MonoBehaviour {
 				}
 			}
 
-			// With no name match, remove is also set when any live wall outside the room's list
-			// has one end on a room point and the other end outside the room polygon.
+			// With no name match, remove is also set when this item's wall is a live wall outside
+			// the room's list with one end on a room point and the other end outside the room polygon.
 			if(!remove)
 			{
 				foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
@@ -85,6 +85,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 						continue;
 					
 					if(_room.WallGUIDList.Contains(wall.gUID))continue;
+					if(item != null && !item.name.Contains(wall.gUID))continue;
 					
 					RoomPointDto wallPointA;
 					RoomPointDto wallPointB;
@@ -634,6 +635,12 @@ public partial class DrawRoomScript : MonoBehaviour {
 			else if(roomList.Count == 1)
 			{
 				ShareMethods.currentClickRoomGUID = roomList[0].gUID;
+			}
+			else if(roomList.Count == 0)
+			{
+				ShareMethods.shareMethods.AddLogStrMessage ("Go3D  return 没有封闭房间! ");
+				CSencesController.Instance.fnNewAlertCommonToast3DToIOS ("没有封闭房间", 0);
+				return;
 			}
 			} else if (ShareMethods.currentProgramData.RoomList.Count == 0 ) {
 						ShareMethods.shareMethods.AddLogStrMessage ("Go3D  return 没有封闭房间! ");
