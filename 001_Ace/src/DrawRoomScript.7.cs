@@ -61,8 +61,10 @@ public partial class DrawRoomScript : MonoBehaviour
                             yield return www;
                             if (string.IsNullOrEmpty(www.error) && www.isDone)
                             {
-                                int texWidth = www.texture.width;
-                                int texHeight = www.texture.height;
+                                Texture2D loadedTexture = www.texture;
+                                int texWidth = loadedTexture.width;
+                                int texHeight = loadedTexture.height;
+                                Destroy(loadedTexture);
                                 // An image of exactly 600 by 450 is dropped from the live list and
                                 // its GUID queued for deletion. Any other size is kept and becomes
                                 // the main image.
@@ -83,6 +85,7 @@ public partial class DrawRoomScript : MonoBehaviour
                                     ShareMethods.currentProgramData.MainSmallImageFullName = smallImageParts[smallImageParts.Length - 1];
                                 }
                             }
+                            www.Dispose();
                         }
                     }
                 }
@@ -109,8 +112,10 @@ public partial class DrawRoomScript : MonoBehaviour
                                 yield return www;
                                 if (string.IsNullOrEmpty(www.error) && www.isDone)
                                 {
-                                    int texWidth = www.texture.width;
-                                    int texHeight = www.texture.height;
+                                    Texture2D loadedTexture = www.texture;
+                                    int texWidth = loadedTexture.width;
+                                    int texHeight = loadedTexture.height;
+                                    Destroy(loadedTexture);
                                     if (texWidth == 600 && texHeight == 450)
                                     {
                                         removeImageGuids.Add(ShareMethods.currentProgramData.solutionTextures[i].gUID);
@@ -121,6 +126,7 @@ public partial class DrawRoomScript : MonoBehaviour
                                         changeMainImage = true;
                                     }
                                 }
+                                www.Dispose();
                             }
                             break;
                         }
