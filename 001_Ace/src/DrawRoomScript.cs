@@ -435,6 +435,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 yield return cutImage;
 
                 byte[] bts = cutImage.EncodeToJPG();
+                Destroy(cutImage);
                 // OpenOrCreate does not truncate, so when an older, larger image exists its
                 // trailing bytes remain after the new JPG data.
                 FileStream sw = new FileStream(unityImagePath, FileMode.OpenOrCreate);
