@@ -20,14 +20,14 @@ public partial class DrawRoomScript : MonoBehaviour {
 		// ProviderVersion 2 removes the current Gaia room through AccurateDrawCreateGObj, and
 		// every other version deletes a single room here.
 		if (ShareMethods.currentProgramData.ProviderVersion == 2) {
-			if (AccurateDrawCreateGObj.current.curGaiaRoom != null)
+			if (ShareMethods.currentProgramData.ProviderType != 1 && AccurateDrawCreateGObj.current.curGaiaRoom != null)
             {
                 ShareMethods.shareMethods.AddLogStrMessage("DeleteRoom 1");
 				AccurateDrawCreateGObj.current.deleteGaiaRoom ();
 
 			}
-			// With ProviderType 1 the toast still shows after any Gaia room has already been
-			// removed above, since the two checks are independent.
+			// With ProviderType 1 measuring is finished, so no Gaia room is removed above and
+			// only the toast shows.
 			if (ShareMethods.currentProgramData.ProviderType == 1) {
                 ShareMethods.shareMethods.AddLogStrMessage("DeleteRoom 2");
 				CSencesController.Instance.fnNewAlertCommonToast3DToIOS ("您已完成量尺，无法删除房间", 0);

@@ -103,6 +103,12 @@ namespace Ace.Tests
             Drag(200, 150, 200, -100);
             Assert.Equal(AccurateDrawingTests.Round(mark.PositionToV2()), AccurateDrawingTests.Round(Engine.Result.DataContext.GetRoomFloorMarks().Single().PositionToV2()));
             Assert.Equal(AccurateDrawingTests.Round(mark.PositionToV2()), AccurateDrawingTests.Round((Vector2)AccurateDrawShareMathods.current.get2DDoubleFaceAttachmentGObjByGUID(mark.GUID).transform.localPosition));
+
+            // once its measuring is finished (ProviderType 1) the chosen room is not deleted
+            Plan.ProviderType = 1;
+            Program.Find("Camera2D/HouseAnchor").SendMessage("DeleteRoom");
+            Assert.Equal("您已完成量尺，无法删除房间", Tip);
+            Assert.Single(Engine.Result.Rooms);
         }
 
         [Fact]
