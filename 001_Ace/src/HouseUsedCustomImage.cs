@@ -16,14 +16,15 @@ public class HouseUsedCustomImage
     /// </summary>
     public HouseUsedCustomImage Clone()
     {
-        // MyTex can be null, so the texture is copied only when it is present. The copy is also
-        // assigned to this instance before the shallow copy.
+        var clone = (HouseUsedCustomImage)this.MemberwiseClone();
+        // MyTex can be null, so the texture is copied only when it is present. The copy is
+        // assigned to the clone after the shallow copy.
         if (this.MyTex != null)
         {
-            this.MyTex = this.MyTex.Clone();
+            clone.MyTex = this.MyTex.Clone();
         }
-        // The clone and the original share the copied texture afterwards.
-        return (HouseUsedCustomImage)this.MemberwiseClone();
+        // The clone keeps its own copy of the texture; the original keeps its texture.
+        return clone;
     }
     /// <summary>
 	/// 房型GUID
