@@ -185,6 +185,10 @@ public class MobileSearchTypePanel
     private static void SearchSelectBack(GameObject go)
     {
         dropTemplate.Close();
+        if (cityPanel.activeSelf)
+        {
+            closeCityBtn.onClick.Invoke();
+        }
         cityPanel.SetActive(false);
         
         SearchBtnState = !string.IsNullOrEmpty(searchInput.text);
@@ -263,7 +267,7 @@ public class MobileSearchTypePanel
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("没有检测到网络，请检查网络",0);
             return;
         }
-        if (string.IsNullOrEmpty(localInput.text))
+        if (string.IsNullOrEmpty(localInput.text) || localInput.text.Equals(defaultStr))
         {
             return;
         }
