@@ -580,9 +580,10 @@ public class MoblieTopPanel : MonoBehaviour
     /// </summary>
     private void setClickListener()
     {
-        // Only the draw-wall and copy buttons get listeners here; the rest do nothing when
+        // Only the draw-wall, copy and 2D/3D buttons get listeners here; the rest do nothing when
         // clicked.
         btnDrawWall.onClick.AddListener(MobileToUnity.DrawHouse);
+        btn2DOr3D.onClick.AddListener(Switch2DOr3D);
         btnCopy.onClick.AddListener(() =>
         {
             if (ShareMethods.is3D)

@@ -166,14 +166,16 @@ namespace Ace.Tests
         }
 
         [Fact]
-        public void The_phone_toolbar_opens_in_2D_with_undo_redo_draw_wall_pictures_save_tools_and_3D()
+        public void The_phone_toolbar_opens_in_2D_with_undo_redo_draw_wall_pictures_save_tools_and_3D_which_switches_it_to_3D()
         {
             StandIn.SetPlatform(RuntimePlatform.IPhonePlayer);
             StartApp();
 
             Transform bar = GameObject.Find("PanelManger/MoblieTopPanel").GetComponent<MoblieTopPanel>().parent;
-            Assert.Equal(new[] { "后退", "前进", "画墙", "效果图", "保存", "工具", "3D" },
-                bar.Cast<Transform>().Where(b => b.gameObject.activeSelf).Select(b => b.GetComponentInChildren<Text>().text));
+            Func<string[]> shown = () => bar.Cast<Transform>().Where(b => b.gameObject.activeSelf).Select(b => b.GetComponentInChildren<Text>().text).ToArray();
+            Assert.Equal(new[] { "后退", "前进", "画墙", "效果图", "保存", "工具", "3D" }, shown());
+            Assert.True(StandIn.Click(bar.Cast<Transform>().Single(b => b.GetComponentInChildren<Text>().text == "3D").gameObject));
+            Assert.Equal(new[] { "云渲染", "效果图", "保存", "工具", "3D" }, shown());
         }
 
         [Fact]
