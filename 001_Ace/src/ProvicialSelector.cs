@@ -110,7 +110,7 @@ public class ProvicialSelector : MonoBehaviour, IPointerDownHandler, IPointerUpH
         // If the name is not found, Value keeps its previous index.
         for (int i = 0; i < node.Count; i++)
         {
-            if (node[i].text.text.Equals(name))
+            if (node[i].item.activeSelf && node[i].text.text.Equals(name))
             {
                 Value = i;
                 break;
