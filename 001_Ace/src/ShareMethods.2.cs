@@ -245,7 +245,7 @@ public partial class ShareMethods : MonoBehaviour {
 				Get2DWallMeshInRoom(wallDto,out beginRoomDto,out endRoomDto);
 				// The side of the wall the panel's room sits on chooses the opening list
 				// orientation and the matching wall face mesh (A or B). If neither room matches,
-				// both stay null, and the loop below needs them.
+				// both stay null, and the plain four-corner quad is used instead of the loop below.
 				if(beginRoomDto!=null && beginRoomDto.gUID == guiZaoNiShangPin.RoomDtoGuid) {
                     CHouse3D.cHouse3D.GetDoorWinListByWall(wallDto,out myDoorWinInWallList,true);
 	                ForwardMinusColliderWall_3dObj = GetSubGameObjectBySubName(wall_3dObj, "WallMesh_A");
@@ -260,10 +260,14 @@ public partial class ShareMethods : MonoBehaviour {
                 // Each opening then stitches a strip from the previous right edge up to its own
                 // left edge.
                 int lastDownLeftVertexIndex = 3;//最后是0开头
+                if (myDoorWinInWallList == null)
+                {
+                    mytriangles.AddRange(new int[]{ 0, 1, 2, 0, 2, 3 });
+                }
 
                 shareMethods.AddDiagnosisLogStrMessage("createGuiZaoNiShangPinMesh 2444");
 
-                for (int i = 0; i < myDoorWinInWallList.Count; i++)
+                for (int i = 0; myDoorWinInWallList != null && i < myDoorWinInWallList.Count; i++)
                 {
 	                MyDoorWinInWall myDoorWinInWall = myDoorWinInWallList[i];
 	                //门1或窗1的起始坐标点，生成矩形
