@@ -26,7 +26,7 @@ public class SingleSelectCustomerPanel : UIView
     private void PreviousPage(GameObject go)
     {
         pageIndex = pageIndex-- >= 1 ? pageIndex : 1;
-        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty,
+        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text,
             SearchCallBack, 10, pageIndex);
     }
     private void NextPage(GameObject go)
@@ -34,7 +34,7 @@ public class SingleSelectCustomerPanel : UIView
         // Past the last page pageIndex goes back to pageCount; e.g. pageCount 3 and pageIndex 3
         // gives 3.
         pageIndex = pageIndex++ >= pageCount ? pageCount : pageIndex;
-        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), string.Empty,
+        PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text,
             SearchCallBack, 10, pageIndex);
     }
     public override void Init()
@@ -45,10 +45,11 @@ public class SingleSelectCustomerPanel : UIView
         });
         EventTriggerListener.Get(nextPage).onClick = NextPage;
         EventTriggerListener.Get(previousPage).onClick = PreviousPage;
-        // Each keystroke asks for page 1 of that text; the page buttons later always request an
-        // empty search.
+        // Each keystroke asks for page 1 of that text; the page buttons later request the same
+        // text.
         searchInput.onValueChanged.AddListener(delegate (string n)
         {
+            pageIndex = 1;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), n, SearchCallBack, 10, 1);
         });
         CreateButtonPool(10);
@@ -87,6 +88,13 @@ public class SingleSelectCustomerPanel : UIView
             }
             // Rows with no record on this page are hidden.
             for (int i = Items.Count; i < _buttonPool.Count; i++)
+            {
+                _buttonPool[i].item.SetActive(false);
+            }
+        }
+        else
+        {
+            for (int i = 0; i < _buttonPool.Count; i++)
             {
                 _buttonPool[i].item.SetActive(false);
             }
