@@ -48,6 +48,7 @@ public class UIManger : MonoBehaviour
         {
             //删除重复物体
             DestroyImmediate(this.gameObject);
+            return;
         }
         //将当前对象赋值给此GameObject
         _instance = this;
