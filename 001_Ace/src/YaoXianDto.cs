@@ -17,14 +17,14 @@ public class YaoXianDto
     /// <returns></returns>
     public YaoXianDto Clone()
     {
-        // Each texture is copied and the copy is stored back on this instance before the shallow
-        // copy, so the returned clone holds the same two texture objects as this instance does
-        // afterwards.
-        YaoXianTex = YaoXianTex.Clone();
-        WallTex = WallTex.Clone();
         // MemberwiseClone copies the remaining fields by value; strings are immutable, so sharing
         // them is harmless.
-        return (YaoXianDto)this.MemberwiseClone();
+        YaoXianDto dto = (YaoXianDto)this.MemberwiseClone();
+        // Each texture is copied and the copy is stored on the clone only, so the clone and this
+        // instance hold separate texture objects.
+        dto.YaoXianTex = YaoXianTex.Clone();
+        dto.WallTex = WallTex.Clone();
+        return dto;
     }
 
     /// <summary>
