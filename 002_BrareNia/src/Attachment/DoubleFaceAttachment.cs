@@ -430,7 +430,7 @@ namespace BrareNia.Attachment
 
         public bool canDragToOtherWall()
         {
-            bool canDrag = false;
+            bool canDrag = true;
             if (IsEntrance)
             {
                 canDrag = false;
