@@ -73,9 +73,9 @@ namespace BrareNia
                                 var start1End = (k + 1) % StartLast.Count();
                                 var crossPoint = GetCrossPoint2D(item[z], item[end], StartLast[k], StartLast[start1End]);
                                 // GetCrossPoint2D returns the zero vector when segments do not
-                                // cross, so a zero coordinate is read as no intersection; a real
-                                // crossing on the x or z axis is skipped too.
-                                if (crossPoint.x == 0 || crossPoint.z == 0)
+                                // cross, so the zero vector is read as no intersection; a real
+                                // crossing at the origin is skipped too.
+                                if (crossPoint.x == 0 && crossPoint.z == 0)
                                 {
                                     continue;
                                 }
@@ -129,19 +129,22 @@ namespace BrareNia
                             var itemPoint = intersectionList[l];
                             var itemLines = intersectionCadLines[l];
 
-                            // Each crossed edge is split at the crossing point into two pieces, so
+                            // Each crossed edge is split at its crossing points into pieces, so
                             // the parts inside the other room can be dropped below.
                             foreach (var aline in itemLines)
                             {
                                 var newLineOne = new CadLine();
-                                newLineOne.startPoint = aline.startPoint;
+                                newLineOne.startPoint = NearestCrossOnEdge(intersectionList, intersectionCadLines, aline, itemPoint, false);
                                 newLineOne.endPoint = itemPoint;
                                 var newLineTwo = new CadLine();
                                 newLineTwo.startPoint = itemPoint;
-                                newLineTwo.endPoint = aline.endPoint;
+                                newLineTwo.endPoint = NearestCrossOnEdge(intersectionList, intersectionCadLines, aline, itemPoint, true);
 
                                 lines.Add(newLineOne);
-                                lines.Add(newLineTwo);
+                                if (newLineTwo.endPoint.Equals(aline.endPoint))
+                                {
+                                    lines.Add(newLineTwo);
+                                }
                             }
 
                         }
@@ -212,6 +215,33 @@ namespace BrareNia
             {
                 return p1.z.CompareTo(p2.z);
             }
+        }
+
+        // Returns the crossing on the same edge nearest to itemPoint on the given side, or the
+        // edge end on that side when there is none.
+        private static Vector3 NearestCrossOnEdge(List<Vector3> points, List<List<CadLine>> cadLines, CadLine aline, Vector3 itemPoint, bool forward)
+        {
+            var dir = aline.endPoint - aline.startPoint;
+            var t0 = dir.x * (itemPoint.x - aline.startPoint.x) + dir.z * (itemPoint.z - aline.startPoint.z);
+            var result = forward ? aline.endPoint : aline.startPoint;
+            var best = forward ? dir.x * dir.x + dir.z * dir.z : 0f;
+            for (int m = 0; m < points.Count(); m++)
+            {
+                foreach (var other in cadLines[m])
+                {
+                    if (other.startPoint.x == aline.startPoint.x && other.startPoint.z == aline.startPoint.z &&
+                        other.endPoint.x == aline.endPoint.x && other.endPoint.z == aline.endPoint.z)
+                    {
+                        var t = dir.x * (points[m].x - aline.startPoint.x) + dir.z * (points[m].z - aline.startPoint.z);
+                        if (forward ? (t > t0 && t < best) : (t < t0 && t > best))
+                        {
+                            best = t;
+                            result = points[m];
+                        }
+                    }
+                }
+            }
+            return result;
         }
 
         public static Vector3 GetPointCenter(Vector3 a,Vector3 b)
