@@ -178,8 +178,8 @@ namespace BrareNia
         }
 
         /// <summary>
-        /// The cached room objects are not reset here, so reading the current or active rooms after
-        /// clearing may still return old rooms.
+        /// The cached room objects are reset here as well, so reading the current or active rooms after
+        /// clearing does not return old rooms.
         /// </summary>
         internal void ClearRecourses()
         {
@@ -187,6 +187,8 @@ namespace BrareNia
             AffactRoomGUIDs.Clear();
             ActiveRoomsGuIDs.Clear();
             CurrentRoomGuID = null;
+            _CurrentRoom = null;
+            _ActiveRooms = null;
         }
 
         /// <summary>
@@ -245,6 +247,8 @@ namespace BrareNia
 
             DataContext = new DataContext();
             DataContext.SetValues(selfElement);
+            _CurrentRoom = null;
+            _ActiveRooms = null;
             AffactRoomGUIDs = new List<string>();
             selfElement.Element("AffactRoomGUIDs").Elements("AffactRoomGUID").ToList().ForEach(a =>
             {
