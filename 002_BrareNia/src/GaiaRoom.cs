@@ -272,7 +272,7 @@ namespace BrareNia
                 if (!points.Contains(_wall.EndingPoint)) points.Add(_wall.EndingPoint);
             });
 
-            points.OrderBy(t => t.Sequence).ToList();
+            points = points.OrderBy(t => t.Sequence).ToList();
 
             return points;
         }
@@ -369,10 +369,9 @@ namespace BrareNia
                     if (_wm.WallMarkType == WallMarkType.WallColumn || _wm.WallMarkType == WallMarkType.Flue)
                     {
                         // Columns and flues get their height recomputed from the room height,
-                        // which is divided by 10 to match the stored units. The result depends on
-                        // their own previous height: at 2800 with a previous height of 100, it
-                        // becomes 280 - 50 = 230.
-                        _wm.Specification.Height = rHeight / 10 - _wm.Specification.Height / 2;
+                        // which is divided by 10 to match the stored units. For example, 2800
+                        // gives 280.
+                        _wm.Specification.Height = rHeight / 10;
                     }
                     else if(_wm.WallMarkType == WallMarkType.WallBeam)
                     {
@@ -401,10 +400,9 @@ namespace BrareNia
                             Length = Mathf.FloorToInt(Vector3.Distance(gaiaWall.StartingPoint.ToVector3(), gaiaWall.EndingPoint.ToVector3())),
                             Height = _wm.Specification.Height
                         };
-                        // The mark is placed along the wall from its start by half of its previous
-                        // Length, not the new one, because Specification is only replaced on the
-                        // next line.
-                        Vector3 newPos = Vector3.MoveTowards(gaiaWall.StartingPoint.ToVector3(), gaiaWall.EndingPoint.ToVector3(), _wm.Specification.Length / 2);
+                        // The mark is placed along the wall from its start by half of its new
+                        // Length.
+                        Vector3 newPos = Vector3.MoveTowards(gaiaWall.StartingPoint.ToVector3(), gaiaWall.EndingPoint.ToVector3(), newSpecification.Length / 2);
                         _wm.UpdateSpecificationAndPosition(newSpecification, newPos, false);
                     }
                 }

@@ -49,7 +49,7 @@ namespace BrareNia.Tests
 
             Plans.Check(engine.SetRoomTypeStryleHeight(room, 101, 2, 2600));
             Assert.Equal(new[] { 101, 2, 2600 }, new[] { room.RoomType, room.RoomStyle, room.RoomHeight });
-            Assert.Equal(210, column.Specification.Height);
+            Assert.Equal(260, column.Specification.Height);
             Assert.Equal(240, beam.Position.y);
             Plans.Check(engine.SetHouseHeigt(15));
             Assert.Equal(15, engine.Result.House.Height);
