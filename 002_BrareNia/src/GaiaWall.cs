@@ -523,6 +523,7 @@ namespace BrareNia
         {
             GaiaWall lastWall = GetLastWall();
             DoubleFaceAttachment FacingBay = null;
+            if (lastWall == null) return null;
             foreach (DoubleFaceAttachment doubleFaceAttachment in lastWall.GetDoubleFaceAttachments())
             {
                 if (doubleFaceAttachment.Type == AttachmentType.LBayWindow)
