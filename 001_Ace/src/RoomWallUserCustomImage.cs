@@ -12,14 +12,15 @@ public class RoomWallUserCustomImage
 	/// </summary>
     public RoomWallUserCustomImage Clone()
     {
+        var clone = (RoomWallUserCustomImage)this.MemberwiseClone();
         // MyTex can be null, so the texture is copied only when it is present. The copy is
-        // assigned to this instance before the shallow copy.
+        // assigned to the clone after the shallow copy.
         if (this.MyTex != null)
         {
-            this.MyTex = this.MyTex.Clone();
+            clone.MyTex = this.MyTex.Clone();
         }
-        // The returned clone and this instance then share the same new texture object.
-        return (RoomWallUserCustomImage)this.MemberwiseClone();
+        // The clone keeps its own copy of the texture; the original keeps its texture.
+        return clone;
     }
     /// <summary>
 	/// 用户添加贴图id唯一标识
