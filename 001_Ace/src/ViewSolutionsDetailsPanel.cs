@@ -468,7 +468,7 @@ public class ViewSolutionsDetailsPanel : UIView
             item.name = i.ToString();
             item.transform.localEulerAngles = Vector3.zero;
             item.transform.localScale = Vector3.one;
-            item.transform.SetParent(parent);
+            item.transform.SetParent(parent, false);
 
             var node = new ProductNode();
             node.item = item;
