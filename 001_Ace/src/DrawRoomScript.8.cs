@@ -1015,7 +1015,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 if (imgData == null)
                     continue;
 
-                if (imgData.WallGUID.Contains(wall.gUID))
+                if (imgData.WallGUID != null && imgData.WallGUID.Contains(wall.gUID))
                 {
                     imgData.WallGUID = newGUID;
                 }
