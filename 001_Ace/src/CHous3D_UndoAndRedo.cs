@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 3D 撤销重做; isRecordHave3D 为是否有 3D 记录 (保存成功后清掉). The 3D records belong to issue 12.
+/// 3D 撤销重做; isRecordHave3D 为是否有 3D 记录 (保存成功后清掉).
 /// </summary>
 public class CHous3D_UndoAndRedo : MonoBehaviour
 {

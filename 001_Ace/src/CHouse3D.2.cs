@@ -5,7 +5,6 @@ using UnityEngine;
 
 /// <summary>
 /// CHouse3D 的另一部分: 单例、3D 墙/地面/天花父物体列表、手势用到的状态, 以及 3D 户型、截图、物料清单等.
-/// Apart from the singleton and the state, these carry their signatures only (issue 12: 3D view, furniture, finishes).
 /// </summary>
 public partial class CHouse3D : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using UnityEngine;
 /// 产品加载: 2D/3D 的加载框(产品、门窗垭口、墙面、地面、天花、硅藻泥), 波打线与腰线物体.
 /// 2D: 产品与门窗在户型锚点(GlobalObject.houseAnchor)下各得一个以自身 gUID 命名的物体(产品 z -6, 门窗 z -16),
 /// 带 FurnitureInfo3D、与尺寸相同的 UITexture(产品的平面图, 取到前为空白) 和 BoxCollider; 物体直接是加载完成的样子(没有 "Cube" 子物体).
-/// The 3D boxes, finishes, skirting and waist lines carry their signatures only (issue 12).
 /// </summary>
 public class DownloadAndCreateAssect : MonoBehaviour
 {

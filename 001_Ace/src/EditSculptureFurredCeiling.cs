@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 雕塑吊顶/小模型材质编辑. Signatures only (issue 12).
+/// 雕塑吊顶/小模型材质编辑. Signatures only.
 /// </summary>
 public class EditSculptureFurredCeiling : MonoBehaviour
 {

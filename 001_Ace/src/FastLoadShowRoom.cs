@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 快速加载样板间; isFastLoad 为真时手势不响应. The fast load itself belongs to issue 12.
+/// 快速加载样板间; isFastLoad 为真时手势不响应.
 /// </summary>
 public class FastLoadShowRoom : MonoBehaviour
 {

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace Ace.Tests
 {
-    /// <summary>What the tests of the plan's editing (issue 11) share: gestures beyond a tap, the design's popups.</summary>
+    /// <summary>What the tests of the plan's editing share: gestures beyond a tap, the design's popups.</summary>
     public abstract class PlanEditTest : DesignTest
     {
         protected static DrawRoomScript Draw { get { return DrawRoomScript.drawRoomScript; } }
