@@ -7,7 +7,7 @@ using UnityEngine;
 
 /// <summary>
 /// ShareMethods members the home scene calls; the rest of the class stands in ShareMethods.cs and
-/// ShareMethods.2.cs.
+/// ShareMethods.DiatomMudAndTextures.cs.
 /// </summary>
 public partial class ShareMethods : MonoBehaviour
 {
