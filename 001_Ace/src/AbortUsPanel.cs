@@ -47,8 +47,8 @@ public class AbortUsPanel : UIView
             Debug.Log("xxxxx...");
         };
         // Hooks the native image request so it returns the last stored RenderData.
-        BrowserNative.zfb_getImage -= Test;
-        BrowserNative.zfb_getImage += Test;
+        BrowserNative.zfb_getImage -= GetImage;
+        BrowserNative.zfb_getImage += GetImage;
     }
     BrowserNative.RenderData renderData;
 
@@ -57,7 +57,7 @@ public class AbortUsPanel : UIView
     /// </summary>
     BrowserNative.RenderData RenderData { get => renderData; set { renderData = value; Debug.Log(value.pixels + "  " + value.w + "  " + value.h); } }
 
-    private BrowserNative.RenderData Test(int id, bool state)
+    private BrowserNative.RenderData GetImage(int id, bool state)
     {
         foreach (System.Delegate d in BrowserNative.zfb_getImage.GetInvocationList())
         {
