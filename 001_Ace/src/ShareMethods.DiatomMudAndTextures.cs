@@ -118,13 +118,11 @@ public partial class ShareMethods : MonoBehaviour {
             float heightGuiShangPin = float.Parse(furnitureRealSize[2]) / 1000f;  //高
             
             // The Y scale stays 1, so only width and height stretch the unit panels.
-            float fuck = 1f;
-
             GameObject igwall = GetSubGameObjectBySubName(_3dObj.transform.GetChild(0).gameObject, "Furniture_XNT");
-            igwall.transform.localScale = new Vector3(widthGuiShangPin, fuck, heightGuiShangPin);
+            igwall.transform.localScale = new Vector3(widthGuiShangPin, 1f, heightGuiShangPin);
 
             GameObject defaultFurniture = GetSubGameObjectBySubName(_3dObj.transform.GetChild(0).gameObject, "FurnitureDefault");
-            defaultFurniture.transform.localScale = new Vector3(widthGuiShangPin, fuck, heightGuiShangPin);
+            defaultFurniture.transform.localScale = new Vector3(widthGuiShangPin, 1f, heightGuiShangPin);
             
             //存储顶点坐标点
             Mesh mesh = defaultFurniture.GetComponent<MeshFilter>().mesh;
