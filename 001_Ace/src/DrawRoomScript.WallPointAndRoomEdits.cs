@@ -386,7 +386,8 @@ public partial class DrawRoomScript : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("SetAllRoomHeight begin");
         float ding = 0;
         // With ProviderVersion 1 there is one height for the whole house. Otherwise only the
-        // clicked room's height changes.
+        // clicked room's height changes, and only its products move.
+        RoomDto currentRoom = null;
         if (ShareMethods.currentProgramData.ProviderVersion==1)
         {
             ding = height / ShareMethods.exceptNum / ShareMethods.furnitureScale - (float)ShareMethods.currentProgramData.houseHeight;
@@ -394,21 +395,20 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         else
         {
-            RoomDto currentRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+            currentRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
             ding = height / ShareMethods.exceptNum / ShareMethods.furnitureScale - ShareMethods.returnRoomHeight(currentRoom);
             // RoomHeight is an int, so any fractional part of the converted height is dropped.
             currentRoom.RoomHeight = (int)(height / ShareMethods.exceptNum / ShareMethods.furnitureScale);
         }
         #region 方案1：产品分配
         ShareMethods.shareMethods.AddLogStrMessage("SetAllRoomHeight begin 22");
-        RoomDto clickRoom = ShareMethods.currentProgramData.ProviderVersion == 1 ? null : ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
         foreach (RoomProductDto item in ShareMethods.currentProgramData.RoomProductDtoList)
         {
             if (item == null || item.DeleteStatus == 1)
             {
                 continue;
             }
-            if (clickRoom != null && !clickRoom.RoomProductDtoGUIDList.Contains(item.gUID))
+            if (currentRoom != null && !currentRoom.RoomProductDtoGUIDList.Contains(item.gUID))
             {
                 continue;
             }
