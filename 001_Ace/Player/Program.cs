@@ -247,9 +247,10 @@ public static class Program
         for (int i = 1; i < names.Length && found != null; i++)
         {
             Transform parent = found;
+            var children = Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
             // "#k": the k-th active child (from 0), for children that share a name
-            found = names[i].StartsWith("#") ? Enumerable.Range(0, parent.childCount).Select(parent.GetChild).Where(c => c.gameObject.activeInHierarchy).ElementAtOrDefault(int.Parse(names[i].Substring(1)))
-                : Enumerable.Range(0, parent.childCount).Select(parent.GetChild).FirstOrDefault(c => c.name == names[i]);
+            found = names[i].StartsWith("#") ? children.Where(c => c.gameObject.activeInHierarchy).ElementAtOrDefault(int.Parse(names[i].Substring(1)))
+                : children.FirstOrDefault(c => c.name == names[i]);
         }
         if (found == null || !found.gameObject.activeInHierarchy) throw new ArgumentException("no active object at " + path);
         return found.gameObject;
