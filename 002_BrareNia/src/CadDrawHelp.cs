@@ -273,8 +273,9 @@ namespace BrareNia
                 float poly_y_j = Point2Ds[j].z;
 
 
-                // Collinear and within the edge's x and z range means pt lies on this edge.
-                if ((poly_x - x) * (x - poly_x_j) >= 0 && (poly_y - y) * (y - poly_y_j) >= 0 && (x - poly_x) * (poly_y_j - poly_y) == (y - poly_y) * (poly_x_j - poly_x))
+                // A point on this edge (within the on-line tolerance, so float rounding does not
+                // miss it) is not inside.
+                if (new Vector3(poly_x, 0, poly_y).CheckPointInSegment(new Vector3(poly_x_j, 0, poly_y_j), new Vector3(x, 0, y)))
                 {
                     return false;
                 }

@@ -205,16 +205,15 @@ namespace BrareNia
 
 		internal void InsertWall(GaiaWall baseWall, GaiaWall wall)
 		{
+			// A missing baseWall, or wall itself as baseWall, is refused before wall is touched.
+			if (!Walls.Contains(baseWall) || baseWall == wall)
+				throw new DrawingEngineeException("没有找到墙.");
 			// The existing copy is removed before searching for baseWall, so the index is taken
 			// from the list as it will be at insert time.
 			if (Walls.Contains(wall))
 			{
 				Walls.Remove(wall);
 			}
-			// If baseWall is missing the exception is thrown after wall has already been removed,
-			// so a failed call still drops wall from the list.
-			if (!Walls.Contains(baseWall))
-				throw new DrawingEngineeException("没有找到墙.");
 			int index = 0;
 			for (int i = 0; i < Walls.Count; i++)
 			{

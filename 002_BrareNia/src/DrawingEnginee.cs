@@ -325,14 +325,14 @@ namespace BrareNia
                             Result.DataContext.InsertPoint(wall.StartingPoint, door_StartPointD);
                             GaiaPoint door_EndPoint = GaiaPoint.CreatePoint(Result.DataContext, UnityEngine.Vector3.MoveTowards(verticalResult.VerticalPoint, wall.EndingPoint.ToVector3(), _attachment.Specification.Length / 2));
                             Result.DataContext.InsertPoint(door_StartPointD, door_EndPoint);
-                            // Unlike the window branch, this one does not call InsertWall for the
-                            // new walls.
                             GaiaWall door_lastWall = GaiaWall.CreateWall(wall.StartingPoint, door_StartPointD);
                             door_lastWall.AddToRoom(wall.Room);
                             door_lastWall.setWallDisplayDistance(Mathf.FloorToInt(UnityEngine.Vector3.Distance(wall.StartingPoint.ToVector3(), door_StartPointD.ToVector3()) * 10), false);
+                            Result.DataContext.InsertWall(wall.GetLastWall(), door_lastWall);
                             GaiaWall door_Wall = GaiaWall.CreateWall(door_StartPointD, door_EndPoint);
                             door_Wall.AddToRoom(wall.Room);
                             door_Wall.setWallDisplayDistance(Mathf.FloorToInt(UnityEngine.Vector3.Distance(door_StartPointD.ToVector3(), door_EndPoint.ToVector3()) * 10), false);
+                            Result.DataContext.InsertWall(door_lastWall, door_Wall);
                             wall.ChangeWallStartingPoint(door_EndPoint);
                             float door_offsetOfFaceWallStartingPoint = door_Wall.GetWallRealDistance() / 2f;
                             _attachment.AttachToFaceWall(door_Wall, (int)door_offsetOfFaceWallStartingPoint);
@@ -876,9 +876,7 @@ namespace BrareNia
                         Vector3 _arg2 = new Vector3(_newLineStartVector2.x, 0, _newLineStartVector2.y);
                         Vector3 _arg3 = new Vector3(_newLineEndVector2.x, 0, _newLineEndVector2.y);
                         Vector3 _arg4 = new Vector3(_newLineEndVector2.x, 0, _newLineEndVector2.y);
-                        // nextWall is dereferenced here even though only lastWall was
-                        // null-checked.
-                        Vector3 _nextWallEndVector3 = new Vector3(nextWall.EndingPoint.X, 0, nextWall.EndingPoint.Z);
+                        Vector3 _nextWallEndVector3 = nextWall == null ? _arg4 : new Vector3(nextWall.EndingPoint.X, 0, nextWall.EndingPoint.Z);
                         //判断所有的满足条件的线段
                         List<GaiaPoint> points = Result.DataContext.GetPoints();
                         for (int i = 0; i < points.Count; i++)
@@ -886,7 +884,7 @@ namespace BrareNia
                             GaiaPoint point = points[i];
                             // The endpoints of the three walls involved are excluded, since they
                             // touch the segments by construction.
-                            if (point.GUID != lastWall.StartingPoint.GUID && point.GUID != lastWall.EndingPoint.GUID && point.GUID != curWall.StartingPoint.GUID && point.GUID != curWall.EndingPoint.GUID && point.GUID != nextWall.StartingPoint.GUID && point.GUID != nextWall.EndingPoint.GUID)
+                            if (point.GUID != lastWall.StartingPoint.GUID && point.GUID != lastWall.EndingPoint.GUID && point.GUID != curWall.StartingPoint.GUID && point.GUID != curWall.EndingPoint.GUID && point.GUID != nextWall?.StartingPoint.GUID && point.GUID != nextWall?.EndingPoint.GUID)
                             {
                                 float distance = Vector3Extensions.GetPointToLineDistance(point.ToVector3(), _lastWallStartVector3, _arg1);
                                 if (distance <= minLength)
@@ -914,7 +912,7 @@ namespace BrareNia
                             for (int j = 0; j < wallLins.Count; j++)
                             {
                                 GaiaWall _wallline = wallLins[j];
-                                if (_wallline.GUID == curWall.GUID || _wallline.GUID == lastWall.GUID || _wallline.GUID == nextWall.GUID)
+                                if (_wallline.GUID == curWall.GUID || _wallline.GUID == lastWall.GUID || _wallline.GUID == nextWall?.GUID)
                                 {
                                     continue;
                                 }
@@ -1002,7 +1000,7 @@ namespace BrareNia
                             for (int j = 0; j < wallLins.Count; j++)
                             {
                                 GaiaWall _wallline = wallLins[j];
-                                if (_wallline.GUID == curWall.GUID || _wallline.GUID == lastWall.GUID || _wallline.GUID == nextWall.GUID)
+                                if (_wallline.GUID == curWall.GUID || _wallline.GUID == lastWall.GUID || _wallline.GUID == nextWall?.GUID)
                                 {
                                     continue;
                                 }
@@ -1042,7 +1040,7 @@ namespace BrareNia
                     {
                         Vector2 _newLineStartVector2 = new Vector2((float)curStartV3.x + fixV3.x, (float)curStartV3.y + fixV3.y);
                         Vector2 _newLineEndVector2 = new Vector2((float)curEndV3.x + fixV3.x, (float)curEndV3.y + fixV3.y);
-                        Vector3 _lastWallStartVector3 = new Vector3(lastWall.StartingPoint.X, 0, lastWall.StartingPoint.Z);
+                        Vector3 _lastWallStartVector3 = lastWall == null ? new Vector3(_newLineStartVector2.x, 0, _newLineStartVector2.y) : new Vector3(lastWall.StartingPoint.X, 0, lastWall.StartingPoint.Z);
                         Vector3 _arg1 = new Vector3(_newLineStartVector2.x, 0, _newLineStartVector2.y);
                         Vector3 _arg2 = new Vector3(_newLineStartVector2.x, 0, _newLineStartVector2.y);
                         Vector3 _arg3 = new Vector3(_newLineEndVector2.x, 0, _newLineEndVector2.y);
@@ -1053,7 +1051,7 @@ namespace BrareNia
                         for (int i = 0; i < points.Count; i++)
                         {
                             GaiaPoint point = points[i];
-                            if (point.GUID != lastWall.StartingPoint.GUID && point.GUID != lastWall.EndingPoint.GUID && point.GUID != curWall.StartingPoint.GUID && point.GUID != curWall.EndingPoint.GUID && point.GUID != nextWall.StartingPoint.GUID && point.GUID != nextWall.EndingPoint.GUID)
+                            if (point.GUID != lastWall?.StartingPoint.GUID && point.GUID != lastWall?.EndingPoint.GUID && point.GUID != curWall.StartingPoint.GUID && point.GUID != curWall.EndingPoint.GUID && point.GUID != nextWall.StartingPoint.GUID && point.GUID != nextWall.EndingPoint.GUID)
                             {
                                 float distance = Vector3Extensions.GetPointToLineDistance(point.ToVector3(), _lastWallStartVector3, _arg1);
                                 if (distance <= minLength)
@@ -1081,7 +1079,7 @@ namespace BrareNia
                             for (int j = 0; j < wallLins.Count; j++)
                             {
                                 GaiaWall _wallline = wallLins[j];
-                                if (_wallline.GUID == curWall.GUID || _wallline.GUID == lastWall.GUID || _wallline.GUID == nextWall.GUID)
+                                if (_wallline.GUID == curWall.GUID || _wallline.GUID == lastWall?.GUID || _wallline.GUID == nextWall.GUID)
                                 {
                                     continue;
                                 }
@@ -1167,7 +1165,7 @@ namespace BrareNia
                             for (int j = 0; j < wallLins.Count; j++)
                             {
                                 GaiaWall _wallline = wallLins[j];
-                                if (_wallline.GUID == curWall.GUID || _wallline.GUID == lastWall.GUID || _wallline.GUID == nextWall.GUID)
+                                if (_wallline.GUID == curWall.GUID || _wallline.GUID == lastWall?.GUID || _wallline.GUID == nextWall.GUID)
                                 {
                                     continue;
                                 }
@@ -1198,7 +1196,7 @@ namespace BrareNia
                         if (isMovePoint)
                         {
 
-                            Vector3 _lastWallStartVector3 = new Vector3(lastWall.StartingPoint.X, 0, lastWall.StartingPoint.Z);
+                            Vector3 _lastWallStartVector3 = lastWall == null ? new Vector3(_newNextStartVector2.x, 0, _newNextStartVector2.y) : new Vector3(lastWall.StartingPoint.X, 0, lastWall.StartingPoint.Z);
                             Vector3 _arg1 = new Vector3(_newNextStartVector2.x, 0, _newNextStartVector2.y);
                             Vector3 _lineStart = new Vector3(_newNextStartVector2.x, 0, _newNextStartVector2.y);
                             Vector3 _arg3 = new Vector3(_arg2.x, 0, _arg2.y);
@@ -1209,7 +1207,7 @@ namespace BrareNia
                             for (int i = 0; i < points.Count; i++)
                             {
                                 GaiaPoint point = points[i];
-                                if (point.GUID != lastWall.StartingPoint.GUID && point.GUID != lastWall.EndingPoint.GUID && point.GUID != curWall.StartingPoint.GUID && point.GUID != curWall.EndingPoint.GUID && point.GUID != nextWall.StartingPoint.GUID && point.GUID != nextWall.EndingPoint.GUID)
+                                if (point.GUID != lastWall?.StartingPoint.GUID && point.GUID != lastWall?.EndingPoint.GUID && point.GUID != curWall.StartingPoint.GUID && point.GUID != curWall.EndingPoint.GUID && point.GUID != nextWall.StartingPoint.GUID && point.GUID != nextWall.EndingPoint.GUID)
                                 {
                                     float distance = Vector3Extensions.GetPointToLineDistance(point.ToVector3(), _lastWallStartVector3, _arg1);
                                     if (distance <= minLength)
@@ -1820,8 +1818,7 @@ namespace BrareNia
                         t.Delete();
                     }
                     Result.DataContext.DeletePoint(deleteStartWall.EndingPoint);
-                    // The GUIDs of deleted points are added to the wall-GUID list.
-                    deleteWallGUIDs.Add(deleteStartWall.EndingPoint.GUID);
+                    deleteWallGUIDs.Add(deleteStartWall.GUID);
                     deleteStartWall.Delete();
 
                     wallMarks = relationWall.GetRoomWallMarks();
@@ -1834,7 +1831,7 @@ namespace BrareNia
                         t.Delete();
                     }
                     Result.DataContext.DeletePoint(relationWall.EndingPoint);
-                    deleteWallGUIDs.Add(relationWall.EndingPoint.GUID);
+                    deleteWallGUIDs.Add(relationWall.GUID);
                     relationWall.Delete();
 
                     wallMarks = mask.Wall.GetRoomWallMarks();
@@ -1847,7 +1844,7 @@ namespace BrareNia
                         t.Delete();
                     }
                     Result.DataContext.DeletePoint(mask.Wall.EndingPoint);
-                    deleteWallGUIDs.Add(mask.Wall.EndingPoint.GUID);
+                    deleteWallGUIDs.Add(mask.Wall.GUID);
                     mask.Wall.Delete();
 
                     wallMarks = deleteEndWall.GetRoomWallMarks();
@@ -1859,6 +1856,7 @@ namespace BrareNia
                         deleteWallMarkGUIDs.Add(t.GUID);
                         t.Delete();
                     }
+                    deleteWallGUIDs.Add(deleteEndWall.GUID);
                     deleteEndWall.Delete();
 
                     Result.DataContext.RefreshAllPointsSequence();
@@ -2164,9 +2162,7 @@ namespace BrareNia
             result.AffactedWalls.Add(coveredDoorWall);
             List<string> deleteWallMarkGUIDs2;
             GaiaWall coveredDoorWall2 = AddDoubleFaceAttachmentOrWallMarkSplitWall(backWall, specification, offsetOffBackWallSartingPoint, out deleteWallMarkGUIDs2, false);
-            // This replaces result.deleteWallMarkGUIDs outright instead of merging with earlier
-            // entries.
-            result.deleteWallMarkGUIDs = deleteWallMarkGUIDs.Union(deleteWallMarkGUIDs2).ToList();
+            result.deleteWallMarkGUIDs = result.deleteWallMarkGUIDs.Union(deleteWallMarkGUIDs).Union(deleteWallMarkGUIDs2).ToList();
             door.AttachToBackWall(coveredDoorWall2, specification.Length / 2);
             result.AffactedWalls.Add(coveredDoorWall2);
             result.Attachment = door;

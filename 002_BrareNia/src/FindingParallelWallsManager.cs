@@ -16,11 +16,11 @@ namespace BrareNia
                 var walls = gaiaRoom.GetWalls();
                 foreach (var neighborWall in walls)
                 {
-                    // The 2D cross product of the two direction vectors is zero exactly when the
-                    // walls are parallel, with integer-exact equality.
-                    if ((wall.EndingPoint.Z - wall.StartingPoint.Z) * (neighborWall.StartingPoint.X-neighborWall.EndingPoint.X) -
+                    // The 2D cross product of the two direction vectors is zero when the walls are
+                    // parallel; under 1 it is taken as zero, so float rounding does not part them.
+                    if (System.Math.Abs((wall.EndingPoint.Z - wall.StartingPoint.Z) * (neighborWall.StartingPoint.X-neighborWall.EndingPoint.X) -
                          (wall.EndingPoint.X - wall.StartingPoint.X)*
-                         (neighborWall.StartingPoint.Z - neighborWall.EndingPoint.Z) == 0)//parallel.
+                         (neighborWall.StartingPoint.Z - neighborWall.EndingPoint.Z)) < 1)//parallel.
                     {
                         // The distance is measured only from this wall's starting point to the
                         // neighbour's segment.

@@ -137,8 +137,6 @@ namespace BrareNia
                 // Thrown before any point is touched, so no restore is needed here.
                 throw new DrawingEngineeException("长度不能为零.");
             }
-            // The display length is set before the move and is not rolled back by the catch below.
-            mWall.setWallDisplayDistance(mNewDisplayDistance, isUserSet);
             _ChangeDistanceType changeType = GetWallChangeDistanceType();
             //判断该墙面的方向
             var points = mRoom.GetPoints();
@@ -154,12 +152,13 @@ namespace BrareNia
             {
                 var ChangeWallDatas = GetChangeWallData(changeType);
                 
-                // These flags are set before the move and stay set even when the catch restores
-                // the points.
-                mRoom.roomWallIsChangedSize = true;
-                mRoom.roomRefresh = true;
                 //调整共线的墙壁点位
                 ChangePointByCanSetWalls(ChangeWallDatas, changeType, out changedGaiaWalls);
+                // The display length and the flags are set once the move has succeeded, so a
+                // move that the catch below rolls back leaves them as they were.
+                mWall.setWallDisplayDistance(mNewDisplayDistance, isUserSet);
+                mRoom.roomWallIsChangedSize = true;
+                mRoom.roomRefresh = true;
             }
             catch (DrawingEngineeException)
             {

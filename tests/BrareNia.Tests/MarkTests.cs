@@ -61,7 +61,10 @@ namespace BrareNia.Tests
             Assert.Equal(10, room.GetWalls().Count);
 
             Plans.Check(engine.DeleteWallMark(column));
-            Plans.Check(engine.DeleteWallMark(flue));
+            var walls = engine.Result.DataContext.GetWalls();
+            var deleted = Plans.Check(engine.DeleteWallMark(flue)).deleteWallGUIDs;
+            // A flue at a corner has one width wall: the four walls around its notch are reported.
+            Assert.Equal(walls.Where(w => engine.Result.DataContext.GetWall(w.GUID) == null).Select(w => w.GUID).OrderBy(g => g), deleted.OrderBy(g => g));
             Assert.Equal(4, room.GetWalls().Count);
             Assert.Equal(WallMarkType.WallBeam, engine.Result.DataContext.GetWallMarks().Single().WallMarkType);
         }

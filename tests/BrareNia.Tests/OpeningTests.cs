@@ -33,6 +33,21 @@ namespace BrareNia.Tests
         }
 
         [Fact]
+        public void A_door_between_two_rooms_dragged_along_its_walls_reports_the_beam_its_merged_walls_took()
+        {
+            DrawingEnginee engine = Plans.Rectangle();
+            GaiaRoom a = engine.Result.Rooms.Single();
+            GaiaRoom b = Plans.Room(engine, new Vector3(600, 0, -50), new Vector3(424, 0, 0), new Vector3(700, 0, 0), new Vector3(700, 0, 300), new Vector3(424, 0, 300));
+            DoubleFaceAttachment door = Plans.Check(engine.AddDoubleFaceAttachment(a.GetWalls()[1], b.GetWalls().Last(), AttachmentType.Door, Plans.Spec(90, 24, 210), 150, 0, 0)).Attachment;
+            WallMark beam = Plans.Check(engine.AddWallMark(door.faceWall.GetLastWall(), WallMarkType.WallBeam, new Vector3(400, 260, 50), Plans.Spec(50, 0, 40), null)).AffactedWallMark;
+
+            var moved = Plans.Check(engine.DragDoubleFaceAttachment(door, null, door.faceWall, door.backWall, 10, 10));
+            Assert.Null(engine.Result.DataContext.GetWallMark(beam.GUID));
+            Assert.Contains(beam.GUID, moved.deleteWallMarkGUIDs);
+            Assert.Equal(b.GUID, moved.Attachment.backWall.Room.GUID);
+        }
+
+        [Fact]
         public void An_L_window_wraps_a_corner_keeps_its_parts_on_update_and_is_deleted()
         {
             DrawingEnginee engine = Plans.Rectangle();

@@ -40,6 +40,34 @@ namespace BrareNia.Tests
         }
 
         [Fact]
+        public void A_renovation_room_drawn_beside_a_pass_takes_it_between_its_walls_in_order()
+        {
+            DrawingEnginee engine = Plans.Rectangle();
+            Plans.Check(engine.AddDoubleFaceAttachment(engine.Result.Rooms.Single().GetWalls()[1], AttachmentType.Pass, Plans.Spec(100, 24, 210), 150, 0, false));
+            engine = DrawingEnginee.Wakeup(engine.ToString(), null, null, null);
+
+            GaiaRoom b = Plans.Room(engine, new Vector3(600, 0, -50), new Vector3(410, 0, 0), new Vector3(700, 0, 0), new Vector3(700, 0, 300), new Vector3(410, 0, 300));
+            Assert.Equal(b.GUID, engine.Result.DataContext.GetDoubleFaceAttachments().Single(t => t.Type == AttachmentType.Pass).faceWall.Room.GUID);
+            List<GaiaWall> walls = b.GetWalls();
+            Assert.All(walls, w => Assert.Same(w.EndingPoint, walls[(walls.IndexOf(w) + 1) % walls.Count].StartingPoint));
+        }
+
+        [Fact]
+        public void A_renovation_room_drawn_along_a_slanted_window_wall_takes_the_window()
+        {
+            DrawingEnginee engine = DrawingEnginee.CreateInstance(null, null, null);
+            GaiaRoom a = Plans.Room(engine, new Vector3(100, 0, 500), new Vector3(0, 0, 0), new Vector3(300, 0, 100), new Vector3(200, 0, 400), new Vector3(-100, 0, 300));
+            Plans.Check(engine.AddDoubleFaceAttachment(a.GetWalls()[0], AttachmentType.Window, Plans.Spec(100, 24, 150), 150, 90, true));
+            engine = DrawingEnginee.Wakeup(engine.ToString(), null, null, null);
+
+            // 10 off the window's wall, so the facing wall's corners are not whole numbers.
+            Vector3 off = new Vector3(3.1623f, 0, -9.4868f);
+            GaiaRoom b = Plans.Room(engine, new Vector3(150, 0, -500), off, new Vector3(100, 0, -300) + off, new Vector3(400, 0, -200) + off, new Vector3(300, 0, 100) + off);
+            DoubleFaceAttachment window = engine.Result.DataContext.GetDoubleFaceAttachments().Single(t => t.Type == AttachmentType.Window);
+            Assert.Equal(b.GUID, window.backWall.Room.GUID);
+        }
+
+        [Fact]
         public void Room_and_house_settings_rederive_wall_marks_and_decoration_drops_columns_and_flues()
         {
             DrawingEnginee engine = Plans.Rectangle();
@@ -87,6 +115,12 @@ namespace BrareNia.Tests
             Assert.DoesNotContain(lines, l => l.startPoint.x == l.endPoint.x && l.startPoint.x > 0 && l.startPoint.x < 700);
             var corners = Plans.Check(DrawingEnginee.GetPolygonFourPoints(engine.Result.Rooms, 24)).ListPoints;
             Assert.Equal(new[] { new Vector3(-24, 0, 324), new Vector3(724, 0, 324), new Vector3(724, 0, -24), new Vector3(-24, 0, -24) }, corners);
+
+            // A slanted room's own edges are on its outline, not inside it, whatever the rounding.
+            engine = DrawingEnginee.CreateInstance(null, null, null);
+            Plans.Room(engine, new Vector3(78, 0, -500), new Vector3(0, 0, 0), new Vector3(-77.7f, 0, 233.3f), new Vector3(155.5f, 0, 311.1f), new Vector3(233.3f, 0, 77.7f));
+            Plans.Room(engine, new Vector3(1150, 0, -500), new Vector3(1000, 0, 0), new Vector3(1000, 0, 300), new Vector3(1300, 0, 300), new Vector3(1300, 0, 0));
+            Assert.Equal(8, Plans.Check(DrawingEnginee.GetCadLines(engine.Result.Rooms, 24)).CadLines.Count);
         }
     }
 }

@@ -42,6 +42,30 @@ namespace BrareNia.Tests
         }
 
         [Fact]
+        public void A_length_the_room_cannot_take_leaves_the_wall_as_it_was()
+        {
+            DrawingEnginee engine = Plans.Rectangle();
+            GaiaRoom room = engine.Result.Rooms.Single();
+            GaiaWall top = room.GetWalls()[2];
+            Plans.Check(engine.SetWallDistance(room, top, 3000, 30000));
+            Assert.Equal(400, top.GetWallRealDistance(), 3);
+            Assert.False(top.isSetted);
+            Assert.Equal(0, top.displayDistance);
+        }
+
+        [Fact]
+        public void The_end_walls_of_an_open_room_are_checked_for_a_drag_without_their_missing_neighbour()
+        {
+            DrawingEnginee engine = DrawingEnginee.CreateInstance(null, null, null);
+            Plans.Check(engine.Start(new Vector3(0, 0, 0), new Vector3(400, 0, 0), new List<Vector3> { new Vector3(200, 0, -50) }));
+            GaiaRoom room = engine.Result.CurrentRoom;
+            Plans.Check(engine.AddPointToRoom(room, room.GetLastPoint(), new Vector3(400, 0, 300)));
+            List<GaiaWall> walls = room.GetWalls();
+            Assert.True(engine.CheckDragWallMovingPositionIsLegal(walls[1], walls[0], null, 10, new Vector3(50, 0), new Vector3(400, 0), new Vector3(400, 300)));
+            Assert.True(engine.CheckDragWallMovingPositionIsLegal(walls[0], null, walls[1], 10, new Vector3(0, 50), new Vector3(0, 0), new Vector3(400, 0)));
+        }
+
+        [Fact]
         public void A_drag_that_would_turn_the_wall_over_along_a_slanted_next_wall_is_refused()
         {
             DrawingEnginee engine = DrawingEnginee.CreateInstance(null, null, null);
