@@ -509,20 +509,18 @@ public class AIRoomLivingroom : AIRoomBuilderBase
 
             // Wall length times 10 gives the realSize units. For example, a wall of 320 becomes
             // 3200; with a 2200 sofa and two 500 side tables, the total is 3200, which is not
-            // greater. The second test needs the wall below 2700 and the third below 2210, so all
-            // three fail. isLarge then stays false and no sofa, side table or TV cabinet is
-            // placed.
+            // greater, so the sofa gets one side table.
             float shafaWall = Vector2.Distance(sbp, sep) * 10;
             // The branches are tested in order: room for the sofa plus a side table at each end,
-            // then room for the sofa plus one table, then at most 10 spare. Each later branch only
-            // sets fewer of the three flags.
+            // then room for the sofa but not both tables (one table), then at most 10 spare. Each
+            // later branch only sets fewer of the three flags.
             if (shafaWall > shafaWidthInt + bianzhuoWidthInt * 2)
             {
                 isLarge = true;
                 createBianZhuoOne = true;
                 isAroundCreateProduct = true;
             }
-            else if (shafaWall > shafaWidthInt && shafaWall < shafaWidthInt + bianzhuoWidthInt)
+            else if (shafaWall > shafaWidthInt && shafaWall <= shafaWidthInt + bianzhuoWidthInt * 2)
             {
                 isLarge = true;
                 createBianZhuoOne = true;
@@ -1003,7 +1001,7 @@ public class AIRoomLivingroom : AIRoomBuilderBase
                 ShareMethods.shareMethods.AddLogStrMessage("Builder Livingroom GetShaFaQiangGuid type 2 c");
                 if (linchuangqiangjinDto.WallLength() > linchuangqiangyuanDto.WallLength())
                 {
-                    shafaqiangGuid = linchuangqiangyuanDto.gUID;
+                    shafaqiangGuid = linchuangqiangjinDto.gUID;
                 }
                 else
                 {

@@ -1735,9 +1735,9 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         ShareMethods.CheckZuHeBtnShowOrHidden();
     }
     /// <summary>
-    /// Used for both undo and redo of a floor change. The room's texture id is synced from the live
-    /// room. If no product exists for the recorded texture id, the floor is reset to the default
-    /// material and the live texture id is cleared.
+    /// Used for both undo and redo of a floor change. The live room takes the recorded texture id
+    /// and its floor is textured again. If no product exists for the recorded texture id, the floor
+    /// is reset to the default material and the live texture id is cleared.
     /// </summary>
     private void UndoOrRedoAddFloor(RoomDto room)
     {
@@ -1749,24 +1749,31 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         RoomDto _room = null;
         foreach (RoomDto _roomDto in ShareMethods.currentProgramData.RoomList)
         {
-            // This tests the recorded room, not the loop item. If the recorded room was deleted,
-            // every room is skipped and _room stays null.
-            if (room.DeleteStatus == 1)
+            // A deleted room is skipped; if the recorded room is gone, there is nothing to texture.
+            if (_roomDto.DeleteStatus == 1)
             {
                 continue;
             }
             if (_roomDto.gUID == room.gUID)
             {
-                room.floorTextureID = _roomDto.floorTextureID;
+                _roomDto.floorTextureID = room.floorTextureID;
                 _room = _roomDto;
                 break;
             }
+        }
+        if (_room == null)
+        {
+            return;
         }
         GameObject floorGobj = ShareMethods.GetFloorGObj(room.gUID);
         if (_products == null)
         {
             floorGobj.GetComponent<Renderer>().material = GlobalObject.defWallMat;
             _room.floorTextureID = null;
+        }
+        else
+        {
+            DrawRoomScript.drawRoomScript.StartCoroutine(DrawRoomScript.drawRoomScript.SetAll2DFloorTexture());
         }
     }
 

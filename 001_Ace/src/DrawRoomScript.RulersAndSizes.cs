@@ -481,9 +481,8 @@ public partial class DrawRoomScript : MonoBehaviour {
             var tex = temp.GetComponent<UITexture>();
             var leftLabel = temp.transform.Find("leftLabel").GetComponent<UILabel>();
             var bottomLabel = temp.transform.Find("bottomLabel").GetComponent<UILabel>();
-            // tex is read before its null check, so a missing UITexture throws here.
-            var fur_size = tex.localSize;
             if (tex != null) {
+                var fur_size = tex.localSize;
                 // Labels show size times 10, the same factor by which SetRoomLocation divides
                 // input.
                 leftLabel.text = string.Format("{0}", fur_size.y * 10);

@@ -844,7 +844,7 @@ public class PersonHomePanel : UIView
                 _buttonPool[i].build.text = Items[i].HouseAddress;
                 _buttonPool[i].type.text = Items[i].HouseType;
                 _buttonPool[i].timer.text = Items[i].CreatedOn;
-                _buttonPool[i].CallBack += OnCallBack;
+                _buttonPool[i].CallBack = OnCallBack;
                 _buttonPool[i].item.SetActive(true);
             }
             for (int i = Items.Count; i < _buttonPool.Count; i++)

@@ -95,5 +95,33 @@ namespace Ace.Tests
             Assert.Equal(new[] { "592.5_120", "592.5_330" }, Placed("3016").Select(c => c.coordinate).OrderBy(c => c));
             Assert.All(Placed("3016"), c => Assert.Equal(270, c.angle));
         }
+
+        [Fact]
+        public void A_sofa_wall_with_room_for_one_side_table_but_not_two_gets_the_sofa_and_one()
+        {
+            // the door 250 from a: the sofa wall beside it runs from 300 to 600, 3000 mm, over the 2200 sofa and one 500 side table
+            OpenDesign(Design(250));
+            DropAIRoom(Living);
+            Assert.Single(Placed("3001"));
+            Assert.Single(Placed("3003"));
+            Assert.Single(Placed("3005"));
+        }
+
+        [Fact]
+        public void In_an_accurate_design_the_sofa_goes_on_the_longer_wall_beside_the_window_when_neither_is_next_to_the_door()
+        {
+            // a 600×450 room drawn from its entrance door (0,0)-(90,0), its window moved up the right wall to 325..425:
+            // the walls beside the window are (600,0)-(600,325) and (600,425)-(600,450)
+            StartSignedIn();
+            Program.Find("UnityToPC").SendMessage("_DesignHouseLayoutInfoToPC", "{\"ProvideVersion\":2,\"mobileSelectDrawType\":-1}");
+            StandIn.RunFor(2f);
+            foreach (int[] p in new[] { new[] { 0, 0 }, new[] { 600, 0 }, new[] { 600, 450 }, new[] { 0, 450 } }) Tap(p[0], p[1]);
+            Tap(612, 225);
+            AccurateDrawingTests.Send("addAccurateDoubleFaceAttachment", "{\"name\":\"Window\",\"length\":1000,\"width\":240,\"height\":1500,\"margin\":900}");
+            Drag(600, 225, 600, 375);
+            Click("DesignUIRoot/LeftMenuManger/aiRoomBtn");
+            DropAIRoom(Living);
+            Assert.Equal(new Vector2(549, 160), At(Assert.Single(Placed("3001"))));
+        }
     }
 }

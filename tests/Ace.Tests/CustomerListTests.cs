@@ -34,7 +34,11 @@ namespace Ace.Tests
             Assert.Equal("陈女士旧房改造", TextAt(List + "viewParent/1/name"));
             Assert.True(!Shown(List + "viewParent/2") && !Shown(List + "nextPage") && !Shown(List + "previousPage"));
 
+            int shown = 0;
+            Panel<PersonHomePanel>().SetCusotmerDataDetailHandel += client => shown++;
             Click(List + "viewParent/1");
+            // the row was filled four times (first page, next, previous, search) but is handled once
+            Assert.Equal(1, shown);
             Assert.False(IsOpen<PersonHomePanel>());
             Assert.Equal("陈女士旧房改造", TextAt("UIRoot/CustomDetailsPanel/nameText"));
             Assert.Equal("翠苑一区", TextAt("UIRoot/CustomDetailsPanel/houseNameText"));
